@@ -1,0 +1,13 @@
+namespace Evtavo.Enums
+{
+    /// <summary>
+    /// Tells whether the subtitle track list has been loaded.
+    /// </summary>
+    public enum SubtitleTrackLoadState
+    {
+        SubtitleTrackLoadInitedState,
+        SubtitleTrackLoadUninitedState,
+    }
+
+
+}

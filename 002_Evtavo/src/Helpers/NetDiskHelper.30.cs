@@ -1,0 +1,573 @@
+using CommunityToolkit.WinUI;
+using Evtavo.Core;
+using Evtavo.Extensions;
+using Evtavo.Services;
+using Evtavo.ViewModels;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Numerics;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using StringPool = global::Resources.StringPool;
+
+
+namespace Evtavo.Helpers
+{
+    /// <summary>
+    /// Provides helper methods for working with NetDisk video files and streaming.
+    /// </summary>
+    public partial class NetDiskHelper
+    {
+        private partial class AsyncOperations : NetDiskBase
+        {
+            /// <summary>
+            /// Retrieves the available transcode resolutions of a 123 drive file.
+            /// </summary>
+            /// <param name="playRelatedInfo">Playback information holding the drive user and file id.</param>
+            /// <returns>A tuple indicating success, a message and the sorted resolutions.</returns>
+            public async Task<(bool, string, List<ResolutionsInfo>)> GetResolutionsAsync(PlayRelatedInfo playRelatedInfo)
+            {
+                var credentials = await GetM123CredentialsAsync(playRelatedInfo.Base_File_Info.drive_path_info.drive_user_id);
+                if (credentials == null)
+                {
+                    LogService.Log(StringPool.GetString4351() + playRelatedInfo.Base_File_Info.drive_path_info.drive_user_id, StringPool.GetString3852(), Constants.ProductIdentity, 9043);
+                    return (false, string.Empty, null);
+                }
+
+                HttpClient httpClient = new EvtavoHttpClient();
+                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(StringPool.GetString3068(), credentials.token);
+                httpClient.DefaultRequestHeaders.Add(StringPool.GetString4357(), StringPool.GetString4358());
+
+                var queryParams = new Dictionary<string, string>
+                {
+                    [StringPool.GetString4262()] = playRelatedInfo.Base_File_Info.drive_path_info.file_id
+                };
+                var orderParams = queryParams.Select(DelegateCache.Instance.EncodeQueryPair);
+                var requestUrl = StringPool.GetString4376() + string.Join("&", orderParams);
+
+                var content = string.Empty;
+                var timeoutSource = new CancellationTokenSource();
+                timeoutSource.CancelAfter(TimeSpan.FromSeconds(DefaultLimit));
+                try
+                {
+                    var response = await httpClient.GetAsync(requestUrl, timeoutSource.Token);
+                    content = await response.Content.ReadAsStringAsync();
+                }
+                catch (TaskCanceledException ex) when (timeoutSource.IsCancellationRequested)
+                {
+                    LogService.Log($"{StringPool.GetString2976()}{DefaultLimit}{StringPool.GetString2977()}{ex.Message}{StringPool.GetString1853()}{requestUrl}", StringPool.GetString3852(), Constants.ProductIdentity, 9074);
+                }
+                catch (HttpRequestException ex)
+                {
+                    LogService.Log($"{StringPool.GetString2979()}{ex.StatusCode}{StringPool.GetString2980()}{ex.Message}{StringPool.GetString2981()}{ex.Message}{StringPool.GetString1853()}{requestUrl}", StringPool.GetString3852(), Constants.ProductIdentity, 9078);
+                }
+                catch (Exception ex)
+                {
+                    LogService.Log(StringPool.GetString2982() + ex.Message + StringPool.GetString1853() + requestUrl, StringPool.GetString3852(), Constants.ProductIdentity, 9082);
+                }
+
+                if (string.IsNullOrEmpty(content))
+                {
+                    LogService.Log(StringPool.GetString4377() + requestUrl, StringPool.GetString3852(), Constants.ProductIdentity, 9086);
+                    return (false, string.Empty, null);
+                }
+
+                var transcodeList = Json.ToObjectAsync<M123_Transcode_List_Rep>(content);
+                if (transcodeList == null)
+                {
+                    LogService.Log(StringPool.GetString4378() + content, StringPool.GetString3852(), Constants.ProductIdentity, 9093);
+                    return (false, string.Empty, null);
+                }
+
+                if (transcodeList.code != 0)
+                {
+                    LogService.Log($"{StringPool.GetString4379()}{transcodeList.code}{StringPool.GetString1853()}{content}", StringPool.GetString3852(), Constants.ProductIdentity, 9098);
+                    return (false, string.Empty, null);
+                }
+
+                var collector = new ResolutionCollector
+                {
+                    Resolutions = new List<ResolutionsInfo>()
+                };
+                transcodeList?.data?.list?.ForEach(collector.AddPlayableResolution);
+                collector.Resolutions?.Sort();
+                if (collector.Resolutions.Count > 0)
+                {
+                    return (true, string.Empty, collector.Resolutions);
+                }
+
+                LogService.Log(StringPool.GetString4380() + content, StringPool.GetString3852(), Constants.ProductIdentity, 9118);
+                return (false, string.Empty, null);
+            }
+
+            /// <summary>
+            /// Asynchronously retrieves the username associated with a specific 123 drive user ID.
+            /// </summary>
+            public async Task<string> GetNetDiskUserNameAsync(string userId)
+            {
+                var userName = StringPool.GetString5();
+                var tokenResult = await GetDriveTokensAsync();
+                foreach (var credential in tokenResult?.data?.m123_credentials ?? Enumerable.Empty<NtHelperRecord.GetDriveAllTokens_RES.M123_credentials>())
+                {
+                    if (credential.user_id == userId)
+                    {
+                        userName = !string.IsNullOrEmpty(credential?.username) ? credential.username :
+                                   !string.IsNullOrEmpty(credential?.user_id) ? credential.user_id : userId;
+                        break;
+                    }
+                }
+                return userName;
+            }
+        }
+
+        /// <summary>
+        /// Zspace NetDisk Helper class, responsible for handling ZSpace NetDisk specific operations.
+        /// </summary>
+        public partial class ZspaceNetDisk : NetDiskBase
+        {
+            /// <summary>
+            /// Maximum width constraint for character images.
+            /// </summary>
+            public const uint ImageCrewMaxWidth = 185;
+
+            /// <summary>
+            /// Maximum width constraint for category images.
+            /// </summary>
+            public const uint ImageCategoryMaxWidth = 342;
+
+            /// <summary>
+            /// Maximum width constraint for cover images.
+            /// </summary>
+            public const uint ImageCoverMaxWidth = 342;
+
+            /// <summary>
+            /// Maximum width constraint for episode thumbnail images.
+            /// </summary>
+            public const uint ImageEpisodeMaxWidth = 1280;
+
+            /// <summary>
+            /// Retrieves the display name of a ZSpace server from credentials, prioritizing nickname, username, zspace_user_id, then user_id.
+            /// </summary>
+            public static string GetZspaceServerDisplayName(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential)
+            {
+                if (credential == null)
+                {
+                    return string.Empty;
+                }
+
+                if (!string.IsNullOrEmpty(credential.nick_name))
+                {
+                    return credential.nick_name;
+                }
+
+                if (!string.IsNullOrEmpty(credential.username))
+                {
+                    return credential.username;
+                }
+
+                if (!string.IsNullOrEmpty(credential.zspace_user_id))
+                {
+                    return credential.zspace_user_id;
+                }
+
+                if (!string.IsNullOrEmpty(credential.user_id))
+                {
+                    return credential.user_id;
+                }
+
+                return string.Empty;
+            }
+
+            /// <summary>
+            /// Asynchronously retrieves the username associated with a specific ZSpace user ID from local configuration.
+            /// </summary>
+            public async Task<string> GetNetDiskUserNameAsync(string userId)
+            {
+                var tokenResult = await GetDriveTokensAsync();
+                if (tokenResult?.data?.m123_credentials != null)
+                {
+                    foreach (var credential in tokenResult.data.m123_credentials)
+                    {
+                        if (credential.user_id == userId)
+                        {
+                            return !string.IsNullOrEmpty(credential?.username) ? credential.username :
+                                   !string.IsNullOrEmpty(credential?.user_id) ? credential.user_id : userId;
+                        }
+                    }
+                }
+                return userId;
+            }
+
+            /// <summary>
+            /// Gets the display name of the NetDisk type. (ZSpace)
+            /// </summary>
+            public string GetNetDiskShowName()
+            {
+                return ApiConstants.NetDiskNameZspace;
+            }
+
+            /// <summary>
+            /// Determines whether the specified PlayRelatedInfo represents a STRM playback URL.
+            /// </summary>
+            public bool IsStrmPlayback(PlayRelatedInfo playRelatedInfo)
+            {
+                return false;
+            }
+
+            /// <summary>
+            /// Gets the original platform string used for data reporting for this helper.
+            /// </summary>
+            public string GetVideoOriginalPlatformForDataReport()
+            {
+                return ApiConstants.AppNetDiskTypeZspace;
+            }
+
+            /// <summary>
+            /// Creates a new MediaViewModel instance using provided PlayRelatedInfo, retrieving media sources and streaming URLs.
+            /// </summary>
+            /// <param name="playRelatedInfo">Playback information including item details and stream parameters.</param>
+            /// <returns>A tuple indicating success, the cover image path, and the resulting MediaViewModel.</returns>
+            public async Task<(bool, string, MediaViewModel)> CreateNewMediaViewModel(PlayRelatedInfo playRelatedInfo)
+            {
+                var getPlaybackInfoResult = await GetZspacePlayUrl(playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSourceCredentials, playRelatedInfo.Base_File_Info.zspace_item_info.episode_info);
+
+                // Throw exception
+                if (!string.IsNullOrEmpty(getPlaybackInfoResult.Item1))
+                {
+                    throw new Exception(getPlaybackInfoResult.Item1);
+                }
+
+                if (Helper.IsDebug)
+                {
+                    Debug.WriteLine(string.Intern("=========== MediaSources ==============="));
+                    foreach (var mediaSource in playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSources)
+                    {
+                        Debug.WriteLine(string.Intern($@"curl -X GET ""{mediaSource.xAcceptRanges}"""));
+                    }
+                }
+
+                return await Task.Run(() =>
+                {
+                    try
+                    {
+                        // Cover Image Url
+                        var coverImagePath = playRelatedInfo.Base_File_Info.zspace_item_info.episode_info.file_thumbnail_url;
+
+                        var mediaSource = playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSources[playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSourceIndex ?? 0];
+
+                        if (Helper.IsDebug)
+                        {
+                            Debug.WriteLine("========== MediaSource Information ==========");
+                            Debug.WriteLine($"Index: {playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSourceIndex}");
+                            if (playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSourceIndex.HasValue)
+                            {
+                                var index = playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSourceIndex!.Value;
+                                if (index >= 0 && index < playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSources.Count)
+                                {
+                                    var source = playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSources[index];
+                                    Debug.WriteLine($"Container: {source.Container}");
+                                    Debug.WriteLine($"Path: {source.Path}");
+                                    Debug.WriteLine($"DirectStreamUrl: {source.DirectStreamUrl}");
+                                }
+                            }
+                            Debug.WriteLine("=============================================");
+                        }
+
+                        var mediaViewModel = new MediaViewModel(playRelatedInfo.Base_File_Info.zspace_item_info.episode_info.name, mediaSource.xOriginDirectStreamUrl ?? mediaSource.DirectStreamUrl ?? string.Empty, coverImagePath)
+                        {
+                            SubtitleNetworkMode = playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSources[playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSourceIndex ?? 0].SubtitleNetworkMode,
+                            DriveMediaType = playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSources[playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSourceIndex ?? 0].DriveMediaType,
+                            PlaybackFailAlternativeUrls = playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSources[playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSourceIndex ?? 0].PlaybackFailAlternativeUrls,
+                            ReportMediaPosition = (value) =>
+                            {
+                                System.Diagnostics.Debug.WriteLine($"[ZSpace] ReRouteCallbackMediaPosition with: {value}");
+                            }
+                        };
+                        return (true, coverImagePath, mediaViewModel);
+                    }
+                    catch (Exception)
+                    {
+                        return (false, string.Empty, new MediaViewModel(string.Empty, string.Empty, string.Empty));
+                    }
+                });
+            }
+
+            /// <summary>
+            /// Searches the server-side library for videos based on keywords, pagination parameters.
+            /// </summary>
+            /// <param name="credential">Credential containing access session.</param>
+            /// <param name="searchText">The search keyword.</param>
+            /// <param name="startIndex">Zero-based start index.</param>
+            /// <param name="limit">Maximum number of results to retrieve.</param>
+            /// <returns>The SearchEmbyInfo result.</returns>
+            public static async Task<EmbyRecord.SearchEmbyInfo> SearchZspaceVideo(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential,
+                string searchText, int startIndex, int limit)
+            {
+                return await EmbyService.SearchEmby(credential.request_url,
+                    credential.xEmbyToken,
+                    credential.user_id,
+                    username: credential.username,
+                    searchText: searchText,
+                    startIndex: startIndex,
+                    limit: limit);
+            }
+
+            /// <summary>
+            /// Start playing with ZSpace
+            /// </summary>
+            public static async Task StartPlaying(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential, BigInteger positionTicks, BigInteger runtimeTicks, string playSessionId, string mediaSourceId, string itemId)
+            {
+                await EmbyService.StartPlaying(credential.xEmbyToken,
+                    itemId,
+                    credential.user_id,
+                    credential.request_url,
+                    positionTicks,
+                    newRuntimeTicks: runtimeTicks,
+                    playSessionId: playSessionId,
+                    mediaSourceId: mediaSourceId,
+                    username: credential.username);
+            }
+
+            /// <summary>
+            /// Updates user's current playback position in ZSpace NetDisk video player.
+            /// </summary>
+            /// <param name="credential">Credential containing access session.</param>
+            /// <param name="positionTicks">Current playback position in Ticks.</param>
+            /// <param name="runtimeTicks">Total playback duration in Ticks.</param>
+            /// <param name="playSessionId">Playback session ID, obtained from GetPlaybackInfo interface result.</param>
+            /// <param name="mediaSourceId">Media resource ID.</param>
+            /// <param name="itemId">Playback item ID.</param>
+            /// <returns>Asynchronous task.</returns>
+            public static async Task UpdatePlayingProgress(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential, BigInteger positionTicks, BigInteger runtimeTicks, string playSessionId, string mediaSourceId, string itemId)
+            {
+                await EmbyService.UpdatePlayingProgress(
+                        accessToken: credential.xEmbyToken,
+                        itemId: itemId,
+                        userId: credential.user_id,
+                        requestUrl: credential.request_url,
+                        positionTicks: positionTicks,
+                        newRuntimeTicks: runtimeTicks,
+                        playSessionId: playSessionId,
+                        mediaSourceId: mediaSourceId,
+                        username: credential.username
+                    );
+            }
+
+            /// <summary>
+            /// Retrieves the video list from ZSpace server, sorted by creation time descending.
+            /// </summary>
+            public static async Task<EmbyRecord.GetResume_RES> GetZspaceVideoList(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential, int? startIndex = null, int? limit = null)
+            {
+                var response = await GetResumeAsync(credential, startIndex: startIndex, limit: limit);
+                response.Data.Items = response.Data.Items.OrderByDescending(item => item.XCreationTime).ToList();
+                return response;
+            }
+
+            /// <summary>
+            /// Retrieves the resume list from ZSpace server with the specified start index and limit.
+            /// </summary>
+            private static async Task<EmbyRecord.GetResume_RES> GetResumeAsync(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential, int? startIndex = null, int? limit = null)
+            {
+                var responseData = await EmbyService.GetResume(credential.request_url,
+                    credential.user_id,
+                    credential.xEmbyToken,
+                    startIndex: startIndex,
+                    limit: limit,
+                    excludeItemTypes: "Photo,Person,Movie,Series");
+                return responseData.Item1 ? Json.ToObjectAsync<EmbyRecord.GetResume_RES>(responseData.Item3) : new EmbyRecord.GetResume_RES();
+            }
+
+            /// <summary>
+            /// Retrieves playback information for a specific ZSpace item.
+            /// </summary>
+            public static async Task<EmbyRecord.GetHideFromResume_RES> GetZspaceVideoPlayInfo(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential, string itemId)
+            {
+                return await GetHideFromResumeAsync(credential, itemId);
+            }
+
+            /// <summary>
+            /// Retrieves the playback information (e.g., progress) for a specific item (movie/episode) from NetDisk (ZSpace type) server.
+            /// </summary>
+            /// <param name="credential">Authentication credentials for accessing the media server.</param>
+            /// <param name="itemId">The ID of the item to retrieve playback information for.</param>
+            /// <returns>A Task containing GetHideFromResume_RES with the item's playback information.</returns>
+            private static async Task<EmbyRecord.GetHideFromResume_RES> GetHideFromResumeAsync(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential, string itemId)
+            {
+                var responseData = await EmbyService.GetMediaServerPlayInfo(credential.request_url,
+                        credential.user_id,
+                        credential.xEmbyToken,
+                        itemId);
+                return responseData.Item1 ? Json.ToObjectAsync<EmbyRecord.GetHideFromResume_RES>(responseData.Item3) : new EmbyRecord.GetHideFromResume_RES();
+            }
+
+            /// <summary>
+            /// Retrieves direct play URL, play session ID, and media source ID for an Emby/Zspace item.
+            /// </summary>
+            public static async Task<(string, string, string, List<(string, string, string)>, string)> GetZspacePlayUrl(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential, EmbyRecord.Item item)
+            {
+                // Get the media source
+                var mediaSource = item.MediaSources.First();
+                var playbackInfoResponse = await GetPlaybackInfoAsync(credential, mediaSource, item);
+                if (!string.IsNullOrEmpty(playbackInfoResponse.ErrorCode))
+                {
+                    Evtavo.Services.LogService.Log(playbackInfoResponse.ErrorCode, "NetDiskHelper.GetZspacePlayUrl", Constants.ProductIdentity, 11008);
+                    return (playbackInfoResponse.ErrorCode switch
+                            {
+                                ApiConstants.PlaybackErrorNoCompatibleStream => Evtavo.Resources.ResourceExtensions.GetString("ApiService_Emby_GetPlaybackInfoAsync_No_Compatible_Stream"),
+                                ApiConstants.PlaybackErrorRateLimitExceeded => Evtavo.Resources.ResourceExtensions.GetString("ApiService_Emby_GetPlaybackInfoAsync_Rate_Limit_Exceeded"),
+                                _ => Evtavo.Resources.ResourceExtensions.GetString("ApiService_Emby_GetPlaybackInfoAsync_Generic_Playback_Error")
+                            },
+                        string.Empty,
+                        string.Empty,
+                        [],
+                        string.Empty);
+                }
+
+                if (string.Equals(mediaSource.Container, Constants.VideoContainerListMkv, StringComparison.CurrentCultureIgnoreCase))
+                {
+                    mediaSource.Container = "mp4";
+                }
+
+                // Check if it is an M3U8 URL
+                bool isM3u8Url = mediaSource!.DirectStreamUrl!.StartsWith(Constants.VideoContainerListM3U8, StringComparison.OrdinalIgnoreCase);
+
+                if (isM3u8Url)
+                {
+                    return (string.Empty, mediaSource.DirectStreamUrl, playbackInfoResponse.PlaySessionId!, [("Video", mediaSource.Bitrate.ToString(), mediaSource.Width + "*" + mediaSource.Height)], mediaSource.Id);
+                }
+
+                return (string.Empty,
+                    BuildPlaybackUrl(credential, mediaSource, item),
+                    playbackInfoResponse.PlaySessionId!,
+                        mediaSource.MediaStreams
+                            .Where(stream => stream.Type == Constants.TypeVideo && stream.IsExternal == false)
+                            .GroupBy(stream => stream.BitRate.ToString() + "_" + stream.Width.ToString() + "*" + stream.Height.ToString())
+                            .Select(group => group.First())
+                            .Select(stream => (stream.Type, stream.BitRate.ToString(), stream.Width.ToString() + "*" + stream.Height.ToString()))
+                            .ToList(),
+                        mediaSource.Id);
+            }
+
+            /// <summary>
+            /// Retrieves playback information for a media item from the media server.
+            /// </summary>
+            private static async Task<EmbyRecord.GetPlaybackInfo_RES> GetPlaybackInfoAsync(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential, EmbyRecord.MediaSource mediaSource, EmbyRecord.Item itemInfo)
+            {
+                return await EmbyService.GetPlaybackInfo(credential.request_url
+                    , credential.xEmbyToken
+                    , credential.user_id
+                    , "android"
+                    , new PlaybackInfoDto()
+                    {
+                        AutoOpenLiveStream = true,
+                        DeviceProfile = await PlayInfoHandle.BuildNewDeviceProfile(VideoDataHelper.NetDiskZSpaceTypeVideo),
+                        EnableDirectPlay = true,
+                        EnableDirectStream = true,
+                        ItemId = string.IsNullOrEmpty(mediaSource.ItemId) ? itemInfo.Id : mediaSource.ItemId,
+                        MediaSourceId = mediaSource.Id,
+                        StartTimeTicks = 0,
+                        UserId = credential.user_id,
+                    }
+                    , tokenOnHeader: false
+                    , username: credential.username);
+            }
+
+            /// <summary>
+            /// Picks the first direct stream URL of the playback information and combines it with the server address.
+            /// </summary>
+            /// <param name="credential">Credentials containing the server address.</param>
+            /// <param name="playbackInfo">Playback information returned by the media server.</param>
+            /// <returns>The full stream URL, or an empty string when none is available.</returns>
+            private static string SelectDirectStreamUrl(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential, EmbyRecord.GetPlaybackInfo_RES playbackInfo)
+            {
+                var directStreamUrl = string.Empty;
+                foreach (var mediaSource in playbackInfo.MediaSources)
+                {
+                    directStreamUrl = string.IsNullOrEmpty(mediaSource.xOriginDirectStreamUrl) ? mediaSource.DirectStreamUrl : mediaSource.xOriginDirectStreamUrl;
+                    if (!string.IsNullOrEmpty(directStreamUrl))
+                    {
+                        break;
+                    }
+                }
+
+                if (string.IsNullOrEmpty(directStreamUrl))
+                {
+                    var remotePath = GetRemotePlaybackPath(playbackInfo);
+                    if (!string.IsNullOrEmpty(remotePath))
+                    {
+                        LogService.Log(StringPool.GetString3700() + remotePath, StringPool.GetString3701(), Constants.ProductIdentity, 10127);
+                        return remotePath;
+                    }
+
+                    LogService.Log(StringPool.GetString3702() + Json.StringifyAsync(playbackInfo), StringPool.GetString3701(), Constants.ProductIdentity, 10130);
+                    return string.Empty;
+                }
+
+                return CombinePath(BuildBaseUrl(credential), directStreamUrl);
+            }
+
+            /// <summary>
+            /// Builds the direct playback URL of a media source.
+            /// </summary>
+            /// <param name="credential">Credentials containing access parameters for authentication.</param>
+            /// <param name="mediaSource">Media source information containing URL and identifiers.</param>
+            /// <param name="item">Item object containing episode information.</param>
+            /// <returns>The playback URL including its query parameters.</returns>
+            private static string BuildPlaybackUrl(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential, EmbyRecord.MediaSource mediaSource, EmbyRecord.Item item)
+            {
+                var queryParams = new Dictionary<string, string>
+                {
+                    {"PlaySessionId", StringPool.GetString9()},
+                };
+                queryParams["MediaSourceId"] = mediaSource.Id ?? string.Empty;
+
+                var itemId = string.IsNullOrEmpty(mediaSource.ItemId) ? item.Id : mediaSource.ItemId;
+
+                // Begin
+                var orderParams = queryParams.Select(p => p.Key + "=" + p.Value);
+
+                var extension = string.Empty;
+                if (!string.IsNullOrEmpty(mediaSource.Container) && !string.Equals(mediaSource.Container, StringPool.GetString3659(), StringComparison.OrdinalIgnoreCase))
+                {
+                    extension = StringPool.GetString2() + mediaSource.Container;
+                }
+                else if (string.IsNullOrEmpty(mediaSource.Container) && !string.IsNullOrEmpty(mediaSource.Path))
+                {
+                    extension = StringPool.GetString2() + Path.GetExtension(mediaSource.Path);
+                }
+
+                return $"{BuildBaseUrl(credential)}{StringPool.GetString3662()}{itemId}{StringPool.GetString3660()}{extension}{StringPool.GetString1665()}{string.Join("&", orderParams)}";
+            }
+
+            /// <summary>
+            /// Builds a stream URL of a media source for the given file path value.
+            /// </summary>
+            /// <param name="credential">User's access token credentials for the ZSpace server.</param>
+            /// <param name="mediaSource">Media source information containing its ID.</param>
+            /// <param name="secret">Value passed as the file path parameter.</param>
+            /// <param name="item">Item object containing episode information for retrieving item ID.</param>
+            /// <returns>The stream URL including its query parameters.</returns>
+            private static string BuildStreamUrl(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential, EmbyRecord.MediaSource mediaSource, string secret, EmbyRecord.Item item)
+            {
+                var queryParams = new Dictionary<string, string>();
+                queryParams["MediaSourceId"] = mediaSource.Id ?? string.Empty;
+                queryParams["file_path"] = secret;
+
+                var itemId = string.IsNullOrEmpty(mediaSource.ItemId) ? item.Id : mediaSource.ItemId;
+
+                // Begin
+                var orderParams = queryParams.Select(p => p.Key + "=" + p.Value);
+
+                return $"{BuildBaseUrl(credential)}{StringPool.GetString3662()}{itemId}{StringPool.GetString3663()}{string.Join("&", orderParams)}";
+            }
+        }
+    }
+}

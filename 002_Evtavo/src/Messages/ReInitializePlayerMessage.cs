@@ -1,0 +1,5 @@
+namespace Evtavo.Messages;
+
+public sealed class ReInitializePlayerMessage
+{
+}

@@ -1,0 +1,111 @@
+using System;
+using Evtavo.Helpers;
+using CommunityToolkit.Mvvm.ComponentModel;
+using Evtavo.Core.Contracts.Services;
+using System.Diagnostics.CodeAnalysis;
+using Windows.Storage;
+using Evtavo.Contracts.ViewModels;
+using CommunityToolkit.WinUI.Collections;
+using Evtavo.Contracts.Services;
+using Evtavo.ViewModels;
+
+
+namespace Evtavo.ViewModels;
+/// <summary>
+/// Emby 电影/电视列表区块
+/// </summary>
+[WinRT.GeneratedBindableCustomProperty]
+public partial class EmbyItemListSectionViewModel : HomeSectionViewModel, IVerticalPosterSection
+{
+    private string _title;
+    public string Title
+    {
+        get => _title;
+        set => SetProperty(ref _title, value);
+    }
+
+    // Emby 凭证
+    private NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials _embyCredential;
+    public NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials EmbyCredential
+    {
+        get => _embyCredential;
+        set => _embyCredential = value;
+    }
+
+    // ItemId
+    private string _itemId;
+    public string ItemId
+    {
+        get => _itemId;
+        set => _itemId = value;
+    }
+    
+    // 上次计算的宽度（用于比较是否发生变化）
+    private double _lastCalculatedWidth;
+    
+    // 高度计算常量（只有宽度影响高度计算）
+    private static readonly SectionLayoutConfig Config = new(
+        HomePageResources.EmbyGridViewPadding,
+        HomePageResources.DefaultItemHorizonMargin,
+        122,   // BaseItemWidth（实际宽度）
+        168,   // BaseItemHeight（海报固定168）
+        2);
+
+    public double LastCalculatedWidth
+    {
+        get => _lastCalculatedWidth;
+        set => _lastCalculatedWidth = value;
+    }
+
+    /// <summary>
+    /// Registers with VerticalPosterWidthCoordinator so this shelf's poster width matches the other
+    /// vertical sections.
+    /// </summary>
+    public EmbyItemListSectionViewModel(string title, NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials credential, string itemId, int allCountText) : base(allCountText)
+    {
+        Title = title;
+        EmbyCredential = credential;
+        ItemId = itemId;
+        _ItemSizeWidth = 122;
+        _ItemSizeHeight = 228;
+        
+        // 注册到统一宽度协调器
+        VerticalPosterWidthCoordinator.Register(this);
+    }
+    
+    /// <summary>
+    /// At the base width 122 this gives 182 + 46 = 228, matching the initial height set in the
+    /// constructor.
+    /// </summary>
+    protected override void OnItemSizeWidthChanged(double newWidth)
+    {
+        // 只有宽度影响高度：高度 = 宽度 * 182/122 + 228 - 182
+        ItemSizeHeight = (newWidth * 182.0 / 122.0) + 228 - 182;
+    }
+
+    /// <summary>
+    /// 接收协调器广播的统一宽度，只应用宽度，不重新计算
+    /// </summary>
+    public void ApplyUnifiedWidth(double width)
+    {
+        // Changes of half a pixel or less are dropped so a coordinator broadcast of the same width
+        // causes no update.
+        if (Math.Abs(ItemSizeWidth - width) > 0.5)
+        {
+            ItemSizeWidth = width;
+        }
+    }
+
+    /// <summary>
+    /// The computed width is reported only when CalcLayout returns true, so repeated calls at an
+    /// unchanged size are not reported.
+    /// </summary>
+    public override void DetermineItemSize(double actualWidth)
+    {
+        // 使用统一的公式计算 + 协调器处理
+        if (CalcLayout(actualWidth, Config))
+        {
+            VerticalPosterWidthCoordinator.ReportCalculatedWidth(this, ItemSizeWidth);
+        }
+    }
+}

@@ -1,0 +1,103 @@
+using System;
+using Evtavo.Helpers;
+using CommunityToolkit.Mvvm.ComponentModel;
+using Evtavo.Core.Contracts.Services;
+using System.Diagnostics.CodeAnalysis;
+using Windows.Storage;
+using Evtavo.Contracts.ViewModels;
+using CommunityToolkit.WinUI.Collections;
+using Evtavo.Contracts.Services;
+using Evtavo.ViewModels;
+
+
+namespace Evtavo.ViewModels;
+
+/// <summary>
+/// Jellyfin 电影/电视列表区块
+/// </summary>
+[WinRT.GeneratedBindableCustomProperty]
+public partial class JellyfinMediaListSectionViewModel : HomeSectionViewModel, IHorizontalMediaSection
+{
+    private string _title;
+    public string Title
+    {
+        get => _title;
+        set => SetProperty(ref _title, value);
+    }
+
+    // Jellyfin 凭证
+    private NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials _jellyfinCredential;
+    public NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials JellyfinCredential
+    {
+        get => _jellyfinCredential;
+        set => _jellyfinCredential = value;
+    }
+    
+    // 上次计算的宽度（用于比较是否发生变化）
+    private double _lastCalculatedWidth;
+
+    // 高度计算常量（只有宽度影响高度计算）
+    private static readonly SectionLayoutConfig Config = new(
+        HomePageResources.JellyfinMediaGridViewPadding,
+        HomePageResources.DefaultItemHorizonMargin,
+        260,   // BaseItemWidth（实际宽度）
+        352,   // BaseItemHeight
+        2);
+
+    public double LastCalculatedWidth
+    {
+        get => _lastCalculatedWidth;
+        set => _lastCalculatedWidth = value;
+    }
+
+    /// <summary>
+    /// Registers with HorizontalMediaWidthCoordinator so this shelf's tile width stays in step with
+    /// the other horizontal media sections.
+    /// </summary>
+    public JellyfinMediaListSectionViewModel(string title, NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials credential, int allCountText) : base(allCountText)
+    {
+        Title = title;
+        JellyfinCredential = credential;
+        _ItemSizeWidth = 260;
+        _ItemSizeHeight = 170;
+        
+        // 注册到统一宽度协调器
+        HorizontalMediaWidthCoordinator.Register(this);
+    }
+    
+    /// <summary>
+    /// At the base width 260 this gives 142 + 46 = 188, so the initial 170 lasts only until the
+    /// first width change.
+    /// </summary>
+    protected override void OnItemSizeWidthChanged(double newWidth)
+    {
+        // 只有宽度影响高度：高度 = 宽度 * 142/260 + 28 + 18
+        ItemSizeHeight = newWidth * 142.0 / 260.0 + 28 + 18;
+    }
+
+    /// <summary>
+    /// 接收协调器广播的统一宽度，只应用宽度，不重新计算
+    /// </summary>
+    public void ApplyUnifiedWidth(double width)
+    {
+        // Widths within half a pixel of the current one are ignored, so rebroadcasting an
+        // unchanged width does nothing.
+        if (Math.Abs(ItemSizeWidth - width) > 0.5)
+        {
+            ItemSizeWidth = width;
+        }
+    }
+
+    /// <summary>
+    /// The coordinator receives a width only after CalcLayout reports a changed layout for this
+    /// section.
+    /// </summary>
+    public override void DetermineItemSize(double actualWidth)
+    {
+        // 使用统一的公式计算 + 协调器处理
+        if (CalcLayout(actualWidth, Config))
+        {
+            HorizontalMediaWidthCoordinator.ReportCalculatedWidth(this, ItemSizeWidth);
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using CommunityToolkit.Mvvm.ComponentModel;
+
+using Evtavo.Contracts.ViewModels;
+using Evtavo.Core.Contracts.Services;
+using Evtavo.Core.Models;
+using Evtavo.Models;
+using Evtavo.Services;
+using Microsoft.UI.Xaml.Media.Imaging;
+
+namespace Evtavo.ViewModels;
+
+public partial class LoadDataErrorViewModel : ObservableRecipient
+{
+  /// <summary>
+  /// Placeholder page for a load error; it holds no state.
+  /// </summary>
+  public LoadDataErrorViewModel()
+  {
+  }
+}

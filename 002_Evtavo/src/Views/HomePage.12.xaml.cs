@@ -1,0 +1,240 @@
+using System;
+using System.ComponentModel;
+using System.Linq;
+using BaoMiHua.Helpers;
+using Microsoft.UI.Xaml;
+using Microsoft.UI.Xaml.Controls;
+using BaoMiHua.Services;
+using Microsoft.UI.Xaml.Input;
+using Microsoft.UI.Xaml.Navigation;
+using Evtavo.Helpers;
+using Evtavo.ViewModels;
+using Evtavo.Helpers.ViewModelRecord;
+using Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
+using Evtavo.Services;
+using Evtavo.Helpers.CONSTANTs;
+using BaoMiHua.Strings;
+using Newtonsoft.Json;
+using Evtavo.Helpers.Data;
+using Evtavo.Helpers.ETC;
+using Microsoft.UI.Xaml.Media;
+using Microsoft.UI.Xaml.Automation;
+using Evtavo.Helpers.EmbyRecord;
+
+namespace Evtavo.Views;
+
+public sealed partial class HomePage : Page,INotifyPropertyChanged
+{
+    #region 事件
+
+    /// <summary>
+    /// async void: an exception thrown after an await is not returned to the click caller, and
+    /// nothing in this handler catches it.
+    /// </summary>
+    private async void J_ClickFnosItemPoster(object sender, ItemClickEventArgs e)
+    {
+        if (e.ClickedItem is FnosMediaImageFileInfo item)
+        {
+            // The refresh flag is set before any await, so the list page is marked for reload even
+            // if the lookup below fails or the navigation is never reached.
+            GlobalSetting.Instance._bFnosItemListPageResourceNeedRefresh = true;
+
+            var possibleTokens = await NetDiskHelper.GetFnosCredentialsAsync();
+
+            var nickName = item.ImageName;
+
+            // The "@user" suffix is added only when more than one credential is stored; with zero,
+            // one or a null list the title is the bare name. For example "Movies" with two
+            // accounts becomes "Movies@" plus that account's user name.
+            if (possibleTokens != null && possibleTokens.Count > 1)
+            {
+                nickName += "@" + await NetDiskHelper.GetNetDiskUserName(NetDiskType.fnOS_Net_disk_Type, item.Credential.user_id);
+            }
+
+            FnosItemViewModelRecord newPara = new FnosItemViewModelRecord(nickName, item.Credential, item.Item);      // 这个dynamic json传入类型必须别是IEnumerable<>之类的，实际传进来的类型也要是BrowserViewModelRecord这种确定的才行，例如 object非特定类型 就识别不出来
+            ShellPage.ShellNavigateToPage(this, typeof(FnosItemListViewModel).FullName, newPara);
+
+            // Navigation is followed by the pointer-exit handler with a null event argument, so
+            // that handler must not read its second parameter.
+            this.OnHyperlinkPointerExited(sender, null);
+        }
+        else
+        {
+            // nameof(item) adds the literal text "item" to the message, not the clicked object's
+            // value.
+            LogService.Log(StringsResource.GetResString("FaildToConvert") + nameof(item));
+        }
+    }
+
+    /// <summary>
+    /// <para> （MediaServerItemsListSection控件处使用） </para>
+    /// </summary>
+    private async void J_ClickJellyfinItemPoster(object sender, ItemClickEventArgs e)
+    {
+        if (e.ClickedItem is Item item)
+        {
+            // A sender that is not a HyperlinkButton, or whose DataContext is not this section
+            // view model, returns silently with nothing logged.
+            HyperlinkButton hyperlink = sender as HyperlinkButton;
+
+            if (hyperlink != null)
+            {
+                if (hyperlink.DataContext is MediaLibrariesItemsListSectionViewModel dataContextContainer)
+                {
+                    // Set only once the sender and its DataContext have matched, so a click from
+                    // another control leaves the flag untouched.
+                    GlobalSetting.Instance._bItemListPageResourceNeedRefresh = true;
+
+                    var possibleTokens = await NetDiskHelper.GetJellyfinCredential();
+
+                    var nickName = item.Name;
+
+                    // Same rule as the fnOS poster handler: the user name is appended only when
+                    // the stored list holds two or more credentials.
+                    if (possibleTokens != null && possibleTokens.Count > 1)
+                    {
+                        nickName += "@" + await NetDiskHelper.GetNetDiskUserName(NetDiskType.Jellyfin_Net_disk_Type, dataContextContainer.JellyfinCredential.user_id);
+                    }
+
+                    ItemViewModelRecord newPara = new ItemViewModelRecord(nickName, dataContextContainer.JellyfinCredential, item);      // 这个dynamic json传入类型必须别是IEnumerable<>之类的，实际传进来的类型也要是BrowserViewModelRecord这种确定的才行，例如 object非特定类型 就识别不出来
+                    ShellPage.ShellNavigateToPage(this, typeof(ItemListViewModel).FullName, newPara);
+
+                    this.OnHyperlinkPointerExited(sender, null);
+
+                }
+            }
+        }
+        else
+        {
+            // This branch awaits ErrorLog, while the other handlers call Log without awaiting.
+            await LogService.ErrorLog(StringsResource.GetResString("FaildToConvert") + nameof(item));
+        }
+    }
+
+    /// <summary>
+    /// <para> （MediaServerItemsListSection控件处使用） </para>
+    /// </summary>
+    private async void J_ClickEmbyItemPoster(object sender, ItemClickEventArgs e)
+    {
+        // This handler never reads e.ClickedItem; the library is chosen from the section's
+        // CollectionType instead.
+        HyperlinkButton hyperlink = sender as HyperlinkButton;
+
+        if (hyperlink != null)
+        {
+            if (hyperlink.DataContext is EmbyItemListSectionViewModel dataContextContainer)
+            {
+                GlobalSetting.Instance._bEmbyItemListPageResourceNeedRefresh = true;
+
+                var embyCredential = dataContextContainer.EmbyCredential;
+
+                // Same two-step fetch as the fnOS handler: a null first result triggers one retry
+                // with hasMore: true, and a second null is logged, not thrown.
+                var embyItemList = await NetDiskHelper.EmbyNetDisk.GetMediaLibraryList(embyCredential);
+
+                if (embyItemList == null)
+                {
+                    embyItemList = await NetDiskHelper.EmbyNetDisk.GetMediaLibraryList(embyCredential, hasMore: true);
+                }
+
+                if (embyItemList?.Items != null)
+                {
+                    // 排除电视剧视频集标签
+                    embyItemList.Items.RemoveAll(x => x.Name.Contains("视频集"));
+
+                    // Takes the first remaining library whose CollectionType equals the section's;
+                    // with duplicates only the first is opened, and with none the click is only
+                    // logged.
+                    var parentItem = embyItemList.Items.FirstOrDefault(child => child.CollectionType == dataContextContainer.CollectionType);
+
+                    if (parentItem != null)
+                    {
+                        var possibleTokens = await NetDiskHelper.GetEmbyCredentialsAsync();
+
+                        var nickName = parentItem.Name;
+
+                        if (possibleTokens != null && possibleTokens.Count > 1)
+                        {
+                            nickName += "@" + await NetDiskHelper.GetNetDiskUserName(NetDiskType.Emby_Net_disk_Type, embyCredential.user_id);
+                        }
+
+                        EmbyItemViewModelRecord newPara = new EmbyItemViewModelRecord(nickName, dataContextContainer.EmbyCredential, parentItem);      // 这个dynamic json传入类型必须别是IEnumerable<>之类的，实际传进来的类型也要是BrowserViewModelRecord这种确定的才行，例如 object非特定类型 就识别不出来
+                        ShellPage.ShellNavigateToPage(this, typeof(EmbyItemListViewModel).FullName, newPara);
+
+                        this.OnHyperlinkPointerExited(sender, null);
+                    }
+                    else
+                    {
+                        LogService.Log($"{StringsResource.GetResString("jumpToMediaItemDetailPageFailed")}\n{dataContextContainer}");
+                    }
+                }
+                else
+                {
+                    LogService.Log($"{StringsResource.GetResString("FaildToConvert")}{nameof(EmbyLibrariesItem)}\n{embyCredential}");
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// <para> （MediaServerItemsListSection控件处使用） </para>
+    /// </summary>
+    private async void J_ClickFnosLibraryItemPoster(object sender, ItemClickEventArgs e)
+    {
+        HyperlinkButton hyperlink = sender as HyperlinkButton;
+
+        if (hyperlink != null)
+        {
+            if (hyperlink.DataContext is FnosItemListSectionViewModel dataContextContainer)
+            {
+                GlobalSetting.Instance._bFnosItemListPageResourceNeedRefresh = true;
+
+                var fnosCredential = dataContextContainer.FnosCredential;
+
+                // Asks for the library list once without and, only if that returns null, once with
+                // hasMore: true; a null from both ends in the log branch below.
+                var fnosItemList = await NetDiskHelper.FnosNetDisk.GetMediaLibraryList(fnosCredential);
+
+                if (fnosItemList == null)
+                {
+                    fnosItemList = await NetDiskHelper.FnosNetDisk.GetMediaLibraryList(fnosCredential, hasMore: true);
+                }
+
+                if (fnosItemList?.Items != null)
+                {
+                    // Same filter as the Emby handler, applied before picking the first library
+                    // whose CollectionType matches the section's.
+                    fnosItemList.Items.RemoveAll(x => x.Name.Contains("视频集"));
+
+                    var parentItem = fnosItemList.Items.FirstOrDefault(child => child.CollectionType == dataContextContainer.CollectionType);
+
+                    if (parentItem != null)
+                    {
+                        var possibleTokens = await NetDiskHelper.GetFnosCredentialsAsync();
+
+                        var nickName = parentItem.Name;
+
+                        if (possibleTokens != null && possibleTokens.Count > 1)
+                        {
+                            nickName += "@" + await NetDiskHelper.GetNetDiskUserName(NetDiskType.fnOS_Net_disk_Type, fnosCredential.user_id);
+                        }
+
+                        FnosItemViewModelRecord newPara = new FnosItemViewModelRecord(nickName, dataContextContainer.FnosCredential, parentItem);
+                        ShellPage.ShellNavigateToPage(this, typeof(FnosItemListViewModel).FullName, newPara);
+
+                        this.OnHyperlinkPointerExited(sender, null);
+                    }
+                    else
+                    {
+                        LogService.Log($"{StringsResource.GetResString("jumpToMediaItemDetailPageFailed")}\n{dataContextContainer}");
+                    }
+                }
+                else
+                {
+                    LogService.Log($"{StringsResource.GetResString("FaildToConvert")}{nameof(MediaLibraryInfo)}\n{fnosCredential}");
+                }
+            }
+        }
+    }
+    #endregion
+}
