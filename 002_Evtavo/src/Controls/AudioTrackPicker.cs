@@ -1,7 +1,6 @@
 namespace Evtavo.Controls;
 
 [global::WinRT.WinRTRuntimeClassName("Microsoft.UI.Xaml.IUIElementOverrides")]
-[global::WinRT.WinRTExposedType(typeof(global::XamlBindings.UIElementExposedType))]
 public sealed class AudioTrackPicker : global::Microsoft.UI.Xaml.Controls.UserControl, global::Microsoft.UI.Xaml.Markup.IComponentConnector
 {
     
@@ -164,7 +163,6 @@ public sealed class AudioTrackPicker : global::Microsoft.UI.Xaml.Controls.UserCo
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.UI.Xaml.Markup.Compiler", " 3.0.0.2602")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::WinRT.WinRTRuntimeClassName("Microsoft.UI.Xaml.Markup.IComponentConnector")]
-    [global::WinRT.WinRTExposedType(typeof(global::XamlBindings.ComponentConnectorExposedType))]
     private class ListViewBinder : global::Microsoft.UI.Xaml.Markup.IComponentConnector, AudioTrackPicker.IPickerBinding
     {
         /// <summary>

@@ -9,13 +9,11 @@ using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media.Imaging;
 using QRCoder;
 using System.Threading;
-using Evtavo.Helpers.NtHelperRecord;
+using static Evtavo.Helpers.NtHelperRecord;
 using System.IO;
 using static Evtavo.Helpers.NetDiskHelper;
 using System.Threading.Tasks;
 using static Evtavo.ViewModels.MyNetDiskViewModel;
-using Evtavo.Helpers.NetDisk;
-using Evtavo.Helpers.NetDisk.AliYunPan.Entity;
 
 namespace Evtavo.Controls;
 

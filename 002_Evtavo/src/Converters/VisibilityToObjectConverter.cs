@@ -5,7 +5,6 @@ namespace Evtavo.Converters;
 /// 可见性打开时返回 TrueValue，关闭时返回 FalseValue。
 /// </summary>
 [WinRT.WinRTRuntimeClassName("Microsoft.UI.Xaml.Data.IValueConverter")]
-[WinRT.WinRTExposedType(typeof(global::XamlBindings.ValueConverterExposedType))]
 public class VisibilityToObjectConverter : global::Microsoft.UI.Xaml.DependencyObject, global::Microsoft.UI.Xaml.Data.IValueConverter
 {
     /// <summary>

@@ -1,4 +1,3 @@
-using BaoMiHua.Core.Utils;
 
 namespace Evtavo.Helpers
 {

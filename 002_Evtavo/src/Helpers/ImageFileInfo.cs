@@ -1,11 +1,10 @@
-using Evtavo.Converters.Extra.Models.Common;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Evtavo.Services;
 using Microsoft.UI.Dispatching;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media.Imaging;
-using NtHelperRecord;
+using static Evtavo.Helpers.NtHelperRecord;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,4 +1,3 @@
-using BaoMiHua.Core.Utils;
 
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Media;

@@ -1,17 +1,17 @@
 using System.Collections.Generic;
-using NtHelperRecord;
+using static Evtavo.Helpers.NtHelperRecord;
 using Evtavo.Services;
 using System.Net.Http;
 using System.Web;
 using System.Text.Json;
-using static NtHelperRecord.GetDriveAllTokens_RES;
+using static Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
 using System.Linq;
 using Evtavo.ViewModels;
 using XamlBindings;
 
 namespace Evtavo.Helpers
 {
-    using static EmbyRecord;
+    using static Evtavo.Helpers.EmbyRecord;
 
     public partial class NetDiskHelper
     {

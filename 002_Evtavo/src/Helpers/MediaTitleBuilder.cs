@@ -1,4 +1,3 @@
-using Evtavo.Services.Interface;
 using System.Text;
 
 namespace Evtavo.Helpers;

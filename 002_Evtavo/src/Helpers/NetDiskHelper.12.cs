@@ -19,15 +19,13 @@ using static Evtavo.Services.LocalMedia;
 using static Evtavo.Services.NtHttpService;
 using static Evtavo.Models.PlayRelatedInfo;
 using static Evtavo.Services.M139ApiClient;
-using static Evtavo.EmbyRecord;
-using Evtavo.Models.NetDiskInfo;
-using static Evtavo.NtHelperRecord.GetDriveAllTokens_RES;
+using static Evtavo.Helpers.EmbyRecord;
+using static Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
 using xx = Resources.StringPool;
 using System.Text;
 using static Evtavo.Services.WebDevApiClient;
 using static Evtavo.Services.PathService;
-using static Evtavo.NtHelperRecord;
-using Evtavo.Core.Login;
+using static Evtavo.Helpers.NtHelperRecord;
 using static Evtavo.Services.LogService;
 
 namespace Evtavo.Helpers;

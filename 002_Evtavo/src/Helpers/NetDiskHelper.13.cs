@@ -1,8 +1,7 @@
-using Emby;
-using EmbyRecord;
+using static Evtavo.Helpers.EmbyRecord;
 using Evtavo.Services;
 using Evtavo.Utils;
-using NtHelperRecord;
+using static Evtavo.Helpers.NtHelperRecord;
 using App.Callbacks;
 using System;
 using System.Collections.Generic;

@@ -6,11 +6,9 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading;
 using System.Threading.Tasks;
-using NorraBex;
-using EmbyRecord;
-using Evtavo.Helpers.Resources;
+using static Evtavo.Helpers.EmbyRecord;
 using Evtavo.Services;
-using static NtHelperRecord.GetDriveAllTokens_RES;
+using static Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
 using App.Callbacks;
 
 namespace Evtavo.Helpers

@@ -1,6 +1,6 @@
-using EmbyRecord;
+using static Evtavo.Helpers.EmbyRecord;
 using Evtavo.Services;
-using NtHelperRecord;
+using static Evtavo.Helpers.NtHelperRecord;
 using Resources;
 using System;
 using System.Collections.Generic;

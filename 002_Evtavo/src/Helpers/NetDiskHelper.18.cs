@@ -1,14 +1,10 @@
 using Evtavo.Helpers;
 using Evtavo.Converters.Extra;
-using Evtavo.Models.FileDrive;
-using Evtavo.Models.FileDrive.DERecord;
-using Evtavo.Models.Settings;
 using Evtavo.Services;
 using Evtavo.ViewModels;
 
 using System.Net;
 using System.Security.Cryptography;
-using Evtavo.Models.AliyunPan;
 using XamlBindings;
 using static Evtavo.Helpers.AliyunpanHelper;
 using static Evtavo.Services.NetworkService;

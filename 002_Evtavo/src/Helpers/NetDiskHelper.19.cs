@@ -1,7 +1,6 @@
-using BaoMiHua.Core;
 using Evtavo.Services;
-using EmbyRecord;
-using NtHelperRecord;
+using static Evtavo.Helpers.EmbyRecord;
+using static Evtavo.Helpers.NtHelperRecord;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;

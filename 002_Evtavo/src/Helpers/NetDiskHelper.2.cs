@@ -11,7 +11,7 @@ using Evtavo.Converters.Extra;
 using Evtavo.Core.Helpers;
 using Evtavo.Services;
 using Evtavo.ViewModels;
-using NtHelperRecord;
+using static Evtavo.Helpers.NtHelperRecord;
 using Resources;
 
 

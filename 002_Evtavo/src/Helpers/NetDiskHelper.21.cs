@@ -6,7 +6,6 @@ using System.Text;
 using System.Text.Json;
 using Evtavo.Converters.Extra;
 using Evtavo.Core.Helpers;
-using Evtavo.PlayerHelpers;
 using Evtavo.Services;
 using Evtavo.ViewModels;
 using Microsoft.Windows.AppNotifications;

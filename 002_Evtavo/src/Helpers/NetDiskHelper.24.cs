@@ -4,8 +4,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
-using BaoMiHua.Core.Models;
-using BaoMiHua.Core.Services.Path;
 using Evtavo.Converters.Extra;
 using Evtavo.Services;
 using Evtavo.ViewModels;

@@ -8,7 +8,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Evtavo.Services;
 using Evtavo.Controls;
-using NtHelperRecord;
+using static Evtavo.Helpers.NtHelperRecord;
 using StringPool = Resources.StringPool;
 
 namespace Evtavo.Helpers;

@@ -1,4 +1,3 @@
-using NorraBex.Helpers;
 using Resources;
 using System;
 using System.Collections.Concurrent;

@@ -1,6 +1,5 @@
 using CommunityToolkit.WinUI;
 using Evtavo.Core;
-using Evtavo.Extensions;
 using Evtavo.Services;
 using Evtavo.ViewModels;
 using System;

@@ -4,10 +4,10 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
-using EmbyRecord;
-using NtHelperRecord;
+using static Evtavo.Helpers.EmbyRecord;
+using static Evtavo.Helpers.NtHelperRecord;
 using Resources;
-using static NtHelperRecord.GetDriveAllTokens_RES;
+using static Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
 
 namespace Evtavo.Helpers
 {

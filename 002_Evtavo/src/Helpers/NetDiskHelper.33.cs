@@ -1,8 +1,8 @@
-using EmbyRecord;
+using static Evtavo.Helpers.EmbyRecord;
 using Evtavo.Core;
 using Evtavo.Services;
 using Newtonsoft.Json;
-using NtHelperRecord;
+using static Evtavo.Helpers.NtHelperRecord;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,7 @@ using System;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.IO;
-using NtHelperRecord;
+using static Evtavo.Helpers.NtHelperRecord;
 using System.Linq;
 using System.Reflection.Metadata.Ecma335;
 using Evtavo.Converters.Extra;

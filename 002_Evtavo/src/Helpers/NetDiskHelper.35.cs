@@ -10,7 +10,6 @@ using Microsoft.UI.Xaml;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.WinUI.Converters;
 using Evtavo.Models;
-using Evtavo.NtBackend;
 using Evtavo.ViewModels;
 using Evtavo.Services;
 using XamlBindings;

@@ -1,11 +1,5 @@
-using BaoMiHua.Core.Constants;  
-using BaoMiHua.Core.Interfaces;  
-using BaoMiHua.Core.Services;  
-using BaoMiHua.Core.YSKernel;  
-using Evtavo.Extensions;  
 using Evtavo.Models;  
 using Evtavo.Services;  
-using Evtavo.Services.Contracts;  
 using Evtavo.ViewModels;  
 using Microsoft.Extensions.Logging;  
 using Newtonsoft.Json;  

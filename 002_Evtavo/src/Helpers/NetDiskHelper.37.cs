@@ -10,7 +10,7 @@ using System.Net.Http;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using static NtHelperRecord;
+using static Evtavo.Helpers.NtHelperRecord;
 
 namespace Evtavo.Helpers
 {

@@ -9,7 +9,6 @@ using System.Web;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Resources;
-using WebDAVClient;
 
 
 namespace Evtavo.Helpers

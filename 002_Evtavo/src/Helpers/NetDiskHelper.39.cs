@@ -1,4 +1,4 @@
-using NtHelperRecord;
+using static Evtavo.Helpers.NtHelperRecord;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using Evtavo.Services;

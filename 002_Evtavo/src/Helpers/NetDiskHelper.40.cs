@@ -3,8 +3,6 @@ using System.Collections.Concurrent;
 using System.Security.Cryptography;
 using System.Web;
 using Microsoft.UI.Xaml;
-using NorraBex;
-using NorraBex.Services;
 using CommunityToolkit.Mvvm.Input;
 using Evtavo.Core.Helpers;
 using static Evtavo.Helpers.NtHelperRecord;

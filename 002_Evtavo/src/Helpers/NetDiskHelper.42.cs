@@ -9,8 +9,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
-using WebDAVClient;
-using WebDAVClient.Model;
 using SystemPath = System.IO.Path;
 
 namespace Evtavo.Helpers;

@@ -6,7 +6,7 @@ using System.Net.Http.Headers;
 using System.Threading;
 using System.Threading.Tasks;
 using Evtavo.Core.Models;
-using NtHelperRecord;
+using static Evtavo.Helpers.NtHelperRecord;
 using Evtavo.Services;
 using App.Callbacks;
 using Resources;

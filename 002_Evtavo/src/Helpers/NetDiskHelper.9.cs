@@ -1,4 +1,4 @@
-using NtHelperRecord;
+using static Evtavo.Helpers.NtHelperRecord;
 using System;
 using System.Collections.Generic;
 using System.IO;

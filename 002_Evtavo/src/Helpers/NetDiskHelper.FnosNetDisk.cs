@@ -1,7 +1,7 @@
 using CommunityToolkit.Diagnostics;
-using EmbyRecord;
+using static Evtavo.Helpers.EmbyRecord;
 using Microsoft.Windows.ApplicationModel.Resources;
-using NtHelperRecord;
+using static Evtavo.Helpers.NtHelperRecord;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +11,7 @@ using System.Net.Http.Headers;
 using System.Threading;
 using System.Threading.Tasks;
 using Evtavo.Services;
-using static NtHelperRecord.GetDriveAllTokens_RES;
+using static Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
 
 namespace Evtavo.Helpers;
 

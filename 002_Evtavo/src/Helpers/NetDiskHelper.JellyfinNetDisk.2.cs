@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
-using NtHelperRecord;
-using static NtHelperRecord.GetDriveAllTokens_RES;
+using static Evtavo.Helpers.NtHelperRecord;
+using static Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
 using Evtavo.Services;
 using Newtonsoft.Json;
-using EmbyRecord;
+using static Evtavo.Helpers.EmbyRecord;
 using NtHelper = NtHelperRecord.NtHelper;
 using System.Linq;
-using static NtHelperRecord.NetApi;
+using static Evtavo.Helpers.NtHelperRecord.NetApi;
 using Jellyfin_credentials = NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials;
 using cnDic = Resources.StringPool;
 

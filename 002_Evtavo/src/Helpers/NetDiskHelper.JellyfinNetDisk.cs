@@ -1,5 +1,3 @@
-using NorraBex.Interface;
-using Evtavo.Requests;
 using Evtavo.Services;
 using Evtavo.ViewModels;
 using Evtavo.Models;

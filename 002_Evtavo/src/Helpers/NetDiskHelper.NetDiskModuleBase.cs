@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Evtavo.Models;
 using Evtavo.Services;
-using Evtavo.Services.Request;
 using static netdisk;
 
 namespace Evtavo.Helpers

@@ -3,8 +3,6 @@ using Resources;
 using System;
 using CommunityToolkit.Mvvm.Input;
 using Evtavo.Services;
-using Evtavo.Services.Contracts;
-using Evtavo.Services.Implementation;
 using Microsoft.Extensions.DependencyInjection;
 using System.Linq;
 using System.Collections.Generic;
@@ -19,7 +17,6 @@ using System.Runtime.CompilerServices;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
 using Evtavo.ViewModels;
-using NorraBex;
 
 namespace Evtavo.Helpers
 {

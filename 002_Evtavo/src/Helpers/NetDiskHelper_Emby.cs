@@ -1,5 +1,3 @@
-using BaoMiHuaCore.Data;
-using Evtavo.Common;
 using Evtavo.Core.Helpers;
 using Evtavo.Services;
 using Microsoft.Windows.ApplicationModel.Resources;

@@ -10,7 +10,6 @@ using WinUIEx;
 using System.Runtime.InteropServices;
 using Windows.Graphics;
 using Windows.UI;
-using WinUIEx.Messaging;
 using WinRT.Interop;
 
 namespace Evtavo.Helpers

@@ -1,7 +1,5 @@
 using App.Callbacks;
-using Evtavo.Container.IServices.Core;
 using Evtavo.Core;
-using Evtavo.Models.Pages;
 using Evtavo.Services;
 using System;
 using System.Collections.Generic;

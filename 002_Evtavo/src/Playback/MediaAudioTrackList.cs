@@ -3,16 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using App.Callbacks;
 using CommunityToolkit.Mvvm.Messaging;
-using Evtavo.Constants.MessageToken;
+using static Evtavo.Constants.MessageToken;
 using Evtavo.Controls.Managers;
 using Evtavo.Enums;
 using Evtavo.Messages;
-using Evtavo.Models.Net;
 using Evtavo.Services;
-using VLC.WinUI.Net;
-using WinUI.Controls.SDK.Models.Media;
-using WinUI.Controls.SDK.Playback;
-using WinUI.Controls.SDK.Playback.MediaTrack;
 
 namespace Evtavo.Playback
 {

@@ -3,7 +3,6 @@ namespace Evtavo.Playback;
 /// <summary>
 ///     Represents a subtitle track for media playback
 /// </summary>
-[WinRT.WinRTExposedType(typeof(XamlBindings.MediaTrackExposedType))]
 public class MediaSubtitleTrack : MediaTrackBase
 {
     #region Fields

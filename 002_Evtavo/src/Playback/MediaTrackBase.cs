@@ -7,7 +7,6 @@ namespace Evtavo.Playback;
 ///     Base class for media tracks, implements the Windows.Media.Core.IMediaTrack interface
 ///     Provides common base functionality for audio, video, and subtitle track classes
 /// </summary>
-[WinRT.WinRTExposedType(typeof(XamlBindings.MediaTrackExposedType))]
 public class MediaTrackBase : IMediaTrack
 {
     #region Fields

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Text.Json;
 using Microsoft.Win32.SafeHandles;
-using BaoMiHua.Contracts.Services;
 
 namespace Evtavo.Services;
 

@@ -1,6 +1,6 @@
 using Evtavo.Contracts.Services;
 using Evtavo.Helpers;
-using Evtavo.Helpers.NtHelperRecord;
+using static Evtavo.Helpers.NtHelperRecord;
 using SharpCompress.Archives;
 using SharpCompress.Common;
 using System.Security.Cryptography;

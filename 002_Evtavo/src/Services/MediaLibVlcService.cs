@@ -2,7 +2,6 @@ using LibVLCSharp.Shared;
 using System;
 using System.Collections.Generic;
 using Evtavo.Playback;
-using Evtavo.Views.Controls;
 using Evtavo.Helpers;
 
 namespace Evtavo.Services

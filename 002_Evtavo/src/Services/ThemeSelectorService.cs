@@ -6,7 +6,6 @@ using Evtavo.Contracts.Services;
 using Evtavo.Views;
 
 
-using NorraBex.Core;
 using Microsoft.UI.Windowing;
 
 namespace Evtavo.Services;

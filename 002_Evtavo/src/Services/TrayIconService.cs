@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using Evtavo.Helpers;
-using H.NotifyIcon;
-using H.NotifyIcon.Core;
 using Microsoft.UI.Dispatching;
 using Microsoft.UI.Xaml;
 using CommunityToolkit.Mvvm.Input;

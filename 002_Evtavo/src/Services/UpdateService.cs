@@ -1,11 +1,9 @@
-using Evtavo.Dialogs;
 using Evtavo.Helpers;
 using Evtavo.Views;
 using Microsoft.UI.Dispatching;
 
 using static Evtavo.Helpers.NtHelperRecord;
 using static Evtavo.Services.UpdateService;
-using NorraBex.Core;
 
 
 namespace Evtavo.Services;

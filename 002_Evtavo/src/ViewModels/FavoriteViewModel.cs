@@ -1,6 +1,4 @@
 using CommunityToolkit.Mvvm.ComponentModel;
-using EmbySDK.Model.Library;
-using EmbySDK.Services;
 using Evtavo.Contracts.ViewModels;
 using Evtavo.Services;
 using Microsoft.UI.Xaml.Controls;

@@ -6,7 +6,7 @@ using CommunityToolkit.Mvvm.Messaging;
 using Evtavo.Contracts.Services;
 using Evtavo.Contracts.ViewModels;
 using Evtavo.Helpers;
-using Evtavo.Helpers.NetDiskHelper;
+using static Evtavo.Helpers.NetDiskHelper;
 using Evtavo.Messages;
 using Evtavo.Services;
 using WinUIEx;

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Evtavo.Contracts.ViewModels;
-using Evtavo.Contracts;
 using Evtavo.Core.Contracts.Services;
 using Microsoft.UI.Xaml;
 using Evtavo.Helpers;

@@ -8,7 +8,6 @@ using Evtavo.Core.Contracts.Services;
 using Evtavo.Core.Helpers;
 using Evtavo.Core.Models;
 using Evtavo.Core.Services;
-using Evtavo.Extensions;
 using Evtavo.Helpers;
 using Evtavo.Messages;
 using Evtavo.Models;

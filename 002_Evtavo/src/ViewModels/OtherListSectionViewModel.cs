@@ -4,7 +4,6 @@ using Evtavo.Core.Contracts.Services;
 using System.Diagnostics.CodeAnalysis;
 using Windows.Storage;
 using Evtavo.Contracts.ViewModels;
-using CommunityToolkit.WinUI.Collections;
 using Evtavo.Contracts.Services;
 using Evtavo.ViewModels;
 

@@ -2,21 +2,14 @@ using System.Diagnostics.CodeAnalysis;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Messaging;
 using Evtavo.Contracts.ViewModels;
-using Evtavo.Core.Brain;
-using Evtavo.Core.Contracts.ViewModels;
 using Evtavo.Core.Helpers;
 using Evtavo.Services;
 using Evtavo.Models;
-using Evtavo.Desktop.Dialogs;
 using Microsoft.UI.Dispatching;
 using Microsoft.UI.Xaml.Media.Animation;
-using Evtavo.Models.ResultJson.Drive;
 using Evtavo.Contracts.Services;
 using Evtavo.Messages;
 using Evtavo.Helpers;
-using Evtavo.Messages.Home;
-using Evtavo.Core.Helpers.VideoPlayXml;
-using Evtavo.Core.Models.Addon;
 
 namespace Evtavo.ViewModels;
 

@@ -7,7 +7,6 @@ using Evtavo.Helpers;
 using Evtavo.Messages;
 using Evtavo.Models;
 using Evtavo.Services;
-using Evtavo.Services.UIService;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;

@@ -1,9 +1,8 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Messaging;
 using Evtavo.Contracts.ViewModels;
-using Evtavo.Dialogs;
 using Evtavo.Helpers;
-using Evtavo.Helpers.NetDiskHelper;
+using static Evtavo.Helpers.NetDiskHelper;
 using Evtavo.Messages;
 using Evtavo.Services;
 using Sentry;

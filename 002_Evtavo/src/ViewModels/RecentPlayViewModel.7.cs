@@ -3,8 +3,6 @@ using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using Evtavo.Contracts.ViewModels;
 using Evtavo.Core.Contracts.Services;
-using Evtavo.Core.Contracts.ViewModels;
-using Evtavo.Extensions;
 using Evtavo.Helpers;
 using Evtavo.Messages;
 using Evtavo.Services;

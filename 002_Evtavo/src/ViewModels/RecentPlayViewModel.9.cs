@@ -9,7 +9,6 @@ using Evtavo.Core.Services.LocalStorageService;
 using Evtavo.Helpers;
 using Evtavo.Messages;
 using Evtavo.Models;
-using Evtavo.Navigation;
 using System.Threading.Tasks;
 using Evtavo.Services;
 using Microsoft.UI.Xaml.Controls;

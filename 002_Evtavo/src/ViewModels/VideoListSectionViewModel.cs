@@ -6,7 +6,6 @@ using System.Diagnostics.CodeAnalysis;
 using Windows.Storage;
 using System.Windows.Input;
 using Evtavo.Contracts.ViewModels;
-using CommunityToolkit.WinUI.Collections;
 using Evtavo.Contracts.Services;
 using Evtavo.ViewModels;
 

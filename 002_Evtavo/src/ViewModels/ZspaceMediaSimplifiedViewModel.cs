@@ -5,7 +5,6 @@ using Evtavo.Helpers;
 using System.Collections.Concurrent;
 using System.Collections.ObjectModel;
 using System.Text.Json;
-using ZspaceLib;
 namespace Evtavo.ViewModels;
 
 public partial class ZspaceMediaSimplifiedViewModel : ObservableRecipient, INavigationApiCall

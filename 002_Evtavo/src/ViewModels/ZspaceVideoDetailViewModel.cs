@@ -6,7 +6,6 @@ using Evtavo.Messages;
 using Evtavo.Services;
 using System.Text.Json;
 using Windows.Graphics;
-using ZspaceLib;
 
 namespace Evtavo.ViewModels;
 

@@ -1,18 +1,6 @@
 using CommunityToolkit.Mvvm.Input;
-using Evtavo.Features.SharedShell.Services;
-using Evtavo.Features.VideoDetail.ReadModels;
-using Evtavo.Features.VideoDetail.Support;
-using Evtavo.Features.SearchCore.Models;
-using Evtavo.Features.PersonalMediaLibrary.ReadModels;
-using Evtavo.DataModels;
 using Evtavo.Helpers;
-using Evtavo.Helpers.Base62;
-using Evtavo.Helpers.Message;
-using Evtavo.Helpers.ViewModel;
-using Evtavo.Helpers.ViewModel.ApiResponseModel;
-using Evtavo.Services.Emby;
 using Evtavo.ViewModels;
-using Evtavo.Views.NtViews;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
@@ -23,7 +11,6 @@ using System.Text.Json;
 using Windows.ApplicationModel.DataTransfer;
 using Windows.System;
 using CommunityToolkit.WinUI;
-using Evtavo.Helpers.Emby;
 using static Evtavo.Helpers.NtHelper;
 using Microsoft.UI.Xaml.Media;
 

@@ -1,13 +1,9 @@
 using XamlBindings;
-using BaoMiHua.Helpers;
-using BaoMiHua.Services;
-using CommunityToolkit.WinUI.Animations;
 using Evtavo.Helpers;
 using Evtavo.Services;
 using Microsoft.UI.Windowing;
 using Microsoft.UI.Xaml.Controls;
 using Newtonsoft.Json;
-using NtHelper.ntkernel;
 using System;
 using System.Collections.Generic;
 using static NtHelper.ntkernel.FbxService;

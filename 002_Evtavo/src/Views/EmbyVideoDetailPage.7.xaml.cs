@@ -10,7 +10,7 @@ using Evtavo.Helpers;
 using Evtavo.Services;
 using Evtavo.Converters.Extra;
 using Microsoft.UI.Xaml.Input;
-using Evtavo.Helpers.EmbyRecord;
+using static Evtavo.Helpers.EmbyRecord;
 namespace Evtavo.Views
 {
     /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.Messaging;
 using Evtavo.Helpers;
-using Evtavo.Helpers.NetDiskHelper;
+using static Evtavo.Helpers.NetDiskHelper;
 using Evtavo.Messages;
 using Evtavo.Services;
 using Microsoft.UI.Xaml;

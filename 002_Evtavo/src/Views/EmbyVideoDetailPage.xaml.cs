@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using CommunityToolkit.WinUI;
 using Evtavo.Contracts.ViewModels;
 using Evtavo.Helpers;
-using Evtavo.Helpers.EmbyRecord;
+using static Evtavo.Helpers.EmbyRecord;
 using Evtavo.Services;
 using Evtavo.ViewModels;
 using Microsoft.UI.Dispatching;

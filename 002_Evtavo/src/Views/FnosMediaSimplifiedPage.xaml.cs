@@ -8,7 +8,7 @@ using Evtavo.Contracts.Services;
 using Evtavo.Contracts.ViewModels;
 using Evtavo.Controls;
 using Evtavo.Helpers;
-using Evtavo.Helpers.EmbyRecord;
+using static Evtavo.Helpers.EmbyRecord;
 using Evtavo.Services;
 using Evtavo.ViewModels;
 

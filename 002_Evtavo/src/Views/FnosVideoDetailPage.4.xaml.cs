@@ -1,6 +1,6 @@
 using CommunityToolkit.Mvvm.Messaging;
 using Evtavo.Helpers;
-using Evtavo.Helpers.EmbyRecord;
+using static Evtavo.Helpers.EmbyRecord;
 using Evtavo.Messages;
 using Evtavo.Services;
 using Evtavo.ViewModels;

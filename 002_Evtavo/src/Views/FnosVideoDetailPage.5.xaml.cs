@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Evtavo.Helpers;
-using Evtavo.Helpers.EmbyRecord;
+using static Evtavo.Helpers.EmbyRecord;
 using Evtavo.Services;
 using Microsoft.UI.Xaml.Controls;
 

@@ -1,13 +1,9 @@
-using CommunityToolkit.WinUI.Animations;
 using Evtavo.Contracts.Services;
 using Evtavo.Helpers;
-using Evtavo.Helpers.EmbyRecord;
-using Evtavo.Helpers.NtHelperRecord;
-using Evtavo.Helpers.PlayEmbyHelper;
-using Evtavo.Helpers.PlayNfoHelper;
+using static Evtavo.Helpers.EmbyRecord;
+using static Evtavo.Helpers.NtHelperRecord;
 using Evtavo.Services;
 using Evtavo.ViewModels;
-using Evtavo.ViewModels.UserControls;
 using Microsoft.UI;
 using Microsoft.UI.Dispatching;
 using Microsoft.UI.Xaml;

@@ -1,25 +1,18 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
-using BaoMiHua.Helpers;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
-using BaoMiHua.Services;
 using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Navigation;
 using Evtavo.Helpers;
 using Evtavo.ViewModels;
-using Evtavo.Helpers.ViewModelRecord;
-using Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
+using static Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
 using Evtavo.Services;
-using Evtavo.Helpers.CONSTANTs;
-using BaoMiHua.Strings;
 using Newtonsoft.Json;
-using Evtavo.Helpers.Data;
-using Evtavo.Helpers.ETC;
 using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Automation;
-using Evtavo.Helpers.EmbyRecord;
+using static Evtavo.Helpers.EmbyRecord;
 
 namespace Evtavo.Views;
 

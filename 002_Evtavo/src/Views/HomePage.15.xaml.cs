@@ -2,7 +2,6 @@ using System.ComponentModel;
 using Windows.Foundation;
 using Windows.System;
 using CommunityToolkit.WinUI;
-using Evtavo.Contracts;
 using Evtavo.Controls;
 using Evtavo.Core;
 using Evtavo.Helpers;

@@ -2,7 +2,7 @@ using System.ComponentModel;
 using Evtavo.Controls;
 using Evtavo.Core;
 using Evtavo.Helpers;
-using Evtavo.Helpers.EmbyRecord;
+using static Evtavo.Helpers.EmbyRecord;
 using Evtavo.Services;
 using Evtavo.ViewModels;
 using Microsoft.UI.Xaml;

@@ -225,7 +225,6 @@ namespace Evtavo.Views
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.UI.Xaml.Markup.Compiler", " 3.0.0.2602")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
         [global::WinRT.WinRTRuntimeClassNameAttribute("Microsoft.UI.Xaml.IDataTemplateExtension")]
-        [global::WinRT.WinRTExposedTypeAttribute(typeof(global::XamlBindings.DataTemplateExposedType))]
         private class RecentPlayItemBinder : global::Microsoft.UI.Xaml.IDataTemplateExtension,
             global::Microsoft.UI.Xaml.Markup.IDataTemplateComponent,
             global::Microsoft.UI.Xaml.Markup.IComponentConnector,
@@ -601,7 +600,6 @@ namespace Evtavo.Views
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.UI.Xaml.Markup.Compiler", " 3.0.0.2602")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
         [global::WinRT.WinRTRuntimeClassNameAttribute("Microsoft.UI.Xaml.Markup.IComponentConnector")]
-        [global::WinRT.WinRTExposedTypeAttribute(typeof(global::XamlBindings.ComponentConnectorExposedType))]
         private class HomeConnector :
             global::Microsoft.UI.Xaml.Markup.IComponentConnector,
             ComponentBindings

@@ -13,7 +13,6 @@ using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Media.Animation;
 
 using CommunityToolkit.Mvvm.ComponentModel;
-using CommunityToolkit.WinUI.Extensions;
 using QRCoder;
 using Windows.Graphics.Imaging;
 using Windows.Storage.Streams;
@@ -23,7 +22,6 @@ using Microsoft.UI.Input;
 using Microsoft.UI.Xaml.Input;
 using Evtavo.Models;
 using Windows.System;
-using Evtavo.Core.Entities;
 using Microsoft.UI.Text;
 using Evtavo.Contracts.ViewModels;
 using Windows.ApplicationModel.DataTransfer;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using Evtavo.Helpers;
-using Evtavo.Helpers.NtHelperRecord;
+using static Evtavo.Helpers.NtHelperRecord;
 using Evtavo.Services;
 using Evtavo.ViewModels;
 using Microsoft.UI.Dispatching;

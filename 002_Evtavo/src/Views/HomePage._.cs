@@ -1,13 +1,9 @@
 using System.ComponentModel;
 
-using CommunityToolkit.WinUI.Animations;
 
-using Evtavo.Contracts.Views;
 using Evtavo.Helpers;
-using Evtavo.Helpers.EmbyRecord;
-using Evtavo.Helpers.JellyfinRecord;
+using static Evtavo.Helpers.EmbyRecord;
 using Evtavo.Services;
-using Evtavo.Strings;
 using Evtavo.ViewModels;
 using Microsoft.UI.Dispatching;
 using Microsoft.UI.Xaml;

@@ -2,7 +2,7 @@ using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using Evtavo.Contracts.ViewModels;
 using Evtavo.Helpers;
-using Evtavo.Helpers.EmbyRecord;
+using static Evtavo.Helpers.EmbyRecord;
 using Evtavo.Messages;
 using Evtavo.Services;
 using Evtavo.ViewModels;

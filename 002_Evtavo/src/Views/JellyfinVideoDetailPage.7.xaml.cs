@@ -1,5 +1,5 @@
 using Evtavo.Helpers;
-using Evtavo.Helpers.EmbyRecord;
+using static Evtavo.Helpers.EmbyRecord;
 using Evtavo.ViewModels;
 using Microsoft.UI.Input;
 using Microsoft.UI.Text;
@@ -8,7 +8,7 @@ using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Media;
 using Evtavo.Services;
-using Evtavo.Helpers.NtHelperRecord;
+using static Evtavo.Helpers.NtHelperRecord;
 using Evtavo.Converters.Extra;
 using Resources;
 

@@ -1,15 +1,10 @@
 using System.ComponentModel;
-using NorraBex.KernelVideoPlayerForCs;
 using CommunityToolkit.WinUI;
-using CommunityToolkit.WinUI.Helpers;
 using Evtavo.Behaviors;
 using Evtavo.Contracts.Services;
 using Evtavo.Helpers;
-using Evtavo.Helpers.EmbyRecord;
-using Evtavo.Helpers.FnosRecord;
-using Evtavo.Helpers.JellyfinRecord;
-using Evtavo.Helpers.NtHelperRecord;
-using Evtavo.Helpers.ZspaceRecord;
+using static Evtavo.Helpers.EmbyRecord;
+using static Evtavo.Helpers.NtHelperRecord;
 using Evtavo.Services;
 using Microsoft.UI.Dispatching;
 using Microsoft.UI.Xaml;

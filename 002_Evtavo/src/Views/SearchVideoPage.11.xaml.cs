@@ -1,5 +1,5 @@
 using CommunityToolkit.WinUI;
-using Evtavo.Helpers.NtHelperRecord;
+using static Evtavo.Helpers.NtHelperRecord;
 using Evtavo.Controls;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;

@@ -1,7 +1,5 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using Evtavo.Almost.APIs.fnOSAPI;
-using Evtavo.Almost.Models;
 using Evtavo.Controls;
 using Evtavo.Helpers;
 using Microsoft.UI.Xaml;

@@ -1,6 +1,4 @@
 using CommunityToolkit.Diagnostics;
-using CommunityToolkit.WinUI.Animations;
-using CommunityToolkit.WinUI.Extensions;
 using Microsoft.UI;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;

@@ -1,4 +1,3 @@
-using CommunityToolkit.WinUI.Animations;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using System.ComponentModel;
@@ -18,20 +17,11 @@ using Microsoft.UI;
 using Microsoft.Web.WebView2.Core;
 using Windows.Foundation;
 using static Evtavo.Helpers.CDKHelper;
-using CommunityToolkit.WinUI.Controls;
 using CommunityToolkit.Mvvm.Input;
 using System.Net.Http;
 using Microsoft.UI.Text;
-using Evtavo.Controls.LoadMedia;
 using System;
-using Evtavo.Helpers.PlayBackHelpers;
-using Evtavo.Helpers.SessionHelpers;
-using Evtavo.Controls.MediaSource.EditXMLTable;
 using static Evtavo.Views.NewActorControlPage;
-using Evtavo.Helpers.EmbyHelper;
-using Evtavo.Helpers.JellyfinHelper;
-using Evtavo.Helpers.FnosHelper;
-using Evtavo.Helpers.ZspaceHelper;
 
 namespace Evtavo.Views;
 

@@ -246,7 +246,6 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged, glob
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.UI.Xaml.Markup.Compiler", " 3.0.0.2602")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::WinRT.WinRTRuntimeClassNameAttribute("Microsoft.UI.Xaml.Markup.IComponentConnector")]
-    [global::WinRT.WinRTExposedTypeAttribute(typeof(global::XamlBindings.ComponentConnectorExposedType))]
     private class PageBindingConnector : global::Microsoft.UI.Xaml.Markup.IComponentConnector, SearchVideoPage.IComponentBindings
     {
         private SearchVideoPage hostPage;

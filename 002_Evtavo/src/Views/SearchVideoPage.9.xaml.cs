@@ -1,8 +1,8 @@
 using Evtavo.Helpers;
-using Evtavo.Helpers.EmbyRecord;
-using Evtavo.Helpers.NtHelperRecord;
-using Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
-using Evtavo.Helpers.NtHelperRecord.Search_Video_RES;
+using static Evtavo.Helpers.EmbyRecord;
+using static Evtavo.Helpers.NtHelperRecord;
+using static Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
+using static Evtavo.Helpers.NtHelperRecord.Search_Video_RES;
 using Evtavo.Services;
 using Evtavo.ViewModels;
 

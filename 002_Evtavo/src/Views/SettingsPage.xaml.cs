@@ -5,7 +5,6 @@ using Microsoft.UI.Dispatching;
 using Windows.Storage;
 using System.Linq;
 using Windows.ApplicationModel;
-using Microsoft.WindowsAppSDK.Runtime;
 using System;
 using System.IO;
 using Windows.Storage.Pickers;

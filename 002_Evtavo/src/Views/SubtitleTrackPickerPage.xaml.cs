@@ -1,5 +1,4 @@
 using System;
-using Evtavo.Core.Utilities;
 using Microsoft.UI.Dispatching;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;

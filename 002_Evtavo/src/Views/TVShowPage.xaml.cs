@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using CommunityToolkit.WinUI;
 using Evtavo.Controls;
-using Evtavo.Controls.ContentDialog;
 using Evtavo.Helpers;
 using Evtavo.Services;
 using Evtavo.ViewModels;

@@ -1,11 +1,10 @@
-using BaoMiHua.Core;
 using CommunityToolkit.Diagnostics;
 using Evtavo.Contracts.Services;
 using Evtavo.Contracts.ViewModels;
 using Evtavo.Controls;
 using Evtavo.Helpers;
-using Evtavo.Helpers.EmbyRecord;
-using Evtavo.Helpers.NtHelperRecord;
+using static Evtavo.Helpers.EmbyRecord;
+using static Evtavo.Helpers.NtHelperRecord;
 using Evtavo.Services;
 using Evtavo.ViewModels;
 using Microsoft.UI.Xaml;

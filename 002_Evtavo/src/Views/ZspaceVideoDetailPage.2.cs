@@ -1,7 +1,7 @@
 using Evtavo.Helpers;
-using Evtavo.Helpers.EmbyRecord;
-using Evtavo.Helpers.NetDiskHelper;
-using Evtavo.Helpers.NtHelperRecord;
+using static Evtavo.Helpers.EmbyRecord;
+using static Evtavo.Helpers.NetDiskHelper;
+using static Evtavo.Helpers.NtHelperRecord;
 using Evtavo.Services;
 using Microsoft.UI.Xaml.Controls;
 

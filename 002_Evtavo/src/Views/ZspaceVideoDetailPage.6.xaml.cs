@@ -8,8 +8,8 @@ using CommunityToolkit.Mvvm.Messaging;
 using Evtavo.Messages;
 using Evtavo.Helpers;
 using Humanizer= Evtavo.Helpers.Humanizer;
-using Evtavo.Helpers.EmbyRecord;
-using Evtavo.Helpers.NetDiskHelper;
+using static Evtavo.Helpers.EmbyRecord;
+using static Evtavo.Helpers.NetDiskHelper;
 using StringPool = Resources.StringPool;
 
 namespace Evtavo.Views;

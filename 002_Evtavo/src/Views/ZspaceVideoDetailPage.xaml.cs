@@ -12,7 +12,7 @@ using Microsoft.UI.Xaml.Documents;
 using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Navigation;
 using Evtavo.Contracts.ViewModels;
-using Evtavo.Helpers.EmbyRecord;
+using static Evtavo.Helpers.EmbyRecord;
 using Evtavo.ViewModels;
 using Evtavo.Helpers;
 using Windows.Foundation;

@@ -5,8 +5,6 @@ using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Media.Imaging;
-using NorraBex.Category;
-using NorraBex.MediaStateKit;
 using Microsoft.Windows.System;
 using Windows.Storage.Streams;
 using Windows.Storage;

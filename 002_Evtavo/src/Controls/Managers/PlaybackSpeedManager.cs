@@ -4,9 +4,6 @@ using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Controls.Primitives;
 using Evtavo.ViewModels;
-using NorraBex.LibVlcNative;
-using NorraBex.Category;
-using Volumes;
 using Evtavo.Services;
 using Resources;
 
