@@ -218,6 +218,11 @@ internal class EngineCppRefHandle : IDisposable
         this._ptr = ptr;
     }
 
+    internal unsafe djinni.uu.ObjectHandleAnu* Get()
+    {
+        return _ptr;
+    }
+
     /// <summary>
     /// Clears _ptr after releasing, so a second Dispose finds null and does not free the holder
     /// twice.
@@ -284,6 +289,52 @@ namespace clr.wrapper
     internal class IEngineCppProxy : clr.wrapper.IEngine, IDisposable
     {
         private readonly EngineCppRefHandle _cppRefHandle;
+        internal unsafe IEngineCppProxy(djinni.uu.ObjectHandleAnu* cpp)
+        {
+            _cppRefHandle = new EngineCppRefHandle(cpp);
+        }
+
+        /// <summary>
+        /// The native object that the held reference points at.
+        /// </summary>
+        private unsafe nt.Engine Native()
+        {
+            return Module1.Native<nt.Engine>(_cppRefHandle.Get());
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public override unsafe bool Init(clr.wrapper.InitConfig initConfig, clr.wrapper.IGlobalAdapter @delegate)
+        {
+            return Native().Init(initConfig, Module1.ToCpp<GlobalAdapterHandleRaw>(@delegate));
+        }
+        public override unsafe void Destroy()
+        {
+            Native().Destroy();
+        }
+        public override unsafe clr.wrapper.ILogService GetLogService()
+        {
+            return Module1.FromNative<NativeInterop.LogServiceHandle, clr.wrapper.ILogService>(Native().Log, &clr.wrapper.ILogService.FromCpp);
+        }
+        public override unsafe clr.wrapper.INetworkService GetNetworkService()
+        {
+            return Module1.FromNative<NativeInterop.DestroyTagAnn, clr.wrapper.INetworkService>(Native().Network, &clr.wrapper.INetworkService.FromCpp);
+        }
+        public override unsafe clr.wrapper.IDataReportService GetDataReportService()
+        {
+            return Module1.FromNative<NativeInterop.DataReportServiceHandle, clr.wrapper.IDataReportService>(Native().DataReport, &clr.wrapper.IDataReportService.FromCpp);
+        }
+        public override unsafe clr.wrapper.IMiscService GetMiscService()
+        {
+            return Module1.FromNative<NativeInterop.DestroyTagAnl, clr.wrapper.IMiscService>(Native().Misc, &clr.wrapper.IMiscService.FromCpp);
+        }
+        public override unsafe clr.wrapper.IRequestService GetRequestService()
+        {
+            return Module1.FromNative<NativeInterop.DestroyTagAnq, clr.wrapper.IRequestService>(Native().Request, &clr.wrapper.IRequestService.FromCpp);
+        }
+        public override unsafe clr.wrapper.IUpdateService GetUpdateService()
+        {
+            return Module1.FromNative<NativeInterop.DestroyTagAns, clr.wrapper.IUpdateService>(Native().Update, &clr.wrapper.IUpdateService.FromCpp);
+        }
         public void Placeholder()
         {
         }
@@ -333,6 +384,23 @@ namespace clr.wrapper
         /// The first 8 bytes of the native handle hold the object pointer. Zero means the handle is
         /// empty, and the result is null instead of a proxy.
         /// </summary>
+        /// <summary>
+        /// The process-wide engine. The temporary native handle is released once the proxy holds
+        /// its own reference.
+        /// </summary>
+        public unsafe static IEngine Get()
+        {
+            NativeInterop.EngineHandle cpp;
+            Module1.GetEngine(&cpp);
+            try
+            {
+                return FromCppOpt(&cpp);
+            }
+            finally
+            {
+                Module1.Release(&cpp);
+            }
+        }
         internal unsafe static IEngine FromCppOpt(NativeInterop.EngineHandle* cpp)
         {
             int isSet;
@@ -376,6 +444,43 @@ namespace clr.wrapper
     internal class ILogServiceCppProxy : clr.wrapper.ILogService, IDisposable
     {
         private readonly LogServiceCppRefHandle _cppRefHandle;
+        internal unsafe ILogServiceCppProxy(djinni.uu.LogServiceObjectHandle* cpp)
+        {
+            _cppRefHandle = new LogServiceCppRefHandle(cpp);
+        }
+
+        /// <summary>
+        /// The native object that the held reference points at.
+        /// </summary>
+        private unsafe nt.LogService Native()
+        {
+            return Module1.Native<nt.LogService>(_cppRefHandle.Get());
+        }
+
+        public override void Log(string log)
+        {
+            Native().Log(log);
+        }
+        public override void LogFromPlay(string log)
+        {
+            Native().LogFromPlay(log);
+        }
+        public override void FlushLog()
+        {
+            Native().FlushLog();
+        }
+        public override void CloseLog()
+        {
+            Native().CloseLog();
+        }
+        public override void ReinitLog(string logPath, string logCachePath)
+        {
+            Native().ReinitLog(logPath, logCachePath);
+        }
+        public override void DisableSentryReporting()
+        {
+            Native().DisableSentryReporting();
+        }
         public void Placeholder()
         {
         }
@@ -415,6 +520,11 @@ internal class LogServiceCppRefHandle : IDisposable
     public unsafe LogServiceCppRefHandle(djinni.uu.LogServiceObjectHandle* ptr)
     {
         this._ptr = ptr;
+    }
+
+    internal unsafe djinni.uu.LogServiceObjectHandle* Get()
+    {
+        return _ptr;
     }
 
     private unsafe void ReleaseOnDispose()
@@ -467,6 +577,55 @@ namespace clr.wrapper
     internal class IMiscServiceCppProxy : clr.wrapper.IMiscService, IDisposable
     {
         private readonly MiscServiceCppRefHandle _cppRefHandle;
+        internal unsafe IMiscServiceCppProxy(djinni.uu.MiscServiceObjectHandle* cpp)
+        {
+            _cppRefHandle = new MiscServiceCppRefHandle(cpp);
+        }
+
+        /// <summary>
+        /// The native object that the held reference points at.
+        /// </summary>
+        private unsafe nt.MiscService Native()
+        {
+            return Module1.Native<nt.MiscService>(_cppRefHandle.Get());
+        }
+
+        public override void OpenUrlWithDefaultBrowser(string url)
+        {
+            Native().OpenUrlWithDefaultBrowser(url);
+        }
+        public override void CrashForTest()
+        {
+            Native().CrashForTest();
+        }
+        public override string GetDeviceId()
+        {
+            return Native().GetDeviceId();
+        }
+        public override string GetMinorVersion()
+        {
+            return Native().GetMinorVersion();
+        }
+        public override string GetSystemLanguage()
+        {
+            return Native().GetSystemLanguage();
+        }
+        public override string GetSystemVersion()
+        {
+            return Native().GetSystemVersion();
+        }
+        public override string GetScreenSize()
+        {
+            return Native().GetScreenSize();
+        }
+        public override void GetMiscData(string key, clr.wrapper.IGetMiscCallback cb)
+        {
+            Native().GetMiscData(key, Module1.ToCpp<MiscHandleRaw>(cb));
+        }
+        public override void SetMiscData(string key, string value, clr.wrapper.ISetMiscCallback cb)
+        {
+            Native().SetMiscData(key, value, Module1.ToCpp<NativeInterop.SetMiscCallbackHandle>(cb));
+        }
         public void Placeholder()
         {
         }
@@ -506,6 +665,11 @@ internal class MiscServiceCppRefHandle : IDisposable
     public unsafe MiscServiceCppRefHandle(djinni.uu.MiscServiceObjectHandle* ptr)
     {
         this._ptr = ptr;
+    }
+
+    internal unsafe djinni.uu.MiscServiceObjectHandle* Get()
+    {
+        return _ptr;
     }
 
     private unsafe void ReleaseOnDispose()
@@ -558,6 +722,31 @@ namespace clr.wrapper
     internal class INetworkServiceCppProxy : clr.wrapper.INetworkService, IDisposable
     {
         private readonly NetworkServiceCppRefHandle _cppRefHandle;
+        internal unsafe INetworkServiceCppProxy(djinni.uu.NetworkServiceObjectHandle* cpp)
+        {
+            _cppRefHandle = new NetworkServiceCppRefHandle(cpp);
+        }
+
+        /// <summary>
+        /// The native object that the held reference points at.
+        /// </summary>
+        private unsafe nt.NetworkService Native()
+        {
+            return Module1.Native<nt.NetworkService>(_cppRefHandle.Get());
+        }
+
+        public override ulong AddNetworkServiceListener(clr.wrapper.INetworkListener listener)
+        {
+            return Native().AddNetworkServiceListener(Module1.ToCpp<NativeInterop.NetworkListenerHandle>(listener));
+        }
+        public override void RemoveNetworkServiceListener(ulong listenerId)
+        {
+            Native().RemoveNetworkServiceListener(listenerId);
+        }
+        public override clr.wrapper.NetStatusType GetNetworkStatus()
+        {
+            return Native().GetNetworkStatus();
+        }
         public void Placeholder()
         {
         }
@@ -597,6 +786,11 @@ internal class NetworkServiceCppRefHandle : IDisposable
     public unsafe NetworkServiceCppRefHandle(djinni.uu.NetworkServiceObjectHandle* ptr)
     {
         this._ptr = ptr;
+    }
+
+    internal unsafe djinni.uu.NetworkServiceObjectHandle* Get()
+    {
+        return _ptr;
     }
 
     private unsafe void ReleaseOnDispose()
@@ -653,6 +847,11 @@ internal class RequestServiceCppRefHandle : IDisposable
         this._ptr = ptr;
     }
 
+    internal unsafe djinni.uu.RequestServiceObjectHandle* Get()
+    {
+        return _ptr;
+    }
+
     private unsafe void ReleaseOnDispose()
     {
         djinni.uu.RequestServiceObjectHandle* handle = this._ptr;
@@ -703,6 +902,27 @@ namespace clr.wrapper
     internal class IRequestServiceCppProxy : clr.wrapper.IRequestService, IDisposable
     {
         private readonly RequestServiceCppRefHandle _cppRefHandle;
+        internal unsafe IRequestServiceCppProxy(djinni.uu.RequestServiceObjectHandle* cpp)
+        {
+            _cppRefHandle = new RequestServiceCppRefHandle(cpp);
+        }
+
+        /// <summary>
+        /// The native object that the held reference points at.
+        /// </summary>
+        private unsafe nt.RequestService Native()
+        {
+            return Module1.Native<nt.RequestService>(_cppRefHandle.Get());
+        }
+
+        public override void GetHost(clr.wrapper.IGetHostCallback cb)
+        {
+            Native().GetHost(Module1.ToCpp<NativeInterop.CallbackHandleAno>(cb));
+        }
+        public override void Request(clr.wrapper.RequestInfo requestInfo, clr.wrapper.IRequestCallback cb)
+        {
+            Native().Request(requestInfo, Module1.ToCpp<NativeInterop.RequestCallbackHolder>(cb));
+        }
         public void Placeholder()
         {
         }
@@ -742,6 +962,11 @@ internal class UpdateServiceCppRefHandle : IDisposable
     public unsafe UpdateServiceCppRefHandle(djinni.uu.UpdateServiceObjectHandle* ptr)
     {
         this._ptr = ptr;
+    }
+
+    internal unsafe djinni.uu.UpdateServiceObjectHandle* Get()
+    {
+        return _ptr;
     }
 
     private unsafe void ReleaseOnDispose()
@@ -794,6 +1019,23 @@ namespace clr.wrapper
     internal class IUpdateServiceCppProxy : clr.wrapper.IUpdateService, IDisposable
     {
         private readonly UpdateServiceCppRefHandle _cppRefHandle;
+        internal unsafe IUpdateServiceCppProxy(djinni.uu.UpdateServiceObjectHandle* cpp)
+        {
+            _cppRefHandle = new UpdateServiceCppRefHandle(cpp);
+        }
+
+        /// <summary>
+        /// The native object that the held reference points at.
+        /// </summary>
+        private unsafe nt.UpdateService Native()
+        {
+            return Module1.Native<nt.UpdateService>(_cppRefHandle.Get());
+        }
+
+        public override void StartUpdate(clr.wrapper.UpdateType updateType, clr.wrapper.IStartUpdateCallback cb)
+        {
+            Native().StartUpdate(updateType, Module1.ToCpp<NativeInterop.StartUpdateCallbackHandle>(cb));
+        }
         public void Placeholder()
         {
         }
