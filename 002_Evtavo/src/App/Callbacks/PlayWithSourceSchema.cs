@@ -68,6 +68,59 @@ sealed class ShowInfo
     [JsonProperty("seasons")] public List<SeasonInfo> Seasons { get; set; } = [];
 };
 
+/// <summary>
+/// Envelope of every bridge reply: Success with Data, or an Error.
+/// </summary>
+sealed class ApiResponse
+{
+    [JsonProperty("success")] public bool Success { get; set; }
+    [JsonProperty("data", NullValueHandling = NullValueHandling.Ignore)] public object? Data { get; set; }
+    [JsonProperty("error", NullValueHandling = NullValueHandling.Ignore)] public ApiError? Error { get; set; }
+}
+
+sealed class ApiError
+{
+    [JsonProperty("code")] public string Code { get; set; } = StringPool.GetString5();
+    [JsonProperty("message")] public string Message { get; set; } = StringPool.GetString5();
+}
+
+/// <summary>
+/// Reply of /api/health.
+/// </summary>
+sealed class ServerStatus
+{
+    [JsonProperty("status")] public string Status { get; set; } = StringPool.GetString5();
+    [JsonProperty("version")] public string Version { get; set; } = StringPool.GetString5();
+    [JsonProperty("port")] public int Port { get; set; }
+}
+
+/// <summary>
+/// One search hit of /api/search, from the backend or a media server.
+/// </summary>
+sealed class MediaItem
+{
+    [JsonProperty("media_id")] public string MediaId { get; set; } = StringPool.GetString5();
+    [JsonProperty("title")] public string Title { get; set; } = StringPool.GetString5();
+    [JsonProperty("media_type")] public int MediaType { get; set; }
+    [JsonProperty("year")] public string Year { get; set; } = StringPool.GetString5();
+    [JsonProperty("poster_url")] public string PosterUrl { get; set; } = StringPool.GetString5();
+    [JsonProperty("source")] public int Source { get; set; }
+    [JsonProperty("source_name")] public string SourceName { get; set; } = StringPool.GetString5();
+    [JsonProperty("tmdb_id")] public string TmdbId { get; set; } = StringPool.GetString5();
+}
+
+/// <summary>
+/// One page of /api/search results.
+/// </summary>
+sealed class MediaPage
+{
+    [JsonProperty("total_count")] public int TotalCount { get; set; }
+    [JsonProperty("count")] public int Count { get; set; }
+    [JsonProperty("has_more")] public bool HasMore { get; set; }
+    [JsonProperty("next_page")] public int NextPage { get; set; }
+    [JsonProperty("items")] public List<MediaItem> Items { get; set; } = [];
+}
+
 static class ResponseFactory
 {
     /// <summary>
