@@ -107,7 +107,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                 return;
             }
             // Unsupported items are removed before any card is built, so they never reach the UI.
-            mediaInfo.Items.RemoveAll(IsFnosUnsupportedItemThree);
+            mediaInfo.Items.RemoveAll(ItemFilters.Shared.IsFnosUnsupportedItemThree);
 
             foreach (var mediaItem in mediaInfo.Items)
             {

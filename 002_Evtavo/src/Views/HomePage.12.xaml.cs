@@ -72,13 +72,13 @@ public sealed partial class HomePage : Page,INotifyPropertyChanged
 
             if (hyperlink != null)
             {
-                if (hyperlink.DataContext is MediaLibrariesItemsListSectionViewModel dataContextContainer)
+                if (hyperlink.DataContext is JellyfinMediaListSectionViewModel dataContextContainer)
                 {
                     // Set only once the sender and its DataContext have matched, so a click from
                     // another control leaves the flag untouched.
                     GlobalSetting.Instance._bItemListPageResourceNeedRefresh = true;
 
-                    var possibleTokens = await NetDiskHelper.GetJellyfinCredential();
+                    var possibleTokens = await NetDiskHelper.GetJellyfinCredentialsAsync();
 
                     var nickName = item.Name;
 
@@ -89,8 +89,8 @@ public sealed partial class HomePage : Page,INotifyPropertyChanged
                         nickName += "@" + await NetDiskHelper.GetNetDiskUserName(NetDiskType.Jellyfin_Net_disk_Type, dataContextContainer.JellyfinCredential.user_id);
                     }
 
-                    ItemViewModelRecord newPara = new ItemViewModelRecord(nickName, dataContextContainer.JellyfinCredential, item);      // 这个dynamic json传入类型必须别是IEnumerable<>之类的，实际传进来的类型也要是BrowserViewModelRecord这种确定的才行，例如 object非特定类型 就识别不出来
-                    ShellPage.ShellNavigateToPage(this, typeof(ItemListViewModel).FullName, newPara);
+                    JellyfinItemViewModelRecord newPara = new JellyfinItemViewModelRecord(nickName, dataContextContainer.JellyfinCredential, item);      // 这个dynamic json传入类型必须别是IEnumerable<>之类的，实际传进来的类型也要是BrowserViewModelRecord这种确定的才行，例如 object非特定类型 就识别不出来
+                    ShellPage.ShellNavigateToPage(this, typeof(JellyfinItemListViewModel).FullName, newPara);
 
                     this.OnHyperlinkPointerExited(sender, null);
 
@@ -107,7 +107,7 @@ public sealed partial class HomePage : Page,INotifyPropertyChanged
     /// <summary>
     /// <para> （MediaServerItemsListSection控件处使用） </para>
     /// </summary>
-    private async void J_ClickEmbyItemPoster(object sender, ItemClickEventArgs e)
+    private async void J_ClickEmbyItemPoster(object sender, RoutedEventArgs e)
     {
         // This handler never reads e.ClickedItem; the library is chosen from the section's
         // CollectionType instead.
@@ -138,7 +138,7 @@ public sealed partial class HomePage : Page,INotifyPropertyChanged
                     // Takes the first remaining library whose CollectionType equals the section's;
                     // with duplicates only the first is opened, and with none the click is only
                     // logged.
-                    var parentItem = embyItemList.Items.FirstOrDefault(child => child.CollectionType == dataContextContainer.CollectionType);
+                    var parentItem = embyItemList.Items.FirstOrDefault(child => child.Id == dataContextContainer.ItemId);
 
                     if (parentItem != null)
                     {
@@ -172,7 +172,7 @@ public sealed partial class HomePage : Page,INotifyPropertyChanged
     /// <summary>
     /// <para> （MediaServerItemsListSection控件处使用） </para>
     /// </summary>
-    private async void J_ClickFnosLibraryItemPoster(object sender, ItemClickEventArgs e)
+    private async void J_ClickFnosLibraryItemPoster(object sender, RoutedEventArgs e)
     {
         HyperlinkButton hyperlink = sender as HyperlinkButton;
 
@@ -199,7 +199,7 @@ public sealed partial class HomePage : Page,INotifyPropertyChanged
                     // whose CollectionType matches the section's.
                     fnosItemList.Items.RemoveAll(x => x.Name.Contains("视频集"));
 
-                    var parentItem = fnosItemList.Items.FirstOrDefault(child => child.CollectionType == dataContextContainer.CollectionType);
+                    var parentItem = fnosItemList.Items.FirstOrDefault(child => child.Id == dataContextContainer.ItemId);
 
                     if (parentItem != null)
                     {

@@ -59,7 +59,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         ItemListResult.Items.RemoveAll(p => IgnoreMediaItem.IgnoreOnHomePage(p));
         // The section is matched to its library by name only; with two libraries of the same name
         // the first one wins.
-        var targetItem = ItemListResult.Items.FirstOrDefault(p => p.Name == jellyfinItemListSectionViewModel.Header);
+        var targetItem = ItemListResult.Items.FirstOrDefault(p => p.Id == jellyfinItemListSectionViewModel.ItemId);
 
         if (targetItem == null)
         {
@@ -117,7 +117,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         }
 
         ItemListResult.Items.RemoveAll(p => IgnoreMediaItem.IgnoreOnHomePage(p));
-        var targetZspaceItem = ItemListResult.Items.FirstOrDefault(p => p.Name == zspaceItemListSectionViewModel.Header);
+        var targetZspaceItem = ItemListResult.Items.FirstOrDefault(p => p.Id == zspaceItemListSectionViewModel.ItemId);
 
         if (targetZspaceItem == null)
         {
@@ -177,7 +177,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
     {
         // The button is stored so the refresh can use it while reloading.
         themeButton = sender as Button;
-        await RefreshHomePageResource();
+        await StartLoadAsync();
     }
 
 
@@ -190,7 +190,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         // reloads regardless of sign-in because of how the && and || group.
         if (bHaveLoggedAccc && (GlobalSetting.Instance._bHomePageResourceNeedRefresh || ViewModel._bHomePageNoResource) || ViewModel.IsNetWorkUnConnected || ViewModel.IsDataLoadError)
         {
-            await RefreshHomePageResource();
+            await StartLoadAsync();
         }
 
         // The base call runs after the refresh completes.

@@ -79,7 +79,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
     /// Same flow as the recent-play list, but any FrameworkElement template root is accepted, and
     /// emptyPlaceholderImage is the fallback.
     /// </summary>
-    private async void OnVideoContainerChanging(ListViewBase sender, ContainerContentChangingEventArgs e)
+    private async void OnVideoContainerChangingAsync(ListViewBase sender, ContainerContentChangingEventArgs e)
     {
         if (e.Phase == 1)
         {

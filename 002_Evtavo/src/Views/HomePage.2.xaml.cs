@@ -49,7 +49,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         // runs in later phases, keeping scrolling responsive.
         if (args.Phase == 0)
         {
-            args.RegisterUpdateCallback(HandleFilmGridItemUpdateAsync);
+            args.RegisterUpdateCallback(OnZspaceVideoStackPanelContainerContentChanging);
             args.Handled = true;
         }
     }
@@ -89,7 +89,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         }
         if (args.Phase == 0)
         {
-            args.RegisterUpdateCallback(HandleMediaGridItemUpdateAsync);
+            args.RegisterUpdateCallback(OnZspaceVideoMediaPanelContainerContentChanging);
             args.Handled = true;
         }
     }

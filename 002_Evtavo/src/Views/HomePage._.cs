@@ -16,7 +16,7 @@ namespace Evtavo.Views;
 
 public sealed partial class HomePage : Page, INotifyPropertyChanged
 {
-    public async Task FillZspaceLatestSectionAsync(Home_Section_Info homeSectionInfo, int sectionIndex, HomeSectionViewModel placeholder, bool isLoading, Task<Dictionary<string, List<string>>> pendingJellyfinConfigs)
+    public async Task FillZspaceLatestSectionAsync(Query_AlbumsList_RES.AlbumInfo homeSectionInfo, int sectionIndex, HomeSectionViewModel placeholder, bool isLoading, Task<Dictionary<string, List<string>>> pendingJellyfinConfigs)
     {
         // Yielding first returns control to the caller at once, so several sections can start
         // filling at the same time instead of one after another.
@@ -245,15 +245,15 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
 
         // Recent items go straight into the shared recent-play image list. The record count is
         // applied on the UI thread.
-        _ = await ViewModels.RecentPlayViewModel.QueryEmbyRecentPlayData(queryEmbyRecentPlayInfo, homeViewModel._homePageRecentPlay.Images, othersRecentItemAddedHandler,
-                                                                         (recordCount) => _ = UIDispatcher.TryEnqueue(() => homeViewModel._homePageRecentPlay.AddRecentPlayCount(recordCount)));
+        _ = await ViewModels.RecentPlayViewModel.QueryEmbyRecentPlayData(queryEmbyRecentPlayInfo, homeViewModel.RecentPlayListSectionViewModel.Images, othersRecentItemAddedHandler,
+                                                                         (recordCount) => _ = UIDispatcher.TryEnqueue(() => homeViewModel.RecentPlayListSectionViewModel.AddRecentPlayCount(recordCount)));
     }
 
     public async Task FillJellyfinRecentPlayAsync(QueryJellyfinRecentPlayInfo queryJellyfinRecentPlayInfo)
     {
         await Task.Yield();
 
-        _ = await ViewModels.RecentPlayViewModel.QueryJellyfinRecentPlayData(queryJellyfinRecentPlayInfo, homeViewModel._homePageRecentPlay.Images, othersRecentItemAddedAsyncHandler,
-                                                                         (recordCount) => _ = UIDispatcher.TryEnqueue(() => homeViewModel._homePageRecentPlay.AddRecentPlayCount(recordCount)));
+        _ = await ViewModels.RecentPlayViewModel.QueryJellyfinRecentPlayData(queryJellyfinRecentPlayInfo, homeViewModel.RecentPlayListSectionViewModel.Images, othersRecentItemAddedAsyncHandler,
+                                                                         (recordCount) => _ = UIDispatcher.TryEnqueue(() => homeViewModel.RecentPlayListSectionViewModel.AddRecentPlayCount(recordCount)));
     }
 }

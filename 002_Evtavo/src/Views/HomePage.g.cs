@@ -27,7 +27,7 @@ namespace Evtavo.Views
                 }
             }
             if (args.Phase == 0) {
-                args.RegisterUpdateCallback(EmbyItemContainerChangingAsync);
+                args.RegisterUpdateCallback(OnEmbyFilmContainerChangingAsync);
                 args.Handled = true;
             }
         }
@@ -70,7 +70,7 @@ namespace Evtavo.Views
                 }
             }
             if (args.Phase == 0) {
-                args.RegisterUpdateCallback(EmbyMediaItemContainerChangingAsync);
+                args.RegisterUpdateCallback(OnEmbyMediaContainerChangingAsync);
                 args.Handled = true;
             }
         }
@@ -121,7 +121,7 @@ namespace Evtavo.Views
                 }
             }
             if (args.Phase == 0) {
-                args.RegisterUpdateCallback(FnosItemContainerChangingAsync);
+                args.RegisterUpdateCallback(OnFnosFilmContainerChangingAsync);
                 args.Handled = true;
             }
         }
@@ -164,7 +164,7 @@ namespace Evtavo.Views
                 }
             }
             if (args.Phase == 0) {
-                args.RegisterUpdateCallback(FnosMediaItemContainerChangingAsync);
+                args.RegisterUpdateCallback(OnFnosMediaContainerChangingAsync);
                 args.Handled = true;
             }
         }
@@ -176,19 +176,6 @@ namespace Evtavo.Views
                 && img.Source is null)
             {
                 img.Source = fnosMediaImagePlaceholder;
-            }
-        }
-
-        private void JellyfinImageItemClick(object sender, global::Microsoft.UI.Xaml.Controls.ItemClickEventArgs e)
-        {
-            if (!(e.ClickedItem is global::Evtavo.Helpers.ImageFileInfo))
-            {
-                global::Evtavo.Services.LogService.Log(global::Resources.StringPool.GetLogTag(), global::Resources.StringPool.GetJellyfinInvalidItemMessage(), global::Resources.StringPool.GetJellyfinClickMethodName(), 62);
-                return;
-            }
-            if (e.ClickedItem is global::Evtavo.Helpers.JellyfinImageFileInfo info)
-            {
-                ShellPage.ShellNavigateToPage(this, typeof(global::Evtavo.ViewModels.JellyfinVideoDetailViewModel).FullName, info, false);
             }
         }
 
@@ -215,7 +202,7 @@ namespace Evtavo.Views
                 }
             }
             if (args.Phase == 0) {
-                args.RegisterUpdateCallback(JellyfinItemContainerChangingAsync);
+                args.RegisterUpdateCallback(OnJellyfinFilmContainerChangingAsync);
                 args.Handled = true;
             }
         }
@@ -258,7 +245,7 @@ namespace Evtavo.Views
                 }
             }
             if (args.Phase == 0) {
-                args.RegisterUpdateCallback(JellyfinMediaItemContainerChangingAsync);
+                args.RegisterUpdateCallback(OnJellyfinMediaStackPanelContainerContentChanging);
                 args.Handled = true;
             }
         }
@@ -304,7 +291,7 @@ namespace Evtavo.Views
                 }
             }
             if (args.Phase == 0) {
-                args.RegisterUpdateCallback(RecentPlayItemContainerChangingAsync);
+                args.RegisterUpdateCallback(OnRecentPlayStackPanelContainerContentChanging);
                 args.Handled = true;
             }
         }

@@ -88,7 +88,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
     public HomePage()
     {
         homeViewModel = App.GetService<HomeViewModel>();
-        ViewModel.RefreshPageHandler += StartLoadAsync;
+        ViewModel.RefreshPageHandler += () => _ = StartLoadAsync();
         ViewModel._DetermineRecentPlayItemSizeHandler += RefreshRecentCardWidth;
         othersRecentItemAddedHandler += SyncRecentImagesFirst;
         othersRecentItemAddedAsyncHandler += SyncRecentImagesSecond;
@@ -511,21 +511,5 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         ShellPage.ShellNavigateToPage(this, typeof(SecondaryViewModel).FullName!, new SecondaryParam(typeof(OthersViewModel).FullName!, null), false);
 
         OnHyperlinkPointerExited(this, null!);
-    }
-
-    private void OnEmbyItemClick(object sender, ItemClickEventArgs e)
-    {
-        // Clicks on anything that is not an image item are logged and ignored.
-        if (e.ClickedItem is not ImageFileInfo)
-        {
-            LogService.Log(mr(), mS(), NV(), 62);
-            return;
-        }
-
-        // Only Emby items open a detail page, so other image item types do nothing here.
-        if (e.ClickedItem is EmbyImageFileInfo embyItem)
-        {
-            ShellPage.ShellNavigateToPage(this, typeof(EmbyVideoDetailViewModel).FullName!, embyItem, false);
-        }
     }
 }
