@@ -114,7 +114,7 @@ namespace Evtavo.Helpers
             string logCacheDirPath = GetLogCacheDirPath();
             string dataDirPath = GetDataDirPath();
             string otherDirPath = GetOtherDirPath();
-            InitConfig conf = new InitConfig(shorterData, PRODUCT_NAME, VERSION, COMMIT_ID, logDirPath, logCacheDirPath, dataDirPath, otherDirPath);
+            InitConfig conf = new InitConfig(shorterData, VERSION.ToString(), (uint)VERSION.Build, XamlBindings.AppInfo.GetServerType(), logDirPath, logCacheDirPath, dataDirPath, otherDirPath);
 
             ConsoleOutputAdapter globalAdapter = new ConsoleOutputAdapter();
             IEngine engine = IEngine.Get();

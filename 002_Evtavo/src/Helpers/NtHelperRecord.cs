@@ -183,6 +183,12 @@ namespace Evtavo.Helpers
                 public int season { get; set; }
                 public int episode { get; set; }
             }
+
+            /// <summary>
+            /// An album file has the shape of Base_File_Info.
+            /// </summary>
+            public class File : Base_File_Info { }
+            public class Drive_path_info : Drive_Path_Info { }
             public class Data
             {
                 public string album_name { get; set; }
@@ -234,6 +240,9 @@ namespace Evtavo.Helpers
                 public IList<Crew> crew { get; set; }
                 public IList<Base_File_Info> files { get; set; }
             }
+
+            public class Files : Base_File_Info { }
+            public class Drive_path_info : Drive_Path_Info { }
         }
 
         public class TVSeries_Detail_RES
@@ -1914,6 +1923,36 @@ namespace Evtavo.Helpers
             /// </summary>
             public int page_size { get; set; }
         }
+        /// <summary>
+        /// Home page and recently played files, with the shape of Base_File_Info.
+        /// </summary>
+        public class Evtavo_HomePage_RES
+        {
+            public class File : Base_File_Info { }
+            public class Drive_path_info : Drive_Path_Info { }
+        }
+        public class Recent_Playing_RES
+        {
+            public class Files : Base_File_Info { }
+            public class Drive_path_info : Drive_Path_Info { }
+        }
+
+        /// <summary>
+        /// Values of QRCode_State_RES.Data.state, as its comment lists them.
+        /// </summary>
+        public static class QRCodeState
+        {
+            public const string waitscan = "wait_scan";
+            public const string confirm = "confirmed";
+            public const string expired = "expired";
+        }
+
+        /// <summary>
+        /// Album query values of the film page; the code does not show them.
+        /// </summary>
+        public const string ksSyncResZone = "";
+        public const string ksSyncNodeId = "";
+
         public enum EmQueryRespState
         {
             /// <summary>
