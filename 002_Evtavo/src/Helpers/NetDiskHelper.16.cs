@@ -10,6 +10,7 @@ using static Evtavo.Helpers.EmbyRecord;
 using Evtavo.Services;
 using static Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
 using App.Callbacks;
+using caa;
 
 namespace Evtavo.Helpers
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using App.Callbacks;
 using CommunityToolkit.Mvvm.Messaging;
-using static Evtavo.Constants.MessageToken;
 using Evtavo.Controls.Managers;
 using Evtavo.Enums;
 using Evtavo.Messages;

@@ -1,0 +1,98 @@
+namespace Evtavo.Helpers;
+
+/// <summary>
+/// Names and values of the backend requests that NtHelper sends through the engine. A value that
+/// the code does not show (a request path, an account) is empty.
+/// </summary>
+internal static class NtHelperConstants
+{
+    public const string false_str = "false";
+    public const string FIELD_ALIAS_COLLECTION_ID = "collection_id";
+    public const string FIELD_ALIAS_TMDB_ID = "tmdb_id";
+    public const string FIELD_ALIAS_TOTAL_DURATION = "total_duration";
+    public const string field_byteSize = "byteSize";
+    public const string field_catalogId = "catalogId";
+    public const string field_catalogInfo = "catalogInfo";
+    public const string field_catalogList = "catalogList";
+    public const string field_code = "code";
+    public const string field_contentID = "contentID";
+    public const string field_contentInfoItems = "contentInfoItems";
+    public const string field_contentName = "contentName";
+    public const string field_contentSize = "contentSize";
+    public const string field_data = "data";
+    public const string field_fileList = "fileList";
+    public const string field_getItemResult = "getItemResult";
+    public const string field_groupName = "groupName";
+    public const string field_guid = "guid";
+    public const string field_redirectionUrl = "redirectionUrl";
+    public const string field_result = "result";
+    public const string field_resultCode = "resultCode";
+    public const string field_totalCount = "totalCount";
+    public const string Function_download_get = "download_get";
+    public const string Function_drive_token_get = "drive_token_get";
+    public const string Function_file_list = "file_list";
+    public const string Function_file_path_get = "file_path_get";
+    public const string Function_subtitle_match = "subtitle_match";
+    public const string Function_wopan_api = "wopan_api";
+    public const string M139_account = "";
+    public const string Method_GET = "GET";
+    public const string method_post = "POST";
+    public const string param_limit = "";
+    public const string param_one = "1";
+    public const string Path_account_info = "";
+    public const string Path_album_details_get = "";
+    public const string Path_albums = "";
+    public const string Path_albums_list = "/v3/albums/list";
+    public const string Path_cloud_user_get_config = "";
+    public const string Path_drive_token = "";
+    public const string Path_drive_token_get = "/v1/drive/alltokens";
+    public const string Path_emby_list_rule_get = "";
+    public const string Path_fnos_list_rule_get = "";
+    public const string Path_forward_m139 = "";
+    public const string Path_get_feedback_token = "";
+    public const string Path_get_update_url = "";
+    public const string Path_jellyfin_list_rule_get = "";
+    public const string Path_local_config = "";
+    public const string Path_logout = "";
+    public const string Path_M139_download = "";
+    public const string Path_M139_file_list = "";
+    public const string Path_M139_file_path_get = "";
+    public const string Path_M189_disk = "";
+    public const string Path_movies = "";
+    public const string Path_qrcode_png = "";
+    public const string Path_qrcode_state = "";
+    public const string Path_recent_play_list_clear = "";
+    public const string Path_record_watched = "";
+    public const string Path_save = "";
+    public const string Path_search_video = "";
+    public const string Path_season = "";
+    public const string Path_subtitle_match = "";
+    public const string Path_tvseries = "";
+    public const string Path_wopan = "";
+    public const string Path_zspace_list_rule_get = "";
+    public const string REQ_PARAM_ALBUM_ID = "album_id";
+    public const string REQ_PARAM_ALBUM_LIST = "album_list";
+    public const string REQ_PARAM_ALBUM_NAME = "album_name";
+    public const string REQ_PARAM_ALBUM_TPYE = "album_tpye";
+    public const string REQ_PARAM_COLLECTION_TYPE = "collection_type";
+    public const string REQ_PARAM_DEVICE_ID = "device_id";
+    public const string REQ_PARAM_DEVICE_NAME = "device_name";
+    public const string REQ_PARAM_EMBY_USER_ID = "emby_user_id";
+    public const string REQ_PARAM_FNOS_USER_ID = "fnos_user_id";
+    public const string REQ_PARAM_IS_ASCENDING = "is_ascending";
+    public const string REQ_PARAM_ITEM_ID = "item_id";
+    public const string REQ_PARAM_JELLYFIN_USER_ID = "jellyfin_user_id";
+    public const string REQ_PARAM_M139_BODY = "m139_body";
+    public const string REQ_PARAM_M139_HEADERS = "m139_headers";
+    public const string REQ_PARAM_M139_METHOD = "m139_method";
+    public const string REQ_PARAM_M139_PATH = "m139_path";
+    public const string REQ_PARAM_MEDIA_TYPE_LIST = "media_type_list";
+    public const string REQ_PARAM_PAGE = "page";
+    public const string REQ_PARAM_PAGE_SIZE = "page_size";
+    public const string REQ_PARAM_SEARCH_TEXT = "search_text";
+    public const string REQ_PARAM_SEASON_NUMBER = "season_number";
+    public const string REQ_PARAM_SORT_TYPE = "sort_type";
+    public const string REQ_PARAM_STR_TOKEN = "str_token";
+    public const string REQ_PARAM_ZSPACE_USER_ID = "zspace_user_id";
+    public const string SortType_added_time = "added_time";
+}
