@@ -420,9 +420,9 @@ namespace Evtavo.Helpers
                     Evtavo.Services.LogService.Log(playbackInfoResponse.ErrorCode, "NetDiskHelper.GetZspacePlayUrl", Constants.ProductIdentity, 11008);
                     return (playbackInfoResponse.ErrorCode switch
                             {
-                                ApiConstants.PlaybackErrorNoCompatibleStream => Evtavo.Resources.ResourceExtensions.GetString("ApiService_Emby_GetPlaybackInfoAsync_No_Compatible_Stream"),
-                                ApiConstants.PlaybackErrorRateLimitExceeded => Evtavo.Resources.ResourceExtensions.GetString("ApiService_Emby_GetPlaybackInfoAsync_Rate_Limit_Exceeded"),
-                                _ => Evtavo.Resources.ResourceExtensions.GetString("ApiService_Emby_GetPlaybackInfoAsync_Generic_Playback_Error")
+                                ApiConstants.PlaybackErrorNoCompatibleStream => ResourceExtensions.GetLocalized("ApiService_Emby_GetPlaybackInfoAsync_No_Compatible_Stream"),
+                                ApiConstants.PlaybackErrorRateLimitExceeded => ResourceExtensions.GetLocalized("ApiService_Emby_GetPlaybackInfoAsync_Rate_Limit_Exceeded"),
+                                _ => ResourceExtensions.GetLocalized("ApiService_Emby_GetPlaybackInfoAsync_Generic_Playback_Error")
                             },
                         string.Empty,
                         string.Empty,
