@@ -3,7 +3,6 @@ using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Media.Animation;
 
-using Utils = BaoMiHua.Core.Utils;
 
 namespace Evtavo.Helpers;
 
