@@ -143,6 +143,27 @@ public static class MediaTitleBuilder
         return sb.ToString();
     }
 
+    /// <summary>在中日韩文字与英文字母、数字相接处插入空格；null 原样返回</summary>
+    private static string AddSpaces(this string text)
+    {
+        if (string.IsNullOrEmpty(text))
+        {
+            return text;
+        }
+        var sb = new StringBuilder(text.Length + 8);
+        for (int i = 0; i < text.Length; i++)
+        {
+            if (i > 0 && (IsCjk(text[i - 1]) && char.IsAsciiLetterOrDigit(text[i]) || char.IsAsciiLetterOrDigit(text[i - 1]) && IsCjk(text[i])))
+            {
+                sb.Append(' ');
+            }
+            sb.Append(text[i]);
+        }
+        return sb.ToString();
+    }
+
+    private static bool IsCjk(char c) => c >= '\u4e00' && c <= '\u9fff';
+
     /// <summary>优先取 primary，为空时回退到 fallback</summary>
     private static string Coalesce(string primary, string fallback)
     {

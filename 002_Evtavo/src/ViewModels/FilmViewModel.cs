@@ -8,6 +8,8 @@ namespace Evtavo.ViewModels;
 
 public partial class FilmViewModel : ObservableRecipient, INavigationApiCall
 {
+    public const string ksLogServiceTag = nameof(FilmViewModel);
+
     public event INavigationApiCall.RefreshPageEventHandler RefreshPageHandler;
 
     [ObservableProperty]

@@ -1,0 +1,20 @@
+using CommunityToolkit.Mvvm.ComponentModel;
+using Evtavo.Contracts.ViewModels;
+
+namespace Evtavo.ViewModels;
+
+public partial class OthersViewModel : ObservableRecipient, INavigationApiCall
+{
+    public event INavigationApiCall.RefreshPageEventHandler? RefreshPageHandler;
+
+    [ObservableProperty]
+    public bool isShowLoadingProgress;
+
+    [ObservableProperty]
+    public bool isLoadingNextPageProgress;
+
+    public void RefreshPageData()
+    {
+        RefreshPageHandler?.Invoke();
+    }
+}
