@@ -263,7 +263,7 @@ public sealed partial class PlayerElement : UserControl, IDisposable
     private void OnHideOverlayTimerTick(object sender, object e)
     {
         // Shows an empty string when there is no view model or player, such as after unload.
-        _currentTime.Text = viewModel?.PlayerKitPlayer?.GetCurrentTimeText() ?? string.Empty;
+        _currentTime.Text = viewModel?.PlayerKitPlayer?.GetStatusReport() ?? string.Empty;
     }
 
     /// <summary>

@@ -789,20 +789,20 @@ public sealed class MediaPlayerKitPlayer : IMediaPlayer, IDisposable
             case EntryKind.Entry0:
                 lock (_statsSync)
                 {
-                    _lastATime = StateName(ev.Value.State);
+                    _lastATime = StateName(ev.Value.ObjectRef);
                     // _isMediaPlaying is only ever set, never cleared, so after the first Playing
                     // state it stays true for this instance.
-                    if (ev.Value.State == ObjectHandle.Playing)
+                    if (ev.Value.ObjectRef == ObjectHandle.Playing)
                     {
                         _isMediaPlaying = true;
                     }
                 }
 
-                OnNativeStateChanged(ev.Value.State);
+                OnNativeStateChanged(ev.Value.ObjectRef);
                 break;
 
             case EntryKind.Entry1:
-                OnNativePositionChanged(TimeSpan.FromSeconds(ev.Value.Seconds));
+                OnNativePositionChanged(TimeSpan.FromSeconds(ev.Value.Number));
                 break;
 
             case EntryKind.Entry15:
@@ -821,17 +821,17 @@ public sealed class MediaPlayerKitPlayer : IMediaPlayer, IDisposable
                 break;
 
             case EntryKind.Entry11:
-                OnBufferingChanged(ev.Value.BufferingPercent);
+                OnBufferingChanged(ev.Value.FloatX);
                 break;
 
             case EntryKind.Entry2:
                 lock (_statsSync)
                 {
-                    _time = ev.Value.Statistics.Time;
-                    _length = ev.Value.Statistics.Length;
-                    _byterate = ev.Value.Statistics.ByteRate;
-                    _lostRate = ev.Value.Statistics.LostRate;
-                    _totalDisplayedFrames = ev.Value.Statistics.DisplayedFrames;
+                    _time = ev.Value.Bounds.MinX;
+                    _length = ev.Value.Bounds.MinY;
+                    _byterate = ev.Value.Bounds.MaxX;
+                    _lostRate = ev.Value.Bounds.MaxY;
+                    _totalDisplayedFrames = ev.Value.Bounds.Tag;
                 }
 
                 break;
@@ -839,7 +839,7 @@ public sealed class MediaPlayerKitPlayer : IMediaPlayer, IDisposable
             case EntryKind.Entry3:
                 lock (_statsSync)
                 {
-                    _position2 = ev.Value.PositionRatio;
+                    _position2 = ev.Value.FloatY;
                 }
 
                 break;
@@ -847,10 +847,10 @@ public sealed class MediaPlayerKitPlayer : IMediaPlayer, IDisposable
             case EntryKind.Entry8:
                 lock (_statsSync)
                 {
-                    _lastAState = (int)ev.Value.Health.State;
-                    _hasBufferHealth = ev.Value.Health.BufferHealthy != 0;
-                    _hasStalled = ev.Value.Health.Stalled != 0;
-                    _hasCorrupted = ev.Value.Health.Corrupted != 0;
+                    _lastAState = (int)ev.Value.DescriptorValue.Mode;
+                    _hasBufferHealth = ev.Value.DescriptorValue.Width != 0;
+                    _hasStalled = ev.Value.DescriptorValue.Height != 0;
+                    _hasCorrupted = ev.Value.DescriptorValue.Depth != 0;
                 }
 
                 break;
@@ -1170,8 +1170,8 @@ public sealed class MediaPlayerKitPlayer : IMediaPlayer, IDisposable
         {
             // The track lists are filled again on every media info event, from the native track
             // lists and their current selection.
-            _playbackItem.AudioTracks.Populate(_vlcMedia.Tracks.GetAudioTracks(), _vlcMedia.Tracks.GetSelectedAudioTrackId());
-            _playbackItem.SubtitleTracks.Populate(_vlcMedia.Tracks.GetSubtitleTracks(), _vlcMedia.Tracks.GetSelectedSubtitleTrackId());
+            _playbackItem.AudioTracks.ApplyTrackUpdate(_vlcMedia.Tracks.GetAudioTracks(), _vlcMedia.Tracks.GetSelectedAudioTrackId());
+            _playbackItem.SubtitleTracks.ReplaceTracks(_vlcMedia.Tracks.GetSubtitleTracks(), _vlcMedia.Tracks.GetSelectedSubtitleTrackId());
         }
         catch (PlayerKitException ex)
         {

@@ -9,6 +9,8 @@ public sealed partial class PlayerKitException : Exception
 
     internal CodeKind ErrorCode => _code;
 
+    internal PlayerKitException(CodeKind code, string message) : base(message) => _code = code;
+
     /// <summary>
     /// Zero means success; any other value is thrown with the native message, or a fallback text
     /// when the native side returns none.

@@ -937,4 +937,12 @@ namespace Evtavo.Controls.Managers
         }
 
     }
+
+    /// <summary>
+    /// 字幕轨道选择事件参数
+    /// </summary>
+    public class SubtitleTrackSelectionEventArgs(int selectedIndex) : EventArgs
+    {
+        public int SelectedIndex { get; } = selectedIndex;
+    }
 }
