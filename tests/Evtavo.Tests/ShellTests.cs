@@ -1,0 +1,130 @@
+using System.Net;
+using System.Net.Sockets;
+using Evtavo.Core.Services;
+using Evtavo.Services;
+using Xunit;
+
+namespace Evtavo.Tests;
+
+public class FileServiceTests
+{
+    [Fact]
+    public async Task SavedSettingsReadBackAndMissingFileReadsDefault()
+    {
+        var dir = Path.Combine(Directory.CreateTempSubdirectory().FullName, "new folder");
+        var service = new FileService();
+        var settings = new Dictionary<string, object> { ["IsUerAccountLogged"] = "true", ["Values/Volume"] = "100" };
+
+        await service.SaveAsync(dir, "LocalSettings.json", settings);
+        var read = service.Read<IDictionary<string, object>>(dir, "LocalSettings.json");
+
+        Assert.Equal("true", read["IsUerAccountLogged"]);
+        Assert.Equal("100", read["Values/Volume"]);
+        Assert.Null(await service.ReadAsync<IDictionary<string, object>>(dir, "missing.json"));
+    }
+}
+
+public sealed class ImageCacheServiceTests : IDisposable
+{
+    private readonly HttpListener _listener = new();
+    private readonly string _prefix;
+    private readonly string _cacheRoot = Directory.CreateTempSubdirectory().FullName;
+    private int _requests;
+    private string? _lastToken;
+
+    public ImageCacheServiceTests()
+    {
+        var socket = new TcpListener(IPAddress.Loopback, 0);
+        socket.Start();
+        var port = ((IPEndPoint)socket.LocalEndpoint).Port;
+        socket.Stop();
+        _prefix = $"http://127.0.0.1:{port}/";
+        _listener.Prefixes.Add(_prefix);
+        _listener.Start();
+        _ = Task.Run(ServeAsync);
+    }
+
+    private async Task ServeAsync()
+    {
+        while (_listener.IsListening)
+        {
+            HttpListenerContext context;
+            try
+            {
+                context = await _listener.GetContextAsync();
+            }
+            catch (Exception)
+            {
+                return;
+            }
+            Interlocked.Increment(ref _requests);
+            _lastToken = context.Request.Headers["X-Token"];
+            if (context.Request.Url!.AbsolutePath == "/cover.jpg")
+            {
+                var body = new byte[] { 1, 2, 3, 4 };
+                context.Response.OutputStream.Write(body);
+            }
+            else
+            {
+                context.Response.StatusCode = 404;
+            }
+            context.Response.Close();
+        }
+    }
+
+    public void Dispose() => _listener.Close();
+
+    [Fact]
+    public async Task MissDownloadsWithHeadersOnceThenHitsTheCache()
+    {
+        var service = new ImageCacheService(_cacheRoot);
+        var url = _prefix + "cover.jpg";
+        var headers = new Dictionary<string, string> { ["X-Token"] = "abc" };
+        string? completedPath = null;
+
+        var path = await service.GetImageFileAsync(url, headers, ImageCacheService.ImageCacheType.EmActorHeadImageCache,
+            success: true, failure: true, OnDownloadCompleted_: p => completedPath = p);
+
+        Assert.Equal(service.GetCacheFilePath(url, ImageCacheService.ImageCacheType.EmActorHeadImageCache), path);
+        Assert.Equal(path, completedPath);
+        Assert.Equal(new byte[] { 1, 2, 3, 4 }, File.ReadAllBytes(path!));
+        Assert.Equal("abc", _lastToken);
+
+        Assert.Equal(path, await service.GetImageFileAsync(url, null, ImageCacheService.ImageCacheType.EmActorHeadImageCache, true, false, null, null));
+        Assert.Equal(1, _requests);
+        // Another cache type keeps its own copy.
+        Assert.NotEqual(path, service.GetCacheFilePath(url, ImageCacheService.ImageCacheType.EmSeasonEpisodeImageCache));
+    }
+
+    [Fact]
+    public async Task FailedOrInvalidDownloadCallsFailureAndCachesNothing()
+    {
+        var service = new ImageCacheService(_cacheRoot);
+        var failures = 0;
+
+        var background = await service.GetImageFileAsync(_prefix + "missing.jpg", null, ImageCacheService.ImageCacheType.EmTVFilmCoverImageCache,
+            true, false, _ => Assert.Fail("no file"), () => Interlocked.Increment(ref failures));
+        Assert.Null(background);
+        Assert.Null(await service.GetImageFileAsync(_prefix + "missing.jpg", null, ImageCacheService.ImageCacheType.EmTVFilmCoverImageCache,
+            true, true, null, () => Interlocked.Increment(ref failures)));
+        Assert.Null(await service.GetImageFileAsync("", null, ImageCacheService.ImageCacheType.EmTVFilmCoverImageCache,
+            true, true, null, () => Interlocked.Increment(ref failures)));
+
+        // The first call's failure is reported from its background download.
+        SpinWait.SpinUntil(() => Volatile.Read(ref failures) == 3, TimeSpan.FromSeconds(5));
+        Assert.Equal(3, failures);
+        Assert.Empty(Directory.EnumerateFiles(_cacheRoot, "*", SearchOption.AllDirectories));
+    }
+
+    [Fact]
+    public async Task StartupTraversalRemovesPartialAndEmptyFiles()
+    {
+        var folder = Directory.CreateDirectory(Path.Combine(_cacheRoot, "EmTVFilmCoverImageCache")).FullName;
+        File.WriteAllBytes(Path.Combine(folder, "AA"), new byte[] { 1 });
+        File.WriteAllBytes(Path.Combine(folder, "BB.part"), new byte[] { 1 });
+        File.WriteAllBytes(Path.Combine(folder, "CC"), Array.Empty<byte>());
+
+        Assert.Equal(1, await new ImageCacheService(_cacheRoot).TraversalCacheDirItemsTask());
+        Assert.Equal(new[] { "AA" }, Directory.GetFiles(folder).Select(Path.GetFileName));
+    }
+}
