@@ -1,6 +1,5 @@
 using static Evtavo.Helpers.EmbyRecord;
 using Evtavo.Services;
-using Evtavo.Utils;
 using static Evtavo.Helpers.NtHelperRecord;
 using App.Callbacks;
 using System;

@@ -76,7 +76,7 @@ namespace Evtavo.Helpers
             /// </summary>
             private async Task<List<EmbyRecord.Item>?> GetItems(NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials Emby_credentials, string parentId, int? startIndex, int? limit, bool key)
             {
-                ItemListRequest requestContext = new ItemListRequest();
+                RequestContext requestContext = new RequestContext();
                 requestContext.Credentials = Emby_credentials;
                 Dictionary<string, string> query = new Dictionary<string, string>
                 {
@@ -130,7 +130,7 @@ namespace Evtavo.Helpers
             /// </summary>
             private async Task<EmbyRecord.MediaLibraryInfo?> GetMediaLibrary(NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials Emby_credentials, bool key, EmbyRecord.Item? Item, int? limit, int? startIndex)
             {
-                LibraryRequest requestContext = new LibraryRequest();
+                RequestContext requestContext = new RequestContext();
                 requestContext.Credentials = Emby_credentials;
                 string sortOrder = null;
                 string orderBy = null;
@@ -274,6 +274,15 @@ namespace Evtavo.Helpers
                 }
 
                 return name;
+            }
+
+            /// <summary>One GET to the account's server, sent by the request validator.</summary>
+            private sealed class RequestContext
+            {
+                public NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials Credentials;
+                public string Url;
+
+                public Task<HttpResponseMessage> SendAsync() => CreateHttpClient(Credentials).GetAsync(Url);
             }
         }
     }

@@ -8,8 +8,6 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
-using static BaoMiHuaCore.Data.EmbyUserPlayStatsData;
-using static Evtavo.Services.EvtavoRecord.GetMovieInfo_RES._PlayingUrlInfoFormat;
 
 namespace Evtavo.Helpers
 {
@@ -146,7 +144,7 @@ namespace Evtavo.Helpers
                 // A null credential list is treated as empty, giving (false, empty list, 0).
                 foreach (var ec in embyCredentials ?? Enumerable.Empty<NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials>())
                 {
-                    var gres = await GetEmbyVideoList(ec, gi, gp);
+                    var gres = await LoadResumeVideos(ec, gi, gp);
                     // A server that returns null is skipped silently; success becomes true if at
                     // least one server answered, even with no items.
                     if (gres != null)
@@ -259,7 +257,7 @@ namespace Evtavo.Helpers
 
                 // A direct address is relative to the server, so it is joined to the server's base
                 // path from the credentials.
-                return CombinePath(GetFullPath(ec), DirectStreamUrl);
+                return CombinePath(BuildBaseUrl(ec), DirectStreamUrl);
             }
             /// <summary>
             /// 向 Emby 请求指定媒体源的播放信息
@@ -286,7 +284,7 @@ namespace Evtavo.Helpers
                 // Values are joined without URL-encoding, so the user id and token are sent in the
                 // query exactly as stored.
                 var queryString = string.Join("&", queryParams.Select(kvp => $"{kvp.Key}={kvp.Value}"));
-                var uri = $"{GetFullPath(ec)}{EvtavoConstant.Items}{ms_item_id}{EvtavoConstant.PlaybackInfo}";
+                var uri = $"{BuildBaseUrl(ec)}{EvtavoConstant.Items}{ms_item_id}{EvtavoConstant.PlaybackInfo}";
                 var fullUri = $"{uri}?{queryString}";
 
                 // 构造 POST body
