@@ -63,7 +63,8 @@ public class UpdateService
     public enum UpdateType
     {
         ForceUpdate,
-        SilentUpdate
+        SilentUpdate,
+        WindowsStableUpdate
     }
     private static bool forceUpdate = true;
 }
