@@ -14,6 +14,7 @@ using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
+using XamlBindings;
 using JsonSerializer = System.Text.Json.JsonSerializer;
 
 
