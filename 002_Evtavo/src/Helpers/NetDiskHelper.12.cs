@@ -1,32 +1,16 @@
-using Evtavo.Core;
-using Evtavo.Models;
 using Evtavo.Services;
 using Evtavo.ViewModels;
-using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
-using static Evtavo.Core.http;
-using static Evtavo.Helpers.LanguageHelper;
-using static Evtavo.Models.MediaInfo;
-using static Evtavo.Models.MediaInfo.MediaDetailsInfo;
-using static Evtavo.Models.RefreshToken;
-using static Evtavo.NtHelperResponse;
-using static Evtavo.Services.LocalMedia;
-using static Evtavo.Services.NtHttpService;
-using static Evtavo.Models.PlayRelatedInfo;
-using static Evtavo.Services.M139ApiClient;
 using static Evtavo.Helpers.EmbyRecord;
 using static Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
 using xx = Resources.StringPool;
 using System.Text;
-using static Evtavo.Services.WebDevApiClient;
-using static Evtavo.Services.PathService;
 using static Evtavo.Helpers.NtHelperRecord;
-using static Evtavo.Services.LogService;
 
 namespace Evtavo.Helpers;
 public partial class NetDiskHelper
@@ -40,12 +24,12 @@ public partial class NetDiskHelper
         /// <summary>
         /// Playback through this client never goes through the strm path.
         /// </summary>
-        public bool IsStrmPlayback(PlayRelatedInfo playRelatedInfo) => false;
+        public override bool IsStrmPlayback(PlayRelatedInfo playRelatedInfo) => false;
         /// <summary>
         /// 获取用户昵称
         /// </summary>
         /// <returns></returns>
-        public async Task<string> GetNetDiskUserNameAsync(string userId)
+        public override async Task<string> GetNetDiskUserNameAsync(string userId)
         {
             // The user id is shown as the display name; no lookup is made.
             return await Task.FromResult(userId);
@@ -55,56 +39,18 @@ public partial class NetDiskHelper
         /// 网盘显示名称
         /// </summary>
         /// <returns></returns>
-        public string GetNetDiskShowName() => xx.QR();
+        public override string GetNetDiskShowName() => xx.QR();
 
         /// <summary>
         /// ，这用于 DataReportService 之用 .
         /// </summary>
         /// <returns></returns>
-        public string GetVideoOriginalPlatformForDataReport()
+        public override string GetVideoOriginalPlatformForDataReport()
         {
             return xx.SV();
         }
 
-        public async Task<(
-                bool success,
-                string message,
-                MediaViewModel media
-            )> CreateNewMediaViewModel(PlayRelatedInfo playRelatedInfo)
-        {
-            // 根据 EmbyId 获取播放信息（视频 URL 地址，字幕地址）
-            var (success, playbackUrl, subtitles, chapters, episodeId) = await GetVideoUrlByEmbyId(playRelatedInfo.EmbyId, playRelatedInfo.MediaSource.Id);
-            // Episode id, media type and source path are cached with the media so detail lookups
-            // later do not need another server round trip. A null PathInfo is stored as an empty
-            // string.
-            var mediadata = new MediaParam()
-            {
-                SourceType = playRelatedInfo.SourceType,
-                StreamType = playRelatedInfo.StreamType,
-                EmbySubtitleType = playRelatedInfo.EmbySubtitleType,
-                EmbyMediaStreamType = playRelatedInfo.EmbyMediaStreamType,
-                FeaturedPlaylistType = playRelatedInfo.FeaturedPlaylistType,
-                MediaUrl = playbackUrl,
-                Chapters = chapters?.Select(chapter => new NtHelperResponse.CdChapterInfo()
-                {
-                    Name = chapter.Name,
-                    StartPositionTicks = chapter.StartPositionTicks,
-                    ImageTag = chapter.ImageTag
-                }).ToArray(),
-                ExternalSubtitles = subtitles?.Select(subtitle => new ExternalSubtitle()
-                {
-                    Name = subtitle,
-                    ExternalStreamType = ExternalSubtitle.ExternalType.VideoFile
-                }).ToArray(),
-                MediaPostDetailsInfoCache = new(episodeId, MediaInfo.MediaType.TvSeries, playRelatedInfo.MediaSource.Id, playRelatedInfo.MediaSource.PathInfo ?? string.Empty)
-            };
-
-            // The message is always empty here; success comes straight from the playback lookup
-            // even when the URL is missing.
-            return (success, string.Empty, new MediaViewModel(mediadata));
-        }
-
-        public void SetMediaViewModelOptions(MediaViewModel model)
+        public override void SetMediaViewModelOptions(MediaViewModel model)
         {
             if (model.Source is Uri uri)
             {
@@ -124,18 +70,6 @@ public partial class NetDiskHelper
             }
         }
 
-        public static async Task<EmbyUserConfigInfo> GetUserConfigInfoById(GetDriveAllTokens_RES.Emby_credentials credential)
-        {
-            // UriBuilder is used so that the credential's port overrides any port given in
-            // emby_host. Setting Query replaces any query already present on the host string.
-            var url = new UriBuilder(credential.emby_host + xx.tu());
-            url.Port = credential.emby_port;
-            var param = $"X-Emby-Token={credential.access_token}";
-            url.Query = param;
-            var resp = await Core.http.GetString_wk(url.Uri, httpClient: EvtavoHttpClient.Instance);
-            return await Task.FromResult(JsonConvert.DeserializeObject<EmbyUserConfigInfo>(resp));
-        }
-
         private static string ResolveProviderName(string contentType)
         {
             if (xx.aiz() == contentType) return xx.uw();
@@ -144,128 +78,6 @@ public partial class NetDiskHelper
             return xx.aJB();
         }
 
-        /// <summary>
-        /// GetMediaLibraryList , 如果 item 非空这获取子列表
-        /// </summary>
-        /// <returns></returns>
-        public static async Task<EmbyRecord.MediaLibraryInfo> GetMediaLibraryList(GetDriveAllTokens_RES.Emby_credentials credential, EmbyRecord.Item item = null, int? startIndex = null, int? limit = null, bool cacheOnly = false)
-        {
-            // These parameters are fixed for every library request. The optional ones below are
-            // added only when given, so a null startIndex or limit leaves paging to the server
-            // defaults.
-            var paramDict = new Dictionary<string, string>()
-            {
-                [xx.OF()] = xx.OG(),
-                [xx.iB()] = xx.iL(),
-                [xx.OH()] = xx.iM(),
-                [xx.OI()] = xx.OJ(),
-                [xx.OK()] = xx.OL(),
-                [xx.l0()] = xx.iP(),
-                [xx.lV()] = xx.lT(),
-                [xx.OM()] = xx.ON()
-            };
-            // With an item, its children are listed; without one, the top-level libraries are
-            // requested instead.
-            if (item is not null)
-            {
-                paramDict.Add(xx.FS(), item.Id);
-            }
-            else
-            {
-                paramDict.Add(xx.OO(), xx.OP());
-            }
-
-            if (startIndex is not null)
-            {
-                paramDict.Add(xx.ma(), $"{startIndex.Value}");
-            }
-
-            if (limit is not null)
-            {
-                paramDict.Add(xx.mb(), $"{limit.Value}");
-            }
-
-            var queryItemsUrl = PathService.GetAccessToken(credential.emby_host, queryParam: xx.tt(), paramDict);
-            try
-            {
-                string resp;
-                // In cache-only mode an empty or blank response means nothing is cached and gives
-                // null. The live path returns null only when an exception is thrown.
-                if (cacheOnly)
-                {
-                    resp = await WebDevApiClient.GetString(queryItemsUrl.AbsoluteUri, httpClient: EvtavoHttpClient.Instance);
-                    if (string.IsNullOrWhiteSpace(resp)) return null;
-                }
-                else
-                {
-                    resp = await Core.http.GetString_wk(queryItemsUrl);
-                }
-                return await Task.FromResult(JsonConvert.DeserializeObject<EmbyRecord.MediaLibraryInfo>(resp));
-            }
-            catch (Exception)
-            {
-                return null;
-            }
-        }
-
-        /// <summary>
-        /// GetMediaLibraryLatestItemList
-        /// </summary>
-        /// <param name="parentId"></param>
-        /// <param name="limit"></param>
-        /// <returns></returns>
-        public static async Task<List<Item>> GetMediaLibraryLatestItemList(GetDriveAllTokens_RES.Emby_credentials credential, string parentId, int? limit, int? startIndex = null, bool cacheOnly = false)
-        {
-            // The thumbnail language is fetched first because it is awaited inside the
-            // initializer, and it is needed before the URL is built.
-            var paramDict = new Dictionary<string, string>()
-            {
-                [xx.OQ()] = await LanguageHelper.GetUserEmbyThumbLanguage(),
-                [xx.OR()] = xx.OS(),
-                [xx.FC()] = xx.OT(),
-                [xx.OU()] = xx.OV(),
-                [xx.OW()] = xx.OX(),
-                [xx.OY()] = xx.OZ(),
-                [xx.Pa()] = xx.iN(),
-                [xx.Pb()] = xx.iL(),
-                [xx.Pc()] = xx.iM(),
-                [xx.Pd()] = xx.Pe(),
-                [xx.lV()] = xx.lT(),
-                [xx.Pf()] = xx.Pg()
-            };
-
-            if (limit is not null)
-            {
-                paramDict.Add(xx.mb(), $"{limit.Value}");
-            }
-            if (startIndex is not null)
-            {
-                paramDict.Add(xx.ma(), $"{startIndex.Value}");
-            }
-
-            var accessUrl = PathService.GetAccessToken(credential.emby_host, queryParam: xx.tv(), paramDict);
-            try
-            {
-                string resp;
-                if (cacheOnly)
-                {
-                    resp = await WebDevApiClient.GetString(accessUrl.AbsoluteUri, httpClient: EvtavoHttpClient.Instance);
-                }
-                else
-                {
-                    resp = await Core.http.GetString_wk(accessUrl);
-                }
-                // An empty response gives an empty list while an exception gives null, so callers
-                // can tell "no items" from a failed request.
-                if (string.IsNullOrWhiteSpace(resp)) return new List<Item>();
-                var obj = JsonConvert.DeserializeObject<List<EmbyRecord.Item>>(resp);
-                return await Task.FromResult(obj);
-            }
-            catch (Exception)
-            {
-                return null;
-            }
-        }
     }
 
     private partial class NetDiskPlayPreparer : NetDiskBase
@@ -371,7 +183,7 @@ public partial class NetDiskHelper
             return (0, subtitleNames, subtitleEntries);
         }
 
-        public async Task<string> GetNetDiskUserNameAsync(string userId)
+        public override async Task<string> GetNetDiskUserNameAsync(string userId)
         {
             // This default is returned when no credential matches userId or when the token lookup
             // yields no m139 credentials.

@@ -28,7 +28,7 @@ namespace Evtavo.Helpers
             /// Returns the local path of a UTF-8 copy of the remote file, or an empty string on any
             /// failure. Callers must treat empty as "no file".
             /// </summary>
-            public async Task<string> ResolveDownloadUrlAsync(string fileName, string url, string accessToken)
+            public async Task<string> FetchDownloadLinkAsync(string url, string fileName, string accessToken)
             {
                 var localAppDataPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
                 var tempFolderPath = System.IO.Path.Combine(localAppDataPath, "Evtavo", "cache");
@@ -90,9 +90,9 @@ namespace Evtavo.Helpers
                 }
                 catch (Exception ex)
                 {
-                    LogService.Log($"M115-下载图片失败: {url} >>{rawFilePath} >>{Thread.CurrentThread.ManagedThreadId}--{ex.Message}", $"{nameof(ResolveDownloadUrlAsync)}", $"{typeof(NetDiskClient)}");
+                    LogService.Log($"M115-下载图片失败: {url} >>{rawFilePath} >>{Thread.CurrentThread.ManagedThreadId}--{ex.Message}", $"{nameof(FetchDownloadLinkAsync)}", $"{typeof(NetDiskClient)}");
                 }
-                LogService.Log($"M115-下载图片失败: {url} >>{rawFilePath}，开始返回原始图片", $"{nameof(ResolveDownloadUrlAsync)}", $"{typeof(NetDiskClient)}");
+                LogService.Log($"M115-下载图片失败: {url} >>{rawFilePath}，开始返回原始图片", $"{nameof(FetchDownloadLinkAsync)}", $"{typeof(NetDiskClient)}");
                 return string.Empty;
             }
 
@@ -111,7 +111,7 @@ namespace Evtavo.Helpers
             /// Lists one page of folder cid starting at offset and walks its entries.
             /// isSearchFinish is false only when the listing reports more entries beyond this page.
             /// </summary>
-            public async Task<(bool isSearchFinish, List<SubtitleCandidate> candidates)> ListSubtitleCandidatesAsync(string folderId, string accessToken, string cid, int limit, int offset)
+            private async Task<(bool isSearchFinish, List<SubtitleCandidate> candidates)> ListSubtitleCandidatesAsync(string folderId, string accessToken, string cid, int limit, int offset)
             {
                 var walker = new DirectoryWalker();
                 walker.FolderId = folderId;

@@ -29,7 +29,7 @@ namespace Evtavo.Helpers
             /// 获取云盘的所有字幕文件（无分页）  
             /// </summary>  
             /// <returns></returns>  
-            public static async Task<List<SubtitleCandidate>> GetDriveAllSubtitlesAsync(string _deviceID, string videoTitle, string _accsessToken, PlayRelatedInfo _playRelatedInfo)  
+            private static async Task<List<SubtitleCandidate>> GetDriveAllSubtitlesAsync(string _deviceID, string videoTitle, string _accsessToken, PlayRelatedInfo _playRelatedInfo)  
             {  
                 // The method never returns null. Every early exit and every failure returns this
                 // list, possibly empty.
@@ -251,6 +251,13 @@ namespace Evtavo.Helpers
                 }  
                 return userName;  
             }  
+
+            private class SubtitleCandidate
+            {
+                public string subtitleTitle;
+                public Uri subtitleUri;
+                public PlayRelatedInfo.ExternalSubtitle.MatchLevel subtitleMatchLevel;
+            }
         }  
         #endregion   
     }  

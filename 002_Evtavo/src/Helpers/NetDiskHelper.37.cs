@@ -250,6 +250,13 @@ namespace Evtavo.Helpers
                 }
                 return driveUserName;
             }
+
+            private class SubtitleCandidate
+            {
+                public string Name;
+                public Uri Url;
+                public PlayRelatedInfo.ExternalSubtitle.MatchLevel Level;
+            }
         }
     }
 }

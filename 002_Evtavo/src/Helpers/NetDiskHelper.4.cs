@@ -9,7 +9,7 @@ public partial class NetDiskHelper {
         /// Each quality level is fetched on its own; the call succeeds if at least one succeeds,
         /// and the list is sorted with ResolutionsInfo's own ordering.
         /// </summary>
-        public override async Task<(bool success, string message, List<ResolutionsInfo> resolutions)> GetResolutionsAsync(PlayRelatedInfo playInfo) {
+        public override async Task<(bool, string, List<ResolutionsInfo>)> GetResolutionsAsync(PlayRelatedInfo playInfo) {
             var userId = playInfo.Base_File_Info.drive_path_info.drive_user_id;
             var credentials = await GetBaiduCredentialsAsync(userId);
             if (credentials == null) {

@@ -161,7 +161,7 @@ namespace Evtavo.Helpers
         /// code = -1 -> 参数不合法或刷新失败
         /// code = 其他 -> 服务端返回 code
         /// </summary>
-        public static async Task<(int code, string data)> ResolveAccessToken(M115_credentials config)
+        public static async Task<(int code, string data)> GetM115TokenAsync(M115_credentials config)
         {
             if (config == null || string.IsNullOrEmpty(config.refresh_token))
             {

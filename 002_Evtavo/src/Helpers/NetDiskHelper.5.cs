@@ -133,7 +133,7 @@ namespace Evtavo.Helpers
             /// <summary>
             /// Returns null when the response body is null or empty.
             /// </summary>
-            private static async Task<GetBaiduUserDriveInfo_RES> FetchUserDriveInfoAsync(string accessToken)
+            private static async Task<GetBaiduUserDriveInfo_RES> FetchUserDriveInfoRetryAsync(string accessToken)
             {
                 try
                 {

@@ -287,6 +287,13 @@ namespace Evtavo.Helpers
 
                 return defaultUserName;
             }
+
+            private class SubtitleCandidate
+            {
+                public string Name;
+                public Uri Url;
+                public PlayRelatedInfo.ExternalSubtitle.MatchLevel Level;
+            }
         }
     }
 }

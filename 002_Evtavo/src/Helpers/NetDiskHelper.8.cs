@@ -5,7 +5,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading;
 using System.Threading.Tasks;
-using Evtavo.Core.Models;
 using static Evtavo.Helpers.NtHelperRecord;
 using Evtavo.Services;
 using App.Callbacks;

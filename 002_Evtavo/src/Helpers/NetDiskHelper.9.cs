@@ -76,7 +76,7 @@ public partial class NetDiskHelper
 			List<SubtitleFileEntry> candidates = await LoadCandidates(smbCredentials.server, sharePath, playRelatedInfo);
 			// Candidates are visited in match-level order, so subtitles are added to
 			// ExternalSubtitles in that order.
-			foreach (SubtitleFileEntry candidate in candidates.OrderBy(PredicateCache.Instance.GetMatchLevelValue))
+			foreach (SubtitleFileEntry candidate in candidates.OrderBy(entry => (int)entry.MatchLevel))
 			{
 				// The cache copy is attempted even when BaseName does not parse as a URI below. In
 				// that case the subtitle is only logged and not added.
@@ -224,6 +224,71 @@ public partial class NetDiskHelper
 			// MatchSubtitles runs even after a listing failure, and may add to or change the list.
 			await MatchSubtitles(subtitles, videoPath, playInfo);
 			return subtitles;
+		}
+
+		/// <summary>A subtitle file beside the video on the share: its name, full path and match level.</summary>
+		private class SubtitleFileEntry
+		{
+			public string FileName;
+			public string BaseName;
+			public PlayRelatedInfo.ExternalSubtitle.MatchLevel MatchLevel;
+		}
+
+		/// <summary>
+		/// Asks the server to rank the files that match the video by name neither exactly nor by
+		/// prefix; the ones it names become ServerBest or ServerList and the rest are dropped.
+		/// </summary>
+		private static async Task MatchSubtitles(List<SubtitleFileEntry> subtitles, string videoPath, PlayRelatedInfo playInfo)
+		{
+			List<SubtitleFileEntry> others = subtitles.Where(entry => entry.MatchLevel == PlayRelatedInfo.ExternalSubtitle.MatchLevel.Other).ToList();
+			if (others.Count == 0)
+			{
+				return;
+			}
+			try
+			{
+				int slashIndex = videoPath.LastIndexOf('/');
+				string folder = slashIndex >= 0 ? videoPath.Substring(0, slashIndex) : string.Empty;
+				string BuildPath(SubtitleFileEntry entry) => string.IsNullOrEmpty(folder) ? entry.FileName : folder + "/" + entry.FileName;
+				Dictionary<string, SubtitleFileEntry> byPath = new Dictionary<string, SubtitleFileEntry>();
+				foreach (SubtitleFileEntry entry in others)
+				{
+					byPath.TryAdd(BuildPath(entry), entry);
+				}
+				SubtitleMatch_RES result = await NtHelper.Query_SubtitleMatch(new SubtitleMatch_REQ
+				{
+					video_path = videoPath,
+					media_type = (int)playInfo.MediaType,
+					tmdb_id = string.IsNullOrEmpty(playInfo.TmdbId) ? null : playInfo.TmdbId,
+					season_index = playInfo.SeasonIndex <= 0 ? null : playInfo.SeasonIndex,
+					episode_index = playInfo.EpisodeIndex <= 0 ? null : playInfo.EpisodeIndex,
+					subtitle_path_list = others.Select(entry => new SubtitleMatchFileItem { file_path = BuildPath(entry) }).ToList()
+				});
+				if (result?.code == 0 && result.data != null)
+				{
+					string bestPath = result.data.best_match?.file_path;
+					if (!string.IsNullOrEmpty(bestPath) && byPath.TryGetValue(bestPath, out SubtitleFileEntry best))
+					{
+						best.MatchLevel = PlayRelatedInfo.ExternalSubtitle.MatchLevel.ServerBest;
+					}
+					foreach (SubtitleMatchFileResult listed in result.data.match_list ?? Enumerable.Empty<SubtitleMatchFileResult>())
+					{
+						if (!string.IsNullOrEmpty(listed.file_path) && listed.file_path != bestPath && byPath.TryGetValue(listed.file_path, out SubtitleFileEntry entry) && entry.MatchLevel == PlayRelatedInfo.ExternalSubtitle.MatchLevel.Other)
+						{
+							entry.MatchLevel = PlayRelatedInfo.ExternalSubtitle.MatchLevel.ServerList;
+						}
+					}
+				}
+				else
+				{
+					LogService.Log($"SMB subtitle match failed: code={result?.code} message={result?.message}");
+				}
+			}
+			catch (Exception ex)
+			{
+				LogService.Log("SMB subtitle match: " + ex.Message);
+			}
+			subtitles.RemoveAll(entry => entry.MatchLevel == PlayRelatedInfo.ExternalSubtitle.MatchLevel.Other);
 		}
 	}
 

@@ -293,7 +293,7 @@ namespace Evtavo.Helpers;
             /// per page until a short page arrives. Each kept subtitle costs one extra link lookup,
             /// so a folder with many subtitles means many sequential requests.
             /// </summary>
-            public static async Task<List<SubtitleCandidate>> FindSubtitlesAsync(string filePath, int driveType, BigInteger folderId,
+            private static async Task<List<SubtitleCandidate>> FindSubtitlesAsync(string filePath, int driveType, BigInteger folderId,
                 string shareId, string spaceId, PlayRelatedInfo relatedInfo)
             {
                 var listRes = new List<SubtitleCandidate>();//输出
