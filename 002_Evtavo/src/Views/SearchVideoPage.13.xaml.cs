@@ -335,7 +335,7 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged
         if (args.Phase == 1)
         {
             var item = args.ItemContainer.ContentTemplateRoot as SearchCommonVideoGridViewItem;
-            var imageElement = (Image?)item?.FindName("ItemImage");
+            var imageElement = (Image?)item?.FindName("VideoImage");
 
             if (imageElement != null)
             {
