@@ -8,7 +8,6 @@ using Microsoft.UI.Xaml.Media.Imaging;
 using Microsoft.Windows.System;
 using Windows.Storage.Streams;
 using Windows.Storage;
-using static Evtavo.Services.LanguageCodeHelpers;
 using Windows.Media.Playback;
 using Windows.UI;
 using Microsoft.UI.Xaml.Controls.Primitives;
