@@ -39,11 +39,10 @@ public static class MediaTitleBuilder
         string series = seriesName ?? string.Empty;
         string episodeName = episode.name ?? string.Empty;
 
-        // Series name is passed as {0}, so the localized pattern decides which of series, index
-        // and episode name appear; Trim drops padding when episodeName is empty.
+        // The series name leads the episode part; Trim drops padding when a part is empty.
         string playerTitle = !string.IsNullOrEmpty(episode.player_title)
             ? episode.player_title
-            : string.Format(ResourceExtensions.GetLocalized("第 {0} 集 - {1}"), series, episode.index, episodeName).Trim();
+            : (series + " " + string.Format(ResourceExtensions.GetLocalized("第 {0} 集 - {1}"), episode.index, episodeName)).Trim();
 
         // Falls back to the series name when the episode has no session title of its own.
         string sessionTitle = Coalesce(episode.session_title, series);

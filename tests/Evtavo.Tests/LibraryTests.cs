@@ -1,0 +1,62 @@
+using Evtavo.Helpers;
+using Xunit;
+
+namespace Evtavo.Tests;
+
+public class LibraryTests
+{
+    [Fact]
+    public void LocalSeriesTitles_UseServerTitlesElseBuildFromSeriesAndEpisode()
+    {
+        var episode = new NtHelperRecord.TVSeries_Detail_RES.Episodes { index = 3, name = "Pilot" };
+        var built = MediaTitleBuilder.BuildLocalSeriesTitles("Show", episode);
+        Assert.Equal("Show 第 3 集 - Pilot", built.PlayerTitle);
+        Assert.Equal("Show", built.SessionTitle);
+        Assert.Equal("第 3 集 - Pilot", built.SessionSubtitle);
+
+        episode.player_title = "P";
+        episode.session_title = "S";
+        episode.session_subtitle = "Sub";
+        var given = MediaTitleBuilder.BuildLocalSeriesTitles("Show", episode);
+        Assert.Equal(("P", "S", "Sub"), (given.PlayerTitle, given.SessionTitle, given.SessionSubtitle));
+
+        var none = MediaTitleBuilder.BuildLocalSeriesTitles(null, null);
+        Assert.Equal(("", "", null), (none.PlayerTitle, none.SessionTitle, none.SessionSubtitle));
+    }
+
+    [Fact]
+    public void LocalMovieTitles_PreferPlayerTitleAndHaveNoSubtitle()
+    {
+        var titles = MediaTitleBuilder.BuildLocalMovieTitles(new NtHelperRecord.Movies_Detail_RES.Data { name = "Name", player_title = "Player" });
+        Assert.Equal(("Player", "Player", null), (titles.PlayerTitle, titles.SessionTitle, titles.SessionSubtitle));
+        Assert.Equal("Name", MediaTitleBuilder.BuildLocalMovieTitles(new NtHelperRecord.Movies_Detail_RES.Data { name = "Name" }).PlayerTitle);
+        Assert.Equal("", MediaTitleBuilder.BuildLocalMovieTitles(null).PlayerTitle);
+    }
+
+    [Fact]
+    public void EmbyEpisodeTitles_ShowSeasonOnlyForSeveralSeasons()
+    {
+        var item = new EmbyRecord.Item { SeriesName = "Show", ParentIndexNumber = 2, IndexNumber = 5, Name = "Ep" };
+        var many = MediaTitleBuilder.BuildEmbyEpisodeTitles(item, 3);
+        Assert.Equal("Show 第 2 季 第 5 集 Ep", many.PlayerTitle);
+        Assert.Equal("Show", many.SessionTitle);
+        Assert.Equal("第 2 季 第 5 集 Ep", many.SessionSubtitle);
+
+        var one = MediaTitleBuilder.BuildEmbyEpisodeTitles(item, 1);
+        Assert.Equal("Show 第 5 集 Ep", one.PlayerTitle);
+
+        var bare = MediaTitleBuilder.BuildEmbyEpisodeTitles("Show", 0, 0, null, 1);
+        Assert.Equal("Show", bare.PlayerTitle);
+        Assert.Null(bare.SessionSubtitle);
+    }
+
+    [Fact]
+    public void Headers_SpaceMixedScriptAndJoinSeasonForSeveralSeasons()
+    {
+        Assert.Equal("流浪地球 2", MediaTitleBuilder.BuildLocalMovieHeader("流浪地球2"));
+        Assert.Equal("", MediaTitleBuilder.BuildLocalOtherHeader(null));
+        Assert.Equal("Show·第 1 季", MediaTitleBuilder.BuildEmbySeasonHeader("Show", "第1季", 2));
+        Assert.Equal("Show", MediaTitleBuilder.BuildEmbySeasonHeader("Show", "第1季", 1));
+        Assert.Equal("第 1 季", MediaTitleBuilder.BuildEmbySeasonHeader(null, "第1季", 2));
+    }
+}
