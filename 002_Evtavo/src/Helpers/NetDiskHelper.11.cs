@@ -261,7 +261,7 @@ namespace Evtavo.Helpers
             /// Collects every page of a folder listing. It returns null as soon as any page request
             /// fails or reports a non-zero code, and partial results are discarded.
             /// </summary>
-            public async Task<List<(string FileId, string FileName, string FileToken)>> ParseFileListAsync(JObject credentials, string folderId, int folderType)
+            public static async Task<List<(string FileId, string FileName, string FileToken)>> ParseFileListAsync(JObject credentials, string folderId, int folderType)
             {
                 var allList = new List<(string FileId, string FileName, string FileToken)>();
                 var isLastPage = false;

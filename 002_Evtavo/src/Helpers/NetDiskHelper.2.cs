@@ -21,6 +21,10 @@ namespace Evtavo.Helpers
     {
         private partial class BaiduApiClient : NetDiskBase
         {
+            /// <summary>A member plays the original file; any other account plays the drive's transcoded levels.</summary>
+            public override async Task<(bool, string, MediaViewModel)> CreateMediaViewModelAsync(PlayRelatedInfo playInfo)
+                => await CanPlayAsync(playInfo) ? await InitForDrivePath(playInfo) : await base.CreateMediaViewModelAsync(playInfo);
+
             public async Task<(bool isSuccess, string errInfo, MediaViewModel model)> InitForDrivePath(PlayRelatedInfo playInfo)
             {
                 // The drive file id must parse as an unsigned 64-bit number. A negative or

@@ -34,7 +34,7 @@ namespace Evtavo.Helpers
                 // subtitle call only gets whatever time the first call left.
                 timeout.CancelAfter(TimeSpan.FromSeconds(throttleIntervalSeconds));
                 // 构造带参数的 URL
-                var baseUrl = EvtavoConfiguration.M115_NORRABEX_DOWNLOADURL_CHECK_API;
+                var baseUrl = EvtavoConfiguration.M115_DOWNLOADURL_CHECK_API;
                 var parameters = new Dictionary<string, string>
                 {
                     { EvtavoConfiguration.VALUE, pc }

@@ -144,6 +144,38 @@ namespace Evtavo.Helpers
 
                 return newFile;
             }
+
+            /// <summary>Drive info per drive user, kept until the time beside it.</summary>
+            private static readonly ConcurrentDictionary<string, (GetBaiduUserDriveInfo_RES?, DateTime)> UserDriveInfoCache = new();
+
+            private static readonly TimeSpan CacheDuration = TimeSpan.FromMinutes(10);
+
+            /// <summary>
+            /// One quality request: the level's name, the stream type asked for, the ad token of a
+            /// retry and the user agent sent.
+            /// </summary>
+            public partial record BaiduTokenSet(string Primary, string Secondary, string Tertiary, string Quaternary)
+            {
+                public string GetPrimary() => Primary;
+                public string GetSecondary() => Secondary;
+                public string GetTertiary() => Tertiary;
+                public string GetQuaternary() => Quaternary;
+            }
+
+            /// <summary>The text after the start marker, up to the end marker or the line's end, without separators.</summary>
+            private static string ExtractBetween(string line, string startMarker, string endMarker)
+            {
+                var start = line.IndexOf(startMarker, StringComparison.Ordinal);
+                if (start < 0)
+                    return string.Empty;
+                start += startMarker.Length;
+                var end = line.IndexOf(endMarker, start, StringComparison.Ordinal);
+                var value = end < 0 ? line.Substring(start) : line.Substring(start, end - start);
+                return value.Trim(' ', '\t', ':', '=', ',', '"', '\'');
+            }
+
+            /// <summary>The file name of a drive path, without its extension.</summary>
+            private static string NormalizeTitle(string path) => Path.GetFileNameWithoutExtension(path.Replace('\\', '/'));
         }
     }
 }

@@ -144,12 +144,40 @@ public partial class NetDiskHelper
         return credentialsResult.data?.jellyfin_credentials;
     }
 
+    /// <summary>
+    /// 根据用户ID获取百度网盘的完整凭据
+    /// </summary>
+    public static async Task<GetDriveAllTokens_RES.Baidu_credentials?> GetBaiduCredentialsAsync(string user_id)
+    {
+        var credentialsResult = await GetDriveTokensAsync();
+        if (credentialsResult?.code != 0 || credentialsResult.data == null)
+        {
+            LogService.Log($"获取百度网盘凭据错误 code:{credentialsResult?.code}。UserID:{user_id}");
+            return null;
+        }
+        return credentialsResult.data.baidu_credentials?.FirstOrDefault(baidu => baidu.user_id == user_id);
+    }
+
+    /// <summary>
+    /// 根据用户ID获取阿里云盘的完整凭据
+    /// </summary>
+    public static async Task<GetDriveAllTokens_RES.Ali_credentials?> GetAliCredentialsAsync(string user_id)
+    {
+        var credentialsResult = await GetDriveTokensAsync();
+        if (credentialsResult?.code != 0 || credentialsResult.data == null)
+        {
+            LogService.Log($"获取阿里云盘凭据错误 code:{credentialsResult?.code}。UserID:{user_id}");
+            return null;
+        }
+        return credentialsResult.data.ali_credentials?.FirstOrDefault(ali => ali.user_id == user_id);
+    }
+
     #region 139 网盘相关
 
     /// <summary>
     /// 根据用户ID获取139的完整凭据
     /// </summary>
-    public static async Task<GetDriveAllTokens_RES.M139_credentials?> GetM139CredentialsByUserIDAsync(
+    public static async Task<GetDriveAllTokens_RES.M139_credentials?> GetM139CredentialsAsync(
         string user_id)
     {
         var credentialsResult = await GetDriveTokensAsync();
@@ -195,7 +223,7 @@ public partial class NetDiskHelper
     /// <summary>
     /// 根据用户ID获取115的完整凭据
     /// </summary>
-    public static async Task<GetDriveAllTokens_RES.M115_credentials?> GetM115CredentialsByUserIDAsync(
+    public static async Task<GetDriveAllTokens_RES.M115_credentials?> GetM115CredentialsAsync(
         string user_id)
     {
         var credentialsResult = await GetDriveTokensAsync();
@@ -239,7 +267,7 @@ public partial class NetDiskHelper
     /// <summary>
     /// 根据用户ID获取123的完整凭据
     /// </summary>
-    public static async Task<GetDriveAllTokens_RES.M123_credentials?> GetM123CredentialsByUserIDAsync(
+    public static async Task<GetDriveAllTokens_RES.M123_credentials?> GetM123CredentialsAsync(
         string user_id)
     {
         var credentialsResult = await GetDriveTokensAsync();
@@ -283,7 +311,7 @@ public partial class NetDiskHelper
     /// <summary>
     /// 根据用户ID获取光鸭的完整凭据
     /// </summary>
-    public static async Task<GetDriveAllTokens_RES.Guangya_credentials?> GetGuangyaCredentialsByUserIDAsync(
+    public static async Task<GetDriveAllTokens_RES.Guangya_credentials?> GetGuangyaCredentialsAsync(
         string user_id)
     {
         var credentialsResult = await GetDriveTokensAsync();

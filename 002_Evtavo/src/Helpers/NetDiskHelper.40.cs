@@ -17,7 +17,7 @@ namespace Evtavo.Helpers
 {
     public partial class NetDiskHelper
     {
-        public static async Task<NtHelperRecord.GetDriveAllTokens_RES.M189_credentials?> GetM189CredentialsByUserIdAsync(string UserId)
+        public static async Task<NtHelperRecord.GetDriveAllTokens_RES.M189_credentials?> GetM189CredentialsAsync(string UserId)
         {
             var getDriveAllTokens = await GetDriveTokensAsync();
             if (getDriveAllTokens == null)
@@ -66,7 +66,7 @@ namespace Evtavo.Helpers
             return await provider.Value.GetNetDiskUserNameAsync(UserName);
         }
 
-        public static async Task<NtHelperRecord.GetDriveAllTokens_RES.Wopan_credentials?> GetWopanCredentialsByUserIdAsync(string UserId)
+        public static async Task<NtHelperRecord.GetDriveAllTokens_RES.Wopan_credentials?> GetWopanCredentialsAsync(string UserId)
         {
             var getDriveAllTokens = await GetDriveTokensAsync();
             if (getDriveAllTokens == null)
@@ -97,7 +97,7 @@ namespace Evtavo.Helpers
             LogService.Log($"已登录联通云用户账号与当前联通云资源所属用户账号不一致 user_id: {UserId}", "GetWopanCredentialsByUserId", LogService.LogLevel.Error, 13540);
             return null;
         }
-        public static async Task<NtHelperRecord.GetDriveAllTokens_RES.Webdav_credentials?> GetWebDavCredentialsByUserIdAsync(string user_id)
+        public static async Task<NtHelperRecord.GetDriveAllTokens_RES.Webdav_credentials?> GetWebdavCredentialsAsync(string user_id)
         {
             var getDriveAllTokens = await GetDriveTokensAsync();
             if (getDriveAllTokens == null)
@@ -128,7 +128,7 @@ namespace Evtavo.Helpers
             LogService.Log($"登录WebDav账号与当前资源所属用户账号不一致 user_id: {user_id}", "GetWebDavCredentialsByUserIdAsync", LogService.LogLevel.Error, 13380);
             return null;
         }
-        public static async Task<NtHelperRecord.GetDriveAllTokens_RES.Smb_credentials?> GetSmbCredentialsByUserIdAsync(string UserId)
+        public static async Task<NtHelperRecord.GetDriveAllTokens_RES.Smb_credentials?> GetSmbCredentialsAsync(string UserId)
         {
             var getDriveAllTokens = await GetDriveTokensAsync();
             if (getDriveAllTokens == null)

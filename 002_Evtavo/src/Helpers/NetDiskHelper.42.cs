@@ -145,6 +145,34 @@ public partial class NetDiskHelper
     }
 
     /// <summary>
+    /// GET with the headers; a network failure is tried again, at most twice. Null when the answer
+    /// is not a success or every try fails.
+    /// </summary>
+    private static async Task<string> SendRequestWithRetryAsync(string url, IReadOnlyDictionary<string, string> headers, int retryCount)
+    {
+        try
+        {
+            using var request = new HttpRequestMessage(HttpMethod.Get, url);
+            foreach (var header in headers ?? new Dictionary<string, string>())
+                request.Headers.TryAddWithoutValidation(header.Key, header.Value);
+            using var response = await HttpClientHelper.GetInstance().SendAsync(request).ConfigureAwait(false);
+            if (!response.IsSuccessStatusCode)
+                return null;
+            return await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+        }
+        catch (Exception ex) when (retryCount < 2)
+        {
+            LogService.Log($"SendRequestWithRetryAsync retry {retryCount + 1}: {ex.Message}");
+            return await SendRequestWithRetryAsync(url, headers, retryCount + 1).ConfigureAwait(false);
+        }
+        catch (Exception ex)
+        {
+            LogService.Log($"SendRequestWithRetryAsync failed: {ex.Message}");
+            return null;
+        }
+    }
+
+    /// <summary>
     /// Follows playlist-style redirects: the fetched body is split into lines and the first line
     /// the mapper selects is treated as the next address. Returns null on failure, or the first
     /// address that is not a further playlist.
@@ -165,8 +193,8 @@ public partial class NetDiskHelper
             return null;
 
         var nextUrl = content.Split('\n', StringSplitOptions.None)
-            .Select(HttpHandlerCallbacks.Mapper.A)
-            .FirstOrDefault(HttpHandlerCallbacks.Mapper.a);
+            .Select(line => line.Trim())
+            .FirstOrDefault(line => line.Length > 0 && !line.StartsWith('#'));
         if (string.IsNullOrEmpty(nextUrl))
         {
             LogService.Log(StringPool.aeP() + url, StringPool.aeo(), StringPool.Sq(), 12657);

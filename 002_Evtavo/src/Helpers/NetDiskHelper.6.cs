@@ -318,7 +318,7 @@ namespace Evtavo.Helpers
                 {
                     LogService.Log($@"避免反解析阿里播放接口请求数据失败:{httpStatus}");
                 }
-                var previewInfo = Json.ToObjectAsync<VideoPreviewPlayInfo_Res>(response!);
+                var previewInfo = Json.ToObjectAsync<VideoPreviewPlayInfo_REP>(response!);
                 List<ResolutionsInfo> resolutions = new List<ResolutionsInfo>();
                 if (previewInfo?.video_preview_play_info != null && previewInfo.video_preview_play_info.live_transcoding_task_list != null)
                 {
@@ -326,7 +326,7 @@ namespace Evtavo.Helpers
                     {
                         // The resolution name is built from the template height, for example 1080
                         // becomes "1080p".
-                        resolutions.Add(new ResolutionsInfo() { Url = task.url!, Template_Id = task.template_id!, ResolutionName = task.template_height + "p", DataSource = "阿里云" });
+                        resolutions.Add(new ResolutionsInfo(task.template_height + "p", new Uri(task.url!), null));
                     }
                 }
                 // When the list is empty, the failure message is returned to the caller instead of

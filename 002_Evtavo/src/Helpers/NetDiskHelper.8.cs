@@ -5,6 +5,7 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Linq;
 using static Evtavo.Helpers.NtHelperRecord;
 using Evtavo.Services;
 using App.Callbacks;
@@ -169,6 +170,61 @@ internal static async Task<(Uri, string)> ResolveSubtitleUrlAsync(string driveUs
     }
     return (uri, string.Empty);
 }
+
+/// <summary>
+/// Lists the video's folder on the WebDAV server (PROPFIND, depth 1) and keeps the subtitle files,
+/// graded by their name against the video's; the server then ranks the rest.
+/// </summary>
+private static async Task<List<SubtitleCandidate>> SearchSubtitlesAsync(string driveUserId, string filePath, PlayRelatedInfo playInfo)
+{
+    var candidates = new List<SubtitleCandidate>();
+    GetDriveAllTokens_RES.Webdav_credentials webdav = await GetWebdavCredentialsAsync(driveUserId);
+    if (webdav == null)
+        return candidates;
+    int slash = filePath.LastIndexOf('/');
+    string folder = slash >= 0 ? filePath.Substring(0, slash) : string.Empty;
+    string videoName = System.IO.Path.GetFileNameWithoutExtension(filePath);
+    string root = string.IsNullOrEmpty(webdav.path) ? string.Empty : webdav.path.TrimEnd('/');
+    string folderUrl = await GetAccessTokenAsync(driveUserId) + UrlEncoder.EncodeUnreserved(root + folder + "/");
+    try
+    {
+        var (userName, password) = await ResolveCredentialsAsync(driveUserId);
+        using var client = new EvtavoHttpClient(new HttpClientHandler
+        {
+            Credentials = new NetworkCredential { UserName = userName, Password = password }
+        });
+        client.Timeout = TimeSpan.FromSeconds(RequestTimeoutSeconds);
+        using var request = new HttpRequestMessage(new HttpMethod("PROPFIND"), folderUrl);
+        request.Headers.Add("Depth", "1");
+        using HttpResponseMessage response = await client.SendAsync(request);
+        var listing = System.Xml.Linq.XDocument.Parse(await response.Content.ReadAsStringAsync());
+        foreach (var href in listing.Descendants().Where(e => e.Name.LocalName == "href"))
+        {
+            string name = System.IO.Path.GetFileName(Uri.UnescapeDataString(href.Value).TrimEnd('/'));
+            string extension = System.IO.Path.GetExtension(name).ToLowerInvariant();
+            string baseName = System.IO.Path.GetFileNameWithoutExtension(name);
+            if (string.IsNullOrEmpty(baseName) || !new[] { ".srt", ".ass", ".ssa" }.Contains(extension))
+                continue;
+            var (url, _) = await ResolveSubtitleUrlAsync(driveUserId, folder + "/" + name);
+            if (url == null)
+                continue;
+            var level = baseName.Equals(videoName, StringComparison.CurrentCultureIgnoreCase) ? PlayRelatedInfo.ExternalSubtitle.MatchLevel.ExactName
+                : baseName.StartsWith(videoName, StringComparison.CurrentCultureIgnoreCase) ? PlayRelatedInfo.ExternalSubtitle.MatchLevel.PrefixName
+                : PlayRelatedInfo.ExternalSubtitle.MatchLevel.Other;
+            candidates.Add(new SubtitleCandidate { Name = name, Url = url, Level = level });
+        }
+    }
+    catch (Exception ex)
+    {
+        LogService.Log("WebDAV subtitle listing failed: " + ex.Message + " " + MaskUserInfo(folderUrl));
+    }
+    await MatchSubtitlesAsync(candidates, filePath, playInfo);
+    return candidates;
+}
+
+/// <summary>A fresh address of the file, for the player when the current one stops working.</summary>
+private static string GetSourceFileUrlAsync(string driveUserId, string path)
+    => ResolveSubtitleUrlAsync(driveUserId, path).GetAwaiter().GetResult().Item1?.OriginalString;
 
 private static string MaskUserInfo(string url)
 {

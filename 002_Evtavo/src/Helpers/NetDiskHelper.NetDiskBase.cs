@@ -37,6 +37,9 @@ public partial class NetDiskHelper
         }
     }
 
+    /// <summary>Time limit of one request to a drive, in seconds.</summary>
+    private const int RequestTimeoutSeconds = 10;
+
     /// <summary>The provider of each drive type, keyed by Drive_Path_Info.drive_type.</summary>
     private static readonly Dictionary<string, Lazy<NetDiskBase>> Providers = new(StringComparer.OrdinalIgnoreCase)
     {
@@ -73,6 +76,14 @@ public partial class NetDiskHelper
         if (driveType == null || !Providers.TryGetValue(driveType, out var provider))
             return string.Empty;
         return provider.Value.GetNetDiskShowName();
+    }
+
+    /// <summary>The platform name of a drive type that the data reports carry.</summary>
+    public static string GetNetDiskVideoOriginalPlatformForShence(string driveType)
+    {
+        if (driveType == null || !Providers.TryGetValue(driveType, out var provider))
+            return string.Empty;
+        return provider.Value.GetVideoOriginalPlatformForDataReport();
     }
 
     /// <summary>Builds the player's item for a file through the provider of its drive; null when it can't be played.</summary>

@@ -33,6 +33,8 @@ namespace Evtavo.Helpers
                 this._downloadUrl = value;
             }
         }
+
+        public string original_file_name { get; set; }
     }
 
     /// <summary>

@@ -14,6 +14,7 @@ namespace Evtavo.Helpers
         public int meta_name_investigation_status { get; set; }
         public string drive_id { get; set; }
         public string file_id { get; set; }
+        public string request_id { get; set; }
         public Video_preview_play_info video_preview_play_info { get; set; }
 
         public class Video_preview_play_info

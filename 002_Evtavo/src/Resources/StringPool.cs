@@ -54,7 +54,7 @@ internal partial class StringPool
 
 	// The pool's encoded data and its decoder are not part of this project: DecodeAndCache
 	// caches and returns an empty string for every slot.
-	private static readonly string?[] CachedStrings = new string?[5664];
+	private static readonly string?[] CachedStrings = new string?[5690];
 
 	private static string DecodeAndCache(int index, int offset, int length)
 	{
@@ -8628,4 +8628,134 @@ internal partial class StringPool
 	public static string seriesSeasonInfoByMockDataUrl => StringPool.CachedStrings[5662] ?? StringPool.DecodeAndCache(5662, 0, 0);
 
 	public static string seriesSeasonInfoUrl => StringPool.CachedStrings[5663] ?? StringPool.DecodeAndCache(5663, 0, 0);
+
+	public static string QR()
+	{
+		return StringPool.CachedStrings[5664] ?? StringPool.DecodeAndCache(5664, 0, 0);
+	}
+
+	public static string RB()
+	{
+		return StringPool.CachedStrings[5665] ?? StringPool.DecodeAndCache(5665, 0, 0);
+	}
+
+	public static string Ra()
+	{
+		return StringPool.CachedStrings[5666] ?? StringPool.DecodeAndCache(5666, 0, 0);
+	}
+
+	public static string Rb()
+	{
+		return StringPool.CachedStrings[5667] ?? StringPool.DecodeAndCache(5667, 0, 0);
+	}
+
+	public static string aMZ()
+	{
+		return StringPool.CachedStrings[5668] ?? StringPool.DecodeAndCache(5668, 0, 0);
+	}
+
+	public static string aMy()
+	{
+		return StringPool.CachedStrings[5669] ?? StringPool.DecodeAndCache(5669, 0, 0);
+	}
+
+	public static string aMz()
+	{
+		return StringPool.CachedStrings[5670] ?? StringPool.DecodeAndCache(5670, 0, 0);
+	}
+
+	public static string ahS()
+	{
+		return StringPool.CachedStrings[5671] ?? StringPool.DecodeAndCache(5671, 0, 0);
+	}
+
+	public static string aiR()
+	{
+		return StringPool.CachedStrings[5672] ?? StringPool.DecodeAndCache(5672, 0, 0);
+	}
+
+	public static string amA()
+	{
+		return StringPool.CachedStrings[5673] ?? StringPool.DecodeAndCache(5673, 0, 0);
+	}
+
+	public static string amB()
+	{
+		return StringPool.CachedStrings[5674] ?? StringPool.DecodeAndCache(5674, 0, 0);
+	}
+
+	public static string amC()
+	{
+		return StringPool.CachedStrings[5675] ?? StringPool.DecodeAndCache(5675, 0, 0);
+	}
+
+	public static string amD()
+	{
+		return StringPool.CachedStrings[5676] ?? StringPool.DecodeAndCache(5676, 0, 0);
+	}
+
+	public static string amE()
+	{
+		return StringPool.CachedStrings[5677] ?? StringPool.DecodeAndCache(5677, 0, 0);
+	}
+
+	public static string amF()
+	{
+		return StringPool.CachedStrings[5678] ?? StringPool.DecodeAndCache(5678, 0, 0);
+	}
+
+	public static string amG()
+	{
+		return StringPool.CachedStrings[5679] ?? StringPool.DecodeAndCache(5679, 0, 0);
+	}
+
+	public static string amH()
+	{
+		return StringPool.CachedStrings[5680] ?? StringPool.DecodeAndCache(5680, 0, 0);
+	}
+
+	public static string ama()
+	{
+		return StringPool.CachedStrings[5681] ?? StringPool.DecodeAndCache(5681, 0, 0);
+	}
+
+	public static string amb()
+	{
+		return StringPool.CachedStrings[5682] ?? StringPool.DecodeAndCache(5682, 0, 0);
+	}
+
+	public static string amc()
+	{
+		return StringPool.CachedStrings[5683] ?? StringPool.DecodeAndCache(5683, 0, 0);
+	}
+
+	public static string amd()
+	{
+		return StringPool.CachedStrings[5684] ?? StringPool.DecodeAndCache(5684, 0, 0);
+	}
+
+	public static string ame()
+	{
+		return StringPool.CachedStrings[5685] ?? StringPool.DecodeAndCache(5685, 0, 0);
+	}
+
+	public static string amf()
+	{
+		return StringPool.CachedStrings[5686] ?? StringPool.DecodeAndCache(5686, 0, 0);
+	}
+
+	public static string amg()
+	{
+		return StringPool.CachedStrings[5687] ?? StringPool.DecodeAndCache(5687, 0, 0);
+	}
+
+	public static string amh()
+	{
+		return StringPool.CachedStrings[5688] ?? StringPool.DecodeAndCache(5688, 0, 0);
+	}
+
+	public static string oX()
+	{
+		return StringPool.CachedStrings[5689] ?? StringPool.DecodeAndCache(5689, 0, 0);
+	}
 }
