@@ -13,6 +13,24 @@ namespace Evtavo.Helpers
     /// </summary>
     public class DataReportHelper
     {
+        // Event names and properties of the sign-in page. Where the name states the value it is
+        // used; the property key is not shown by the code.
+        public const string UnFeachQrCodeFailed = "UnFeachQrCodeFailed";
+        public const string EventModuleKey = "";
+        public const string EventModuleValue__Evtavo_Pull_New_User_QrCode_Failed = "Evtavo_Pull_New_User_QrCode_Failed";
+        public const string EventModuleValue__Evtavo_Pull_New_User_QrCode_Page = "Evtavo_Pull_New_User_QrCode_Page";
+        public const string EventModuleValue__Evtavo_Pull_New_User_Login_Success = "Evtavo_Pull_New_User_Login_Success";
+
+        public static class DataReportEventState
+        {
+            public const string None = "None";
+        }
+
+        public static class EventState
+        {
+            public const string Confirm = "Confirm";
+        }
+
         private static UserInfoForDataReport UserInfoForDataReport_Unknown = new UserInfoForDataReport(String.Empty, String.Empty, "UserUnKnown");
         private static UserInfoForDataReport _cachedUserInfo = null;
 
