@@ -163,7 +163,7 @@ public sealed partial class HomePage : Page,INotifyPropertyChanged
                 }
                 else
                 {
-                    LogService.Log($"{StringsResource.GetResString("FaildToConvert")}{nameof(EmbyLibrariesItem)}\n{embyCredential}");
+                    LogService.Log($"{StringsResource.GetResString("FaildToConvert")}{nameof(MediaLibraryInfo)}\n{embyCredential}");
                 }
             }
         }

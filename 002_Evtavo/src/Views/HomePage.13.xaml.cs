@@ -56,7 +56,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
 
         // Libraries hidden on the home page are removed before matching, so a heading can only
         // resolve to a library that is also shown here.
-        ItemListResult.Items.RemoveAll(p => IgnoreMediaItem.IgnoreOnHomePage(p));
+        ItemListResult.Items.RemoveAll(ItemFilters.Shared.IsFnosUnsupportedItemTwo);
         // The section is matched to its library by name only; with two libraries of the same name
         // the first one wins.
         var targetItem = ItemListResult.Items.FirstOrDefault(p => p.Id == jellyfinItemListSectionViewModel.ItemId);
@@ -72,7 +72,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         // account (or a null list) the header is just the library name.
         if (allCredentials?.Count > 1)
         {
-            CredentialHeader = CredentialHeader + _LoginAccount + await NetDiskHelper.GetNetDiskUserName(NetDiskClientType.Jellyfin, credential.user_id);
+            CredentialHeader = CredentialHeader + global::Resources.StringPool.GetString1868() + await NetDiskHelper.GetNetDiskUserName(NetDiskClientType.Jellyfin, credential.user_id);
         }
 
         var target = new JellyfinItemViewModelRecord(CredentialHeader, jellyfinItemListSectionViewModel.JellyfinCredential, targetItem);
@@ -116,7 +116,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
             return;
         }
 
-        ItemListResult.Items.RemoveAll(p => IgnoreMediaItem.IgnoreOnHomePage(p));
+        ItemListResult.Items.RemoveAll(ItemFilters.Shared.IsZspaceUnsupportedItem);
         var targetZspaceItem = ItemListResult.Items.FirstOrDefault(p => p.Id == zspaceItemListSectionViewModel.ItemId);
 
         if (targetZspaceItem == null)
@@ -129,7 +129,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         var allCredentials = await NetDiskHelper.GetZspaceCredentialsAsync();
         if (allCredentials?.Count > 1)
         {
-            CredentialHeader = CredentialHeader + _LoginAccount + await NetDiskHelper.GetNetDiskUserName(NetDiskClientType.Zspace, credential.user_id);
+            CredentialHeader = CredentialHeader + global::Resources.StringPool.GetString1868() + await NetDiskHelper.GetNetDiskUserName(NetDiskClientType.Zspace, credential.user_id);
         }
 
         var target = new ZspaceItemViewModelRecord(CredentialHeader, zspaceItemListSectionViewModel.ZspaceCredential, targetZspaceItem);
@@ -162,7 +162,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         var targetHeader = jellyfinMediaImageFileInfo.ImageName;
         if (allCredentials?.Count > 1)
         {
-            targetHeader = targetHeader + _LoginAccount + await NetDiskHelper.GetNetDiskUserName(NetDiskClientType.Jellyfin, jellyfinMediaImageFileInfo.Credential.user_id);
+            targetHeader = targetHeader + global::Resources.StringPool.GetString1868() + await NetDiskHelper.GetNetDiskUserName(NetDiskClientType.Jellyfin, jellyfinMediaImageFileInfo.Credential.user_id);
         }
         var target = new JellyfinItemViewModelRecord(targetHeader, jellyfinMediaImageFileInfo.Credential, jellyfinMediaImageFileInfo.Item);
         ShellPage.ShellNavigateToPage(this, typeof(JellyfinItemListViewModel).FullName, target, false);
