@@ -14,6 +14,7 @@ using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
+using XamlBindings;
 using JsonSerializer = System.Text.Json.JsonSerializer;
 
 
@@ -114,7 +115,7 @@ namespace Evtavo.Helpers
             string logCacheDirPath = GetLogCacheDirPath();
             string dataDirPath = GetDataDirPath();
             string otherDirPath = GetOtherDirPath();
-            InitConfig conf = new InitConfig(shorterData, PRODUCT_NAME, VERSION, COMMIT_ID, logDirPath, logCacheDirPath, dataDirPath, otherDirPath);
+            InitConfig conf = new InitConfig(shorterData, VERSION.ToString(), (uint)VERSION.Build, XamlBindings.AppInfo.GetServerType(), logDirPath, logCacheDirPath, dataDirPath, otherDirPath);
 
             ConsoleOutputAdapter globalAdapter = new ConsoleOutputAdapter();
             IEngine engine = IEngine.Get();
