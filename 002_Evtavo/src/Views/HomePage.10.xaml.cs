@@ -32,7 +32,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         Fnos_credentials? credential = await NetDiskHelper.GetFnosCredentialAsync(p_fnosRecentItemInfo.credential_id);
         if (credential == null)
         {
-            LogService.Log($"Can't get Fnos_credentials by {p_fnosRecentItemInfo.credential_id}", StaticLogs.UpdateFnosMediaListSection, StaticLogs.LogSystemName, LineNumber: 1168);
+            LogService.Log($"Can't get Fnos_credentials by {p_fnosRecentItemInfo.credential_id}", StaticLogs.UpdateFnosMediaListSection, StaticLogs.LogSystemName, lineNumber: 1168);
             // Without a credential nothing can be loaded, so the placeholder is dropped instead of
             // being left as an empty section.
             UIDispatcher.TryEnqueue(() =>
@@ -44,7 +44,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
 
         // The user name request starts here without being awaited, so it overlaps with the section
         // swap and the server requests.
-        var t_userName = NetDiskHelper.GetNetDiskUserName(NetDiskType.Fnos, credential.user_id);
+        var t_userName = NetDiskHelper.GetNetDiskUserName(DriveType.Fnos, credential.user_id);
 
         var item_id = p_fnosRecentItemInfo.item_id;
         if (String.IsNullOrEmpty(item_id))
@@ -103,7 +103,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
             // On failure the section stays in the list with its title but no cards.
             if (mediaInfo?.Items == null)
             {
-                LogService.Log($"Can't get mediaInfo or null Items by {credential.user_id}, check credential and network connect.", StaticLogs.UpdateFnosMediaListSection, StaticLogs.LogSystemName, LineNumber: 1198);
+                LogService.Log($"Can't get mediaInfo or null Items by {credential.user_id}, check credential and network connect.", StaticLogs.UpdateFnosMediaListSection, StaticLogs.LogSystemName, lineNumber: 1198);
                 return;
             }
             // Unsupported items are removed before any card is built, so they never reach the UI.
@@ -187,7 +187,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         var t_videoDetailInfo = t_itemDetailInfo.Result;
         if (t_videoDetailInfo == null)
         {
-            LogService.Log($"Can't get Jellyfin User {credential.user_id} Video Detail Info by item_id {item_id}", StaticLogs.UpdateFnosMediaListSection, StaticLogs.LogSystemName, LineNumber: 1244);
+            LogService.Log($"Can't get Jellyfin User {credential.user_id} Video Detail Info by item_id {item_id}", StaticLogs.UpdateFnosMediaListSection, StaticLogs.LogSystemName, lineNumber: 1244);
             return;
         }
         var t_fnosCache = record_in_fnos_cache.Result;
@@ -211,7 +211,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
             );
         if (latestList == null)
         {
-            LogService.Log($"Can't get Jellyfin User {credential.user_id} latest item list by item_id {item_id}", StaticLogs.UpdateFnosMediaListSection, StaticLogs.LogSystemName, LineNumber: 1259);
+            LogService.Log($"Can't get Jellyfin User {credential.user_id} latest item list by item_id {item_id}", StaticLogs.UpdateFnosMediaListSection, StaticLogs.LogSystemName, lineNumber: 1259);
             return;
         }
 
@@ -225,7 +225,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
             EmbyNetDisk.GetEmbyVideoDuration(in ltem, out uint watchedDuration, out uint totalDuration);
             Base_File_Info baseFileInfo = new Base_File_Info()
             {
-                drive_path_info = new Drive_Path_Info { drive_type = NetDiskType.Fnos },
+                drive_path_info = new Drive_Path_Info { drive_type = DriveType.Fnos },
                 watched_duration = watchedDuration,
                 total_duration = totalDuration,
                 id = ltem.Id

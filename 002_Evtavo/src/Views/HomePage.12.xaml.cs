@@ -41,7 +41,7 @@ public sealed partial class HomePage : Page,INotifyPropertyChanged
             // accounts becomes "Movies@" plus that account's user name.
             if (possibleTokens != null && possibleTokens.Count > 1)
             {
-                nickName += "@" + await NetDiskHelper.GetNetDiskUserName(NetDiskType.fnOS_Net_disk_Type, item.Credential.user_id);
+                nickName += "@" + await NetDiskHelper.GetNetDiskUserName(DriveType.Fnos, item.Credential.user_id);
             }
 
             FnosItemViewModelRecord newPara = new FnosItemViewModelRecord(nickName, item.Credential, item.Item);      // 这个dynamic json传入类型必须别是IEnumerable<>之类的，实际传进来的类型也要是BrowserViewModelRecord这种确定的才行，例如 object非特定类型 就识别不出来
@@ -55,7 +55,7 @@ public sealed partial class HomePage : Page,INotifyPropertyChanged
         {
             // nameof(item) adds the literal text "item" to the message, not the clicked object's
             // value.
-            LogService.Log(StringsResource.GetResString("FaildToConvert") + nameof(item));
+            LogService.Log("FaildToConvert".GetLocalized() + nameof(item));
         }
     }
 
@@ -86,7 +86,7 @@ public sealed partial class HomePage : Page,INotifyPropertyChanged
                     // the stored list holds two or more credentials.
                     if (possibleTokens != null && possibleTokens.Count > 1)
                     {
-                        nickName += "@" + await NetDiskHelper.GetNetDiskUserName(NetDiskType.Jellyfin_Net_disk_Type, dataContextContainer.JellyfinCredential.user_id);
+                        nickName += "@" + await NetDiskHelper.GetNetDiskUserName(DriveType.Jellyfin, dataContextContainer.JellyfinCredential.user_id);
                     }
 
                     JellyfinItemViewModelRecord newPara = new JellyfinItemViewModelRecord(nickName, dataContextContainer.JellyfinCredential, item);      // 这个dynamic json传入类型必须别是IEnumerable<>之类的，实际传进来的类型也要是BrowserViewModelRecord这种确定的才行，例如 object非特定类型 就识别不出来
@@ -100,7 +100,7 @@ public sealed partial class HomePage : Page,INotifyPropertyChanged
         else
         {
             // This branch awaits ErrorLog, while the other handlers call Log without awaiting.
-            await LogService.ErrorLog(StringsResource.GetResString("FaildToConvert") + nameof(item));
+            await LogService.ErrorLog("FaildToConvert".GetLocalized() + nameof(item));
         }
     }
 
@@ -148,7 +148,7 @@ public sealed partial class HomePage : Page,INotifyPropertyChanged
 
                         if (possibleTokens != null && possibleTokens.Count > 1)
                         {
-                            nickName += "@" + await NetDiskHelper.GetNetDiskUserName(NetDiskType.Emby_Net_disk_Type, embyCredential.user_id);
+                            nickName += "@" + await NetDiskHelper.GetNetDiskUserName(DriveType.Emby, embyCredential.user_id);
                         }
 
                         EmbyItemViewModelRecord newPara = new EmbyItemViewModelRecord(nickName, dataContextContainer.EmbyCredential, parentItem);      // 这个dynamic json传入类型必须别是IEnumerable<>之类的，实际传进来的类型也要是BrowserViewModelRecord这种确定的才行，例如 object非特定类型 就识别不出来
@@ -158,12 +158,12 @@ public sealed partial class HomePage : Page,INotifyPropertyChanged
                     }
                     else
                     {
-                        LogService.Log($"{StringsResource.GetResString("jumpToMediaItemDetailPageFailed")}\n{dataContextContainer}");
+                        LogService.Log($"{"jumpToMediaItemDetailPageFailed".GetLocalized()}\n{dataContextContainer}");
                     }
                 }
                 else
                 {
-                    LogService.Log($"{StringsResource.GetResString("FaildToConvert")}{nameof(MediaLibraryInfo)}\n{embyCredential}");
+                    LogService.Log($"{"FaildToConvert".GetLocalized()}{nameof(MediaLibraryInfo)}\n{embyCredential}");
                 }
             }
         }
@@ -209,7 +209,7 @@ public sealed partial class HomePage : Page,INotifyPropertyChanged
 
                         if (possibleTokens != null && possibleTokens.Count > 1)
                         {
-                            nickName += "@" + await NetDiskHelper.GetNetDiskUserName(NetDiskType.fnOS_Net_disk_Type, fnosCredential.user_id);
+                            nickName += "@" + await NetDiskHelper.GetNetDiskUserName(DriveType.Fnos, fnosCredential.user_id);
                         }
 
                         FnosItemViewModelRecord newPara = new FnosItemViewModelRecord(nickName, dataContextContainer.FnosCredential, parentItem);
@@ -219,12 +219,12 @@ public sealed partial class HomePage : Page,INotifyPropertyChanged
                     }
                     else
                     {
-                        LogService.Log($"{StringsResource.GetResString("jumpToMediaItemDetailPageFailed")}\n{dataContextContainer}");
+                        LogService.Log($"{"jumpToMediaItemDetailPageFailed".GetLocalized()}\n{dataContextContainer}");
                     }
                 }
                 else
                 {
-                    LogService.Log($"{StringsResource.GetResString("FaildToConvert")}{nameof(MediaLibraryInfo)}\n{fnosCredential}");
+                    LogService.Log($"{"FaildToConvert".GetLocalized()}{nameof(MediaLibraryInfo)}\n{fnosCredential}");
                 }
             }
         }

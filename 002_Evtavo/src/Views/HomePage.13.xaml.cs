@@ -72,7 +72,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         // account (or a null list) the header is just the library name.
         if (allCredentials?.Count > 1)
         {
-            CredentialHeader = CredentialHeader + global::Resources.StringPool.GetString1868() + await NetDiskHelper.GetNetDiskUserName(NetDiskClientType.Jellyfin, credential.user_id);
+            CredentialHeader = CredentialHeader + global::Resources.StringPool.GetString1868() + await NetDiskHelper.GetNetDiskUserName(DriveType.Jellyfin, credential.user_id);
         }
 
         var target = new JellyfinItemViewModelRecord(CredentialHeader, jellyfinItemListSectionViewModel.JellyfinCredential, targetItem);
@@ -129,7 +129,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         var allCredentials = await NetDiskHelper.GetZspaceCredentialsAsync();
         if (allCredentials?.Count > 1)
         {
-            CredentialHeader = CredentialHeader + global::Resources.StringPool.GetString1868() + await NetDiskHelper.GetNetDiskUserName(NetDiskClientType.Zspace, credential.user_id);
+            CredentialHeader = CredentialHeader + global::Resources.StringPool.GetString1868() + await NetDiskHelper.GetNetDiskUserName(DriveType.Zspace, credential.user_id);
         }
 
         var target = new ZspaceItemViewModelRecord(CredentialHeader, zspaceItemListSectionViewModel.ZspaceCredential, targetZspaceItem);
@@ -162,7 +162,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         var targetHeader = jellyfinMediaImageFileInfo.ImageName;
         if (allCredentials?.Count > 1)
         {
-            targetHeader = targetHeader + global::Resources.StringPool.GetString1868() + await NetDiskHelper.GetNetDiskUserName(NetDiskClientType.Jellyfin, jellyfinMediaImageFileInfo.Credential.user_id);
+            targetHeader = targetHeader + global::Resources.StringPool.GetString1868() + await NetDiskHelper.GetNetDiskUserName(DriveType.Jellyfin, jellyfinMediaImageFileInfo.Credential.user_id);
         }
         var target = new JellyfinItemViewModelRecord(targetHeader, jellyfinMediaImageFileInfo.Credential, jellyfinMediaImageFileInfo.Item);
         ShellPage.ShellNavigateToPage(this, typeof(JellyfinItemListViewModel).FullName, target, false);

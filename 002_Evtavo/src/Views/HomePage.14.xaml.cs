@@ -17,7 +17,7 @@ namespace Evtavo.Views
             
             if (clickedItem == null)
             {
-                LogService.Log(Localize_BaoMiHua.Constant_NullValue, EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 37);
+                LogService.Log(Constant_NullValue, EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 37);
                 return;
             }
 
@@ -26,7 +26,7 @@ namespace Evtavo.Views
             var validCollectionId = clickedItem.Base_File_Info?.id ?? string.Empty;
             if (string.IsNullOrEmpty(validCollectionId))
             {
-                LogService.Log(Localize_BaoMiHua.Constant_InvalidParameter+clickedItem.ToString(), EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 45);
+                LogService.Log(Constant_InvalidParameter+clickedItem.ToString(), EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 45);
                 return;
             }
 
@@ -34,7 +34,7 @@ namespace Evtavo.Views
             // stop here, so the same title is not opened twice.
             if (App.GetService<MainWindowManager>().ActivateItem(validCollectionId, true))
             {
-                LogService.Log(Localize_BaoMiHua.Constant_Matching + validCollectionId + Localize_BaoMiHua.Constant_SelectSameItem, EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 50);
+                LogService.Log(Constant_Matching + validCollectionId + Constant_SelectSameItem, EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 50);
                 return;
             }
 
@@ -53,7 +53,7 @@ namespace Evtavo.Views
             // Prefer the player title, and fall back to the image name when it is empty.
             var imageName = !string.IsNullOrEmpty(clickedItem.PlayerTitle) ? clickedItem.PlayerTitle : clickedItem.ImageName;
             var imageTmdbId = clickedItem.ImageTmdbId;
-            var collectionId = clickedItem.CollectionId ?? Localize_BaoMiHua.Constant_DoubleDash_Empty;
+            var collectionId = clickedItem.CollectionId ?? Constant_DoubleDash_Empty;
             var mediaId = clickedItem.MediaId;
             // Missing season and episode indexes become 0.
             var seasonIndex = clickedItem.SeasonIndex ?? 0;
@@ -84,7 +84,7 @@ namespace Evtavo.Views
                 return;
             if (mediaViewModel == null)
             {
-                LogService.Log(Localize_BaoMiHua.Constant_AddMainWindowVideoTitle, EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 84);
+                LogService.Log(Constant_AddMainWindowVideoTitle, EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 84);
                 return;
             }
 
@@ -125,7 +125,7 @@ namespace Evtavo.Views
                     var seriesId = clickedItem.EmbyRelatedInfo?.Item.SeriesId ?? clickedItem.EmbyRelatedInfo?.Item.Id;
                     if (string.IsNullOrEmpty(seriesId))
                     {
-                        LogService.Log(Localize_BaoMiHua.Constant_InvalidEmbySeriesId, EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 120);
+                        LogService.Log(Constant_InvalidEmbySeriesId, EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 120);
                         return;
                     }
                     var relatedInfo = await EmbyVideoDetailPage.GetEmbyTvSeriesRelatedInfo(credential, seriesId);
@@ -133,7 +133,7 @@ namespace Evtavo.Views
                     // missing part stops queuing, but the episode already playing keeps playing.
                     if ((relatedInfo.info == null) || (relatedInfo.infoEps == null))
                     {
-                        LogService.Log(Localize_BaoMiHua.Constant_GetEmbyTvSeriesRelatedInfoFail + $" {seriesId}", EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 128);
+                        LogService.Log(Constant_GetEmbyTvSeriesRelatedInfoFail + $" {seriesId}", EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 128);
                         return;
                     }
 
@@ -145,7 +145,7 @@ namespace Evtavo.Views
                     var seriesId = clickedItem.JellyfinRelatedInfo?.Item.SeriesId ?? clickedItem.JellyfinRelatedInfo?.Item.Id;
                     if (string.IsNullOrEmpty(seriesId))
                     {
-                        LogService.Log(Localize_BaoMiHua.Constant_InvalidEmbySeriesId, EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 141);
+                        LogService.Log(Constant_InvalidEmbySeriesId, EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 141);
                         return;
                     }
                     var relatedInfo = await JellyfinVideoDetailPage.GetJellyfinTvSeriesRelatedInfo(credential, seriesId);
@@ -163,13 +163,13 @@ namespace Evtavo.Views
                     var seriesId = clickedItem.FnosRelatedInfo?.Item.SeriesId ?? clickedItem.FnosRelatedInfo?.Item.Id;
                     if (string.IsNullOrEmpty(seriesId))
                     {
-                        LogService.Log(Localize_BaoMiHua.Constant_InvalidEmbySeriesId, EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 162);
+                        LogService.Log(Constant_InvalidEmbySeriesId, EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 162);
                         return;
                     }
                     var relatedInfo = await FnosVideoDetailPage.GetFnosTvSeriesRelatedInfo(credential, seriesId);
                     if ((relatedInfo.info == null) || (relatedInfo.infoEps == null))
                     {
-                        LogService.Log(Localize_BaoMiHua.Constant_GetFnosTvSeriesRelatedInfoFail + $" {seriesId}", EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 170);
+                        LogService.Log(Constant_GetFnosTvSeriesRelatedInfoFail + $" {seriesId}", EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 170);
                         return;
                     }
 
@@ -181,13 +181,13 @@ namespace Evtavo.Views
                     var seriesId = clickedItem.ZspaceRelatedInfo?.Item.SeriesId ?? clickedItem.ZspaceRelatedInfo?.Item.Id;
                     if (string.IsNullOrEmpty(seriesId))
                     {
-                        LogService.Log(Localize_BaoMiHua.Constant_InvalidZspaceSeriesId, EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 183);
+                        LogService.Log(Constant_InvalidZspaceSeriesId, EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 183);
                         return;
                     }
                     var relatedInfo = await ZspaceVideoDetailPage.GetZspaceTvSeriesRelatedInfo(credential, seriesId);
                     if ((relatedInfo.info == null) || (relatedInfo.infoEps == null))
                     {
-                        LogService.Log(Localize_BaoMiHua.Constant_GetZspaceTvSeriesRelatedInfoFail + $" {seriesId}", EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 191);
+                        LogService.Log(Constant_GetZspaceTvSeriesRelatedInfoFail + $" {seriesId}", EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 191);
                         return;
                     }
 
@@ -218,7 +218,7 @@ namespace Evtavo.Views
             // content are not reused.
             VerticalPosterWidthCoordinator.Clear();
             HorizontalMediaWidthCoordinator.Clear();
-            LayoutWidthCache.Clear();
+            lastKnownWidth = -1d;
             GlobalSetting.Instance.ResetPageRefresh();
             GlobalSetting.Instance._bHomePageResourceNeedRefresh = false;
             ViewModel.IsShowLoadingProgress = true;

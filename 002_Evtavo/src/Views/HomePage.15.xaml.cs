@@ -213,7 +213,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                     // Items that cannot open a detail page, are not of VideoType and have no
                     // primary image tag have no poster to fetch. They get circleFallbackImage
                     // without a network call.
-                    if (needSet && item_.ZspaceRelatedInfo?.Item.Type != VideoType && string.IsNullOrEmpty(item_.ZspaceRelatedInfo?.Item.ImageTags?.Primary))
+                    if (needSet && item_.ZspaceRelatedInfo?.Item.Type != MediaType.Theme && string.IsNullOrEmpty(item_.ZspaceRelatedInfo?.Item.ImageTags?.Primary))
                     {
                         sourceImage.Source = circleFallbackImage;
                         return;

@@ -40,7 +40,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged, IComponentC
 
             // Started here and awaited later so the user-name lookup runs alongside the section
             // swap and the library fetch.
-            var userNameTask = NetDiskHelper.GetNetDiskUserName(Platform.Jellyfin, credentials.user_id);
+            var userNameTask = NetDiskHelper.GetNetDiskUserName(DriveType.Jellyfin, credentials.user_id);
 
             var itemId = AlbumInfo.item_id;
 
@@ -240,7 +240,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged, IComponentC
                 {
                     drive_path_info = new Drive_Path_Info
                     {
-                        drive_type = Platform.Jellyfin
+                        drive_type = DriveType.Jellyfin
                     },
 
                     watched_duration = watchedDuration,

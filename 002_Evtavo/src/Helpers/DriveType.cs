@@ -1,0 +1,12 @@
+namespace Evtavo.Helpers;
+
+/// <summary>
+/// The drive_type of the media-server accounts, also the kind passed to GetNetDiskUserName.
+/// </summary>
+public static class DriveType
+{
+    public const string Emby = "emby";
+    public const string Jellyfin = "jellyfin";
+    public const string Fnos = "fnos";
+    public const string Zspace = "zspace";
+}
