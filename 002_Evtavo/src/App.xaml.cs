@@ -146,6 +146,7 @@ namespace Evtavo
 
                     services.AddSingleton<IActivationService, ActivationService>();
                     services.AddSingleton<IPageService, PageService>();
+                    services.AddSingleton<ConstantsService>();
                     services.AddSingleton<INavigationService, NavigationService>();
 
                     // Core Services
@@ -393,11 +394,35 @@ namespace Evtavo
             LogService.Log("窗口内容为空，无法等待布局更新");
         }
 
+        /// <summary>
+        /// Runs once, after the first layout pass that follows the delay, and brings the main
+        /// window forward; a /silent start whose window was never shown stays hidden.
+        /// </summary>
+        private static void OnLayoutUpdated(object? sender, object e)
+        {
+            if (MainWindow.Content is FrameworkElement element)
+            {
+                element.LayoutUpdated -= OnLayoutUpdated;
+            }
+
+            if (CommandLineHelper.IsSilentMode && !MainWindowEverActivated)
+            {
+                return;
+            }
+
+            MainWindow.BringToFront();
+        }
+
         protected override async void OnLaunched(LaunchActivatedEventArgs args)
         {
             AppInstance.GetCurrent().Activated += CurrentInstance_Activated;
 
             base.OnLaunched(args);
+
+            // Puts the ShellPage into the main window and shows it (not on a /silent start).
+            await GetService<IActivationService>().ActivateAsync(args);
+            GetService<HttpBridgeService>().Start();
+            ScheduleStartupAction();
         }
 
         /// <summary>

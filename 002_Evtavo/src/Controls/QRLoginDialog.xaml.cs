@@ -13,7 +13,6 @@ using static Evtavo.Helpers.NtHelperRecord;
 using System.IO;
 using static Evtavo.Helpers.NetDiskHelper;
 using System.Threading.Tasks;
-using static Evtavo.ViewModels.MyNetDiskViewModel;
 
 namespace Evtavo.Controls;
 
