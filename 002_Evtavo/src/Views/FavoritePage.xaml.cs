@@ -417,7 +417,7 @@ public sealed partial class FavoritePage : Page, INotifyPropertyChanged
         // on a new item.
         if (e.InRecycleQueue)
         {
-            Image? im = (e.ItemContainer.ContentTemplateRoot as FilmGridViewItem)?.FindName("ImageObj") as Image;
+            Image? im = (e.ItemContainer.ContentTemplateRoot as FilmGridViewItem)?.FindName("ItemImage") as Image;
             if (im != null)
             {
                 im.Source = null;
@@ -446,7 +446,7 @@ public sealed partial class FavoritePage : Page, INotifyPropertyChanged
                     // retieve the ItemTemplate Root
                     var ctrl = (args.ItemContainer.ContentTemplateRoot as FilmGridViewItem);
                     // find the defined container
-                    var im = ctrl?.FindName("ImageObj") as Image;
+                    var im = ctrl?.FindName("ItemImage") as Image;
                     if (im is not null)
                     {
                         try

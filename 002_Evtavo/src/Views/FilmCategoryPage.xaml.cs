@@ -480,7 +480,7 @@ namespace Evtavo.Views
             {
                 // A recycled container gets its image cleared so it does not briefly show the
                 // previous title's poster.
-                var image = ((args.ItemContainer as ContentControl)!.ContentTemplateRoot as FilmGridViewItem)?.FindName(@"GV_ImageControl") as Image;
+                var image = ((args.ItemContainer as ContentControl)!.ContentTemplateRoot as FilmGridViewItem)?.FindName("ItemImage") as Image;
                 if (image != null)
                 {
                     // 清除图片源以释放资源
@@ -513,7 +513,7 @@ namespace Evtavo.Views
 
             // 确保容器有内容
             if (((args.ItemContainer as ContentControl)!.ContentTemplateRoot as FilmGridViewItem) is FilmGridViewItem root
-               && root.FindName(@"GV_ImageControl") is Image ItemImageControl
+               && root.FindName("ItemImage") is Image ItemImageControl
                && args.Item is ImageFileInfo fileInfo)
             {
                 try

@@ -454,7 +454,7 @@ public sealed partial class MusicPage : Page, INotifyPropertyChanged
         if (args.InRecycleQueue)
         {
             Microsoft.UI.Xaml.Controls.Image imgImage 
-                = (Microsoft.UI.Xaml.Controls.Image)(((ContentControl)args.ItemContainer).ContentTemplateRoot as FilmGridViewItem)?.FindName("DisplayImage");
+                = (Microsoft.UI.Xaml.Controls.Image)(((ContentControl)args.ItemContainer).ContentTemplateRoot as FilmGridViewItem)?.FindName("ItemImage");
             if (imgImage is not null) imgImage.Source = null;
             if (((FrameworkElement)imgImage).DataContext is Microsoft.UI.Xaml.Controls.Image ImgItem
                 && ImgItem != null
@@ -480,7 +480,7 @@ public sealed partial class MusicPage : Page, INotifyPropertyChanged
             // It's phase 1, so show this item's image.
             var filmGridViewItem = ((ContentControl)args.ItemContainer).ContentTemplateRoot as FilmGridViewItem;
             Microsoft.UI.Xaml.Controls.Image imgImage
-                = (Microsoft.UI.Xaml.Controls.Image)filmGridViewItem?.FindName("DisplayImage");
+                = (Microsoft.UI.Xaml.Controls.Image)filmGridViewItem?.FindName("ItemImage");
             if (imgImage is null)
             {
                 return;

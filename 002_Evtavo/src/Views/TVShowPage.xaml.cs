@@ -15,7 +15,7 @@ using Microsoft.UI.Xaml.Navigation;
 using Evtavo.Contracts.Services;
 using Evtavo.Contracts.ViewModels;
 using CommunityToolkit.Mvvm.Input;
-using SecondaryParam = Evtavo._app.SecondaryParam;
+using SecondaryParam = Evtavo.SecondaryParam;
 
 namespace Evtavo.Views;
 
@@ -260,7 +260,7 @@ public sealed partial class TVShowPage: Page, INotifyPropertyChanged
         if (args.InRecycleQueue)
         {
             if ((args.ItemContainer.ContentTemplateRoot as FilmGridViewItem)
-                ?.FindName("ImageItem") is Image imageObj)
+                ?.FindName("ItemImage") is Image imageObj)
             {
                 imageObj.Source = null;
                 if (imageObj.DataContext is Image { } image)
@@ -284,7 +284,7 @@ public sealed partial class TVShowPage: Page, INotifyPropertyChanged
         if (args.Phase != 1)
             return;
         var filmItem = args.ItemContainer.ContentTemplateRoot as FilmGridViewItem;
-        if (filmItem?.FindName("ImageItem") is not Image imageObj)
+        if (filmItem?.FindName("ItemImage") is not Image imageObj)
             return;
         try
         {
