@@ -25,7 +25,7 @@ public sealed class MediaViewModelFactory
         var recentTime = HomeViewModel._CurrentViewModel?.GetRecentPlayVideoStartTime(playRelatedInfo.Base_File_Info.id) ?? TimeSpan.Zero;
         // watched_duration is multiplied by 1000, e.g. 90 becomes 90000 before conversion to a
         // TimeSpan.
-        mediaViewModel.SeekToPosition = recentTime == TimeSpan.Zero ? (playRelatedInfo.Base_File_Info.watched_duration * 1000u).ToTimeSpan() : recentTime;
+        mediaViewModel.SeekToPosition = recentTime == TimeSpan.Zero ? Humanizer.ToTimeSpan(playRelatedInfo.Base_File_Info.watched_duration * 1000u) : recentTime;
         mediaViewModel.PlayRelatedInfo = playRelatedInfo;
         return mediaViewModel;
     }

@@ -1,4 +1,3 @@
-using static Evtavo.Contracts.Services.IPlayerViewModelService;
 
 namespace Evtavo.Messages
 {

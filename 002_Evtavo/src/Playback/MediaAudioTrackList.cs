@@ -191,9 +191,9 @@ namespace Evtavo.Playback
         /// </summary>
         private void OnLoadStateChanged(object? sender, AudioTrackLoadState e)
         {
-            // Only the TracksLoaded state is broadcast. Other state changes are seen only through
+            // Only the loaded state is broadcast. Other state changes are seen only through
             // LoadState.
-            if (e == AudioTrackLoadState.TracksLoaded)
+            if (e == AudioTrackLoadState.AudioTrackLoadInitedState)
             {
                 WeakReferenceMessenger.Default.Send(new UpdateAudioTrackMessage());
             }

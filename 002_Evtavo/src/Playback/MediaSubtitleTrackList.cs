@@ -276,7 +276,7 @@ public sealed class MediaSubtitleTrackList : SingleSelectMediaTrackList<MediaSub
     private void OnLoadStateChanged(object sender, SubtitleTrackLoadState e)
     {
         // The picker is refreshed only when loading finishes, not on every intermediate state.
-        if (e == SubtitleTrackLoadState.Loaded)
+        if (e == SubtitleTrackLoadState.SubtitleTrackLoadInitedState)
             WeakReferenceMessenger.Default.Send(new UpdateSubtitlePickerMessage());
     }
 

@@ -344,7 +344,7 @@ public sealed class MediaVLCPlayer : IMediaPlayer
         {
             return;
         }
-        CurPlaybackItem?.SubtitleTracks.AddVlcSpuId(e.Id);
+        CurPlaybackItem?.SubtitleTracks.NotifyTrackAdded(e.Id);
     }
 
     private void OnMediaPlayer_ESSelected(object sender, MediaPlayerESSelectedEventArgs e)
@@ -357,7 +357,7 @@ public sealed class MediaVLCPlayer : IMediaPlayer
         {
             return;
         }
-        CurPlaybackItem?.SubtitleTracks.AddVlcSpu(e.Id);
+        CurPlaybackItem?.SubtitleTracks.SelectByVlcSpu(e.Id);
     }
 
     private void OnMediaPlayer_EndReached(object sender, EventArgs e)

@@ -592,3 +592,9 @@ public class MediaTrackService
     }
     #endregion
 }
+
+internal static class MediaTrackTextExtensions
+{
+    /// <summary>The literal as written; the keyword lists compare it case-insensitively.</summary>
+    internal static string True(this string text) => text;
+}

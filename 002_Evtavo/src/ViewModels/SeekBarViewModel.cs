@@ -10,7 +10,6 @@ using Evtavo.Messages;
 using Evtavo.Models;
 using System;
 using CommunityToolkit.Mvvm.Messaging.Messages;
-using Evtavo.Core.Services.LocalStorageService;
 using Microsoft.UI.Dispatching;
 using Microsoft.UI.Xaml.Media;
 using Evtavo.Services;

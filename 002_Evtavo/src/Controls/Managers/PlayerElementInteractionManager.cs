@@ -1,4 +1,5 @@
 using Microsoft.UI.Dispatching;
+using CommunityToolkit.WinUI;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Input;
 using CommunityToolkit.Mvvm.Messaging;
@@ -55,7 +56,7 @@ public class PlayerElementInteractionManager
             {
                 WeakReferenceMessenger.Default.Send(new TogglePausePlayMessage());
             }
-        }, PlayerElementConfiguration.DoubleClickDetectionDelay, leading: false);
+        }, PlayerElementConfiguration.DoubleClickDetectionDelay, false);
     }
 
     /// <summary>
@@ -70,7 +71,7 @@ public class PlayerElementInteractionManager
             : -PlayerElementConfiguration.VolumeChangeStepSize;
         // The reply carries the resulting volume, which is cast to int for the status text; the
         // null-forgiving operator assumes some recipient always replies.
-        var newVol = (int)WeakReferenceMessenger.Default.Send<ChangeVolumesRequestMessage>(new ChangeVolumesRequestMessage(delta, changeWithMediaPlayerVolume : true))!;
+        var newVol = (int)WeakReferenceMessenger.Default.Send<ChangeVolumesRequestMessage>(new ChangeVolumesRequestMessage(delta, isOffset: true))!;
         var updateMessageToFormat = StringResourceType.VolumeChangeStatusMessage.GetFormateString(newVol);
         WeakReferenceMessenger.Default.Send(new UpdateToastMessage(updateMessageToFormat, 0, true));
     }

@@ -110,7 +110,7 @@ public class PlayerElementUIStateManager : IDisposable
     {
         // Errors reuse the toast channel with level 100 and the critical style, matching the media
         // manager's failure toast.
-        WeakReferenceMessenger.Default.Send(new UpdateToastMessage(message, 100, showCriticalStyle: true));
+        WeakReferenceMessenger.Default.Send(new UpdateToastMessage(message, 100, isPlayerToast: true));
     }
 
     public void Dispose()

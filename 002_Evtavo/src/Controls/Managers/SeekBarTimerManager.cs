@@ -1,6 +1,7 @@
 using Evtavo.Configuration;
 using System;
 using Microsoft.UI.Dispatching;
+using CommunityToolkit.WinUI;
 namespace Evtavo.Controls.Managers
 {
     /// <summary>
