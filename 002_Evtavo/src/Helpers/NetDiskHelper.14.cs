@@ -299,7 +299,7 @@ namespace Evtavo.Helpers
                 // client info and the JSON body.
                 await ValidateDriveAsync(
                     _url,
-                    $"{StringPool.AuthorizationPrefix()}{emby_credentials.token}{StringPool.ClientFieldSeparator()}{_userName}{StringPool.VersionFieldSeparator()}{global::XamlBindings.AppInfo.GetClientInfo()}{StringPool.ContentDescriptionSeparator()}{_content}",
+                    $"{StringPool.AuthorizationPrefix()}{emby_credentials.token}{StringPool.ClientFieldSeparator()}{_userName}{StringPool.VersionFieldSeparator()}{(global::XamlBindings.AppInfo.GetClientInfo())}{StringPool.ContentDescriptionSeparator()}{_content}",
                     () => CreateHttpClient(emby_credentials).PostAsync(_url, httpContent));
             }
         }

@@ -112,7 +112,7 @@ namespace Evtavo.Helpers
                     }
                     catch (Exception ex)
                     {
-                        LogService.Log($"加载远程图片失败|{url}\n保存路径:{path}\n{global::System.Threading.Thread.CurrentThread.ManagedThreadId}\n原因: {ex.Message}");
+                        LogService.Log($"加载远程图片失败|{url}\n保存路径:{path}\n{(global::System.Threading.Thread.CurrentThread.ManagedThreadId)}\n原因: {ex.Message}");
                     }
 
                     // Reached both after a caught exception and after a failed conversion, so
