@@ -54,7 +54,7 @@ internal partial class StringPool
 
 	// The pool's encoded data and its decoder are not part of this project: DecodeAndCache
 	// caches and returns an empty string for every slot.
-	private static readonly string?[] CachedStrings = new string?[5690];
+	private static readonly string?[] CachedStrings = new string?[5709];
 
 	private static string DecodeAndCache(int index, int offset, int length)
 	{
@@ -8757,5 +8757,100 @@ internal partial class StringPool
 	public static string oX()
 	{
 		return StringPool.CachedStrings[5689] ?? StringPool.DecodeAndCache(5689, 0, 0);
+	}
+
+	public static string aNG()
+	{
+		return StringPool.CachedStrings[5690] ?? StringPool.DecodeAndCache(5690, 0, 0);
+	}
+
+	public static string aNQ()
+	{
+		return StringPool.CachedStrings[5691] ?? StringPool.DecodeAndCache(5691, 0, 0);
+	}
+
+	public static string aNR()
+	{
+		return StringPool.CachedStrings[5692] ?? StringPool.DecodeAndCache(5692, 0, 0);
+	}
+
+	public static string aNS()
+	{
+		return StringPool.CachedStrings[5693] ?? StringPool.DecodeAndCache(5693, 0, 0);
+	}
+
+	public static string aNa()
+	{
+		return StringPool.CachedStrings[5694] ?? StringPool.DecodeAndCache(5694, 0, 0);
+	}
+
+	public static string aNi()
+	{
+		return StringPool.CachedStrings[5695] ?? StringPool.DecodeAndCache(5695, 0, 0);
+	}
+
+	public static string aNp()
+	{
+		return StringPool.CachedStrings[5696] ?? StringPool.DecodeAndCache(5696, 0, 0);
+	}
+
+	public static string aNq()
+	{
+		return StringPool.CachedStrings[5697] ?? StringPool.DecodeAndCache(5697, 0, 0);
+	}
+
+	public static string aOC()
+	{
+		return StringPool.CachedStrings[5698] ?? StringPool.DecodeAndCache(5698, 0, 0);
+	}
+
+	public static string aOD()
+	{
+		return StringPool.CachedStrings[5699] ?? StringPool.DecodeAndCache(5699, 0, 0);
+	}
+
+	public static string aOE()
+	{
+		return StringPool.CachedStrings[5700] ?? StringPool.DecodeAndCache(5700, 0, 0);
+	}
+
+	public static string aOG()
+	{
+		return StringPool.CachedStrings[5701] ?? StringPool.DecodeAndCache(5701, 0, 0);
+	}
+
+	public static string aOH()
+	{
+		return StringPool.CachedStrings[5702] ?? StringPool.DecodeAndCache(5702, 0, 0);
+	}
+
+	public static string aOI()
+	{
+		return StringPool.CachedStrings[5703] ?? StringPool.DecodeAndCache(5703, 0, 0);
+	}
+
+	public static string aOJ()
+	{
+		return StringPool.CachedStrings[5704] ?? StringPool.DecodeAndCache(5704, 0, 0);
+	}
+
+	public static string aOK()
+	{
+		return StringPool.CachedStrings[5705] ?? StringPool.DecodeAndCache(5705, 0, 0);
+	}
+
+	public static string aOb()
+	{
+		return StringPool.CachedStrings[5706] ?? StringPool.DecodeAndCache(5706, 0, 0);
+	}
+
+	public static string aOd()
+	{
+		return StringPool.CachedStrings[5707] ?? StringPool.DecodeAndCache(5707, 0, 0);
+	}
+
+	public static string amY()
+	{
+		return StringPool.CachedStrings[5708] ?? StringPool.DecodeAndCache(5708, 0, 0);
 	}
 }
