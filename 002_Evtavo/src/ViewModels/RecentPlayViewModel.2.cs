@@ -246,7 +246,7 @@ namespace Evtavo.ViewModels
                 var firstImage = Owner.Images[0] as RecentPlayImageFileInfo;
                 if (firstImage != null && firstImage.ItemSizeHeight <= 0)
                 {
-                    Owner.newRecentItemAddedHandler?.Invoke();
+                    Owner.NewRecentItemAddedEvent?.Invoke();
                 }
             }
 
@@ -265,100 +265,6 @@ namespace Evtavo.ViewModels
             internal bool MatchesFileId(ImageFileInfo imageInfo)
             {
                 return (imageInfo as RecentPlayImageFileInfo).Base_File_Info?.id == FileId;
-            }
-        }
-
-#nullable disable
-
-        private sealed partial class AccountLoader
-        {
-            public IList<NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials> EmbyCredentials;
-            public RecentPlayViewModel Owner;
-            public IList<ImageFileInfo> Images2;
-            public IList<NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials> JellyfinCredentials;
-            public IList<NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials> FnosCredentials;
-            public IList<NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials> ZspaceCredentials;
-
-            /// <summary>
-            /// Starts one paged query per Emby account in parallel (page 0, size 30) and waits for
-            /// all of them.
-            /// </summary>
-            internal async Task LoadEmbyAccountsAsync()
-            {
-                var loadAccountInfoList = new List<Task>();
-                foreach (var credentials in EmbyCredentials ?? Enumerable.Empty<NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials>())
-                {
-                    var queryClosure = new EmbyQueryClosure();
-                    queryClosure.Loaders = this;
-                    queryClosure.EmbyQuery = new QueryEmbyRecentPlayInfo()
-                    {
-                        EmbyCredentials = credentials,
-                        QueryPageIndex = 0,
-                        IsQueryReachEnd = false,
-                        QueryTotalCount = 0,
-                        QueryCount = 0,
-                        QueryPageSize = 30,
-                    };
-                    // Each query is recorded on the owner before it starts, so its cancel token
-                    // can be reached from the owner while it runs.
-                    Owner._EmbyQueryAccountInfoList.Add(queryClosure.EmbyQuery);
-                    loadAccountInfoList.Add(Task.Run(queryClosure.QueryAsync, queryClosure.EmbyQuery.CancelToken.Token));
-                }
-                // The loading flag is set only when at least one account exists, and is cleared
-                // after all queries finish, fail or are cancelled.
-                Owner.IsLoadingmEmbyResProgress = loadAccountInfoList.Count > 0;
-                try
-                {
-                    // Cancellation is swallowed silently; any other failure is logged once and the
-                    // rest of the results are kept.
-                    await Task.WhenAll(loadAccountInfoList);
-                }
-                catch (OperationCanceledException)
-                {
-                }
-                catch (Exception ex)
-                {
-                    LogService.Log($"VM_Emby媒体库最近播放初始化失败 - {ex.Message}", nameof(RecentPlayViewModel));
-                }
-                Owner.IsLoadingmEmbyResProgress = false;
-            }
-
-            /// <summary>
-            /// Same flow as the Emby loader, for Fnos accounts, with its own query list and loading
-            /// flag.
-            /// </summary>
-            internal async Task LoadFnosAccountsAsync()
-            {
-                var loadAccountInfoList = new List<Task>();
-                foreach (var credentials in FnosCredentials ?? Enumerable.Empty<NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials>())
-                {
-                    var queryClosure = new FnosQueryClosure();
-                    queryClosure.Loaders = this;
-                    queryClosure.FnosQuery = new QueryFnosRecentPlayInfo()
-                    {
-                        FnosCredentials = credentials,
-                        QueryPageIndex = 0,
-                        IsQueryReachEnd = false,
-                        QueryTotalCount = 0,
-                        QueryCount = 0,
-                        QueryPageSize = 30,
-                    };
-                    Owner._FnosQueryAccountInfoList.Add(queryClosure.FnosQuery);
-                    loadAccountInfoList.Add(Task.Run(queryClosure.QueryAsync, queryClosure.FnosQuery.CancelToken.Token));
-                }
-                Owner.IsLoadingmFnosResProgress = loadAccountInfoList.Count > 0;
-                try
-                {
-                    await Task.WhenAll(loadAccountInfoList);
-                }
-                catch (OperationCanceledException)
-                {
-                }
-                catch (Exception ex)
-                {
-                    LogService.Log($"VM_飞牛媒体库最近播放初始化失败 - {ex.Message}", nameof(RecentPlayViewModel));
-                }
-                Owner.IsLoadingmFnosResProgress = false;
             }
         }
     }

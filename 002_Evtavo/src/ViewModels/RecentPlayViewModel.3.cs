@@ -15,9 +15,9 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationAware
     #region
     /// <summary>
     /// Runs the first query for every Emby account in parallel and adds its items through
-    /// newRecentItemAddedHandler. Cancellations are ignored and failures are logged per account.
+    /// NewRecentItemAddedEvent. Cancellations are ignored and failures are logged per account.
     /// </summary>
-    private async Task LoadEmbyAccountsAsync(IList<ImageFileInfo> images, IEnumerable<NtHelperRecord.GetDriveAllTokens_RES.Embycredentials>? embyCredentials)
+    private async Task LoadEmbyAccountsAsync(IList<ImageFileInfo> images, IEnumerable<NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials>? embyCredentials)
     {
         // 这里确保即便某个账户查询被取消了，后续逻辑也要走完
         var toExecute = new List<Task>();
@@ -50,7 +50,7 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationAware
                     // Exceptions are caught inside each task so that one failing account does not
                     // fault the whole batch. Task.WhenAll then only surfaces cancellations that
                     // happened before a task started.
-                    await QueryEmbyRecentPlayData(embyAcctInfo, images, newRecentItemAddedHandler, null);
+                    await QueryEmbyRecentPlayData(embyAcctInfo, images, NewRecentItemAddedEvent, null);
                 }
                 catch (OperationCanceledException)
                 {
@@ -106,7 +106,7 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationAware
             {
                 try
                 {
-                    await QueryJellyfinRecentPlayData(embyAcctInfo, images, newRecentItemAddedHandler, null);
+                    await QueryJellyfinRecentPlayData(embyAcctInfo, images, NewRecentItemAddedEvent, null);
                 }
                 catch (OperationCanceledException)
                 {
@@ -138,7 +138,7 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationAware
     }
 
 
-    private async Task LoadFnosAccountsAsync(IList<ImageFileInfo> images, IEnumerable<NtHelperRecord.GetDriveAllTokens_RES.Fnospartner_credentials>? fnosCredentials)
+    private async Task LoadFnosAccountsAsync(IList<ImageFileInfo> images, IEnumerable<NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials>? fnosCredentials)
     {
         // 这里确保即便某个账户查询被取消了，后续逻辑也要走完
         var toExecute = new List<Task>();
@@ -159,7 +159,7 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationAware
             {
                 try
                 {
-                    await QueryFnosRecentPlayData(embyAcctInfo, images, newRecentItemAddedHandler, null);
+                    await QueryFnosRecentPlayData(embyAcctInfo, images, NewRecentItemAddedEvent, null);
                 }
                 catch (OperationCanceledException)
                 {
@@ -210,7 +210,7 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationAware
             {
                 try
                 {
-                    await QueryZspaceRecentPlayData(acctInfo, images, newRecentItemAddedHandler, null);
+                    await QueryZspaceRecentPlayData(acctInfo, images, NewRecentItemAddedEvent, null);
                 }
                 catch (OperationCanceledException)
                 {
@@ -259,7 +259,7 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationAware
                 // Unlike the first load, there is no try/catch inside the task here. A query
                 // failure faults the task, and awaiting Task.WhenAll rethrows only the first such
                 // exception into the log below. Failures from other accounts go unlogged.
-                toExecute.Add(Task.Run(() => QueryEmbyRecentPlayData(queryInfo, imageFiles, newRecentItemAddedHandler, null), queryInfo.CancelToken.Token));
+                toExecute.Add(Task.Run(() => QueryEmbyRecentPlayData(queryInfo, imageFiles, NewRecentItemAddedEvent, null), queryInfo.CancelToken.Token));
             }
         }
 
@@ -283,7 +283,7 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationAware
         {
             if (!queryInfo.IsQueryReachEnd)
             {
-                toExecute.Add(Task.Run(() => QueryJellyfinRecentPlayData(queryInfo, imageFiles, newRecentItemAddedHandler, null), queryInfo.CancelToken.Token));
+                toExecute.Add(Task.Run(() => QueryJellyfinRecentPlayData(queryInfo, imageFiles, NewRecentItemAddedEvent, null), queryInfo.CancelToken.Token));
             }
         }
 
@@ -307,7 +307,7 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationAware
         {
             if (!queryInfo.IsQueryReachEnd)
             {
-                toExecute.Add(Task.Run(() => QueryFnosRecentPlayData(queryInfo, imageFiles, newRecentItemAddedHandler, null), queryInfo.CancelToken.Token));
+                toExecute.Add(Task.Run(() => QueryFnosRecentPlayData(queryInfo, imageFiles, NewRecentItemAddedEvent, null), queryInfo.CancelToken.Token));
             }
         }
 

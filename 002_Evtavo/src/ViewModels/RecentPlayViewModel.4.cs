@@ -20,7 +20,7 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationAware
     /// them. A failure in one account is caught inside its own task, so the other accounts keep
     /// loading.
     /// </summary>
-    private async Task InvokeQuery_RecentPlayData(IList<ImageFileInfo> images)
+    private async Task LoadZspaceAccountsAsync(IList<ImageFileInfo> images)
     {
 
         var obTasks = new List<Task>();
@@ -40,7 +40,7 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationAware
                 {
                     // The trailing null argument makes this call the four-parameter overload, so
                     // this line does not call back into this wrapper.
-                    await QueryZspaceRecentPlayData(queryZspaceRecentInfo, images, newRecentItemAddedHandler, null);
+                    await QueryZspaceRecentPlayData(queryZspaceRecentInfo, images, NewRecentItemAddedEvent, null);
                 }
                 catch (OperationCanceledException)
                 {

@@ -50,7 +50,7 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationAware
 	}
 	
 
-    internal async Task<int> QueryAndPatchNewItem(QueryEmbyRecentPlayInfo _queryInfo, IList<ImageFileInfo> imageFiles, NewRecentItemAddedEventHandler? addNewItemCompleted, Action<int>? onTotalCountReady)
+    public static async Task<int> QueryEmbyRecentPlayData(QueryEmbyRecentPlayInfo _queryInfo, IList<ImageFileInfo> imageFiles, NewRecentItemAddedEventHandler? addNewItemCompleted, Action<int>? onTotalCountReady)
     {
         if (_queryInfo.IsQueryReachEnd)
             return 0;
@@ -68,7 +68,7 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationAware
             _queryInfo.EmbyCredentials.user_id ?? string.Empty,
             startIndex,
             _queryInfo.QueryPageSize,
-            () => _queryInfo.EmbyCredentials.GetClient().Items.GetResumeAsync((uint)startIndex, (uint)_queryInfo.QueryPageSize, Guid.Empty, Guid.Empty, _queryInfo.CancelToken));
+            () => new NetDiskHelper.EmbyNetDisk().GetResume(_queryInfo.EmbyCredentials, startIndex, _queryInfo.QueryPageSize));
 
         var result = pair.live;
         // The cached first page stands in only when the live call returned nothing; later pages
@@ -189,19 +189,19 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationAware
             var mediaCredentialHashInfo = new EmbyRelatedInfo(_queryInfo.EmbyCredentials, item, userName, StringPool.GetString5(), StringPool.GetString5());
 
             var recentItem = new RecentPlayImageFileInfo(
-                query_file_name: _detail,
-                image_url: realImageUrl,
-                file_related_key: item.Id,
-                file_drive_path: Data,
-                real_file_id: item.Id,
-                real_file_drive_type: NetDiskHelper.EmbyNetDisk.ToEmMediaType(item.Type),
-                time_mark: time_mark,
-                play_user_name: StringPool.GetString5(),
-                current_playSource_index: null,
-                current_playMedia_index: null,
-                dialog_title: _detail,
-                dialog_subtitle_name: userName,
-                emby_related_info: mediaCredentialHashInfo);
+                _detail,
+                realImageUrl,
+                item.Id,
+                Data,
+                item.Id,
+                NetDiskHelper.EmbyNetDisk.ToEmMediaType(item.Type),
+                time_mark,
+                StringPool.GetString5(),
+                null,
+                null,
+                _detail,
+                userName,
+                mediaCredentialHashInfo);
             recentItem.IsExtendHeight = isExtendHeight;
 
             // Cards are inserted on the UI thread, because the list they go into is bound to the
@@ -209,7 +209,7 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationAware
             UIDispatcher.TryEnqueue(DispatcherQueuePriority.Normal, () =>
             {
                 InsertRecentItem(recentItem, imageFiles);
-                addNewItemCompleted?.Invoke(StringPool.SV(), recentItem);
+                addNewItemCompleted?.Invoke();
             });
         }
 

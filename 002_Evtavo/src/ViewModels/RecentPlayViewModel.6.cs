@@ -136,7 +136,7 @@ namespace Evtavo.ViewModels
         /// or request failure. Cards are added asynchronously, so they may still be arriving after
         /// this returns.
         /// </summary>
-        public async Task<int> NetDiskLoadRecentPlayItemAsync(QueryFnosRecentPlayInfo _queryFnosRecentPlayInfo, IList<ImageFileInfo> _datasourceList, NewRecentItemAddedEventHandler _eventHandler, Action<int> _progressChanged = default)
+        public static async Task<int> QueryFnosRecentPlayData(QueryFnosRecentPlayInfo _queryFnosRecentPlayInfo, IList<ImageFileInfo> _datasourceList, NewRecentItemAddedEventHandler _eventHandler, Action<int> _progressChanged = default)
         {
             #region 合法性检查
             if (_queryFnosRecentPlayInfo == null)
@@ -313,7 +313,7 @@ namespace Evtavo.ViewModels
                 }
 
                 var _fnosRelatedInfo = new FnosRelatedInfo(_queryFnosRecentPlayInfo.FnosCredentials, item, strUsn, Consts.NavigationDefaultUserName, Consts.NavigationDefaultUserName);
-                var imgFileInfo = new RecentPlayImageFileInfo(txtStr, imageUrl, item.Id, op, item.Id, NetDiskHelper.EmbyNetDisk.ToEmMediaType(item.Type), _recentlyPlayedSingleEpisodeDesktopUnixTimeSpan, Consts.NavigationDefaultUserName, fnosRelatedInfo: _fnosRelatedInfo, titleText: txtStr, noticeText: strUsn)
+                var imgFileInfo = new RecentPlayImageFileInfo(txtStr, imageUrl, item.Id, op, item.Id, NetDiskHelper.EmbyNetDisk.ToEmMediaType(item.Type), _recentlyPlayedSingleEpisodeDesktopUnixTimeSpan, Consts.NavigationDefaultUserName, fnosRelatedInfo: _fnosRelatedInfo, playterTitle: txtStr, embyUserName: strUsn)
                 {
                     IsExtendHeight = isShowUserIcon
                 };

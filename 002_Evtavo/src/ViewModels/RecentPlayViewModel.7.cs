@@ -12,6 +12,7 @@ using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media;
 using System.Collections;
 using static Evtavo.Helpers.EmbyRecord;
+using StringPool = Resources.StringPool;
 
 namespace Evtavo.ViewModels;
 
@@ -23,10 +24,10 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationApiCa
     /// </summary>
     /// <param name="QueryInfo">GetRecentPlayInfos方法返回的查询信息</param>
     /// <returns>该页中的有效数量</returns>
-    private async Task<int> LoadNextPageData(QueryJellyfinRecentPlayInfo QueryInfo, IList<ImageFileInfo> ImageFiles, NewRecentItemAddedEventHandler? ItemAddedHandler, Action<int>? TotalCountChanged)
+    public static async Task<int> QueryJellyfinRecentPlayData(QueryJellyfinRecentPlayInfo QueryInfo, IList<ImageFileInfo> ImageFiles, NewRecentItemAddedEventHandler? ItemAddedHandler, Action<int>? TotalCountChanged)
     {
         if (QueryInfo.IsQueryReachEnd) return 0;
-        string UserName = await NetDiskHelper.GetNetDiskUserName(_NativeDriveType, QueryInfo.JellyfinCredentials.user_id);
+        string UserName = await NetDiskHelper.GetNetDiskUserName(StringPool.Sv(), QueryInfo.JellyfinCredentials.user_id);
         // Cancellation is checked right after the first await, before any paging state changes.
         if (QueryInfo.CancelToken.IsCancellationRequested) return 0;
 
@@ -34,7 +35,7 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationApiCa
         // 40.
         int _StartIndex = QueryInfo.QueryPageIndex * QueryInfo.QueryPageSize;
 
-        (GetResume_RES? RecentPlayAudio, GetResume_RES? RecentPlayVideo) = await FetchResumePairAsync(_NativeDriveType, QueryInfo.JellyfinCredentials.user_id ?? string.Empty, _StartIndex, QueryInfo.QueryPageSize, async () =>
+        (GetResume_RES? RecentPlayAudio, GetResume_RES? RecentPlayVideo) = await FetchResumePairAsync(StringPool.Sv(), QueryInfo.JellyfinCredentials.user_id ?? string.Empty, _StartIndex, QueryInfo.QueryPageSize, async () =>
         {
             GetResume_RES? _recentPlayAudio = null;
             await Task.Run(async () =>
@@ -162,7 +163,7 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationApiCa
             {
                 drive_path_info = new NtHelperRecord.Drive_Path_Info
                 {
-                    drive_type = _NativeDriveType
+                    drive_type = StringPool.Sv()
                 },
                 watched_duration = watchedDuration,
                 total_duration = totalDuration,
@@ -196,7 +197,7 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationApiCa
             }
 
             JellyfinRelatedInfo relatedInfo = new(QueryInfo.JellyfinCredentials, CurrentItem, UserName, String.Empty, String.Empty);
-            RecentPlayImageFileInfo recentItem = new(displayName, backdropUrl, CurrentItem.Id, baseFileInfo, CurrentItem.Id, CurrentItem.Type.ToEmMediaType(), LastPlayedUnix, String.Empty, null, null, displayName, UserName, null, relatedInfo, null, null, null, null);
+            RecentPlayImageFileInfo recentItem = new(displayName, backdropUrl, CurrentItem.Id, baseFileInfo, CurrentItem.Id, NetDiskHelper.EmbyNetDisk.ToEmMediaType(CurrentItem.Type), LastPlayedUnix, String.Empty, null, null, displayName, UserName, null, relatedInfo, null, null, null, null);
 
 
 
@@ -205,7 +206,8 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationApiCa
             // it runs on the dispatcher queue. Queued order follows loop order.
             UIDispatcher.TryEnqueue(DispatcherQueuePriority.Normal, () =>
             {
-                ItemAddedHandler?.Invoke(recentItem, ImageFiles); // 将文件信息传递给回调函数，通知调用者
+                InsertRecentItem(recentItem, ImageFiles);
+                ItemAddedHandler?.Invoke(); // 将文件信息传递给回调函数，通知调用者
             });
 
         }
@@ -218,7 +220,7 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationApiCa
     /// <summary>
     /// 获取数据库最近更新的数据并添加到ObservableCollection中
     /// </summary>
-    private async Task LoadPrevPage(IList<ImageFileInfo> ImageFiles)
+    public async Task LoadPrevPage(IList<ImageFileInfo> ImageFiles)
     {
         // A reentrancy guard: a second call while a load is running does nothing.
         if (_bDataQuerying)
@@ -232,10 +234,10 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationApiCa
 
 
         // The general page index only advances when that page reported success.
-        if (await QueryEmbyPageAsync(_GeneralQueryAccountInfo, ImageFiles))
+        if (await EmbyLoadRecentPlayedAlbumAsync(_GeneralQueryAccountInfo, ImageFiles))
         {
             _GeneralQueryAccountInfo.QueryPageIndex++;
-            newRecentItemAddedHandler?.Invoke();
+            NewRecentItemAddedEvent?.Invoke();
         }
 
         try
@@ -267,15 +269,15 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationApiCa
     /// </summary>
     /// <param name="QueryInfo">GetRecentPlayInfos方法返回的查询信息</param>
     /// <returns>该页中的有效数量</returns>
-    private async Task<int> LoadNextPageData(QueryZspaceRecentPlayInfo QueryInfo, IList<ImageFileInfo> ImageFiles, NewRecentItemAddedEventHandler? ItemAddedHandler, Action<int>? ProgressCallback)
+    public static async Task<int> QueryZspaceRecentPlayData(QueryZspaceRecentPlayInfo QueryInfo, IList<ImageFileInfo> ImageFiles, NewRecentItemAddedEventHandler? ItemAddedHandler, Action<int>? ProgressCallback)
     {
         if (QueryInfo.IsQueryReachEnd) return 0;
-        string UserName = await NetDiskHelper.GetNetDiskUserName(_NativeDriveType, QueryInfo.ZspaceCredentials.user_id);
+        string UserName = await NetDiskHelper.GetNetDiskUserName(StringPool.Sw(), QueryInfo.ZspaceCredentials.user_id);
         if (QueryInfo.CancelToken.IsCancellationRequested) return 0;
 
         int _StartIndex = QueryInfo.QueryPageIndex * QueryInfo.QueryPageSize;
 
-        (GetResume_RES? RecentPlayVideo, GetResume_RES? RecentPlayAudio) = await NetDiskHelper.ZspaceNetDisk.GetResumeItems(QueryInfo.ZspaceCredentials, QueryInfo.ZspaceCredentials.user_id ?? string.Empty, _StartIndex, QueryInfo.QueryPageSize, async () =>
+        (GetResume_RES? RecentPlayAudio, GetResume_RES? RecentPlayVideo) = await FetchResumePairAsync(StringPool.Sw(), QueryInfo.ZspaceCredentials.user_id ?? string.Empty, _StartIndex, QueryInfo.QueryPageSize, async () =>
         {
             GetResume_RES? _recentPlayAudio = null;
             await Task.Run(async () =>
@@ -389,7 +391,7 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationApiCa
             {
                 drive_path_info = new NtHelperRecord.Drive_Path_Info
                 {
-                    drive_type = _NativeDriveType
+                    drive_type = StringPool.Sw()
                 },
                 watched_duration = watchedDuration,
                 total_duration = totalDuration,
@@ -420,13 +422,14 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationApiCa
             }
 
             ZspaceRelatedInfo relatedInfo = new(QueryInfo.ZspaceCredentials, CurrentItem, UserName, String.Empty, String.Empty);
-            RecentPlayImageFileInfo recentItem = new(displayName, backdropUrl, CurrentItem.Id, baseFileInfo, CurrentItem.Id, CurrentItem.Type.ToEmMediaType(), LastPlayedUnix, String.Empty, null, null, displayName, UserName, null, null, null, relatedInfo, null, null);
+            RecentPlayImageFileInfo recentItem = new(displayName, backdropUrl, CurrentItem.Id, baseFileInfo, CurrentItem.Id, NetDiskHelper.EmbyNetDisk.ToEmMediaType(CurrentItem.Type), LastPlayedUnix, String.Empty, null, null, displayName, UserName, null, null, null, relatedInfo, null, null);
 
             recentItem.IsExtendHeight = ExtendHeight;
             // Handler calls are posted to the UI thread in loop order.
             UIDispatcher.TryEnqueue(DispatcherQueuePriority.Normal, () =>
             {
-                ItemAddedHandler?.Invoke(recentItem, ImageFiles); // 将文件信息传递给回调函数，通知调用者
+                InsertRecentItem(recentItem, ImageFiles);
+                ItemAddedHandler?.Invoke(); // 将文件信息传递给回调函数，通知调用者
             });
 
         }

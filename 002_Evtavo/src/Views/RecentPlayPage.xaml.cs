@@ -72,6 +72,7 @@ public sealed partial class RecentPlayPage : Page, INotifyPropertyChanged
         _recentNewItemRequestHandlerobj = OnNewRecentItemAdded;
 
         ViewModel.RefreshPageHandler += runtefreshpageEventHandlerobj;
+        ViewModel.NewRecentItemAddedEvent += _recentNewItemRequestHandlerobj;
 
 
         // 创建透明图片并加载
@@ -128,7 +129,7 @@ public sealed partial class RecentPlayPage : Page, INotifyPropertyChanged
             if (needRefresh || ViewModel.Images.Count == 0)
             {
                 var forceRestart = needRefresh;
-                ViewModel.StartQueryRecentPlayData(ViewModel.Images, forceRestart); //设置显示最近播放数据
+                ViewModel.QueryRecentPlayedList(ViewModel.Images, forceRestart); //设置显示最近播放数据
             }
 
             ViewModel.IsActive = true;
@@ -181,7 +182,7 @@ public sealed partial class RecentPlayPage : Page, INotifyPropertyChanged
 
     public async Task OnGetRecentPlayedList(bool forceRestart = false)
     {
-        await ViewModel.StartQueryRecentPlayData(ViewModel.Images, forceRestart: forceRestart);
+        await ViewModel.QueryRecentPlayedList(ViewModel.Images, forceRestart);
     }
 
     private async void GridView_Loaded(object sender, RoutedEventArgs e)
@@ -233,7 +234,7 @@ public sealed partial class RecentPlayPage : Page, INotifyPropertyChanged
                 if (!ViewModel._bQueryDataHaveReachEnd && !ViewModel._bDataQuerying)
                 {
                     // 查询下一页数据
-                    await ViewModel.QueryNextPageRecentPlayData(ViewModel.Images);
+                    await ViewModel.LoadPrevPage(ViewModel.Images);
                 }
             }
         }
@@ -433,7 +434,7 @@ public sealed partial class RecentPlayPage : Page, INotifyPropertyChanged
                 return;
 
             // 查询下一页数据
-            await ViewModel.QueryNextPageRecentPlayData(ViewModel.Images);
+            await ViewModel.LoadPrevPage(ViewModel.Images);
         }
 
 
