@@ -35,7 +35,7 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged
             await OnSearchAllVideoList();
         }
 
-        HandleNavigatedTo(e);
+        base.OnNavigatedTo(e);
     }
 
     private async Task OnSearchAllVideoList()
@@ -104,11 +104,11 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged
         othersLoadCancellation?.Cancel();
         othersLoadCancellation = new CancellationTokenSource();
 
-        await OnSearchEmbyVideoList();
+        await LoadEmbyCredentialsAsync();
 
         await OnSearchJellyfinVideoList();
 
-        await OnSearchFnosVideoList();
+        await LoadFnosCredentialsAsync();
 
         await OnSearchZspaceVideoList();
 
@@ -125,7 +125,7 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged
         isMediaLoadPending = false;
         isMediaLoadStarted = false;
         IsMediaLoadingNextPage = false;
-        mediaLoadTask = Task.Run(LoadDataAsync, mediaLoadCancellation.Token);
+        mediaLoadTask = Task.Run(OnSearchMediaVideoList, mediaLoadCancellation.Token);
         // This is checked again after each task is started, so that a newer search arriving in the
         // meantime is not overridden by this run's selection and scroll reset.
         if (isRefreshRequested)
@@ -138,7 +138,7 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged
         isOthersLoadPending = false;
         isOthersLoadStarted = false;
         IsOthersLoadingNextPage = false;
-        othersLoadTask = Task.Run(ReloadItemsAsync, othersLoadCancellation.Token);
+        othersLoadTask = Task.Run(OnSearchOthersVideoList, othersLoadCancellation.Token);
         if (isRefreshRequested)
         {
             return;
@@ -165,7 +165,7 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged
             this.mediaRadioButton.IsChecked = true;
         }
 
-        _ = Task.Run(ReloadRelatedAsync);
+        _ = Task.Run(WaitForLoadCompletionAsync);
     }
 
     /// <summary>
@@ -175,51 +175,19 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged
     private async Task<bool> LoadJellyfinPageAsync(SearchJellyfinRelatedInfo SearchJellyfinRelatedInfo, int nIndexForPageServer, int RequestLimit)
     {
         SearchJellyfinRelatedInfo._bJellyfinDataQuerying = true;
-
-        var oJellyfinCredential = SearchJellyfinRelatedInfo.JellyfinCredential;
-        var SearchJellyfinResInfo = await NetDiskHelper.JellyfinNetDisk.SearchJellyfinVideo(oJellyfinCredential, keyword, nIndexForPageServer, RequestLimit);
-        var userName = await NetDiskHelper.GetNetDiskUserName(StringPool.GetString2019(), oJellyfinCredential.user_id);
-        // Result handling is queued to the UI thread because Image, BitmapImage and RadioButton
-        // must be created and changed there. _bJellyfinDataQuerying stays true until this queued
-        // work has run, not just until the network call returns.
-        UIDispatcher.TryEnqueue(DispatcherQueuePriority.Normal, () =>
-        {
-            if (SearchJellyfinRelatedInfo.JellyfinRadioButton is not null)
-            {
-                SearchJellyfinRelatedInfo.JellyfinRadioButton.Content = oJellyfinCredential.server_name + ":" + userName;
-            }
-            foreach (var imageInfo in SearchJellyfinResInfo.Items)
-            {
-                // The URL is added to AllImageUrlCache before the image is built, so [^1] is this
-                // item's URL. The cache and MediaData grow in step, one entry per item.
-                SearchJellyfinRelatedInfo.AllImageUrlCache.Add(NetDiskHelper.JellyfinNetDisk.formatGetJellyfinImageAddress(oJellyfinCredential, imageInfo.Id.ToString()));
-                ImageBrush bi3 = new ImageBrush
-                {
-                    ImageSource = new BitmapImage(new Uri(SearchJellyfinRelatedInfo.AllImageUrlCache[^1])),
-                    Stretch = Stretch.Fill
-                };
-                Image image = new()
-                {
-                    Source = bi3.ImageSource,
-                    Stretch = bi3.Stretch,
-                    Margin = new Thickness(K_MarginItemsInMediaRegion),
-                };
-                ToolTipService.SetToolTip(image, imageInfo.Name);
-                // The tag is the item id, the split char, then the source name. The click handler
-                // can split it to find which server the item came from.
-                image.Tag = @imageInfo.Id.ToString() + GlobalSetting.Cll_sRadioButtonPlitChar + "Jellyfin";
-                SearchJellyfinRelatedInfo.MediaData.Add(image);
-            }
-            SearchJellyfinRelatedInfo._bJellyfinDataQuerying = false;
-        });
+        var context = new JellyfinSearchContext { Page = this, RelatedInfo = SearchJellyfinRelatedInfo, Credentials = SearchJellyfinRelatedInfo.JellyfinCredential, SearchKeyword = keyword };
+        context.SearchInfo = await NetDiskHelper.JellyfinNetDisk.SearchJellyfinVideo(context.Credentials, keyword, nIndexForPageServer, RequestLimit);
+        context.ServerAddress = await NetDiskHelper.GetNetDiskUserName(StringPool.GetString2019(), context.Credentials.user_id);
+        // The tiles are built on the UI thread; _bJellyfinDataQuerying stays true until that
+        // queued work has run, not just until the network call returns.
+        UIDispatcher.TryEnqueue(DispatcherQueuePriority.Normal, context.LoadJellyfinImages);
         // Returns false when the reply or its Items is null, and the end flag is left unchanged.
-        // The queued UI work above reads Items without this check.
-        if (SearchJellyfinResInfo != null && SearchJellyfinResInfo.Items != null)
+        if (context.SearchInfo != null && context.SearchInfo.Items != null)
         {
             // A page shorter than RequestLimit is taken as the last page. For example, with
             // RequestLimit 20 and 12 items, the end flag is set. A full page of 20 leaves it
             // clear, so one more request may come back empty.
-            if (RequestLimit > SearchJellyfinResInfo.Items.Count)
+            if (RequestLimit > context.SearchInfo.Items.Count)
             {
                 SearchJellyfinRelatedInfo._bQueryJellyfinDataHaveReachEnd = true;
             }
@@ -229,40 +197,18 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged
     }
 
     /// <summary>
-    /// Works the same way as the Jellyfin loader, for an Fnos server. Its button is assumed to be
-    /// non-null here, with no null check.
+    /// Works the same way as the Jellyfin loader, for an Fnos server.
     /// </summary>
     private async Task<bool> LoadFnosPageAsync(SearchFnosRelatedInfo SearchFnosRelatedInfo, int nIndexForPageServer, int RequestLimit)
     {
         SearchFnosRelatedInfo._bFnosDataQuerying = true;
-        var SearchFnosResInfo = await NetDiskHelper.FnosNetDisk.SearchFnosVideo(SearchFnosRelatedInfo.FnosCredential, keyword, nIndexForPageServer, RequestLimit);
-        var userName = await NetDiskHelper.GetNetDiskUserName(StringPool.GetString2020(), SearchFnosRelatedInfo.FnosCredential.user_id);
-        UIDispatcher.TryEnqueue(DispatcherQueuePriority.Normal, () =>
+        var context = new FnosSearchContext { Page = this, FnosRelated = SearchFnosRelatedInfo, FnosCredentials = SearchFnosRelatedInfo.FnosCredential, Keyword = keyword };
+        context.EmbySearchInfo = await NetDiskHelper.FnosNetDisk.SearchFnosVideo(context.FnosCredentials, keyword, nIndexForPageServer, RequestLimit);
+        context.FnosRootPath = await NetDiskHelper.GetNetDiskUserName(StringPool.GetString2020(), context.FnosCredentials.user_id);
+        UIDispatcher.TryEnqueue(DispatcherQueuePriority.Normal, context.RunFnosSearchAsync);
+        if (context.EmbySearchInfo != null && context.EmbySearchInfo.Items != null)
         {
-            SearchFnosRelatedInfo.FnosRadioButton.Content = SearchFnosRelatedInfo.FnosCredential.server_name + ":" + userName;
-            foreach (var imageInfo in SearchFnosResInfo.Items)
-            {
-                SearchFnosRelatedInfo.AllImageUrlCache.Add( NetDiskHelper.FnosNetDisk.formatGetImageAddress(SearchFnosRelatedInfo.FnosCredential, imageInfo.SessionId, imageInfo.Id.ToString()));
-                ImageBrush bi3 = new ImageBrush
-                {
-                    ImageSource = new BitmapImage(new Uri(SearchFnosRelatedInfo.AllImageUrlCache[^1])),
-                    Stretch = Stretch.Fill
-                };
-                Image image = new()
-                {
-                    Source = bi3.ImageSource,
-                    Stretch = bi3.Stretch,
-                    Margin = new Thickness(K_MarginItemsInMediaRegion),
-                };
-                ToolTipService.SetToolTip(image, imageInfo.Name);
-                image.Tag = @imageInfo.Id.ToString() + GlobalSetting.Cll_sRadioButtonPlitChar + "Fnos";
-                SearchFnosRelatedInfo.MediaData.Add(image);
-            }
-            SearchFnosRelatedInfo._bFnosDataQuerying = false;
-        });
-        if (SearchFnosResInfo != null && SearchFnosResInfo.Items != null)
-        {
-            if (RequestLimit > SearchFnosResInfo.Items.Count)
+            if (RequestLimit > context.EmbySearchInfo.Items.Count)
             {
                 SearchFnosRelatedInfo._bQueryFnosDataHaveReachEnd = true;
             }
@@ -273,41 +219,20 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged
 
     #region zspace
     /// <summary>
-    /// Works the same way as the Jellyfin loader, for a Zspace server. The field names in its
-    /// results are lower case.
+    /// Works the same way as the Jellyfin loader, for a Zspace server; the user name is looked up
+    /// by zspace_user_id.
     /// </summary>
     private async Task<bool> LoadZspacePageAsync(SearchZspaceRelatedInfo SearchZspaceRelatedInfo, int nIndexForPageServer, int RequestLimit)
     {
         SearchZspaceRelatedInfo._bZspaceDataQuerying = true;
-        var SearchZspaceResInfo = await NetDiskHelper.ZspaceNetDisk.SearchZspaceVideo(SearchZspaceRelatedInfo.ZspaceCredential, keyword, nIndexForPageServer,RequestLimit);
-        var userName = await NetDiskHelper.GetNetDiskUserName(StringPool.GetString2021(), SearchZspaceRelatedInfo.ZspaceCredential.zspace_user_id);
-        UIDispatcher.TryEnqueue(DispatcherQueuePriority.Normal, () =>
-        {
-            SearchZspaceRelatedInfo.ZspaceRadioButton.Content = SearchZspaceRelatedInfo.ZspaceCredential.server_name + ":" + userName;
-            foreach (var imageInfo in SearchZspaceResInfo.Items)
-            {
-                SearchZspaceRelatedInfo.AllImageUrlCache.Add( NetDiskHelper.ZspaceNetDisk.formatGetImageAddress(SearchZspaceRelatedInfo.ZspaceCredential, imageInfo.session_id, imageInfo.id.ToString()));
-                ImageBrush bi3 = new ImageBrush
-                {
-                    ImageSource = new BitmapImage(new Uri(SearchZspaceRelatedInfo.AllImageUrlCache[^1])),
-                    Stretch = Stretch.Fill
-                };
-                Image image = new()
-                {
-                    Source = bi3.ImageSource,
-                    Stretch = bi3.Stretch,
-                    Margin = new Thickness(K_MarginItemsInMediaRegion),
-                };
-                ToolTipService.SetToolTip(image, imageInfo.name);
-                image.Tag = @imageInfo.id.ToString() + GlobalSetting.Cll_sRadioButtonPlitChar + "Zspace";
-                SearchZspaceRelatedInfo.MediaData.Add(image);
-            }
-            SearchZspaceRelatedInfo._bZspaceDataQuerying = false;
-        });
+        var context = new ZspaceSearchContext { Page = this, ZspaceRelated = SearchZspaceRelatedInfo, ZspaceCredentials = SearchZspaceRelatedInfo.ZspaceCredential, Keyword = keyword };
+        context.EmbySearchInfo = await NetDiskHelper.ZspaceNetDisk.SearchZspaceVideo(context.ZspaceCredentials, keyword, nIndexForPageServer, RequestLimit);
+        context.ZspaceRootPath = await NetDiskHelper.GetNetDiskUserName(StringPool.GetString2021(), context.ZspaceCredentials.zspace_user_id);
+        UIDispatcher.TryEnqueue(DispatcherQueuePriority.Normal, context.RunZspaceSearchAsync);
 
-        if (SearchZspaceResInfo != null && SearchZspaceResInfo.Items != null)
+        if (context.EmbySearchInfo != null && context.EmbySearchInfo.Items != null)
         {
-            if (RequestLimit > SearchZspaceResInfo.Items.Count)
+            if (RequestLimit > context.EmbySearchInfo.Items.Count)
             {
                 SearchZspaceRelatedInfo._bQueryZspaceDataHaveReachEnd = true;
             }

@@ -66,7 +66,7 @@ public sealed partial class SearchVideoPage : Page, System.ComponentModel.INotif
                     // A TaskCanceledException from the loop means the search was stopped and is
                     // dropped. Any other exception, including other OperationCanceledException
                     // types, is sent as feedback, and that account's search ends.
-                    await SearchEmbyVideosPerpetualLoop(searchEmbyRelatedInfo);
+                    await new EmbyLoadContext { Info = searchEmbyRelatedInfo, Page = this }.QueryEmbyVideosAsync();
                 }
                 catch (TaskCanceledException)
                 {
@@ -74,7 +74,7 @@ public sealed partial class SearchVideoPage : Page, System.ComponentModel.INotif
                 }
                 catch (Exception exception)
                 {
-                    Activator.SendFeedback(exception);
+                    LogService.Log(exception);
                 }
             }, searchEmbyRelatedInfo._SearchEmbyVideosTokenSource.Token);
         }
@@ -115,7 +115,7 @@ public sealed partial class SearchVideoPage : Page, System.ComponentModel.INotif
             {
                 try
                 {
-                    await SearchFnosVideosPerpetualLoop(searchFnosRelatedInfo);
+                    await new FnosLoadContext { Info = searchFnosRelatedInfo, Page = this }.QueryFnosVideosAsync();
                 }
                 catch (TaskCanceledException)
                 {
@@ -123,7 +123,7 @@ public sealed partial class SearchVideoPage : Page, System.ComponentModel.INotif
                 }
                 catch (Exception exception)
                 {
-                    Activator.SendFeedback(exception);
+                    LogService.Log(exception);
                 }
                 
             }, searchFnosRelatedInfo._SearchFnosVideosTokenSource.Token);

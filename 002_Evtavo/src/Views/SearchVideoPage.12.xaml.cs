@@ -19,6 +19,65 @@ namespace Evtavo.Views;
 
 public sealed partial class SearchVideoPage : global::Microsoft.UI.Xaml.Controls.Page, global::System.ComponentModel.INotifyPropertyChanged, global::Microsoft.UI.Xaml.Markup.IComponentConnector
 {
+    // The methods below start the compiled async bodies of this file.
+    private Task<bool> OnSearchJellyfinVideoList()
+    {
+        var machine = new JellyfinCredentialLoader { Builder = AsyncTaskMethodBuilder<bool>.Create(), Page = this, State = -1 };
+        machine.Builder.Start(ref machine);
+        return machine.Builder.Task;
+    }
+
+    private Task<bool> OnSearchZspaceVideoList()
+    {
+        var machine = new SearchZspaceVideoStateMachine { Builder = AsyncTaskMethodBuilder<bool>.Create(), Page = this, State = -1 };
+        machine.Builder.Start(ref machine);
+        return machine.Builder.Task;
+    }
+
+    private Task<bool> OnSearchMediaVideoList(int page, int pageSize)
+    {
+        var machine = new JellyfinMediaTypeSearch { Builder = AsyncTaskMethodBuilder<bool>.Create(), Page = this, Offset = page, Limit = pageSize, State = -1 };
+        machine.Builder.Start(ref machine);
+        return machine.Builder.Task;
+    }
+
+    private Task<bool> OnSearchOthersVideoList(int page, int pageSize)
+    {
+        var machine = new OthersMediaTypeSearch { Builder = AsyncTaskMethodBuilder<bool>.Create(), Page = this, Offset = page, Limit = pageSize, State = -1 };
+        machine.Builder.Start(ref machine);
+        return machine.Builder.Task;
+    }
+
+    private void OnOtherLoadedAsync(object sender, RoutedEventArgs e)
+    {
+        var machine = new GridScrollViewerBinder { Builder = AsyncVoidMethodBuilder.Create(), Page = this, State = -1 };
+        machine.Builder.Start(ref machine);
+    }
+
+    private void OnMediaLoadedAsync(object sender, RoutedEventArgs e)
+    {
+        var machine = new MediaLoadStateMachine { Builder = AsyncVoidMethodBuilder.Create(), Page = this, State = -1 };
+        machine.Builder.Start(ref machine);
+    }
+
+    private void OnZspaceLoadedAsync(object sender, RoutedEventArgs e)
+    {
+        var machine = new ZspaceLoadStateMachine { Builder = AsyncVoidMethodBuilder.Create(), Page = this, GridSource = sender, State = -1 };
+        machine.Builder.Start(ref machine);
+    }
+
+    private partial struct JellyfinCredentialLoader
+    {
+        public int State;
+        public AsyncTaskMethodBuilder<bool> Builder;
+        public SearchVideoPage Page;
+        private TaskAwaiter<IList<NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials>> CredentialsAwaiter;
+        private IEnumerator<NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials> CredentialsEnumerator;
+        private NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials CurrentCredential;
+        private JellyfinLoadContext Closure;
+        private TaskAwaiter<string> UserNameAwaiter;
+    }
+
     private partial struct JellyfinCredentialLoader : IAsyncStateMachine
     {
         /// <summary>
@@ -727,15 +786,4 @@ public sealed partial class SearchVideoPage : global::Microsoft.UI.Xaml.Controls
         }
     }
 
-    [StructLayout(LayoutKind.Auto)]
-    private partial struct FadeOutStateMachine : IAsyncStateMachine
-    {
-        public int State;
-
-        public AsyncTaskMethodBuilder Builder;
-
-        public SearchVideoPage Page;
-
-        private TaskAwaiter Awaiter;
-    }
 }

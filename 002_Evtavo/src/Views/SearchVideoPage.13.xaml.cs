@@ -1,3 +1,4 @@
+using CommunityToolkit.WinUI;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using Evtavo.Controls;
@@ -6,7 +7,6 @@ using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Media.Animation;
-using MediaTree = Evtavo.Almost.Models.MediaTree;
 
 namespace Evtavo.Views;
 
@@ -292,7 +292,7 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged
     /// <summary>
     /// Works the same way as the media handler, using the "others" page index and load flags.
     /// </summary>
-    private async void OnOthersScrollViewerViewChanged(object? sender, ScrollViewerViewChangedEventArgs? e)
+    private async void OnOtherScrollViewerViewChanged(object? sender, ScrollViewerViewChangedEventArgs? e)
     {
         ScrollViewer? scrollViewer = sender as ScrollViewer;
         if (scrollViewer != null)
@@ -330,7 +330,7 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged
     /// Loads poster thumbnails in container phase 1, after the item's text has been laid out, so
     /// scrolling is not held up by image loading.
     /// </summary>
-    private async void OnItemContainerContentChanging(ListViewBase sender, ContainerContentChangingEventArgs args)
+    private async void ApplyItemImageAsync(ListViewBase sender, ContainerContentChangingEventArgs args)
     {
         if (args.Phase == 1)
         {
@@ -368,7 +368,7 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged
                         // The awaited thumbnail is assigned to whichever item the container holds
                         // when the await ends.
                         var bitmap =
-                            await fileInfo.GetImageThumbnailAsync(uiCallback: ItemImageUICallback);
+                            await fileInfo.GetImageThumbnailAsync(uiCallback: new ImageSetter { ImageInfo = fileInfo }.ApplyImage);
                         // Any exception in this async void handler would otherwise reach the
                         // dispatcher. The catch below replaces it with the placeholder image.
                         imageElement.Source = bitmap;
@@ -386,6 +386,38 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged
 
 public sealed partial class SearchVideoPage
 {
+    // When a list's vertical scroll bar changes, its near-end check runs again once the bar has
+    // settled for 500 ms, so a list that fits without scrolling still loads its next page.
+    private void OnMediaScrollBarVisibilityChanged(DependencyObject sender, DependencyProperty dp)
+        => mediaLoadTimer.Debounce(new MediaVisibilityState { Page = this, Target = sender, Visibility = (Visibility)sender.GetValue(dp) }.Execute, TimeSpan.FromMilliseconds(500));
+
+    private void OnOtherScrollBarVisibilityChanged(DependencyObject sender, DependencyProperty dp)
+        => othersLoadTimer.Debounce(new OtherVisibilityState { Page = this, Target = sender, Visibility = (Visibility)sender.GetValue(dp) }.Execute, TimeSpan.FromMilliseconds(500));
+
+    private void OnEmbyScrollBarVisibilityChanged(DependencyObject sender, DependencyProperty dp)
+    {
+        if (sender is ScrollViewer { Tag: SearchEmbyRelatedInfo info })
+            info._SearchEmbyScrollViewerVerticalScrollBarVisibilityMonitorTimer.Debounce(new EmbyVisibilityState { Page = this, Sender = sender, Visibility = (Visibility)sender.GetValue(dp) }.RefreshIfVisible, TimeSpan.FromMilliseconds(500));
+    }
+
+    private void OnJellyfinScrollBarVisibilityChanged(DependencyObject sender, DependencyProperty dp)
+    {
+        if (sender is ScrollViewer { Tag: SearchJellyfinRelatedInfo info })
+            info._SearchJellyfinScrollViewerVerticalScrollBarVisibilityMonitorTimer.Debounce(new JellyfinVisibilityState { Page = this, Target = sender, Visibility = (Visibility)sender.GetValue(dp) }.Execute, TimeSpan.FromMilliseconds(500));
+    }
+
+    private void OnFnosScrollBarVisibilityChanged(DependencyObject sender, DependencyProperty dp)
+    {
+        if (sender is ScrollViewer { Tag: SearchFnosRelatedInfo info })
+            info._SearchFnosScrollViewerVerticalScrollBarVisibilityMonitorTimer.Debounce(new FnosVisibilityState { Page = this, Target = sender, Visibility = (Visibility)sender.GetValue(dp) }.Execute, TimeSpan.FromMilliseconds(500));
+    }
+
+    private void OnZspaceScrollBarVisibilityChanged(DependencyObject sender, DependencyProperty dp)
+    {
+        if (sender is ScrollViewer { Tag: SearchZspaceRelatedInfo info })
+            info._SearchZspaceScrollViewerVerticalScrollBarVisibilityMonitorTimer.Debounce(new ViewChangedHandlerC { Page = this, Target = sender, Visibility = (Visibility)sender.GetValue(dp) }.Execute, TimeSpan.FromMilliseconds(500));
+    }
+
     /// <summary>
     /// The load progress of a source. The numbers are explicit, so the order and values are fixed.
     /// </summary>

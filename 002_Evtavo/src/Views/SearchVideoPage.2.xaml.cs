@@ -31,7 +31,7 @@ public sealed partial class SearchVideoPage : INotifyPropertyChanged
                 // so the width never exceeds that resource. The resource is unboxed as int, so it
                 // must be stored as an int.
                 posterWidth = value > (int)Resources["SearchVideoPageMediaItemUIMinWidth"] ? (int)Resources["SearchVideoPageMediaItemUIMinWidth"] : value;
-                propertyChangedHandler?.Invoke(this, new PropertyChangedEventArgs(nameof(MediaItemSizeWidth)));
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(MediaItemSizeWidth)));
             }
         }
     }
@@ -43,7 +43,7 @@ public sealed partial class SearchVideoPage : INotifyPropertyChanged
             if (posterHeight != value)
             {
                 posterHeight = value;
-                propertyChangedHandler?.Invoke(this, new PropertyChangedEventArgs(nameof(CommonItemSizeHeight)));
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(CommonItemSizeHeight)));
             }
         }
     }
@@ -57,7 +57,7 @@ public sealed partial class SearchVideoPage : INotifyPropertyChanged
                 // Caps at the SearchVideoPageOtherItemUIMaxWidth resource, which must also be an
                 // int. For example, if the resource is 300, a value of 450 stores 300.
                 thumbWidth = value > (int)Resources["SearchVideoPageOtherItemUIMaxWidth"] ? (int)Resources["SearchVideoPageOtherItemUIMaxWidth"] : value;
-                propertyChangedHandler?.Invoke(this, new PropertyChangedEventArgs(nameof(OtherItemSizeWidth)));
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(OtherItemSizeWidth)));
             }
         }
     }
@@ -69,7 +69,7 @@ public sealed partial class SearchVideoPage : INotifyPropertyChanged
             if (thumbHeight != value)
             {
                 thumbHeight = value;
-                propertyChangedHandler?.Invoke(this, new PropertyChangedEventArgs(nameof(OtherItemSizeHeight)));
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(OtherItemSizeHeight)));
             }
         }
     }
@@ -267,12 +267,12 @@ public sealed partial class SearchVideoPage : INotifyPropertyChanged
         var storyboard = new Storyboard();
         var opacityAnimation = new DoubleAnimation { From = 0, To = 1, Duration = new Duration(duration), EasingFunction = easingFunction };
         Storyboard.SetTarget(opacityAnimation, image);
-        Storyboard.SetTargetProperty(opacityAnimation, ApplyPosterTaskboardVisualAnimationViewOpacity);
+        Storyboard.SetTargetProperty(opacityAnimation, "Opacity");
         storyboard.Children.Add(opacityAnimation);
 
         var translateYAnimation = new DoubleAnimation { From = 28, To = 0, Duration = new Duration(duration), EasingFunction = easingFunction };
         Storyboard.SetTarget(translateYAnimation, translation);
-        Storyboard.SetTargetProperty(translateYAnimation, ApplyPosterTaskboardVisualAnimationViewTranslateY);
+        Storyboard.SetTargetProperty(translateYAnimation, "TranslateY");
         storyboard.Children.Add(translateYAnimation);
 
         storyboard.Begin();

@@ -92,7 +92,7 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged
             new Microsoft.UI.Xaml.Data.Binding
             {
                 Source = context,
-                Path = new PropertyPath(nameof(SearchEmbyRelatedInfo.EmbyIsLoader)),
+                Path = new PropertyPath(nameof(SearchEmbyRelatedInfo.IsLoadingNextPage)),
                 Mode = BindingMode.OneWay
             });
         // The footer's height follows the same loading flag through BoolTo100IntConverter. This
@@ -102,7 +102,7 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged
             new Microsoft.UI.Xaml.Data.Binding
             {
                 Source = context,
-                Path = new PropertyPath(nameof(SearchEmbyRelatedInfo.EmbyIsLoader)),
+                Path = new PropertyPath(nameof(SearchEmbyRelatedInfo.IsLoadingNextPage)),
                 Mode = BindingMode.OneWay,
                 Converter = Application.Current.Resources["BoolTo100IntConverter"] as IValueConverter
             });

@@ -274,5 +274,19 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged {
         return false;
     }
 
+    /// <summary>
+    /// Searches the backend library for one page of the given media types and queues the hits onto
+    /// the page's lists. Returns whether the search succeeded and the total number of hits.
+    /// </summary>
+    private async Task<(bool, int)> ComputeRowSpansAsync(int[] mediaTypes, int page, int pageSize) {
+        var result = await NtHelper.Query_SearchVideo(this.keyword, page, pageSize, mediaTypes);
+        if (result?.code != 0 || result.data is null) {
+            return (false, 0);
+        }
+
+        UIDispatcher.TryEnqueue(DispatcherQueuePriority.Normal, new ItemProcessing { SearchResult = result, Page = this }.RunVideoSearchAsync);
+        return (true, result.data.total_count);
+    }
+
     #endregion
 }
