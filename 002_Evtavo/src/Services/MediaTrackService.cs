@@ -491,11 +491,12 @@ public class MediaTrackService
             // With a known extension last, the segment before it is the suffix, but only if there
             // are at least three segments. "Video.chs.srt" gives "chs", while "Video.srt" gives an
             // empty string.
-            if (knownExtensions.Contains(lastSegment.ToLowerInvariant()) && segments.Length >= 3)
+            bool isKnownExtension = knownExtensions.Contains("." + lastSegment, StringComparer.OrdinalIgnoreCase);
+            if (isKnownExtension && segments.Length >= 3)
             {
                 return segments[^2]; // 返回倒数第二段作为后缀
             }
-            else if (!knownExtensions.Contains(lastSegment.ToLowerInvariant()))
+            else if (!isKnownExtension)
             {
                 // With an unknown last segment, that segment itself is the suffix: "Video.chs"
                 // gives "chs".
