@@ -10,7 +10,6 @@ using Evtavo.Contracts.Services;
 using Evtavo.Converters.Extra;
 using Evtavo.Core.Contracts.Services;
 using Evtavo.Core.Services;
-using Evtavo.Core.Models;
 using Evtavo.Factories;
 using Evtavo.Helpers;
 using Evtavo.Messages;

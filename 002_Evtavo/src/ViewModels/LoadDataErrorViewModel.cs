@@ -2,7 +2,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 
 using Evtavo.Contracts.ViewModels;
 using Evtavo.Core.Contracts.Services;
-using Evtavo.Core.Models;
 using Evtavo.Models;
 using Evtavo.Services;
 using Microsoft.UI.Xaml.Media.Imaging;

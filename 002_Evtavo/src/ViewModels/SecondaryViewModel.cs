@@ -3,7 +3,6 @@ using CommunityToolkit.Mvvm.Input;
 using Windows.Foundation;
 using Evtavo.Contracts.ViewModels;
 using Evtavo.Core.Contracts.Services;
-using Evtavo.Core.Models;
 using Evtavo.Core.Services.LocalStorageService;
 using Evtavo.Models;
 
