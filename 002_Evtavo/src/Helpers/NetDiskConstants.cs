@@ -163,3 +163,9 @@ internal static class LangHelper
     /// <summary>The app's package name.</summary>
     public static string GetPackageName() => XamlBindings.AppInfo.AppName;
 }
+
+/// <summary>The Guangya token service (not shown in the code).</summary>
+internal static class GuangyaConfig
+{
+    public const string REFRESH_TOKEN_URL = "";
+}

@@ -23,7 +23,7 @@ namespace Evtavo.Helpers
             /// message, null), and the message is empty except for drive error 20011. Each failure
             /// is logged and reported as a play-fail event before it returns.
             /// </summary>
-            public async Task<(bool success, string errorInfo, MediaViewModel vm)> CreateMediaViewModelAsync(PlayRelatedInfo info)
+            public override async Task<(bool, string, MediaViewModel)> CreateMediaViewModelAsync(PlayRelatedInfo info)
             {
                 string drive_user_id = info.Base_File_Info.drive_path_info.drive_user_id;
 

@@ -17,68 +17,6 @@ namespace Evtavo.Helpers
 {
     public partial class NetDiskHelper
     {
-        private partial class M189DiskProvider : NetDiskBase
-        {
-            public string GetNetDiskShowName()
-            {
-                return StringPool.aJY();
-            }
-
-            public string GetVideoOriginalPlatformForDataReport()
-            {
-                return StringPool.aJy();
-            }
-
-            #region private static string BuildFailureMessage(string response, string fileName)
-            /// <summary>
-            /// 解析失败响应，生成提示信息
-            /// </summary>
-            /// <param name="response"></param>
-            /// <param name="fileName"></param>
-            /// <returns></returns>
-            private static string BuildFailureMessage(string response, string fileName)
-            {
-                // An empty or null response gives an empty message, which callers can take to mean
-                // there is nothing to show.
-                if (string.IsNullOrEmpty(response))
-                {
-                    return string.Empty;
-                }
-                var result_res = Json.ToObjectAsync<NtHelperRecord.QueryM189Fail_RES>(response);
-                if (result_res == null)
-                {
-                    return string.Empty;
-                }
-                // Only a reply whose outer code is 0 is looked at further; any other code gives an
-                // empty message.
-                if (result_res.code != 0)
-                {
-                    return string.Empty;
-                }
-                // A missing data object or res_code counts as an empty string, so the comparison
-                // never throws; only an exact ordinal-style match builds the file-specific
-                // message.
-                if ((result_res.data?.res_code ?? string.Empty).CompareTo(StringPool.aJZ()) == 0)
-                {
-                    // The message wraps the file name between two fixed pool strings.
-                    return StringPool.aJz() + fileName + StringPool.ajA();
-                }
-                return string.Empty;
-            }
-            #endregion
-
-            /// <summary>
-            /// Holds one possible external subtitle: its display label, where the file is, and how
-            /// closely it matched the video.
-            /// </summary>
-            private class SubtitleCandidate
-            {
-                public string? Label;
-                public Uri? FileUri;
-                public PlayRelatedInfo.ExternalSubtitle.MatchLevel Level;
-            }
-        }
-
         public partial class FnosNetDisk : NetDiskBase
         {
             #region public async Task<EmbyRecord.GetResume_RES?> LoadVideoList(NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials credentials, int? offset = null, int? limit = null)

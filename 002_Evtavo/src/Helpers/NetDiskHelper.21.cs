@@ -86,7 +86,7 @@ public partial class NetDiskHelper
                     LogService.Log(
                         "QuerySubtitles results exception,code:" + subtitleMatchResult?.code + "  message:" +
                         subtitleMatchResult?.message + "  inputSubtitles:" + subtitleInfoList.Count,
-                        caller: nameof(AttachSubtitlesAsync), lineNumber: 7460);
+                        source: nameof(AttachSubtitlesAsync), lineNumber: 7460);
                     // Subtitles with an international-language extension are dropped from the
                     // caller's list here. The success branch drops them too, so they are removed
                     // whether or not matching worked.
@@ -119,7 +119,7 @@ public partial class NetDiskHelper
                     LogService.Log(
                         "User not enable auto load subtitle, clear international not-zh subtitles count: " +
                         removedSubtitleCount,
-                        caller: nameof(AttachSubtitlesAsync), lineNumber: 7485);
+                        source: nameof(AttachSubtitlesAsync), lineNumber: 7485);
                 }
             }
             catch (Exception ex)
@@ -127,9 +127,11 @@ public partial class NetDiskHelper
                 // Any exception, including a network failure, is logged and swallowed. Levels stay
                 // as they were before the query, and the international subtitles are not removed.
                 LogService.Log("QuerySubtitles exception,error:" + ex.Message,
-                    caller: nameof(AttachSubtitlesAsync), lineNumber: 7489);
+                    source: nameof(AttachSubtitlesAsync), lineNumber: 7489);
             }
         }
+
+        public override async Task<(bool, string, MediaViewModel)> CreateMediaViewModelAsync(PlayRelatedInfo playInfo) => await GetNetDiskMediaInfo(playInfo);
 
         private static async Task<(bool success, string fatalErrorMessage, MediaViewModel? mediaViewModel)>
             GetNetDiskMediaInfo(PlayRelatedInfo info)
@@ -141,7 +143,7 @@ public partial class NetDiskHelper
             if (cloudCredentialInfo == null)
             {
                 LogService.Log("GetNetDiskMediaInfo getAllCloudInfo exception,cloud info is null",
-                    caller: nameof(GetNetDiskMediaInfo), lineNumber: 7184);
+                    source: nameof(GetNetDiskMediaInfo), lineNumber: 7184);
                 ClearAllCredentialsInfo();
                 cloudCredentialInfo =
                     await GetM189CredentialsAsync(info.Base_File_Info.drive_path_info.drive_user_id);
@@ -151,14 +153,14 @@ public partial class NetDiskHelper
             {
                 var log = "Not login cloud, cloud type = " + info.Base_File_Info.drive_path_info.drive_user_id +
                           ",stream can't get";
-                LogService.Log(log, caller: nameof(GetNetDiskMediaInfo), lineNumber: 7191);
+                LogService.Log(log, source: nameof(GetNetDiskMediaInfo), lineNumber: 7191);
                 DataReportHelper.SendPlayFailEvent((int)info.MediaType,
                     info.Base_File_Info.drive_path_info.drive_type, SecretStr.playError_noAuth, log);
                 // A missing sign-in returns failure with an empty message and no view model.
                 return (false, string.Empty, null);
             }
 
-            var netDiskUserName = await GetNetDiskUserName(info.Base_File_Info.drive_path_info.drive_type,
+            var netDiskUserName = await NetDiskHelper.GetNetDiskUserName(info.Base_File_Info.drive_path_info.drive_type,
                 info.Base_File_Info.drive_path_info.drive_user_id);
 
             (string playUrl, BigInteger cloudStorageCapacity, string cloudStorageType) tuple =
@@ -175,7 +177,7 @@ public partial class NetDiskHelper
             if (string.IsNullOrEmpty(playUrl))
             {
                 var err = "Can't get fileDownloadUrl,playUrl is empty";
-                LogService.Log(err, caller: nameof(GetNetDiskMediaInfo), lineNumber: 7202);
+                LogService.Log(err, source: nameof(GetNetDiskMediaInfo), lineNumber: 7202);
                 DataReportHelper.SendPlayFailEvent((int)info.MediaType,
                     info.Base_File_Info.drive_path_info.drive_type, SecretStr.playError_noAuth, err);
                 return (false, cloudStorageType, null);
@@ -183,7 +185,7 @@ public partial class NetDiskHelper
 
             LogService.Log("GetNetDiskMediaInfo GetPlayInfo viewmodel suceess,url:" + playUrl +
                            ", cloudTotalBytes:" +
-                           netdiskTotalBytes, caller: nameof(GetNetDiskMediaInfo), lineNumber: 7206);
+                           netdiskTotalBytes, source: nameof(GetNetDiskMediaInfo), lineNumber: 7206);
             var subtitles = await FindSubtitlesAsync(info.Base_File_Info.drive_path_info.file_path,
                 info.Base_File_Info.drive_path_info.m189_cloud_type, netdiskTotalBytes,
                 cloudCredentialInfo.family_id,
@@ -205,7 +207,7 @@ public partial class NetDiskHelper
                     "GetNetDiskMediaInfo  netdisk video, mediaTitle = " + info.PlayerTitle +
                     ", add subtitle, path: " + subtitle.Label +
                     ", matchLevel: " + subtitle.Level + ", url:" + subtitle.FileUri.OriginalString +
-                    " ,id = " + id, caller: nameof(GetNetDiskMediaInfo), lineNumber: 7215);
+                    " ,id = " + id, source: nameof(GetNetDiskMediaInfo), lineNumber: 7215);
             }
 
             return (true, string.Empty, MainWindowManager.CreateMediaViewModel(playUrl, info));
@@ -232,7 +234,7 @@ public partial class NetDiskHelper
             if (!StaysUnderPrefix(subFolder, saveFile) || !StaysUnderPrefix(subFolder + SecretStr.Txt, subPath))
             {
                 LogService.Log("GetFileId invalid subtitle path, url: " + downloadUrl + ",path:" + videoSubPath +
-                               ",return empty path", caller: nameof(ResolveFileLinkAsync), lineNumber: 7640);
+                               ",return empty path", source: nameof(ResolveFileLinkAsync), lineNumber: 7640);
                 return string.Empty;
             }
 
@@ -285,11 +287,11 @@ public partial class NetDiskHelper
             {
                 LogService.Log("GetFileId download fail, url: " + downloadUrl + ",path:" + subPath +
                                ",threadId:" + Thread.CurrentThread.ManagedThreadId + ",message:" + ex.Message,
-                    caller: nameof(ResolveFileLinkAsync), lineNumber: 7668);
+                    source: nameof(ResolveFileLinkAsync), lineNumber: 7668);
             }
 
             LogService.Log("GetFileId download fail, url: " + downloadUrl + ",path:" + subPath +
-                           ",return empty path", caller: nameof(ResolveFileLinkAsync), lineNumber: 7670);
+                           ",return empty path", source: nameof(ResolveFileLinkAsync), lineNumber: 7670);
             return string.Empty;
         }
 

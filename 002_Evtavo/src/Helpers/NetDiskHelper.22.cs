@@ -11,7 +11,7 @@ public partial class NetDiskHelper
 {
     private partial class M189DiskProvider : NetDiskBase
     {
-        public async Task<string> GetNetDiskUserNameAsync(string userId)
+        public override async Task<string> GetNetDiskUserNameAsync(string userId)
         {
             NtHelperRecord.GetDriveAllTokens_RES? drive_Tokens = await GetDriveTokensAsync();
 
@@ -98,17 +98,17 @@ public partial class NetDiskHelper
         private const int maxSearchDepth = 3;
         private const int maxRetryCount = 2;
 
-        public string GetNetDiskShowName()
+        public override string GetNetDiskShowName()
         {
             return StringPool.aja();
         }
 
-        public string GetVideoOriginalPlatformForDataReport()
+        public override string GetVideoOriginalPlatformForDataReport()
         {
             return StringPool.ajB();
         }
 
-        public void SetMediaViewModelOptions(MediaViewModel model)
+        public override void SetMediaViewModelOptions(MediaViewModel model)
     {
         model.SetOptions(StringPool.ajb());
     }

@@ -14,7 +14,7 @@ public partial class NetDiskHelper
             /// Adds one subtitle candidate for a single folder entry; any failure along the way is
             /// logged and the entry is skipped, so one bad file never stops the walk.
             /// </summary>
-            private async Task WalkItemAsync(M115_DirFileList_REP.items_ pFileInfo)
+            internal async Task WalkItemAsync(M115_DirFileList_REP.items_ pFileInfo)
             {
                 var pFileName = pFileInfo.FileName;
                 var pFileExtension = Path.GetExtension(pFileName);

@@ -19,6 +19,8 @@ public partial class NetDiskHelper
         /// and most return an empty reason; only the refresh-denied case and a server error without
         /// a refresh fill the reason.
         /// </summary>
+        public override async Task<(bool, string, MediaViewModel)> CreateMediaViewModelAsync(PlayRelatedInfo playInfo) => await Get115SourceUrlFuncAsync(playInfo);
+
         public async Task<(bool ret, string fail_reason, MediaViewModel new_vm)> Get115SourceUrlFuncAsync(
             PlayRelatedInfo playInfo)
         {
@@ -383,7 +385,7 @@ public partial class NetDiskHelper
             while (true)
             {
                 var (finished, page) = await ListSubtitleCandidatesAsync(playInfo.Base_File_Info.drive_path_info.file_path,
-                    playInfo.Base_File_Info.drive_path_info.parent_file_id, _115_value, offset, limit);
+                    _115_value, playInfo.Base_File_Info.drive_path_info.parent_file_id, limit, offset);
                 candidates.AddRange(page);
                 if (finished)
                 {

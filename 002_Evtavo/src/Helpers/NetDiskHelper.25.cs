@@ -138,7 +138,7 @@ namespace Evtavo.Helpers
                             [StringPool.apc()] = offset.ToString(),
                             [StringPool.aHN()] = StringPool.apD(),
                             [StringPool.apd()] = StringPool.WD(),
-                        }.Select<KeyValuePair<string, string>, string>(DelegateCache.Instance.EncodeHeaderParam);
+                        }.Select(kv => $"{kv.Key}={Uri.EscapeDataString(kv.Value ?? string.Empty)}");
                         var baseUrl = StringPool.apE();
                         var requestUrl = baseUrl + StringPool.Qa() + string.Join(StringPool.QB(), query);
                         var responseBody = string.Empty;
@@ -200,6 +200,36 @@ namespace Evtavo.Helpers
                         return (isSearchFinish, walker.Matches);
                     }
                 }
+            }
+
+            /// <summary>Walks one page of a folder listing: each entry is checked by ProcessItem, at most two at a time.</summary>
+            private sealed partial class DirectoryWalker
+            {
+                /// <summary>The video's path; its base name is what entries are matched against.</summary>
+                public string FolderId;
+                public List<SubtitleCandidate> Matches;
+                public object Lock;
+                public SemaphoreSlim Throttle;
+                public EvtavoHttpClient Client;
+                public Func<M115_DirFileList_REP.items_, Task> ProcessItem;
+                public Func<M115_DirFileList_REP.items_, Task> ItemHandler;
+                public List<Task> PendingTasks;
+
+                public async Task WalkFolderAsync(M115_DirFileList_REP.items_ item)
+                {
+                    await Throttle.WaitAsync();
+                    try
+                    {
+                        await ProcessItem(item);
+                    }
+                    finally
+                    {
+                        Throttle.Release();
+                    }
+                }
+
+                /// <summary>Starts the handler without awaiting it; the caller awaits PendingTasks.</summary>
+                public void QueueItem(M115_DirFileList_REP.items_ item) => PendingTasks.Add(ItemHandler(item));
             }
         }
     }

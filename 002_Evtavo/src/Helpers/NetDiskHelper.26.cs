@@ -95,7 +95,7 @@ namespace Evtavo.Helpers
                     {
                         // Definition codes 1 to 5 map to rising quality labels. Unrecognised codes
                         // still produce an entry, so no stream is dropped.
-                        var vQuality = item?.Definition switch
+                        var vQuality = item?.definition?.ToString() switch
                         {
                             "5" => "原画",
                             "4" => "蓝光",
@@ -104,11 +104,7 @@ namespace Evtavo.Helpers
                             "1" => "标清",
                             _ => "未知画质" // 处理未知定义
                         };
-                        list.Add(new ResolutionsInfo()
-                        {
-                            DownloadResulution = vQuality ?? string.Empty,
-                            DownloadURL = item?.Url ?? string.Empty,
-                        });
+                        list.Add(new ResolutionsInfo(vQuality ?? string.Empty, item?.url ?? string.Empty, (string)null));
                     });
 
                     // Ordering relies on ResolutionsInfo's own comparison.
@@ -312,6 +308,22 @@ namespace Evtavo.Helpers
                 }
             }
             #endregion
+
+            /// <summary>Posts a pick code to the download-address service with the account's token.</summary>
+            private sealed class ContentPoster
+            {
+                public string RequestBody;
+
+                public async Task<string> PostContentAsync(string accessToken)
+                {
+                    using var client = new EvtavoHttpClient();
+                    client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(Resources.StringPool.adA(), accessToken);
+                    return await DownloadTextAsync(client, RequestBody);
+                }
+            }
+
+            /// <summary>The account's current access token.</summary>
+            private static string ResolveAccessToken(NtHelperRecord.GetDriveAllTokens_RES.M115_credentials credentials) => credentials.token;
         }
     }
 }

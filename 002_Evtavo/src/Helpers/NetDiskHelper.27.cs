@@ -72,12 +72,12 @@ namespace Evtavo.Helpers
             /// 获取网盘名称
             /// </summary>
             /// <returns></returns>
-            public string GetNetDiskShowName()
+            public override string GetNetDiskShowName()
             {
                 return StringPool.ajc();
             }
 
-            public string GetVideoOriginalPlatformForDataReport()
+            public override string GetVideoOriginalPlatformForDataReport()
             {
                 return StringPool.ajD();
             }

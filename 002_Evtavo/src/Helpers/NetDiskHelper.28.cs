@@ -20,6 +20,8 @@ public partial class NetDiskHelper
         /// Returns success, a message for display on failure, and the media item only when a
         /// playback link was resolved.
         /// </summary>
+        public override async Task<(bool, string, MediaViewModel)> CreateMediaViewModelAsync(PlayRelatedInfo playInfo) => await GenerateOpenNetDiskPlayInfo(playInfo);
+
         public static async Task<(bool isSuccess, string showMsg, MediaViewModel playUrlInfo)> GenerateOpenNetDiskPlayInfo(PlayRelatedInfo _playRelatedInfo)
         {
             // 获取123云盘凭据

@@ -29,7 +29,7 @@ public partial class NetDiskHelper
 			string requestUrl = StringPool.apv() + string.Join(StringPool.QB(), new Dictionary<string, string>
 			{
 				[StringPool.aoZ()] = fileId
-			}.Select(DelegateCache.Instance.EncodeQueryEntry));
+			}.Select(kv => $"{kv.Key}={Uri.EscapeDataString(kv.Value ?? string.Empty)}"));
 			string responseBody = string.Empty;
 			CancellationTokenSource timeoutSource = new CancellationTokenSource();
 			timeoutSource.CancelAfter(TimeSpan.FromSeconds(DefaultLimit));
@@ -136,7 +136,7 @@ public partial class NetDiskHelper
 			{
 				query[StringPool.aQC()] = lastFileId;
 			}
-			string requestUrl = StringPool.aQc() + string.Join(StringPool.QB(), query.Select(DelegateCache.Instance.EncodeQueryItem));
+			string requestUrl = StringPool.aQc() + string.Join(StringPool.QB(), query.Select(kv => $"{kv.Key}={Uri.EscapeDataString(kv.Value ?? string.Empty)}"));
 			string responseBody = string.Empty;
 			CancellationTokenSource timeoutSource = new CancellationTokenSource();
 			timeoutSource.CancelAfter(TimeSpan.FromSeconds(DefaultLimit));
@@ -232,4 +232,123 @@ public partial class NetDiskHelper
 			return subtitles;
 		}
 	}
+}
+
+public partial class NetDiskHelper
+{
+        private partial class AsyncOperations : NetDiskBase
+        {
+            /// <summary>
+            /// Retrieves the available transcode resolutions of a 123 drive file.
+            /// </summary>
+            /// <param name="playRelatedInfo">Playback information holding the drive user and file id.</param>
+            /// <returns>A tuple indicating success, a message and the sorted resolutions.</returns>
+            public override async Task<(bool, string, List<ResolutionsInfo>)> GetResolutionsAsync(PlayRelatedInfo playRelatedInfo)
+            {
+                var credentials = await GetM123CredentialsAsync(playRelatedInfo.Base_File_Info.drive_path_info.drive_user_id);
+                if (credentials == null)
+                {
+                    LogService.Log(StringPool.GetString4351() + playRelatedInfo.Base_File_Info.drive_path_info.drive_user_id, StringPool.GetString3852(), Constants.ProductIdentity, 9043);
+                    return (false, string.Empty, null);
+                }
+
+                HttpClient httpClient = new EvtavoHttpClient();
+                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(StringPool.GetString3068(), credentials.token);
+                httpClient.DefaultRequestHeaders.Add(StringPool.GetString4357(), StringPool.GetString4358());
+
+                var queryParams = new Dictionary<string, string>
+                {
+                    [StringPool.GetString4262()] = playRelatedInfo.Base_File_Info.drive_path_info.file_id
+                };
+                var orderParams = queryParams.Select(kv => $"{kv.Key}={Uri.EscapeDataString(kv.Value ?? string.Empty)}");
+                var requestUrl = StringPool.GetString4376() + string.Join("&", orderParams);
+
+                var content = string.Empty;
+                var timeoutSource = new CancellationTokenSource();
+                timeoutSource.CancelAfter(TimeSpan.FromSeconds(DefaultLimit));
+                try
+                {
+                    var response = await httpClient.GetAsync(requestUrl, timeoutSource.Token);
+                    content = await response.Content.ReadAsStringAsync();
+                }
+                catch (TaskCanceledException ex) when (timeoutSource.IsCancellationRequested)
+                {
+                    LogService.Log($"{StringPool.GetString2976()}{DefaultLimit}{StringPool.GetString2977()}{ex.Message}{StringPool.GetString1853()}{requestUrl}", StringPool.GetString3852(), Constants.ProductIdentity, 9074);
+                }
+                catch (HttpRequestException ex)
+                {
+                    LogService.Log($"{StringPool.GetString2979()}{ex.StatusCode}{StringPool.GetString2980()}{ex.Message}{StringPool.GetString2981()}{ex.Message}{StringPool.GetString1853()}{requestUrl}", StringPool.GetString3852(), Constants.ProductIdentity, 9078);
+                }
+                catch (Exception ex)
+                {
+                    LogService.Log(StringPool.GetString2982() + ex.Message + StringPool.GetString1853() + requestUrl, StringPool.GetString3852(), Constants.ProductIdentity, 9082);
+                }
+
+                if (string.IsNullOrEmpty(content))
+                {
+                    LogService.Log(StringPool.GetString4377() + requestUrl, StringPool.GetString3852(), Constants.ProductIdentity, 9086);
+                    return (false, string.Empty, null);
+                }
+
+                var transcodeList = Json.ToObjectAsync<M123_Transcode_List_Rep>(content);
+                if (transcodeList == null)
+                {
+                    LogService.Log(StringPool.GetString4378() + content, StringPool.GetString3852(), Constants.ProductIdentity, 9093);
+                    return (false, string.Empty, null);
+                }
+
+                if (transcodeList.code != 0)
+                {
+                    LogService.Log($"{StringPool.GetString4379()}{transcodeList.code}{StringPool.GetString1853()}{content}", StringPool.GetString3852(), Constants.ProductIdentity, 9098);
+                    return (false, string.Empty, null);
+                }
+
+                var collector = new ResolutionCollector
+                {
+                    Resolutions = new List<ResolutionsInfo>()
+                };
+                transcodeList?.data?.list?.ForEach(collector.AddPlayableResolution);
+                collector.Resolutions?.Sort();
+                if (collector.Resolutions.Count > 0)
+                {
+                    return (true, string.Empty, collector.Resolutions);
+                }
+
+                LogService.Log(StringPool.GetString4380() + content, StringPool.GetString3852(), Constants.ProductIdentity, 9118);
+                return (false, string.Empty, null);
+            }
+
+            /// <summary>
+            /// Asynchronously retrieves the username associated with a specific 123 drive user ID.
+            /// </summary>
+            public override async Task<string> GetNetDiskUserNameAsync(string userId)
+            {
+                var userName = StringPool.GetString5();
+                var tokenResult = await GetDriveTokensAsync();
+                foreach (var credential in tokenResult?.data?.m123_credentials ?? Enumerable.Empty<NtHelperRecord.GetDriveAllTokens_RES.M123_credentials>())
+                {
+                    if (credential.user_id == userId)
+                    {
+                        userName = !string.IsNullOrEmpty(credential?.username) ? credential.username :
+                                   !string.IsNullOrEmpty(credential?.user_id) ? credential.user_id : userId;
+                        break;
+                    }
+                }
+                return userName;
+            }
+
+            /// <summary>Gathers the transcoded levels of a 123 file that have an address.</summary>
+            private sealed class ResolutionCollector
+            {
+                public List<ResolutionsInfo> Resolutions;
+
+                public void AddPlayableResolution(M123_Transcode_List_Rep.Data_ item)
+                {
+                    if (!string.IsNullOrEmpty(item?.url))
+                    {
+                        Resolutions.Add(new ResolutionsInfo(item.resolution ?? string.Empty, item.url, (string)null));
+                    }
+                }
+            }
+        }
 }

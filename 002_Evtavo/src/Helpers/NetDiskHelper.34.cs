@@ -35,6 +35,8 @@ namespace Evtavo.Helpers
             /// <summary>
             /// 获取网盘授权信息
             /// </summary>
+            public override async Task<(bool, string, MediaViewModel)> CreateMediaViewModelAsync(PlayRelatedInfo playInfo) => await ReqAuthorization_General(playInfo);
+
             public static async Task<(bool s, string error, MediaViewModel mediaVM)> ReqAuthorization_General(PlayRelatedInfo info)
             {
                 // 获取网盘授权信息
@@ -58,7 +60,7 @@ namespace Evtavo.Helpers
                 }
 
                 // 获取播放器地址
-                var (url, responseError) = await ReqAuthorization_General(info, drive_info);
+                var (url, responseError) = await GetDownloadUrl(info, drive_info);
                 // An empty or null URL counts as failure, and the service's error text is passed
                 // back to the caller.
                 if (string.IsNullOrEmpty(url))
@@ -73,14 +75,14 @@ namespace Evtavo.Helpers
                 {
                     // Any failure while listing or downloading subtitles is only logged; playback
                     // still goes on with the subtitles gathered so far.
-                    var api_response_external_danmu = await ReqGuangYaExternalSubtitle(info.Base_File_Info.drive_path_info.file_path, info.Base_File_Info.drive_path_info.parent_file_id, drive_info.token, info);
+                    var api_response_external_danmu = await GetDriveAllSubtitlesAsync(info.Base_File_Info.drive_path_info.parent_file_id, info.Base_File_Info.drive_path_info.file_path, drive_info.token, info);
                     // Subtitles are attached in ascending match_level order, so the list keeps
                     // that ranking.
-                    foreach (var ex in api_response_external_danmu.OrderBy(x => (int)x.match_level))
+                    foreach (var ex in api_response_external_danmu.OrderBy(x => (int)x.subtitleMatchLevel))
                     {
-                        var localPath = await ProcessSubtitle(ex.oss_url.ToString(), info.Base_File_Info.drive_path_info.file_id + ex.name);
-                        info.ExternalSubtitles.Add(new PlayRelatedInfo.ExternalSubtitle(ex.name, ex.oss_url, localPath, ex.match_level));
-                        LogService.Log(StringPool.aqn() + info.PlayerTitle + StringPool.akL() + ex.name + StringPool.akl() + ex.match_level + StringPool.rq() + ex.oss_url.OriginalString + StringPool.akM() + localPath, StringPool.aDA(), StringPool.Sq(), 11009);
+                        var localPath = await ProcessSubtitle(ex.subtitleUri.ToString(), info.Base_File_Info.drive_path_info.file_id + ex.subtitleTitle);
+                        info.ExternalSubtitles.Add(new PlayRelatedInfo.ExternalSubtitle(ex.subtitleTitle, ex.subtitleUri, localPath, ex.subtitleMatchLevel));
+                        LogService.Log(StringPool.aqn() + info.PlayerTitle + StringPool.akL() + ex.subtitleTitle + StringPool.akl() + ex.subtitleMatchLevel + StringPool.rq() + ex.subtitleUri.OriginalString + StringPool.akM() + localPath, StringPool.aDA(), StringPool.Sq(), 11009);
                     }
                 }
                 catch (Exception e)

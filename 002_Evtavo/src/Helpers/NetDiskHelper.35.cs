@@ -100,6 +100,93 @@ public partial class NetDiskHelper
             return (null, retryErr);
         }
 
+        /// <summary>The stream address of a video: its signed link, followed to the playlist that carries the stream.</summary>
+        private static async Task<(string? url, string errMsg, bool tokenExpired)> Guangya_GetMostPotentialDownloadUrl(string fid, string md5, string token)
+        {
+            var (signedUrl, errMsg, tokenExpired) = await Guangya_GetNetDiskDownloadUrl(fid, token);
+            if (string.IsNullOrEmpty(signedUrl))
+            {
+                return (null, errMsg, tokenExpired);
+            }
+            var streamUrl = await Guangya_GetMostPotentialDownloadUrl(signedUrl);
+            return string.IsNullOrEmpty(streamUrl) ? (null, errMsg, false) : (streamUrl, string.Empty, false);
+        }
+
+        /// <summary>
+        /// Gets a new token pair with the account's refresh token and saves it through
+        /// Save_DriveToken; the new access token, or failure with the reason.
+        /// </summary>
+        private static async Task<(bool success, string token, string errMsg)> TryRefreshTokenAndRetry(NtHelperRecord.GetDriveAllTokens_RES.Guangya_credentials credentials)
+        {
+            if (string.IsNullOrEmpty(credentials?.refresh_token))
+            {
+                return (false, string.Empty, "no refresh token");
+            }
+            string response;
+            try
+            {
+                using var httpClient = CreateHttpClient(null);
+                using var content = new System.Net.Http.FormUrlEncodedContent(new Dictionary<string, string>
+                {
+                    [Resources.StringPool.GRANT_TYPE()] = Resources.StringPool.Common_RefreshToken(),
+                    [Resources.StringPool.Common_RefreshToken()] = credentials.refresh_token,
+                });
+                var reply = await httpClient.PostAsync(GuangyaConfig.REFRESH_TOKEN_URL, content);
+                response = await reply.Content.ReadAsStringAsync();
+            }
+            catch (Exception ex)
+            {
+                LogService.Log("[Guangya] token refresh failed: " + ex.Message);
+                return (false, string.Empty, ex.Message);
+            }
+            var refreshed = Json.ToObjectAsync<NtHelperRecord.GetDriveAllTokens_RES.Guangya_RefreshToken_RES>(response);
+            if (refreshed == null || (refreshed.code ?? 0) != 0 || string.IsNullOrEmpty(refreshed.access_token))
+            {
+                return (false, string.Empty, refreshed?.msg ?? response);
+            }
+            long updateTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            string driveToken = new Newtonsoft.Json.Linq.JObject
+            {
+                [Resources.StringPool.DriveAuthorize()] = new Newtonsoft.Json.Linq.JObject
+                {
+                    [Resources.StringPool.Common_AuthType()] = credentials.type,
+                    [Resources.StringPool.UserId()] = credentials.user_id,
+                    [Resources.StringPool.Username()] = credentials.username,
+                    [Resources.StringPool.Token()] = refreshed.access_token,
+                    [Resources.StringPool.Common_RefreshToken()] = refreshed.refresh_token ?? credentials.refresh_token,
+                    [Resources.StringPool.ExpiresTime()] = updateTime + refreshed.expires_in * 1000L,
+                    [Resources.StringPool.UpdateTime()] = updateTime,
+                }
+            }.ToString(Newtonsoft.Json.Formatting.None);
+            var saveRes = await NtHelper.Save_DriveToken(credentials.type, driveToken);
+            if (saveRes?.code != 0)
+            {
+                return (false, string.Empty, $"save failed: {saveRes?.code}");
+            }
+            credentials.token = refreshed.access_token;
+            credentials.refresh_token = refreshed.refresh_token ?? credentials.refresh_token;
+            return (true, refreshed.access_token, string.Empty);
+        }
+
+        /// <summary>The answer code of an expired token (not shown in the code).</summary>
+        private const int RESPONSE_LOGIN_CODE_EXPIRE = -1;
+        private const int AccessTokenExpiredCode = RESPONSE_LOGIN_CODE_EXPIRE;
+
+        /// <summary>A client with the account's bearer token (none when it is empty).</summary>
+        private static EvtavoHttpClient CreateHttpClient(string? token)
+        {
+            var httpClient = new EvtavoHttpClient();
+            httpClient.Timeout = TimeSpan.FromSeconds(RequestTimeoutSeconds);
+            if (!string.IsNullOrEmpty(token))
+            {
+                httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", token);
+            }
+            return httpClient;
+        }
+
+        private static Task MatchSubtitlesAsync(List<SubtitleCandidate> subtitles, string videoPath, PlayRelatedInfo playInfo)
+            => RankSubtitlesByServerAsync(subtitles, videoPath, playInfo, s => s.subtitleTitle, s => s.subtitleMatchLevel, (s, level) => s.subtitleMatchLevel = level, s => s.subtitleUri?.ToString());
+
         private static async Task<(string? url, string errMsg, bool tokenExpired)> Guangya_GetNetDiskDownloadUrl(string fid, string token)
         {
             // The file id is escaped so that reserved characters in it cannot change the request

@@ -60,7 +60,7 @@ namespace Evtavo.Helpers
                     do  
                     {  
                         // 每次获取一页数据  
-                        fileListRes = await GetDriveFileListAsync(_deviceID, _accsessToken, pageToken, pageSize);  
+                        fileListRes = await ReqFileListNet(_deviceID, pageToken, pageSize, _accsessToken);  
                         // Stops on any non-zero code, a missing list or an empty page. An empty
                         // page also ends paging when the previous page held exactly pageSize
                         // files, so a drive with 400 files takes three requests.

@@ -99,6 +99,8 @@ namespace Evtavo.Helpers
                 }
             }
 
+            public override async Task<(bool, string, MediaViewModel)> CreateMediaViewModelAsync(PlayRelatedInfo playInfo) => await ResolvePlayInfoAsync(playInfo);
+
             private static async Task<(bool result, string errMsg, MediaViewModel mediaVM)> ResolvePlayInfoAsync(PlayRelatedInfo PlayInfo)
             {
                 // A missing login is retried once after clearing all cached credentials, in case
@@ -120,7 +122,7 @@ namespace Evtavo.Helpers
                     // which passes the link error to the caller.
                     return (false, string.Empty, null);
                 }
-                string driveUserName = await GetNetDiskUserName(PlayInfo.Base_File_Info.drive_path_info.drive_type, PlayInfo.Base_File_Info.drive_path_info.drive_user_id);
+                string driveUserName = await NetDiskHelper.GetNetDiskUserName(PlayInfo.Base_File_Info.drive_path_info.drive_type, PlayInfo.Base_File_Info.drive_path_info.drive_user_id);
                 var (text, text2) = await GetPlayUrlAsync(PlayInfo, wopanCredentials, driveUserName);
                 if (string.IsNullOrEmpty(text))
                 {

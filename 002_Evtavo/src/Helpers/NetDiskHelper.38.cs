@@ -78,7 +78,7 @@ namespace Evtavo.Helpers
                  // matching entry with a null downloadUrl also falls through to the first entry's
                  // link.
                  var specificInfo = download_info.downLoadInfos
-                     .FirstOrDefault(x => x.fileName == fileName)?.downloadUrl
+                     .FirstOrDefault(x => x.fid == fileName)?.downloadUrl
                      ?? download_info.downLoadInfos.FirstOrDefault()?.downloadUrl;
                 if (string.IsNullOrEmpty(specificInfo))
                 {
@@ -158,7 +158,7 @@ namespace Evtavo.Helpers
                 }
                 // Same fallback as the download-link lookup: exact file name first, otherwise the
                 // first listed entry, so a mismatched name can still yield some entry's fid.
-                var fileInfo = file_info.fileInfoList.FirstOrDefault(x => x.fileName == fileName)
+                var fileInfo = file_info.fileInfoList.FirstOrDefault(x => x.name == fileName)
                     ?? file_info.fileInfoList.FirstOrDefault();
                 // An entry whose fid is null or empty is treated as not found rather than returned
                 // as an empty ID.
@@ -214,7 +214,7 @@ namespace Evtavo.Helpers
                 // A null here is returned as is, so a response whose entries all lack downloadUrl
                 // also yields null.
                 var specificInfo = responseObj.downLoadInfos
-                    .FirstOrDefault(x => x.fileName == fileName)?.downloadUrl
+                    .FirstOrDefault(x => x.fid == fileName)?.downloadUrl
                     ?? responseObj.downLoadInfos.FirstOrDefault()?.downloadUrl;
                     
                 return specificInfo;
@@ -303,6 +303,67 @@ namespace Evtavo.Helpers
             }
         }
 
+
+        /// <summary>
+        /// The play address of a file: its fid (looked up by path when the record has none), then
+        /// the download link of that fid on the shared disk.
+        /// </summary>
+        private static async Task<(string? url, string errMsg)> GetPlayUrlAsync(PlayRelatedInfo playInfo, NtHelperRecord.GetDriveAllTokens_RES.Wopan_credentials credentials, string displayName)
+        {
+            var pathInfo = playInfo.Base_File_Info.drive_path_info;
+            string fid = pathInfo.file_id;
+            if (string.IsNullOrEmpty(fid))
+            {
+                var (foundId, reason, _) = await GetFileIdAsync(pathInfo.file_path, pathInfo.drive_id, displayName);
+                if (string.IsNullOrEmpty(foundId))
+                {
+                    return (null, reason);
+                }
+                fid = foundId;
+            }
+            var (url, message, _) = await GetObscureUrlAsync(fid, pathInfo.drive_id);
+            return (url, message);
+        }
+
+        /// <summary>
+        /// Searches the shared disk for files named like the video and keeps the subtitle files in
+        /// the video's folder, graded by name; the server then ranks the rest.
+        /// </summary>
+        private static async Task<List<SubtitleCandidate>> ListSubtitleCandidatesAsync(string filePath, string parentFileId, string token, PlayRelatedInfo playInfo)
+        {
+            var candidates = new List<SubtitleCandidate>();
+            string videoName = Path.GetFileNameWithoutExtension(filePath);
+            string driveDiskId = playInfo.Base_File_Info.drive_path_info.drive_id;
+            for (int pageIndex = 0; pageIndex < 10 && !string.IsNullOrEmpty(videoName); pageIndex++)
+            {
+                var page = await SearchFileList(videoName, pageIndex, 100, driveDiskId ?? string.Empty);
+                foreach (var file in page?.fileInfoList ?? new List<NtHelperRecord.GetDriveAllTokens_RES.Wopan_FileInfo>())
+                {
+                    string baseName = Path.GetFileNameWithoutExtension(file.name ?? string.Empty);
+                    string extension = Path.GetExtension(file.name ?? string.Empty).ToLowerInvariant();
+                    if (string.IsNullOrEmpty(baseName) || !new[] { ".srt", ".ass", ".ssa" }.Contains(extension)
+                        || (!string.IsNullOrEmpty(parentFileId) && file.directoryId != parentFileId))
+                    {
+                        continue;
+                    }
+                    string url = !string.IsNullOrEmpty(file.downloadUrl) ? file.downloadUrl : await GetObscureUrl(file.fid, driveDiskId);
+                    if (!Uri.TryCreate(url, UriKind.Absolute, out Uri uri))
+                    {
+                        continue;
+                    }
+                    var level = baseName.Equals(videoName, StringComparison.CurrentCultureIgnoreCase) ? PlayRelatedInfo.ExternalSubtitle.MatchLevel.ExactName
+                        : baseName.StartsWith(videoName, StringComparison.CurrentCultureIgnoreCase) ? PlayRelatedInfo.ExternalSubtitle.MatchLevel.PrefixName
+                        : PlayRelatedInfo.ExternalSubtitle.MatchLevel.Other;
+                    candidates.Add(new SubtitleCandidate { Name = file.name, Url = uri, Level = level });
+                }
+                if (page?.nextPage != true)
+                {
+                    break;
+                }
+            }
+            await MatchSubtitlesAsync(candidates, filePath, playInfo);
+            return candidates;
+        }
         }
     }
 }

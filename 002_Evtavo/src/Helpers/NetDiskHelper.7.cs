@@ -21,6 +21,8 @@ namespace Evtavo.Helpers
     {
         private partial class NetDiskService : NetDiskBase
         {
+            public override async Task<(bool, string, MediaViewModel)> CreateMediaViewModelAsync(PlayRelatedInfo playInfo) => await LoadPlayContentAsync(playInfo);
+
             /// <summary>
             /// 加载播放内容（
             /// 内容本地缓存 + 网盘弹幕本地缓存

@@ -23,7 +23,7 @@ public partial class NetDiskHelper
 		/// Returns (success, error text, media item). The media item is null whenever success is
 		/// false.
 		/// </summary>
-		public async Task<ValueTuple<bool, string, MediaViewModel>> CreateNewMediaViewModel(PlayRelatedInfo playRelatedInfo)
+		public override async Task<ValueTuple<bool, string, MediaViewModel>> CreateMediaViewModelAsync(PlayRelatedInfo playRelatedInfo)
 		{
 			string driveUserId = playRelatedInfo.Base_File_Info.drive_path_info.drive_user_id;
 			GetDriveAllTokens_RES.Smb_credentials smbCredentials = await NetDiskHelper.GetSmbCredentialsAsync(driveUserId);
@@ -153,7 +153,7 @@ public partial class NetDiskHelper
 		/// first matching user_id wins. When nothing matches, or tokens are null, the default
 		/// string is returned.
 		/// </summary>
-		public async Task<string> GetNetDiskUserNameAsync(string userId)
+		public override async Task<string> GetNetDiskUserNameAsync(string userId)
 		{
 			string displayName = StringPool.GetString5();
 			GetDriveAllTokens_RES tokens = await NetDiskHelper.GetDriveTokensAsync();
@@ -234,72 +234,18 @@ public partial class NetDiskHelper
 			public PlayRelatedInfo.ExternalSubtitle.MatchLevel MatchLevel;
 		}
 
-		/// <summary>
-		/// Asks the server to rank the files that match the video by name neither exactly nor by
-		/// prefix; the ones it names become ServerBest or ServerList and the rest are dropped.
-		/// </summary>
-		private static async Task MatchSubtitles(List<SubtitleFileEntry> subtitles, string videoPath, PlayRelatedInfo playInfo)
-		{
-			List<SubtitleFileEntry> others = subtitles.Where(entry => entry.MatchLevel == PlayRelatedInfo.ExternalSubtitle.MatchLevel.Other).ToList();
-			if (others.Count == 0)
-			{
-				return;
-			}
-			try
-			{
-				int slashIndex = videoPath.LastIndexOf('/');
-				string folder = slashIndex >= 0 ? videoPath.Substring(0, slashIndex) : string.Empty;
-				string BuildPath(SubtitleFileEntry entry) => string.IsNullOrEmpty(folder) ? entry.FileName : folder + "/" + entry.FileName;
-				Dictionary<string, SubtitleFileEntry> byPath = new Dictionary<string, SubtitleFileEntry>();
-				foreach (SubtitleFileEntry entry in others)
-				{
-					byPath.TryAdd(BuildPath(entry), entry);
-				}
-				SubtitleMatch_RES result = await NtHelper.Query_SubtitleMatch(new SubtitleMatch_REQ
-				{
-					video_path = videoPath,
-					media_type = (int)playInfo.MediaType,
-					tmdb_id = string.IsNullOrEmpty(playInfo.TmdbId) ? null : playInfo.TmdbId,
-					season_index = playInfo.SeasonIndex <= 0 ? null : playInfo.SeasonIndex,
-					episode_index = playInfo.EpisodeIndex <= 0 ? null : playInfo.EpisodeIndex,
-					subtitle_path_list = others.Select(entry => new SubtitleMatchFileItem { file_path = BuildPath(entry) }).ToList()
-				});
-				if (result?.code == 0 && result.data != null)
-				{
-					string bestPath = result.data.best_match?.file_path;
-					if (!string.IsNullOrEmpty(bestPath) && byPath.TryGetValue(bestPath, out SubtitleFileEntry best))
-					{
-						best.MatchLevel = PlayRelatedInfo.ExternalSubtitle.MatchLevel.ServerBest;
-					}
-					foreach (SubtitleMatchFileResult listed in result.data.match_list ?? Enumerable.Empty<SubtitleMatchFileResult>())
-					{
-						if (!string.IsNullOrEmpty(listed.file_path) && listed.file_path != bestPath && byPath.TryGetValue(listed.file_path, out SubtitleFileEntry entry) && entry.MatchLevel == PlayRelatedInfo.ExternalSubtitle.MatchLevel.Other)
-						{
-							entry.MatchLevel = PlayRelatedInfo.ExternalSubtitle.MatchLevel.ServerList;
-						}
-					}
-				}
-				else
-				{
-					LogService.Log($"SMB subtitle match failed: code={result?.code} message={result?.message}");
-				}
-			}
-			catch (Exception ex)
-			{
-				LogService.Log("SMB subtitle match: " + ex.Message);
-			}
-			subtitles.RemoveAll(entry => entry.MatchLevel == PlayRelatedInfo.ExternalSubtitle.MatchLevel.Other);
-		}
+		private static Task MatchSubtitles(List<SubtitleFileEntry> subtitles, string videoPath, PlayRelatedInfo playInfo)
+			=> RankSubtitlesByServerAsync(subtitles, videoPath, playInfo, entry => entry.FileName, entry => entry.MatchLevel, (entry, level) => entry.MatchLevel = level);
 	}
 
 	private class EmptyNetDiskProvider : NetDiskHelper.NetDiskBase
 	{
-		public Task<string> GetNetDiskUserNameAsync(string userId)
+		public override Task<string> GetNetDiskUserNameAsync(string userId)
 		{
 			return Task.FromResult(string.Empty);
 		}
 
-		public string GetNetDiskShowName()
+		public override string GetNetDiskShowName()
 		{
 			return StringPool.aiU();
 		}
@@ -307,12 +253,12 @@ public partial class NetDiskHelper
 
 	private partial class NetDiskPlayPreparer : NetDiskHelper.NetDiskBase
 	{
-		public string GetNetDiskShowName()
+		public override string GetNetDiskShowName()
 		{
 			return StringPool.aiu();
 		}
 
-		public string GetVideoOriginalPlatformForDataReport()
+		public override string GetVideoOriginalPlatformForDataReport()
 		{
 			return StringPool.aiV();
 		}

@@ -37,12 +37,87 @@ public partial class NetDiskHelper
         }
     }
 
+    /// <summary>Drive users whose token is being refreshed; a second refresh of the same user is refused meanwhile.</summary>
+    private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, byte> SeenKeys = new();
+
+    /// <summary>Setting-key suffixes of the remembered quality of a file and of the last episode of a collection.</summary>
+    private static class SettingKeys
+    {
+        public const string playRes = "playRes";
+        public const string lastEpisodePlayRes = "lastEpisodePlayRes";
+    }
+
     /// <summary>Time limit of one request to a drive, in seconds.</summary>
     private const int RequestTimeoutSeconds = 10;
+
+    /// <summary>
+    /// Asks the server to rank the subtitle files that match the video's name neither exactly nor
+    /// by prefix, by their path beside the video: the best becomes ServerBest, the others it lists
+    /// ServerList, and the rest are dropped. A failed answer drops them all.
+    /// </summary>
+    private static async Task RankSubtitlesByServerAsync<T>(List<T> candidates, string videoPath, PlayRelatedInfo playInfo,
+        Func<T, string> fileName, Func<T, PlayRelatedInfo.ExternalSubtitle.MatchLevel> getLevel,
+        Action<T, PlayRelatedInfo.ExternalSubtitle.MatchLevel> setLevel, Func<T, string?>? downloadUrl = null)
+    {
+        const PlayRelatedInfo.ExternalSubtitle.MatchLevel other = PlayRelatedInfo.ExternalSubtitle.MatchLevel.Other;
+        var others = candidates.Where(candidate => getLevel(candidate) == other).ToList();
+        if (others.Count == 0)
+            return;
+        try
+        {
+            var slash = videoPath.LastIndexOf('/');
+            var folder = slash >= 0 ? videoPath.Substring(0, slash) : string.Empty;
+            string BuildPath(T candidate) => string.IsNullOrEmpty(folder) ? fileName(candidate) : folder + "/" + fileName(candidate);
+            var byPath = new Dictionary<string, T>();
+            foreach (var candidate in others)
+                byPath.TryAdd(BuildPath(candidate), candidate);
+            var result = await NtHelper.Query_SubtitleMatch(new SubtitleMatch_REQ
+            {
+                video_path = videoPath,
+                media_type = (int)playInfo.MediaType,
+                tmdb_id = string.IsNullOrEmpty(playInfo.TmdbId) ? null : playInfo.TmdbId,
+                season_index = playInfo.SeasonIndex <= 0 ? null : playInfo.SeasonIndex,
+                episode_index = playInfo.EpisodeIndex <= 0 ? null : playInfo.EpisodeIndex,
+                subtitle_path_list = others.Select(candidate => new SubtitleMatchFileItem { file_path = BuildPath(candidate), download_url = downloadUrl?.Invoke(candidate) }).ToList()
+            });
+            if (result?.code == 0 && result.data != null)
+            {
+                var bestPath = result.data.best_match?.file_path;
+                if (!string.IsNullOrEmpty(bestPath) && byPath.TryGetValue(bestPath, out var best))
+                    setLevel(best, PlayRelatedInfo.ExternalSubtitle.MatchLevel.ServerBest);
+                foreach (var listed in result.data.match_list ?? Enumerable.Empty<SubtitleMatchFileResult>())
+                {
+                    if (!string.IsNullOrEmpty(listed.file_path) && listed.file_path != bestPath
+                        && byPath.TryGetValue(listed.file_path, out var candidate) && getLevel(candidate) == other)
+                        setLevel(candidate, PlayRelatedInfo.ExternalSubtitle.MatchLevel.ServerList);
+                }
+            }
+            else
+            {
+                LogService.Log($"Subtitle match failed: code={result?.code} message={result?.message} count={others.Count}");
+            }
+        }
+        catch (Exception ex)
+        {
+            LogService.Log("Subtitle match: " + ex.Message);
+        }
+        candidates.RemoveAll(candidate => getLevel(candidate) == other);
+    }
 
     /// <summary>The provider of each drive type, keyed by Drive_Path_Info.drive_type.</summary>
     private static readonly Dictionary<string, Lazy<NetDiskBase>> Providers = new(StringComparer.OrdinalIgnoreCase)
     {
+        ["baidu"] = new(() => new BaiduApiClient()),
+        ["ali"] = new(() => new NetDiskMediaProvider()),
+        ["webdav"] = new(() => new NetDiskService()),
+        ["smb"] = new(() => new NetDiskSubtitleProvider()),
+        ["local"] = new(() => new EmptyNetDiskProvider()),
+        ["m139"] = new(() => new NetDiskPlayPreparer()),
+        ["m189"] = new(() => new M189DiskProvider()),
+        ["m115"] = new(() => new NetDiskClient()),
+        ["m123"] = new(() => new AsyncOperations()),
+        ["guangya"] = new(() => new DriveSubtitleProvider()),
+        ["wopan"] = new(() => new PlayInfoResolver()),
     };
 
     private static NtHelperRecord.GetDriveAllTokens_RES? _driveTokens;

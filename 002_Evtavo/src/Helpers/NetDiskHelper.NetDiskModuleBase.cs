@@ -12,12 +12,12 @@ namespace Evtavo.Helpers
     {
         private partial class NetDiskMediaProvider : NetDiskBase
         {
-            public string GetNetDiskShowName()
+            public override string GetNetDiskShowName()
             {
                 return NtCommonNames.pan_baidu_com;
             }
             #region 统计
-            public string GetVideoOriginalPlatformForDataReport()
+            public override string GetVideoOriginalPlatformForDataReport()
             {
                 return NtCommonNames.BaiduNetdisk;
             }

@@ -35,6 +35,10 @@ namespace Evtavo.Helpers
         }
 
         public string original_file_name { get; set; }
+
+        public string file_name { get; set; }
+
+        public string file_hash_base64 { get; set; }
     }
 
     /// <summary>
