@@ -20,15 +20,19 @@ public class FileService : IFileService
         return File.Exists(path) ? JsonConvert.DeserializeObject<T>(await File.ReadAllTextAsync(path))! : default!;
     }
 
+    /// <summary>
+    /// The content is serialized and written while its lock is held, the lock its owner takes to
+    /// change it (LocalSettingsService locks its dictionary), so a write never sees the content
+    /// half changed and the file always ends with the newest state.
+    /// </summary>
     public void Save<T>(string folderPath, string fileName, T content)
     {
         Directory.CreateDirectory(folderPath);
-        File.WriteAllText(Path.Combine(folderPath, fileName), JsonConvert.SerializeObject(content), Encoding.UTF8);
+        lock ((object?)content ?? this)
+        {
+            File.WriteAllText(Path.Combine(folderPath, fileName), JsonConvert.SerializeObject(content), Encoding.UTF8);
+        }
     }
 
-    public async Task SaveAsync<T>(string folderPath, string fileName, T content)
-    {
-        Directory.CreateDirectory(folderPath);
-        await File.WriteAllTextAsync(Path.Combine(folderPath, fileName), JsonConvert.SerializeObject(content), Encoding.UTF8);
-    }
+    public Task SaveAsync<T>(string folderPath, string fileName, T content) => Task.Run(() => Save(folderPath, fileName, content));
 }
