@@ -50,6 +50,8 @@ public sealed partial class SeekBar : UserControl
 
     private void OnSliderPointerMoved(object sender, PointerRoutedEventArgs e) => _previewManager.OnPointerMoved(e, ViewModel.Length);
 
+    private void OnSliderValueChanged(object sender, RangeBaseValueChangedEventArgs e) => ViewModel.OnSeekBarValueChanged(sender, e);
+
     private void OnSliderSizeChanged(object sender, SizeChangedEventArgs e) => _previewManager.OnSizeChanged(e);
 
     private void OnSliderPointerWheelChanged(object sender, PointerRoutedEventArgs e)

@@ -77,9 +77,13 @@ public sealed partial class PlayerControlsViewModel : ObservableRecipient,
         }
     }
 
-    public void PlayPauseKeyboardAccelerator_OnInvoked(KeyboardAccelerator sender, KeyboardAcceleratorInvokedEventArgs args)
+    /// <summary>Space, K and P; the arguments are typed loosely so that x:Bind accepts the method.</summary>
+    public void PlayPauseKeyboardAccelerator_OnInvoked(object sender, object args)
     {
-        args.Handled = true;
+        if (args is KeyboardAcceleratorInvokedEventArgs invoked)
+        {
+            invoked.Handled = true;
+        }
         PlayPause();
     }
 

@@ -119,9 +119,10 @@ public sealed partial class PlayerElementViewModel : ObservableRecipient, IRecip
             await mediaManager.InitializeAsync();
         });
     }
-    public void OnSizeChanged(object sender, SizeChangedEventArgs args)
+    // The arguments are typed loosely so that the XAML compiler of the Linux build accepts the x:Bind event.
+    public void OnSizeChanged(object sender, object args)
     {
-        mediaManager.UpdateViewSize(args.NewSize);
+        mediaManager.UpdateViewSize(((SizeChangedEventArgs)args).NewSize);
     }
     public void Receive(PlayerSizeResizedMessage message)
     {
