@@ -268,7 +268,7 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationApiCa
     /// Non-RecentPlayImageFileInfo items skip both the duplicate check and the height fix and are
     /// only placed by time.
     /// </summary>
-    private static void InsertRecentItem(ImageFileInfo queryImageFileInfo, IList<ImageFileInfo> images)
+    internal static void InsertRecentItem(ImageFileInfo queryImageFileInfo, IList<ImageFileInfo> images)
     {
         if (queryImageFileInfo is RecentPlayImageFileInfo toInsertRecentImageFileInfo)
         {
