@@ -86,4 +86,22 @@ public class PlayTests
         Assert.Equal("2|Commentary", MediaTrackService.BuildFullEmbeddedIdentifier("2", "Commentary", null));
         Assert.Equal("Commentary|eng", MediaTrackService.BuildFullEmbeddedIdentifier(null, "Commentary", "eng"));
     }
+
+    [Fact]
+    public void CropKeepsTheAspectRatioCentredAndVolumeDragsStayInRange()
+    {
+        var service = new PlayerElementService(null!);
+        var view = new Windows.Foundation.Size(1280, 720);
+        Assert.Equal(new Windows.Foundation.Rect(0, 0, 1, 1), service.CalculateCropGeometry(view, new Windows.Foundation.Size(0, 0), 1920, 1080));
+        var crop = service.CalculateCropGeometry(view, new Windows.Foundation.Size(4, 3), 1920, 1080);
+        Assert.Equal(0.125, crop.X, 6);
+        Assert.Equal(0.75, crop.Width, 6);
+        Assert.Equal(1, crop.Height, 6);
+
+        Assert.Equal(100, service.CalculateVolumeChange(-10_000, 90));
+        Assert.Equal(0, service.CalculateVolumeChange(10_000, 10));
+        Assert.True(service.CalculateVolumeChange(-100, 50) > 50);
+        Assert.True(service.ShouldActivateDisplayRequest(Windows.Media.Playback.MediaPlaybackState.Buffering));
+        Assert.False(service.ShouldActivateDisplayRequest(Windows.Media.Playback.MediaPlaybackState.Paused));
+    }
 }

@@ -74,13 +74,13 @@ public class SeekBarService
     {
         var diff = newPosition - originalPosition;
         // A "+" is added only for a positive difference. A zero difference gets no sign.
-        var diffSymbol = $"{(diff > TimeSpan.Zero ? '+' : string.Empty)}{diff.ToDuration()}";
+        var diffSymbol = $"{(diff > TimeSpan.Zero ? '+' : string.Empty)}{Humanizer.ToDuration(diff)}";
 
         // When extra text is given it replaces the offset in the brackets, and the offset is not
         // shown.
         return !string.IsNullOrEmpty(extra)
-            ? $"{newPosition.ToDuration()} [{extra}]"
-            : $"{newPosition.ToDuration()} [{diffSymbol}]";
+            ? $"{Humanizer.ToDuration(newPosition)} [{extra}]"
+            : $"{Humanizer.ToDuration(newPosition)} [{diffSymbol}]";
     }
 
     /// <summary>

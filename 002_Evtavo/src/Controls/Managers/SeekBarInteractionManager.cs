@@ -45,11 +45,9 @@ public class SeekBarInteractionManager : IDisposable
         // Only a positive difference gets an explicit plus; a negative one carries its own minus
         // from formatting.
         var pre = ms > TimeSpan.Zero ? "+" : string.Empty;
-        var tip = $"{pre}{ms.ToDuration()}";
+        var tip = $"{pre}{Humanizer.ToDuration(ms)}";
         // The toast reads target / total (difference), for example 0:17 / 1:30 (+0:05).
-        var message = $@"{timePos
-            .ToDuration()} / {(TimeSpan.FromMilliseconds(_mediaManager.Length))
-            .ToDuration()} ({tip})";
+        var message = $@"{Humanizer.ToDuration(timePos)} / {Humanizer.ToDuration(TimeSpan.FromMilliseconds(_mediaManager.Length))} ({tip})";
 
         WeakReferenceMessenger.Default.Send(new UpdateToastMessage(message, 0, true));
     }

@@ -200,7 +200,7 @@ public class SeekBarPreviewManager : IDisposable
         
         // PreviewTime may keep its old value when the change is within 0.1 ms, and oversized
         // values show as 0.
-        _previewToolTip.Content = TimeSpan.FromMilliseconds(PreviewTime < TimeSpan.MaxValue.TotalMilliseconds ? PreviewTime : 0).ToDuration();
+        _previewToolTip.Content = Humanizer.ToDuration(TimeSpan.FromMilliseconds(PreviewTime < TimeSpan.MaxValue.TotalMilliseconds ? PreviewTime : 0));
     }
 
     private void HidePreview()
