@@ -326,6 +326,17 @@ namespace Evtavo.Helpers
             public List<MediaStream> MediaStreams { get; set; }
             public UserData UserData { get; set; }
 
+            // The detail is the full form of an item: callers that take an item get its shared fields.
+            public static implicit operator Item(EmbyVideoDetailInfo detail) => detail == null ? null : new Item
+            {
+                Name = detail.Name, ServerId = detail.ServerId, Id = detail.Id, Etag = detail.Etag, DateCreated = detail.DateCreated,
+                CanDelete = detail.CanDelete, CanDownload = detail.CanDownload, ChannelId = detail.ChannelId, ChannelName = detail.ChannelName,
+                ExternalUrls = detail.ExternalUrls, Path = detail.Path, RunTimeTicks = detail.RunTimeTicks, Size = detail.Size, Type = detail.Type,
+                Overview = detail.Overview, GenreItems = detail.GenreItems, CommunityRating = detail.CommunityRating, ProductionYear = detail.ProductionYear,
+                PremiereDate = detail.PremiereDate, CalendarDate = detail.CalendarDate, ImageTags = detail.ImageTags, BackdropImageTags = detail.BackdropImageTags,
+                Studios = detail.Studios, People = detail.People, MediaSources = detail.MediaSources, UserData = detail.UserData,
+            };
+
             public class Actor
             {
                 public string Name { get; set; }

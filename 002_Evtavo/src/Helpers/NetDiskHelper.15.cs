@@ -130,7 +130,7 @@ public partial class NetDiskHelper
 			foreach (EmbyRecord.MediaSource mediaSource in item.MediaSources)
 			{
 				id = mediaSource.Id ?? string.Empty;
-				(string, string, string) tuple = await ResolvePlayUrlTuple(credentials, mediaSource, item);
+				(string, string, string) tuple = await GetAuthPlaySessionId(credentials, mediaSource, item);
 				sourceUrl = tuple.Item1;
 				originalUrl = tuple.Item2;
 				text = tuple.Item3;

@@ -11,6 +11,7 @@ using Evtavo.Services;
 using static Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
 using App.Callbacks;
 using caa;
+using NetDiskType = Evtavo.Helpers.DriveType;
 
 namespace Evtavo.Helpers
 {
@@ -195,7 +196,7 @@ namespace Evtavo.Helpers
                     return default;
                 }
 
-                var info = body.ToObjectAsync<GetResume_RES>();
+                var info = Json.ToObjectAsync<GetResume_RES>(body);
                 if (info == null)
                 {
                     LogService.Log($"Jellyfin 解析继续观看数据失败 [{str}] [{body}]");
@@ -232,7 +233,7 @@ namespace Evtavo.Helpers
                     return null;
                 }
 
-                var res = body.ToObjectAsync<EmbyTVSeriesNextUpInfo>();
+                var res = Json.ToObjectAsync<EmbyTVSeriesNextUpInfo>(body);
                 if (res == null)
                 {
                     LogService.Log($"Jellyfin 解析电视剧下一集数据失败 [{reqUrl}] [{body}]");
@@ -265,7 +266,7 @@ namespace Evtavo.Helpers
                     return null;
                 }
 
-                var res = body.ToObjectAsync<EmbyTVSeriesSeasonInfo>();
+                var res = Json.ToObjectAsync<EmbyTVSeriesSeasonInfo>(body);
                 if (res == null)
                 {
                     LogService.Log($"Jellyfin GetEpisodeFromSeasonId 解析数据失败 [{api_url}] [{body}]");
@@ -289,7 +290,7 @@ namespace Evtavo.Helpers
                     return null;
                 }
 
-                var data = body.ToObjectAsync<EmbyUserConfigInfo>();
+                var data = Json.ToObjectAsync<EmbyUserConfigInfo>(body);
                 if (data == null)
                 {
                     LogService.Log($"Jellyfin GetUserDataConfig 解析数据失败 [{reqUrl}] [{body}]");

@@ -7,10 +7,8 @@ using static Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
 using Evtavo.Services;
 using Newtonsoft.Json;
 using static Evtavo.Helpers.EmbyRecord;
-using NtHelper = NtHelperRecord.NtHelper;
 using System.Linq;
-using static Evtavo.Helpers.NtHelperRecord.NetApi;
-using Jellyfin_credentials = NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials;
+using Jellyfin_credentials = Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials;
 using cnDic = Resources.StringPool;
 
 namespace Evtavo.Helpers

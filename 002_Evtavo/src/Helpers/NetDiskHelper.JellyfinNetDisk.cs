@@ -9,8 +9,6 @@ using System.Linq;
 using System.Numerics;
 using System.Threading.Tasks;
 using System.Web;
-using static NorraBex.DiskResponse.DiskBaseResponse;
-using static NorraBex.Interface.NetDiskHelper;
 using Path = System.IO.Path;
 
 namespace Evtavo.Helpers;
@@ -65,7 +63,7 @@ public partial class NetDiskHelper
             // With no parameter they keep their defaults.
             if (!string.IsNullOrEmpty(playRelatedInfo.PageParameter))
             {
-                var param = Json.ToObject<MediaPageParameter>(playRelatedInfo.PageParameter);
+                var param = Json.ToObjectAsync<MediaPageParameter>(playRelatedInfo.PageParameter);
                 returnedMediaViewModel.ShareDataPackage = param.ShareDataPackage;
                 returnedMediaViewModel.ParentViewModel = param.ParentViewModel;
             }
@@ -83,7 +81,7 @@ public partial class NetDiskHelper
             // the parsed value itself is not used further.
             returnedMediaViewModel.GetRealVideoAddressForReadHistoryFunc = async () =>
             {
-                var pagePlayParameter = Json.ToObject<MediaPageParameter>(playRelatedInfo.PageParameter);
+                var pagePlayParameter = Json.ToObjectAsync<MediaPageParameter>(playRelatedInfo.PageParameter);
                 if (pagePlayParameter == null)
                 {
                     return (false, $"Failed to get pagePlayParameter for url: {playRelatedInfo.CurrentUrl}", null);
@@ -98,7 +96,7 @@ public partial class NetDiskHelper
             // The search text is URL-encoded, so spaces and '&' cannot break the query. Only
             // movies and series are asked for, and Recursive=true searches below the top-level
             // folders.
-            var url = $"{DataCache.G_Current_Jellyfin_HOST}/Items?SearchTerm={HttpUtility.UrlEncode(searchText)}&StartIndex={startIndex}&Limit={limit}&Recursive=true&IncludeItemTypes=Movie,Series";
+            var url = $"{BuildBaseUrl(credential).TrimEnd('/')}/Items?SearchTerm={HttpUtility.UrlEncode(searchText)}&StartIndex={startIndex}&Limit={limit}&Recursive=true&IncludeItemTypes=Movie,Series";
             var dict = new Dictionary<string, string>
             {
                 { "accept", "application/json" },
@@ -106,7 +104,7 @@ public partial class NetDiskHelper
             };
 
             var x = HttpList.Get(url, dict: dict);
-            var jellyfinPlayMedia = Json.ToObject<EmbyRecord.SearchEmbyInfo>(x);
+            var jellyfinPlayMedia = Json.ToObjectAsync<EmbyRecord.SearchEmbyInfo>(x);
             // An empty or zero-count result is swapped for a new empty object, so callers never
             // get back a result with a positive count but no items. A null parse result throws
             // here rather than returning.
@@ -118,7 +116,7 @@ public partial class NetDiskHelper
         }
         public static async Task StartPlaying(NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials credential, BigInteger positionTicks, BigInteger runtimeTicks, string playSessionId, string mediaSourceId, string itemId)
         {
-            var url = $"{DataCache.G_Current_Jellyfin_HOST}/Sessions/Playing";
+            var url = $"{BuildBaseUrl(credential).TrimEnd('/')}/Sessions/Playing";
             // The field names follow the server's playback report body. PositionTicks and
             // RunTimeTicks are in ticks, where 10,000,000 ticks make one second.
             // PlaybackStartTimeTicks is local DateTime ticks, counted from year 1, not Unix time.
@@ -150,7 +148,7 @@ public partial class NetDiskHelper
         }
         public static async Task UpdatePlayingProgress(NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials credential, BigInteger positionTicks, BigInteger runtimeTicks, string playSessionId, string mediaSourceId, string itemId)
         {
-            var url = $"{DataCache.G_Current_Jellyfin_HOST}/Sessions/Playing/Progress";
+            var url = $"{BuildBaseUrl(credential).TrimEnd('/')}/Sessions/Playing/Progress";
             // This is the same body as the start report, plus EventName "TimeUpdate".
             // PlaySessionId and MediaSourceId must match the values sent at start so the server
             // ties progress to that session.
@@ -201,7 +199,7 @@ public partial class NetDiskHelper
     EmbyRecord.Item item)
         {
             // 获取原始播放信息
-            var playbackInfo = await GetJellyfinPlayInfo(credential, item);
+            var playbackInfo = await FetchPlaybackInfo(credential, item.MediaSources?.FirstOrDefault() ?? new EmbyRecord.MediaSource(), item);
             // With no playback info or no media sources, every part of the tuple is empty rather
             // than null. Callers can then test directUrl with IsNullOrEmpty.
             if (playbackInfo == null || playbackInfo.MediaSources == null || !playbackInfo.MediaSources.Any())
@@ -414,7 +412,7 @@ public partial class NetDiskHelper
 
         public static async Task<EmbyRecord.EmbyUserConfigInfo> GetUserConfigInfoById(NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials credential)
         {
-            var jellyfinWatchingData = await GetMediaWatchingUserDataAsync(credential);
+            var jellyfinWatchingData = await GetUserDataConfig(credential);
 
             return jellyfinWatchingData;
         }
@@ -426,15 +424,15 @@ public partial class NetDiskHelper
         /// <param name="parentId"></param>
         /// <param name="limit">返回记录条数</param>
         /// <param name="startIndex"></param>
-        /// <param name="cacheOnly">只读取缓存</param>
+        /// <param name="bShowAllItem">ask the server again instead of using the kept answer</param>
         /// <returns></returns>
-        public static async Task<List<EmbyRecord.Item>> GetMediaLibraryLatestItemList(NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials credential, string parentId, int? limit, int? startIndex = null, bool cacheOnly = false)
+        public static async Task<List<EmbyRecord.Item>> GetMediaLibraryLatestItemList(NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials credential, string parentId, int? limit, int? startIndex = null, bool bShowAllItem = false)
         {
-            var jellyifyMediaList = await GetLatestMediaItemsAsync(credential, parentId, startIndex, limit, cacheOnly: cacheOnly);
+            var jellyifyMediaList = await GetItems(credential, parentId, startIndex, limit, bShowAllItem);
             return jellyifyMediaList;
         }
 
-        public static async Task<EmbyRecord.MediaLibraryInfo> GetMediaLibraryList(NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials credential, EmbyRecord.Item item = null, int? startIndex = null, int? limit = null, bool cacheOnly = false)
+        public static async Task<EmbyRecord.MediaLibraryInfo> GetMediaLibraryList(NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials credential, EmbyRecord.Item item = null, int? startIndex = null, int? limit = null, bool bShowAllItem = false)
         {
             string type;
             if (item is not null)
@@ -446,7 +444,7 @@ public partial class NetDiskHelper
                 type = EnglishToChinese.Media;
             }
             var mediaSourceType = MapLibraryTypeName(type);
-            var jellyifyMediaList = await GetMedialLibraryAsync(credential, mediaSourceType, startIndex, limit, cacheOnly: cacheOnly);
+            var jellyifyMediaList = await GetMediaLibrary(credential, bShowAllItem, item, limit, startIndex);
             return jellyifyMediaList;
         }
 
@@ -455,11 +453,11 @@ public partial class NetDiskHelper
         /// </summary>
         /// <param name="credential"></param>
         /// <param name="itemId"></param>
-        /// <param name="cacheOnly"></param>
+        /// <param name="forceRefresh">ask the server again instead of using the kept answer</param>
         /// <returns></returns>
-        public static async Task<EmbyRecord.EmbyVideoDetailInfo> GetMediaItemDetailInfo(NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials credential, string itemId, bool cacheOnly = false)
+        public static async Task<EmbyRecord.EmbyVideoDetailInfo> GetMediaItemDetailInfo(NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials credential, string itemId, bool forceRefresh = false)
         {
-            var detailInfo = await GetMediaDetailInfoByMediaIdAsync(credential, itemId, cacheOnly: cacheOnly);
+            var detailInfo = await GetItemDetail(credential, itemId, forceRefresh);
             return detailInfo;
         }
 
@@ -471,13 +469,13 @@ public partial class NetDiskHelper
 
         public static async Task<EmbyRecord.EmbyTVSeriesEpisodeInfo> GetTVSeriesEpisodesInfo(NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials credential, string seriesId, string seasonId)
         {
-            var episodeInfo = await GetTvSeriesSeasonEpisodesByTvSeriesId(credential, seriesId, seasonId);
+            var episodeInfo = await GetTVSeriesEpisodes(credential, seasonId, seriesId);
             return episodeInfo;
         }
 
         public static async Task<EmbyRecord.EmbyTVSeriesNextUpInfo> GetTVSeriesNextUpInfo(NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials credential, string seriesId)
         {
-            var nextUpInfo = await GetTvSeriesNextprogramByTvSeriesId(credential, seriesId);
+            var nextUpInfo = await GetTVSeriesNextEpisode(credential, seriesId);
             return nextUpInfo;
         }
 

@@ -697,6 +697,8 @@ namespace Evtavo.Helpers
 
                 public string jellyfin_user_id { get; set; }
 
+                public string pc_uid { get; set; }
+
                 public string jellyfin_session_id { get; set; }
 
                 public string token { get; set; }

@@ -49,6 +49,9 @@ public class PlayRelatedInfo
     public ZspaceRelatedInfo? ZspaceRelatedInfo { get; set; }
     public string? SessionTitle { get; set; }
     public string? SessionSubtitle { get; set; }
+    /// <summary>The page address of the item and the page's state as JSON (JellyfinNetDisk.CreateNewMediaViewModel).</summary>
+    public string CurrentUrl { get; set; } = string.Empty;
+    public string? PageParameter { get; set; }
 
     /// <summary>Subtitle files found beside the video on the drive, best match first.</summary>
     public List<ExternalSubtitle> ExternalSubtitles { get; } = new();
