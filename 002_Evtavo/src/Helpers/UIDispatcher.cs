@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using CommunityToolkit.WinUI;
 using Microsoft.UI.Dispatching;
 using Evtavo.Services;
 
@@ -95,6 +96,16 @@ namespace Evtavo.Helpers
                 LogService.Log($"[UIDispatcher] 含有优先级 {priority} 的基础事件异常拦截 : {ex}");
                 return false;
             }
+        }
+
+        /// <summary>
+        /// Runs the callback on the UI thread and completes once it has run (or thrown); completes
+        /// at once without running it when the UI dispatcher is gone.
+        /// </summary>
+        public static Task EnqueueAsync(Action callback, DispatcherQueuePriority priority = DispatcherQueuePriority.Normal)
+        {
+            var dq = GetDispatcherQueue();
+            return dq == null ? Task.CompletedTask : dq.EnqueueAsync(callback, priority);
         }
 
         /// <summary>
