@@ -174,7 +174,7 @@ public partial class EmbyVideoDetailViewModel : ObservableRecipient, INavigation
                 // The stored prefix goes before the formatted offset, which is converted from
                 // seconds to milliseconds.
                 StartPlayTimeSpan =
-                    _StartPlayTimeSpanFormat + (message.OffsetDuration.TotalSeconds * 1000).ToDuration4();
+                    _StartPlayTimeSpanFormat + Humanizer.ToDuration4(message.OffsetDuration.TotalSeconds * 1000);
             }
         });
         

@@ -61,8 +61,92 @@ public sealed partial class EmbyVideoDetailPage : Page
         await InitializeAsync();
     }
 
+    /// <summary>
+    /// Carries the page and the target index for an episode scroll that is run later, once the
+    /// episode grid has a size.
+    /// </summary>
+    private sealed class EpisodeGridSizeContext
+    {
+        public EmbyVideoDetailPage Page;
+        public int ItemIndex;
+
+        /// <summary>
+        /// The offset is computed at run time rather than when the context is created, so it
+        /// reflects the grid's current layout.
+        /// </summary>
+        internal void ScrollToItem()
+        {
+            double offset = this.Page.GetSeasonScrollOffset(this.ItemIndex);
+            // ChangeView with null vertical offset and null zoom scrolls horizontally only and
+            // keeps the other axes as they are.
+            this.Page.seasonScrollViewer.ChangeView(offset, null, null);
+        }
+    }
+
+    /// <summary>
+    /// Scrolls to an episode after a short delay, for when the list has not finished laying out
+    /// yet.
+    /// </summary>
+    private sealed class DelayedScrollHandler
+    {
+        public EmbyVideoDetailPage Page;
+        public int ScrollIndex;
+
+        /// <summary>
+        /// The method is async void, so nothing can await it and an exception here goes to the
+        /// synchronization context instead of to the caller.
+        /// </summary>
+        internal async void Run()
+        {
+            // The 10 ms wait lets pending layout run first, so the computed offset is based on the
+            // items' final positions.
+            await Task.Delay(10);
+            // The offset is read only after the delay, when the layout it depends on is in place.
+            double offset = this.Page.GetSeasonScrollOffset(this.ScrollIndex);
+            this.Page.seasonScrollViewer.ChangeView(offset, null, null);
+        }
+    }
+
+    /// <summary>
+    /// Holds one actor entry to be added to the page's actor list, either at the front or at the
+    /// end.
+    /// </summary>
+    private sealed class ActorAvatarUpdater
+    {
+        public EmbyRelatedActorInfo SourceActor;
+        public bool insertAtStart;
+        public EmbyRelatedActorInfo NewActor;
+        public EmbyVideoDetailPage Page;
+
+        /// <summary>
+        /// Queues the work on the UI dispatcher, because the bound actor collection must only be
+        /// changed on the UI thread. TryEnqueue returns a result, but nothing here reads it.
+        /// </summary>
+        internal void EnqueueUpdate(string text)
+        {
+            UIDispatcher.TryEnqueue(new ActorAvatarDispatch { Updater = this, Text = text }.Run);
+        }
+
+        /// <summary>
+        /// Must run on the UI thread. When insertAtStart is true the actor goes to index 0;
+        /// otherwise it is appended.
+        /// </summary>
+        internal void ApplyActorUpdate()
+        {
+            if (this.insertAtStart)
+            {
+                this.Page.GetActors().Insert(0, this.NewActor);
+                return;
+            }
+            this.Page.GetActors().Add(this.NewActor);
+        }
+    }
+
     private sealed partial class ActorAvatarDispatch
     {
+        public string Text;
+        public ActorAvatarUpdater Updater;
+
         internal async void Run()
         {
             try

@@ -6,7 +6,6 @@ using Microsoft.UI.Xaml.Controls;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using static NtHelper.ntkernel.FbxService;
 using static Evtavo.Helpers.NtHelperRecord;
 using static Evtavo.Helpers.EmbyRecord;
 using static Evtavo.Helpers.EmbyRecord.GetPlaybackInfoResponse;
@@ -22,7 +21,7 @@ namespace Evtavo.Views
         /// adds one entry; a season whose episode fetch fails adds no entry but stays in the season
         /// list.
         /// </summary>
-        private async Task<(EmbyTVSeriesSeasonInfo, IList<EmbyTVSeriesEpisodeInfo>)> LoadSeasonsAndEpisodes(NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials Host_Emby, string Id)
+        public static async Task<(EmbyTVSeriesSeasonInfo info, IList<EmbyTVSeriesEpisodeInfo> infoEps)> GetEmbyTvSeriesRelatedInfo(NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials Host_Emby, string Id)
         {
             EmbyTVSeriesSeasonInfo embyTVSeriesSeasonInfo = await NetDiskHelper.EmbyNetDisk.GetTVSeriesSeasonsInfo(Host_Emby, Id);
 

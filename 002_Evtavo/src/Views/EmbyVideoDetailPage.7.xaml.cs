@@ -216,7 +216,7 @@ namespace Evtavo.Views
         /// <param name="Credential">Emby 凭据信息，用于获取媒体项图片和用户名</param>
         /// <param name="sourceViewModel">当前正在播放的 MediaViewModel 实例，在队列中占据其所属集的位置</param>
         /// <param name="Episodes">季集数据容器列表，包含该电视剧所有季的数据，用于构建完整的播放队列</param>
-        private static async Task SetEmbyPlayListQueueToPlayer(NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials Credential, MediaViewModel sourceViewModel, IList<EmbyTVSeriesEpisodeInfo> Episodes)
+        internal static async Task SetEmbyPlayListQueueToPlayer(NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials Credential, MediaViewModel sourceViewModel, IList<EmbyTVSeriesEpisodeInfo> Episodes)
         {
             // More than one season counts as a multi-season series. The same rule is used on the
             // page, so every queued episode gets the same flag as the one that is playing.

@@ -18,7 +18,7 @@ namespace Evtavo.Views
         /// IndexNumber equals targetIndexNumber. episodeIndex must be valid in both EpisodeInfoList
         /// and seasonInfo.Items, which are indexed in parallel.
         /// </summary>
-        private async Task ExpandSeasonWindow(int episodeIndex, int targetIndexNumber)
+        public async Task SwitchSeasonEpisodeSelectionAsync(int episodeIndex, int targetIndexNumber)
         {
             if (EpisodeInfoList == null || EpisodeInfoList.Count == 0)
             {
