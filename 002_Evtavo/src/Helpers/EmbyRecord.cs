@@ -105,6 +105,11 @@ namespace Evtavo.Helpers
             public UserData UserData { get; set; }
             // Zspace's resume list is sorted on this.
             public DateTime? XCreationTime { get; set; }
+            public bool? IsFolder { get; set; }
+
+            // A film or a series opens a detail page; other items (folders, music, photos) don't.
+            [Newtonsoft.Json.JsonIgnore]
+            public bool IsShouldEnterDetail => Type is EmbyItemType.Movie or EmbyItemType.Series or EmbyItemType.Season or EmbyItemType.Episode;
         }
 
         public class MediaStream

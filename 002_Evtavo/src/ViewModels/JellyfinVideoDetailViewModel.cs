@@ -6,7 +6,7 @@ using CommunityToolkit.Mvvm.Messaging;
 using Evtavo.Contracts.ViewModels;
 using Evtavo.Core.Contracts.Services;
 using Evtavo.Core.Helpers;
-using Evtavo.Core.Models;
+using Microsoft.UI;
 using Evtavo.Core.Services;
 using Evtavo.Helpers;
 using Evtavo.Messages;

@@ -21,8 +21,7 @@ using System.ComponentModel;
 using Windows.Foundation;
 using Windows.Foundation.Collections;
 using Windows.UI.Notifications;
-using static Evtavo.Services.LocalConfigService;
-using static Evtavo.ViewModels.MediaLibraryPageViewModel;
+using DriveType = Evtavo.Helpers.DriveType;
 
 namespace Evtavo.Views
 {
@@ -142,13 +141,13 @@ namespace Evtavo.Views
                             };
                             var ImageName = latest.Name;
                             EmbyRelatedInfo embyRelatedInfo = new(embyMediaRecord.EmbyCredentials, latest, username);
-                            EmbyImageFileInfo embyImageFiveInfo = new(ImageName: ImageName,
-                                                 ImageFilePath: imageUrl,
+                            EmbyImageFileInfo embyImageFiveInfo = new(imageTitle: ImageName,
+                                                 imageUri: imageUrl,
                                                  baseFileInfo: _baseFileInfo,
-                                                 embyItemId: embyItemRaw.SeriesId ?? embyItemRaw.Id,
-                                                 embyMediaType: NetDiskHelper.EmbyNetDisk.ToEmMediaType(latest.Type),
+                                                 tmdbId: embyItemRaw.SeriesId ?? embyItemRaw.Id,
+                                                 mediaType: NetDiskHelper.EmbyNetDisk.ToEmMediaType(latest.Type),
                                                  embySubtitle: embySubTitle,
-                                                 embyScore: ImageName,
+                                                 playterTitle: ImageName,
                                                  embyUserName: username,
                                                  embyRelatedInfo: embyRelatedInfo);
                             embyImages.Add(embyImageFiveInfo);
