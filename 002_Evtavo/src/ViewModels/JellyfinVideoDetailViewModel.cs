@@ -33,6 +33,10 @@ public partial class JellyfinVideoDetailViewModel : ObservableRecipient, INaviga
   [ObservableProperty]
   public string _VideoBgImage;
 
+  // The backdrop that the page caches and shows.
+  [ObservableProperty]
+  public partial Microsoft.UI.Xaml.Media.Imaging.BitmapImage? CoverImage { get; set; }
+
   [ObservableProperty]
   public partial string VideoScore { get; set; }
 

@@ -18,7 +18,7 @@ public sealed partial class JellyfinVideoDetailPage : Page
     /// A value containing the filtered season info and a list of episode info objects
     /// for the seasons whose episodes could be fetched; both are <see langword="null"/> when the request fails.
     /// </returns>
-    private async Task<(EmbyTVSeriesSeasonInfo?, IList<EmbyTVSeriesEpisodeInfo>?)>FetchTvSeriesSeasonEpisodesAsync(GetDriveAllTokens_RES.Jellyfin_credentials credentials, string seriesId)
+    public static async Task<(EmbyTVSeriesSeasonInfo? info, IList<EmbyTVSeriesEpisodeInfo>? infoEps)> GetJellyfinTvSeriesRelatedInfo(GetDriveAllTokens_RES.Jellyfin_credentials credentials, string seriesId)
     {
         var seasons = await JellyfinNetDisk.GetTVSeriesSeasonsInfo(credentials, seriesId);
         if (seasons == null)

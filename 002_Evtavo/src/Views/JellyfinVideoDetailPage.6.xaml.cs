@@ -430,12 +430,12 @@ public sealed partial class JellyfinVideoDetailPage : Page
         void _poolUiHandlingImage()
         {
             // Reuses the item's existing image, and sets a source only for an absolute file URI.
-            seasonobj.SeasonEpisodeImage ??= new BitmapImage();
+            seasonobj.EpisodeImageSource ??= new BitmapImage();
 
             // 使用文件URI加载图片
             if (Uri.TryCreate(filePath, UriKind.Absolute, out Uri? uri) && uri.IsFile)
             {
-                seasonobj.SeasonEpisodeImage.UriSource = uri;
+                seasonobj.EpisodeImageSource.UriSource = uri;
             }
         }
     }
@@ -453,8 +453,8 @@ public sealed partial class JellyfinVideoDetailPage : Page
 
     protected override async void OnNavigatedTo(NavigationEventArgs e)
     {
-        // Any other parameter type skips loading, but it is still stored and passed to
-        // HandleNavigatedTo.
+        // Any other parameter type skips loading, but it is still stored and passed to the base
+        // page's handler.
         var cookie = e.Parameter;
         if (cookie is JellyfinImageFileInfo imageFileInfo)
         {
@@ -470,7 +470,7 @@ public sealed partial class JellyfinVideoDetailPage : Page
             ViewModel.RefreshPageHandler += refreshPageHandler;
 
             // 动态刷新观看进度
-            updateProgressHandler = (videoId, position, duration) => UpdateEpisodeTimeProgress(videoId, position, duration);
+            updateProgressHandler = (videoId, position, duration) => UpdateCurrentPlaybackProgress(videoId, position, duration);
             ViewModel.UpdateEpisodeTimeProgressHandler += updateProgressHandler;
 
             // 赋值数据到页面
@@ -485,8 +485,7 @@ public sealed partial class JellyfinVideoDetailPage : Page
         // Stored only after the load has finished, because the awaited call above delays this
         // line.
         navigationParameter = e.Parameter;
-        // 视图类型检索
-        HandleNavigatedTo(e);
+        base.OnNavigatedTo(e);
     }
 
 }

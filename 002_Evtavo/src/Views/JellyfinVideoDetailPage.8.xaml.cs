@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.Messaging;
 using Evtavo.Contracts.Services;
 using Evtavo.Core.Contracts.Services;
-using Evtavo.Core.Models;
 using Evtavo.Helpers;
 using static Evtavo.Helpers.EmbyRecord;
 using static Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
@@ -30,7 +29,7 @@ public sealed partial class JellyfinVideoDetailPage : Page
     /// matches VMRealCurrVideoIndex. TvEpisodeInfos and tvSeriesSeasonInfo.Items are both indexed
     /// by curr_block, so each needs its own bounds check.
     /// </summary>
-    private async Task LoadSeasonEpisodes(int curr_block, int VMRealCurrVideoIndex)
+    public async Task SwitchSeasonEpisodeSelectionAsync(int curr_block, int VMRealCurrVideoIndex)
     {
         if (TvEpisodeInfos == null
             || TvEpisodeInfos.Count == 0)
@@ -329,7 +328,7 @@ public sealed partial class JellyfinVideoDetailPage : Page
             // 获取codec info
             var result = await NetDiskHelper.JellyfinNetDisk.GetMediaItemDetailInfo(
                             currentImageFileInfo.JellyfinRelatedInfo.Credential, What.Id,
-                            alsoRetrieveAllEpisodes: false);
+                            false);
             // On a failed lookup, the resolution and size from the previous selection stay on
             // screen.
             if (result == null)

@@ -142,9 +142,9 @@ public sealed partial class JellyfinVideoDetailPage : Page
         
         // 添加命令资源
         episodeListBox.Resources.Add(
-            Helpers.NtHelper.NtConst.命令参数_EpisodeListBoxPlayButtonClickCommand, this.EpisodeListBoxPlayButtonClickCommand);
+            nameof(this.EpisodeListBoxPlayButtonClickCommand), this.EpisodeListBoxPlayButtonClickCommand);
         episodeListBox.Resources.Add(
-            Helpers.NtHelper.NtConst.命令参数_EpisodeListBoxRightClickCommand, this.EpisodeListBoxRightClickCommand);
+            nameof(this.EpisodeListBoxRightClickCommand), this.EpisodeListBoxRightClickCommand);
     }
 
     /// <summary>演员列表手势拖动时，按拖动距离滚动演员列表</summary>
@@ -407,42 +407,6 @@ public sealed partial class JellyfinVideoDetailPage : Page
         UpdateSeasonEpisodeNavigationState();
     }
 
-    /// <summary>页面导航到当前页面时触发</summary>
-    protected override async void OnNavigatedTo(NavigationEventArgs e)
-    {
-        base.OnNavigatedTo(e);
-        
-        if (e.Parameter is NavigationHelper.NavigationOnNavigatedToParameter onNavigatedTo)
-        {
-            // 保存刷新信息
-            navigationParameter = await onNavigatedTo.GetMessageFromjellyfinAsync<object?>(
-                Helpers.NtHelper.NtHttp.Native_POST_Data, true);
-            
-            // 注册刷新页面事件
-            refreshPageHandler = async (_, refreshInfo) =>
-                await Helpers.NtHelper.InstanceTime.InstanceTimeExecSafeCoreTask(
-                    Helpers.NtHelper.InstanceTime.InstanceTimeResolution.NowMillSec100, async () =>
-                    {
-                        // Clears the success flag before the page is refreshed on the UI thread.
-                        // The wrapper allows the block to run at most once within its time window,
-                        // so a burst of refresh events causes a single reload.
-                        IsSuccess = false;
-                        await DispatcherQueue.EnqueueAsync(async () => await AutoRefreshPageAsync(refreshInfo));
-                    }); // 保证整个代码块只会执行一次;
-            ViewModel.RefreshPageHandler += refreshPageHandler;
-            
-            // 注册更新剧集进度事件
-            updateProgressHandler = async (_, refreshInfo) =>
-                await Helpers.NtHelper.InstanceTime.InstanceTimeExecSafeCoreTask(
-                    Helpers.NtHelper.InstanceTime.InstanceTimeResolution.NowMillSec100, async () =>
-                    {
-                        await DispatcherQueue.EnqueueAsync(
-                            async () => await UpdateCurrentSeasonEpisodeInfoListProgress(refreshInfo));
-                    }); // 保证整个代码块只会执行一次;
-            ViewModel.UpdateEpisodeTimeProgressHandler += updateProgressHandler;
-        }
-    }
-
     /// <summary>页面从当前页面导航走时触发，用于清理资源</summary>
     protected override void OnNavigatedFrom(NavigationEventArgs e)
     {
@@ -470,174 +434,6 @@ public sealed partial class JellyfinVideoDetailPage : Page
     {
         // 首次加载数据
         await LoadDetailAsync();
-    }
-
-    /// <summary>
-    /// 加载视频详情 - 处理页面首次加载和数据获取
-    /// </summary>
-    private async Task LoadDetailAsync()
-    {
-        var toc = typeof(JellyfinVideoDetailPage);
-        JellyfinRelatedActorInfo.ViewModel = this.ViewModel;
-        
-        switch (navigationParameter)
-        {
-            case JellyfinVideoDetailPageReCallInfo[] refreshInfo:
-                // A two-element parameter carries the detail record for a movie-like item. A
-                // three-element one is handled as a season episode whose media item is a
-                // JellyfinSeasonEpisodeInfo.
-                if (refreshInfo.Length is 2)
-                {
-                    if (toc.FullName == refreshInfo[0].type_full_name)
-                    {
-                        videoDetailInfo = (EmbyRecord.EmbyVideoDetailInfo)refreshInfo[1].obj_value.Value;
-                        this.currentImageFileInfo = videoDetailInfo.iamge_file_info;
-                        
-                        SetDetailInfoCategFlagText();
-                        SetDetailInfoRating();
-                        SetDetailInfoYear();
-                        SetDetailInfoRunTime();
-
-                        if (videoDetailInfo.related_actor_info is null || videoDetailInfo.related_actor_info.Count == 0)
-                        {
-                            ViewModel.IsShowActorAvatarList = false;
-                        }
-                        else
-                        {
-                            ViewModel.ActorInfoJellyfinToken = videoDetailInfo.related_actor_info[0].ActorInfoJellyfinToken;
-                            ViewModel.ActorInfoJellyfinBaseEmbyImageUrl = videoDetailInfo.related_actor_info[0].JellyfinBaseEmbyImageUrl;
-                        }
-                        
-                        // Actor avatars are loaded at low priority so they do not delay the main
-                        // detail fields.
-                        DispatcherQueue.EnqueueAsync(
-                            async () =>
-                            {
-                                await BackgroundPreloadAllActorImagesAsync();
-                            },
-                            DispatcherQueuePriority.Low // 使用 Low 优先级
-                        );
-                    }
-                }
-                else if (refreshInfo.Length is 3)
-                {
-                    foreach (ReCallInfo item in refreshInfo)
-                    {
-                        if (toc.FullName == item.type_full_name)
-                        {
-                            videoDetailInfo = (EmbyRecord.EmbyVideoDetailInfo)item.obj_value.Value;
-                            ViewModel.ActorInfoJellyfinToken = videoDetailInfo.related_actor_info?.Count > 0 
-                                ? videoDetailInfo.related_actor_info[0].ActorInfoJellyfinToken : null;
-                            ViewModel.ActorInfoJellyfinBaseEmbyImageUrl = videoDetailInfo.related_actor_info?.Count > 0 
-                                ? videoDetailInfo.related_actor_info[0].JellyfinBaseEmbyImageUrl : null;
-                            this.currentImageFileInfo = videoDetailInfo.iamge_file_info;
-                            
-                            (ViewModel.MediaItem as JellyfinSeasonEpisodeInfo)!.JellyfinImageFileInfo = currentImageFileInfo;
-                            ViewModel.MediaName = (ViewModel.MediaItem as JellyfinSeasonEpisodeInfo)!.EpisodeName;
-                            ViewModel.PrimaryResolutionType = (ViewModel.MediaItem as JellyfinSeasonEpisodeInfo)!.resolution;
-
-                            try
-                            {
-                                SetDetailInfoCategFlagText();
-                                SetDetailInfoRating2(item);
-                                SetDetailInfoYear2(item);
-                            }
-                            catch
-                            {
-                                // If setting the fields throws on the first attempt, they are
-                                // tried once more through a 500 ms exec-once wrapper.
-                                await Helpers.NtHelper.InstanceTime.InstanceTimeExecSafeCoreTask(
-                                    Helpers.NtHelper.InstanceTime.InstanceTimeResolution.NowMillSec500,
-                                    () =>
-                                    {
-                                        SetDetailInfoCategFlagText();
-                                        SetDetailInfoRating2(item);
-                                        SetDetailInfoYear2(item);
-                                    });
-                            }
-                            SetDetailInfoRunTime();
-                        }
-
-                        // Only elements whose value parses as an absolute http or https URL are
-                        // treated as images and downloaded. Other elements are skipped.
-                        if (Uri.TryCreate(item.obj_value.ToCorrectStringValue(), UriKind.Absolute, out Uri? iamge_url) &&
-                            (iamge_url.Scheme == Uri.UriSchemeHttps || iamge_url.Scheme == Uri.UriSchemeHttp))
-                        {
-                            var bitmapImage = await Helpers.NtHelper.Url2ImageHelper.GetHttpImage(
-                                App.JellyfinImageApiClient, iamge_url, this.currentImageFileInfo?.file_path ?? itemIdSourceIndex_to_image_file_name(
-                                    (ViewModel.MediaItem as MediaViewModel)!.inner_object_id!,
-                                    0, null
-                                    )
-                            );
-                            DynamicSetTargetTypePropertyValue(item.prop.Value, bitmapImage);
-                            
-                            // 显示当前演员列表(异步)
-                            DispatcherQueue.EnqueueAsync(
-                                async () =>
-                                {
-                                    ViewModel.IsShowActorAvatarList = videoDetailInfo!.related_actor_info is not null &&
-                                                                    videoDetailInfo!.related_actor_info.Count > 0;
-                                    
-                                    // 优先加载当前位置的演员头像
-                                    await PreloadCurrentActorImagesFirstAsync();
-                                    
-                                    // 背景预加载其他演员头像
-                                    _ = Task.Run(async () => await BackgroundPreloadAllActorImagesAsync());
-                                },
-                                DispatcherQueuePriority.Low // 使用 Low 优先级
-                            );
-                        }
-                    }
-                }
-                break;
-
-            case ReCallInfo refreshInfo:
-                if (toc.FullName == refreshInfo.type_full_name)
-                {
-                    videoDetailInfo = refreshInfo.obj_value.Value as EmbyRecord.EmbyVideoDetailInfo;
-                    ViewModel.ActorInfoJellyfinToken = videoDetailInfo!.related_actor_info?.Count > 0 
-                        ? videoDetailInfo.related_actor_info[0].ActorInfoJellyfinToken : null;
-                    ViewModel.ActorInfoJellyfinBaseEmbyImageUrl = videoDetailInfo.related_actor_info?.Count > 0 
-                        ? videoDetailInfo.related_actor_info[0].JellyfinBaseEmbyImageUrl : null;
-                    this.currentImageFileInfo = videoDetailInfo.iamge_file_info;
-                    
-                    (ViewModel.MediaItem as MediaViewModel)!.JellyfinImageFileInfo = currentImageFileInfo;
-                    ViewModel.MediaName = (ViewModel.MediaItem as MediaViewModel)!.file_name;
-                    ViewModel.PrimaryResolutionType = (ViewModel.MediaItem as MediaViewModel)!.resolution;
-
-                    try
-                    {
-                        SetDetailInfoCategFlagText();
-                        SetDetailInfoRating2(refreshInfo);
-                        SetDetailInfoYear2(refreshInfo);
-                    }
-                    catch
-                    {
-                        await Helpers.NtHelper.InstanceTime.InstanceTimeExecSafeCoreTask(
-                            Helpers.NtHelper.InstanceTime.InstanceTimeResolution.NowMillSec500,
-                            () =>
-                            {
-                                SetDetailInfoCategFlagText();
-                                SetDetailInfoRating2(refreshInfo);
-                                SetDetailInfoYear2(refreshInfo);
-                            });
-                    }
-                    SetDetailInfoRunTime();
-                }
-
-                if (Uri.TryCreate(refreshInfo.obj_value.ToCorrectStringValue(), UriKind.Absolute, out Uri? _iamge_url) &&
-                    (_iamge_url.Scheme == Uri.UriSchemeHttps || _iamge_url.Scheme == Uri.UriSchemeHttp))
-                {
-                    var bitmapImage = await Helpers.NtHelper.Url2ImageHelper.GetHttpImage(
-                        App.JellyfinImageApiClient, _iamge_url, this.currentImageFileInfo?.file_path ?? itemIdSourceIndex_to_image_file_name(
-                                (ViewModel.MediaItem as MediaViewModel)!.inner_object_id!,
-                                0, null
-                            )
-                    );
-                    DynamicSetTargetTypePropertyValue(refreshInfo.prop.Value, bitmapImage);
-                }
-                break;
-        }
     }
 
     /// <summary>重试按钮点击事件</summary>
@@ -864,7 +660,7 @@ public sealed partial class JellyfinVideoDetailPage : Page
         {
             Evtavo.Services.LogService.Log(
                 $"演员列表大小变化出错: {e.Message}",
-                nameof(JellyfinVideoDetailPage) + "-演员列表", App.ThisPcName, 1020);
+                nameof(JellyfinVideoDetailPage) + "-演员列表", Environment.MachineName, 1020);
         }
     }
     
@@ -942,7 +738,7 @@ public sealed partial class JellyfinVideoDetailPage : Page
         {
             Evtavo.Services.LogService.Log(
                 $"剧集列表大小变化出错: {e.Message}",
-                nameof(JellyfinVideoDetailPage) + "-剧集列表", App.ThisPcName, 1085);
+                nameof(JellyfinVideoDetailPage) + "-剧集列表", Environment.MachineName, 1085);
         }
     }
 }
