@@ -237,7 +237,7 @@ namespace Evtavo.Helpers
             /// user_id and then to the given id. With no match the pooled default string is
             /// returned.
             /// </summary>
-            private static async Task<string> GetUserNameAsync(string userId)
+            public override async Task<string> GetNetDiskUserNameAsync(string userId)
             {
                 string driveUserName = StringPool.GetString5();
                 GetDriveAllTokens_RES? getDriveAllTokens_RES = await GetDriveTokensAsync();

@@ -267,7 +267,7 @@ namespace Evtavo.Helpers
             /// 获取网盘用户名，获取失败则返回默认值
             /// </summary>
             /// <returns></returns>
-            private async static Task<string> GetCloudUserNameAsync(string userId)
+            public override async Task<string> GetNetDiskUserNameAsync(string userId)
             {
                 // "/" is returned when the token call fails, the list is empty or no entry has
                 // this user ID.
