@@ -1,0 +1,161 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Text;
+using Evtavo.Helpers;
+using Evtavo.Services.Cache;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Evtavo.Tests;
+
+/// <summary>
+/// The backend calls go through NtHelper, the clr.wrapper proxies and the engine stand-in, which
+/// reaches the backend named by its host setting (EVTAVO_BACKEND_HOST); an HttpListener on
+/// 127.0.0.1 plays the backend. NtHelper holds one engine for the process, so these tests share
+/// one class and run in turn, in the collection of the other tests that set the backend host.
+/// </summary>
+[Collection("Search environment")]
+public class EngineTests
+{
+    /// <summary>
+    /// LocalApplicationData (the engine folders and the response cache) points at a fresh folder.
+    /// </summary>
+    [ModuleInitializer]
+    internal static void UseTemporaryAppData()
+    {
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateTempSubdirectory().FullName);
+    }
+
+    private sealed class Backend : IDisposable
+    {
+        private readonly HttpListener _listener = new();
+        public string Host { get; }
+        public Func<HttpListenerRequest, string, string> Reply = (_, _) => "{}";
+        public readonly List<string> Bodies = new();
+
+        public Backend()
+        {
+            Host = $"http://127.0.0.1:{FreePort()}";
+            _listener.Prefixes.Add(Host + "/");
+            _listener.Start();
+            _ = Task.Run(Serve);
+            Environment.SetEnvironmentVariable("EVTAVO_BACKEND_HOST", Host);
+        }
+
+        private async Task Serve()
+        {
+            while (_listener.IsListening)
+            {
+                HttpListenerContext context;
+                try { context = await _listener.GetContextAsync(); } catch (Exception) { return; }
+                string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+                lock (Bodies) Bodies.Add(body);
+                byte[] bytes = Encoding.UTF8.GetBytes(Reply(context.Request, body));
+                context.Response.ContentType = "application/json";
+                context.Response.OutputStream.Write(bytes);
+                context.Response.Close();
+            }
+        }
+
+        public void Dispose() => _listener.Close();
+    }
+
+    private static int FreePort()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
+
+    [Fact]
+    public async Task QrLoginIsQueriedThroughTheEngineAndParsed()
+    {
+        using var backend = new Backend();
+        backend.Reply = (request, _) => request.QueryString[NtHelperConstants.REQ_PARAM_STR_TOKEN] == "tok"
+            ? "{\"code\":0,\"data\":{\"state\":\"wait_scan\",\"query_after_second\":2}}"
+            : "{\"code\":0,\"data\":{\"qrcode_url\":\"https://qr.test/q.png\",\"token\":\"tok\",\"expired_in_second\":120}}";
+
+        var png = await NtHelper.Query_QRCode_PNG();
+        var state = await NtHelper.Query_QRCode_State(png.data.token);
+
+        Assert.Equal(("https://qr.test/q.png", 120), (png.data.qrcode_url, png.data.expired_in_second));
+        Assert.Equal(NtHelperRecord.QRCodeState.waitscan, state.data.state);
+        Assert.Equal(2, state.data.query_after_second);
+    }
+
+    [Fact]
+    public async Task TransportErrorGivesNull()
+    {
+        Environment.SetEnvironmentVariable("EVTAVO_BACKEND_HOST", $"http://127.0.0.1:{FreePort()}");
+
+        Assert.Null(await NtHelper.Query_AccountInfo());
+    }
+
+    [Fact]
+    public async Task RecordWatchedLeavesOutEmptyFieldsAndRejectsNonZeroCode()
+    {
+        using var backend = new Backend();
+        backend.Reply = (_, body) => JObject.Parse(body)["file_id"]!.ToString() == "ok" ? "{\"code\":0}" : "{\"code\":7}";
+
+        var saved = await NtHelper.Save_RecordWatched(new NtHelperRecord.RecordWatched_REQ { file_id = "ok", tmdb_id = "42", collection_id = "", total_duration = 0, watched_duration = 5 });
+        var rejected = await NtHelper.Save_RecordWatched(new NtHelperRecord.RecordWatched_REQ { file_id = "no", tmdb_id = "42" });
+
+        Assert.Equal(0, saved.code);
+        Assert.Null(rejected);
+        var sent = JObject.Parse(backend.Bodies[0]);
+        Assert.Equal("42", sent["tmdb_id"]!.ToString());
+        Assert.Null(sent["collection_id"]);
+        Assert.Null(sent["total_duration"]);
+    }
+
+    [Fact]
+    public async Task AlbumFirstPageIsCachedAndAFailedReplyKeepsIt()
+    {
+        using var backend = new Backend();
+        string albumId = Guid.NewGuid().ToString("N");
+        int code = 0;
+        backend.Reply = (request, _) => $"{{\"code\":{code},\"data\":{{\"album_id\":\"{request.QueryString["album_id"]}\",\"count\":{request.QueryString["page"]}}}}}";
+
+        var first = await NtHelper.Query_AlbumsCached("films", albumId, "1", 1, 20, "added_time", false);
+        code = 5;
+        var second = await NtHelper.Query_AlbumsCached("films", albumId, "1", 1, 20, "added_time", false);
+        var third = await NtHelper.Query_AlbumsCached("films", albumId, "1", 1, 20, "added_time", false);
+        code = 0;
+        await NtHelper.Query_AlbumsCached("films", albumId, "1", 2, 20, "added_time", false);
+        var secondPage = await NtHelper.Query_AlbumsCached("films", albumId, "1", 2, 20, "added_time", false);
+
+        Assert.Null(first.cacheResult);
+        Assert.Equal(albumId, first.remoteResult.data.album_id);
+        Assert.Equal((albumId, 1), (second.cacheResult.data.album_id, second.cacheResult.data.count));
+        Assert.Equal(5, second.remoteResult.code);
+        Assert.Equal(0, third.cacheResult.code);
+        Assert.Null(secondPage.cacheResult);
+    }
+
+    [Fact]
+    public void LogLinesReachTheLogFolder()
+    {
+        string line = "log-" + Guid.NewGuid().ToString("N");
+
+        NtHelper.Log(line);
+        NtHelper.CloseLog();
+
+        Assert.Contains(Directory.GetFiles(NtHelper.GetLogDirPath()), file => File.ReadAllText(file).Contains(line));
+    }
+
+    [Fact]
+    public void ExpiredCacheEntryIsNotReturned()
+    {
+        var cache = RequestCacheStorage.Shared;
+        string key = "expiry-" + Guid.NewGuid().ToString("N") + new string('k', 120);
+        var entry = new CachedResponseEntry { Data = Encoding.UTF8.GetBytes("{}") };
+
+        Assert.True(cache.Store(entry, key, CacheExpiry.Seconds(60)));
+        Assert.Equal("{}", cache.Get(key)?.DataAsString);
+        Assert.True(cache.Store(entry, key, CacheExpiry.AtDate(DateTime.UtcNow.AddSeconds(-1))));
+        Assert.Null(cache.Get(key));
+    }
+}
