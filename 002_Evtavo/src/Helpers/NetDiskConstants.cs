@@ -149,13 +149,13 @@ internal static class SubtitleExtensionsClassification
     public static readonly string[] External_InternationalLanguageSubtitleExtensions = [".srt", ".ass", ".ssa"];
 }
 
-/// <summary>The source icons of media-server items (blank placeholders under Assets/Icons).</summary>
+/// <summary>The source icons of media-server items (blank placeholders in Assets).</summary>
 internal static class AppResourceUris
 {
-    public const string EmbyIcon = "ms-appx:///Assets/Icons/EmbyIcon.png";
-    public const string JellyfinIcon = "ms-appx:///Assets/Icons/JellyfinIcon.png";
-    public const string FnosIcon = "ms-appx:///Assets/Icons/FnosIcon.png";
-    public const string ZspaceIcon = "ms-appx:///Assets/Icons/ZspaceIcon.png";
+    public const string EmbyIcon = "ms-appx:///Assets/EmbyIcon.png";
+    public const string JellyfinIcon = "ms-appx:///Assets/JellyfinIcon.png";
+    public const string FnosIcon = "ms-appx:///Assets/FnosIcon.png";
+    public const string ZspaceIcon = "ms-appx:///Assets/ZspaceIcon.png";
 }
 
 internal static class LangHelper
