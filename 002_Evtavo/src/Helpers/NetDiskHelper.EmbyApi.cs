@@ -50,6 +50,28 @@ public partial class NetDiskHelper
         public static Task<EmbyRecord.SearchEmbyInfo?> SearchEmbyVideo(Emby_credentials credentials, string keyword, int startIndex, int limit)
             => EmbyResumeSearchMediaInfoAsync(credentials, limit, startIndex, keyword);
 
+        /// <summary>
+        /// The stream of the item that a page plays: the first media source that gives an address,
+        /// with its external subtitles. The session and source ids are kept on the item for the
+        /// progress reports.
+        /// </summary>
+        public override async Task<(bool, string, List<ResolutionsInfo>)> GetResolutionsAsync(PlayRelatedInfo playRelatedInfo)
+        {
+            var related = playRelatedInfo.EmbyRelatedInfo;
+            if (related?.Item?.MediaSources == null)
+                return (false, "no Emby item to play", null);
+            var (url, playSessionId, mediaSourceId, subtitles, reason) = await GetMSAsync(related.Credential, related.Item);
+            if (string.IsNullOrEmpty(url))
+                return (false, reason, null);
+            related.PlaySessionId = playSessionId;
+            related.MediaSourceId = mediaSourceId;
+            var resolution = new ResolutionsInfo("原画", url, null)
+            {
+                subtitlesList = subtitles.Select(s => new ResolutionsInfo.ResolutionSubtitle(s.ms_stream_name, new Uri(s.ms_stream_uri))).ToList(),
+            };
+            return (true, string.Empty, [resolution]);
+        }
+
         public static Task UpdatePlayingProgress(Emby_credentials credentials, BigInteger positionTicks, BigInteger runTimeTicks, string playSessionId, string mediaSourceId, string itemId)
             => EmbySessionPlayingAsync(credentials, playSessionId, positionTicks, runTimeTicks, mediaSourceId, itemId);
 

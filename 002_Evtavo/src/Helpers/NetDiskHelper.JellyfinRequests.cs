@@ -13,6 +13,32 @@ public partial class NetDiskHelper
 {
     public partial class JellyfinNetDisk
     {
+        /// <summary>The account's display name, as the page and player ask the drive dispatcher for it.</summary>
+        public override Task<string> GetNetDiskUserName(string userId) => GetUserNickName(userId);
+
+        /// <summary>
+        /// The stream of the item that a page plays, as for Emby: the first media source that gives
+        /// an address, with its external subtitles; the session and source ids are kept for the
+        /// progress reports.
+        /// </summary>
+        public override async Task<(bool, string, List<ResolutionsInfo>)> GetResolutionsAsync(PlayRelatedInfo playRelatedInfo)
+        {
+            var related = playRelatedInfo.JellyfinRelatedInfo;
+            if (related?.Item?.MediaSources == null)
+                return (false, "no Jellyfin item to play", null);
+            var (url, playSessionId, mediaSourceId, subtitles, reason) = await GetPlayUrlAsync(related.Credential, related.Item);
+            if (string.IsNullOrEmpty(url))
+                return (false, reason, null);
+            related.PlaySessionId = playSessionId;
+            related.MediaSourceId = mediaSourceId;
+            // Each subtitle entry is (title, cache key, address), see ExtractExternalSubtitles.
+            var resolution = new ResolutionsInfo("原画", url, null)
+            {
+                subtitlesList = subtitles.Select(s => new ResolutionsInfo.ResolutionSubtitle(s.Item1, new Uri(s.Item3))).ToList(),
+            };
+            return (true, string.Empty, [resolution]);
+        }
+
         /// <summary>One GET to the account's server with its token, sent by the answer validator.</summary>
         private abstract class TokenRequest
         {
