@@ -8,12 +8,12 @@ using static Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
 
 namespace Evtavo.Tests;
 
-/// <summary>A small Emby server on 127.0.0.1: answers each request with the reply for its path, and keeps what it got.</summary>
+/// <summary>A small Emby/Jellyfin server on 127.0.0.1: answers each request from its method and path, and keeps what it got.</summary>
 internal sealed class EmbyStandIn : IDisposable
 {
     private readonly HttpListener _listener = new();
     public readonly List<(string Method, string PathAndQuery, string Body, string Token)> Requests = new();
-    public Func<string, (int Status, string Body)> Reply = _ => (200, "{}");
+    public Func<string, string, (int Status, string Body)> Reply = (_, _) => (200, "{}");
     public int Port { get; }
 
     public EmbyStandIn()
@@ -27,9 +27,14 @@ internal sealed class EmbyStandIn : IDisposable
         _ = Task.Run(LoopAsync);
     }
 
-    public Emby_credentials Credentials => new()
+    public Emby_credentials Emby => new()
     {
         scheme = "http", server = "127.0.0.1", port = Port, emby_user_id = "u1", user_id = "acc1", token = "tok", verify_tls_cert = true,
+    };
+
+    public Jellyfin_credentials Jellyfin => new()
+    {
+        scheme = "http", server = "127.0.0.1", port = Port, jellyfin_user_id = "u1", user_id = "acc1", token = "tok", verify_tls_cert = true,
     };
 
     private async Task LoopAsync()
@@ -39,9 +44,9 @@ internal sealed class EmbyStandIn : IDisposable
             HttpListenerContext ctx;
             try { ctx = await _listener.GetContextAsync(); } catch { return; }
             var body = new StreamReader(ctx.Request.InputStream).ReadToEnd();
-            var token = ctx.Request.Headers["X-Emby-Token"] ?? "";
+            var token = (ctx.Request.Headers["X-Emby-Token"] ?? "").Trim();
             lock (Requests) Requests.Add((ctx.Request.HttpMethod, ctx.Request.Url!.PathAndQuery, body, token));
-            var (status, reply) = Reply(ctx.Request.Url.AbsolutePath);
+            var (status, reply) = Reply(ctx.Request.HttpMethod, ctx.Request.Url.AbsolutePath);
             var bytes = Encoding.UTF8.GetBytes(reply);
             ctx.Response.StatusCode = status;
             ctx.Response.ContentType = "application/json";
@@ -55,15 +60,18 @@ internal sealed class EmbyStandIn : IDisposable
 
 public class EmbyTests
 {
+    private static PlayRelatedInfo Playing(EmbyRelatedInfo? emby, JellyfinRelatedInfo? jellyfin) =>
+        new(EmMediaType.EmMediaType_FILM, new NtHelperRecord.Base_File_Info(), null, "Pilot", "", "e1", "e1", 0, 0, true, emby, jellyfin);
+
     [Fact]
     public async Task EpisodesOfASeasonAreListedIntoEmbyRecord()
     {
         using var server = new EmbyStandIn();
-        server.Reply = path => path == "/Shows/s1/Episodes"
+        server.Reply = (_, path) => path == "/Shows/s1/Episodes"
             ? (200, """{"Items":[{"Id":"e1","Name":"Pilot","Type":"Episode","IndexNumber":1,"ParentIndexNumber":2,"RunTimeTicks":36000000000,"UserData":{"PlaybackPositionTicks":9000000000,"Played":false},"MediaSources":[{"Id":"ms1","ItemId":"e1","Container":"mkv"}]}],"TotalRecordCount":1}""")
             : (404, "");
 
-        var episodes = await NetDiskHelper.EmbyNetDisk.GetTVSeriesEpisodesInfo(server.Credentials, "s1", "season2");
+        var episodes = await NetDiskHelper.EmbyNetDisk.GetTVSeriesEpisodesInfo(server.Emby, "s1", "season2");
 
         var episode = Assert.Single(episodes.Items);
         Assert.Equal(1, episodes.TotalRecordCount);
@@ -76,57 +84,110 @@ public class EmbyTests
     }
 
     [Fact]
-    public async Task PlaybackInfoIsPostedAndTheDirectStreamBecomesAFullAddress()
+    public async Task PlayingAnEmbyItemPostsPlaybackInfoProbesTheDirectStreamAndKeepsTheSession()
     {
         using var server = new EmbyStandIn();
-        server.Reply = path => path == "/Items/e1/PlaybackInfo"
-            ? (200, """{"PlaySessionId":"ps1","MediaSources":[{"Id":"ms1","DirectStreamUrl":"/videos/e1/stream.mkv?Static=true"}]}""")
-            : (404, "");
-        var item = new EmbyRecord.Item { Id = "e1" };
-        var source = new EmbyRecord.MediaSource { Id = "ms1" };
+        server.Reply = (method, path) => (method, path) switch
+        {
+            ("POST", "/Items/e1/PlaybackInfo") => (200, """{"PlaySessionId":"ps1","MediaSources":[{"Id":"ms1","DirectStreamUrl":"/videos/e1/stream.mkv?Static=true"}]}"""),
+            ("GET", "/videos/e1/stream.mkv") => (206, "x"),
+            _ => (404, ""),
+        };
+        var item = new EmbyRecord.Item
+        {
+            Id = "e1",
+            MediaSources = [new EmbyRecord.MediaSource { Id = "ms1", Container = "mkv", MediaStreams = [new EmbyRecord.MediaStream { Index = 3, Type = "Subtitle", IsExternal = true, Codec = "srt", Title = "zh" }] }],
+        };
+        var related = new EmbyRelatedInfo(server.Emby, item, "user");
 
-        var url = await NetDiskHelper.EmbyNetDisk.GetMediaSourceListAsync(server.Credentials, source, item);
+        var (ok, _, resolutions) = await new NetDiskHelper.EmbyNetDisk().GetResolutionsAsync(Playing(related, null));
 
-        Assert.Equal($"http://127.0.0.1:{server.Port}/videos/e1/stream.mkv?Static=true", url);
-        var request = Assert.Single(server.Requests);
-        Assert.Equal("POST", request.Method);
-        Assert.Contains("UserId=u1", request.PathAndQuery);
-        Assert.Contains("MediaSourceId=ms1", request.PathAndQuery);
-        Assert.Contains("api_key=tok", request.PathAndQuery);
-        var body = JObject.Parse(request.Body);
+        Assert.True(ok);
+        var resolution = Assert.Single(resolutions);
+        Assert.Equal($"http://127.0.0.1:{server.Port}/videos/e1/stream.mkv?Static=true", resolution.mediaUri!.OriginalString);
+        Assert.Equal($"http://127.0.0.1:{server.Port}/Videos/e1/ms1/Subtitles/3/Stream.srt?api_key=tok", Assert.Single(resolution.subtitlesList!).uri.OriginalString);
+        Assert.Equal(("ps1", "ms1"), (related.PlaySessionId, related.MediaSourceId));
+        var playbackInfo = server.Requests.First(r => r.Method == "POST");
+        Assert.Contains("UserId=u1", playbackInfo.PathAndQuery);
+        Assert.Contains("MediaSourceId=ms1", playbackInfo.PathAndQuery);
+        var body = JObject.Parse(playbackInfo.Body);
         Assert.False((bool)body["EnableTranscoding"]!);
         Assert.Equal(50000000u, (uint)body["DeviceProfile"]!["MaxStreamingBitrate"]!);
+    }
+
+    [Fact]
+    public async Task AnEmbyItemWhoseStreamsAreAllRefusedGivesNothingToPlay()
+    {
+        using var server = new EmbyStandIn();
+        server.Reply = (method, _) => method == "POST" ? (200, """{"PlaySessionId":"ps1","MediaSources":[{"Id":"ms1","DirectStreamUrl":"/videos/e1/stream.mkv"}]}""") : (401, "");
+        var item = new EmbyRecord.Item { Id = "e1", MediaSources = [new EmbyRecord.MediaSource { Id = "ms1", Container = "mkv" }] };
+        var related = new EmbyRelatedInfo(server.Emby, item, "user");
+
+        var (ok, _, resolutions) = await new NetDiskHelper.EmbyNetDisk().GetResolutionsAsync(Playing(related, null));
+
+        Assert.False(ok);
+        Assert.Null(resolutions);
+        Assert.Equal("", related.PlaySessionId);
+    }
+
+    [Fact]
+    public async Task JellyfinProgressIsPostedWithTheItemSessionAndPosition()
+    {
+        using var server = new EmbyStandIn();
+
+        await NetDiskHelper.JellyfinNetDisk.UpdatePlayingProgress(server.Jellyfin, 600_000_000, 36_000_000_000, "ps1", "ms1", "e1");
+
+        var request = Assert.Single(server.Requests);
+        Assert.Equal(("POST", "/Sessions/Playing/Progress", "tok"), (request.Method, request.PathAndQuery, request.Token));
+        var body = JObject.Parse(request.Body);
+        Assert.Equal(("e1", "ms1", "ps1", "TimeUpdate"), ((string)body["ItemId"]!, (string)body["MediaSourceId"]!, (string)body["PlaySessionId"]!, (string)body["EventName"]!));
+        Assert.Equal((600_000_000L, 36_000_000_000L), ((long)body["PositionTicks"]!, (long)body["RunTimeTicks"]!));
+    }
+
+    [Fact]
+    public async Task JellyfinSearchIsParsedAndAnEmptyAnswerBecomesAnEmptyResult()
+    {
+        using var server = new EmbyStandIn();
+        server.Reply = (_, _) => (200, """{"Items":[{"Id":"m1","Name":"Film","Type":"Movie","ProductionYear":2020}],"TotalRecordCount":1}""");
+
+        var found = await NetDiskHelper.JellyfinNetDisk.SearchJellyfinVideo(server.Jellyfin, "a b&c", 0, 20);
+
+        Assert.Equal(("m1", "Film", 1), (found.Items[0].Id, found.Items[0].Name, found.TotalRecordCount));
+        var query = Assert.Single(server.Requests).PathAndQuery;
+        Assert.StartsWith("/Items?SearchTerm=a+b%26c&StartIndex=0&Limit=20", query);
+
+        server.Reply = (_, _) => (200, """{"Items":[],"TotalRecordCount":0}""");
+        var none = await NetDiskHelper.JellyfinNetDisk.SearchJellyfinVideo(server.Jellyfin, "x", 0, 20);
+        Assert.Null(none.Items);
     }
 
     [Fact]
     public async Task AServerErrorGivesNoSeasonsAndAnUnreachableServerNoUserConfig()
     {
         using var server = new EmbyStandIn();
-        server.Reply = _ => (500, """{"error":"boom"}""");
+        server.Reply = (_, _) => (500, """{"error":"boom"}""");
 
-        Assert.Null(await NetDiskHelper.EmbyNetDisk.GetTVSeriesSeasonsInfo(server.Credentials, "s1"));
+        Assert.Null(await NetDiskHelper.EmbyNetDisk.GetTVSeriesSeasonsInfo(server.Emby, "s1"));
 
-        var gone = server.Credentials;
+        var gone = server.Emby;
         server.Dispose();
         Assert.Null(await NetDiskHelper.EmbyNetDisk.GetEmbyUserConfigAsync(gone));
     }
 
     [Fact]
-    public async Task ACachedAnswerIsReusedUntilARefreshIsForced()
+    public async Task AJellyfinDetailIsReusedUntilARefreshIsForced()
     {
         using var server = new EmbyStandIn();
         var count = 0;
-        server.Reply = _ => (200, $$"""{"n":{{++count}}}""");
-        var url = $"http://127.0.0.1:{server.Port}/Users/u1/Items";
-        Task<HttpResponseMessage> Send() => new HttpClient().GetAsync(url);
+        server.Reply = (_, _) => (200, $$"""{"Id":"e1","Name":"n{{++count}}"}""");
+        var credential = server.Jellyfin;
 
-        var first = await NetDiskHelper.ValidateDriveWithFlagAsync(url, "k", Send, false);
-        var again = await NetDiskHelper.ValidateDriveWithFlagAsync(url, "k", Send, false);
-        var forced = await NetDiskHelper.ValidateDriveWithFlagAsync(url, "k", Send, true);
+        var first = await NetDiskHelper.JellyfinNetDisk.GetMediaItemDetailInfo(credential, "e1");
+        var again = await NetDiskHelper.JellyfinNetDisk.GetMediaItemDetailInfo(credential, "e1");
+        var forced = await NetDiskHelper.JellyfinNetDisk.GetMediaItemDetailInfo(credential, "e1", true);
 
-        Assert.Equal((true, """{"n":1}"""), first);
-        Assert.Equal(first, again);
-        Assert.Equal((true, """{"n":2}"""), forced);
+        Assert.Equal(("n1", "n1", "n2"), (first.Name, again.Name, forced.Name));
         Assert.Equal(2, server.Requests.Count);
+        Assert.All(server.Requests, r => Assert.Equal("tok", r.Token));
     }
 }
