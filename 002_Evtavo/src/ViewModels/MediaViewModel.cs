@@ -163,6 +163,12 @@ public sealed partial class MediaViewModel : ObservableObject
             // The other options travel one a line; the player adds each as a media option.
             HttpHeaders = string.Join("\r\n", _options.Where(o => !o.StartsWith(UserAgentOption, StringComparison.Ordinal)))
         };
+        // The subtitles that the drive found next to the video go to the player; the subtitle
+        // manager chooses among them.
+        foreach (var subtitle in PlayRelatedInfo?.ExternalSubtitles ?? [])
+        {
+            item.AddExternalSubtitle(subtitle.Url?.OriginalString ?? string.Empty, subtitle.Name, false, subtitle.LocalPath);
+        }
         _isFromChangeResolution = false;
         return item;
     }
