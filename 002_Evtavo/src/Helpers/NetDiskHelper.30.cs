@@ -106,7 +106,7 @@ namespace Evtavo.Helpers
             /// <summary>
             /// Gets the display name of the NetDisk type. (ZSpace)
             /// </summary>
-            public string GetNetDiskShowName()
+            public override string GetNetDiskShowName()
             {
                 return ApiConstants.NetDiskNameZspace;
             }
@@ -114,7 +114,7 @@ namespace Evtavo.Helpers
             /// <summary>
             /// Determines whether the specified PlayRelatedInfo represents a STRM playback URL.
             /// </summary>
-            public bool IsStrmPlayback(PlayRelatedInfo playRelatedInfo)
+            public override bool IsStrmPlayback(PlayRelatedInfo playRelatedInfo)
             {
                 return false;
             }
@@ -122,79 +122,9 @@ namespace Evtavo.Helpers
             /// <summary>
             /// Gets the original platform string used for data reporting for this helper.
             /// </summary>
-            public string GetVideoOriginalPlatformForDataReport()
+            public override string GetVideoOriginalPlatformForDataReport()
             {
                 return ApiConstants.AppNetDiskTypeZspace;
-            }
-
-            /// <summary>
-            /// Creates a new MediaViewModel instance using provided PlayRelatedInfo, retrieving media sources and streaming URLs.
-            /// </summary>
-            /// <param name="playRelatedInfo">Playback information including item details and stream parameters.</param>
-            /// <returns>A tuple indicating success, the cover image path, and the resulting MediaViewModel.</returns>
-            public async Task<(bool, string, MediaViewModel)> CreateNewMediaViewModel(PlayRelatedInfo playRelatedInfo)
-            {
-                var getPlaybackInfoResult = await GetZspacePlayUrl(playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSourceCredentials, playRelatedInfo.Base_File_Info.zspace_item_info.episode_info);
-
-                // Throw exception
-                if (!string.IsNullOrEmpty(getPlaybackInfoResult.Item1))
-                {
-                    throw new Exception(getPlaybackInfoResult.Item1);
-                }
-
-                if (Helper.IsDebug)
-                {
-                    Debug.WriteLine(string.Intern("=========== MediaSources ==============="));
-                    foreach (var mediaSource in playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSources)
-                    {
-                        Debug.WriteLine(string.Intern($@"curl -X GET ""{mediaSource.xAcceptRanges}"""));
-                    }
-                }
-
-                return await Task.Run(() =>
-                {
-                    try
-                    {
-                        // Cover Image Url
-                        var coverImagePath = playRelatedInfo.Base_File_Info.zspace_item_info.episode_info.file_thumbnail_url;
-
-                        var mediaSource = playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSources[playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSourceIndex ?? 0];
-
-                        if (Helper.IsDebug)
-                        {
-                            Debug.WriteLine("========== MediaSource Information ==========");
-                            Debug.WriteLine($"Index: {playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSourceIndex}");
-                            if (playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSourceIndex.HasValue)
-                            {
-                                var index = playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSourceIndex!.Value;
-                                if (index >= 0 && index < playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSources.Count)
-                                {
-                                    var source = playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSources[index];
-                                    Debug.WriteLine($"Container: {source.Container}");
-                                    Debug.WriteLine($"Path: {source.Path}");
-                                    Debug.WriteLine($"DirectStreamUrl: {source.DirectStreamUrl}");
-                                }
-                            }
-                            Debug.WriteLine("=============================================");
-                        }
-
-                        var mediaViewModel = new MediaViewModel(playRelatedInfo.Base_File_Info.zspace_item_info.episode_info.name, mediaSource.xOriginDirectStreamUrl ?? mediaSource.DirectStreamUrl ?? string.Empty, coverImagePath)
-                        {
-                            SubtitleNetworkMode = playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSources[playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSourceIndex ?? 0].SubtitleNetworkMode,
-                            DriveMediaType = playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSources[playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSourceIndex ?? 0].DriveMediaType,
-                            PlaybackFailAlternativeUrls = playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSources[playRelatedInfo.Versions[playRelatedInfo.VersionIndex].MediaSourceIndex ?? 0].PlaybackFailAlternativeUrls,
-                            ReportMediaPosition = (value) =>
-                            {
-                                System.Diagnostics.Debug.WriteLine($"[ZSpace] ReRouteCallbackMediaPosition with: {value}");
-                            }
-                        };
-                        return (true, coverImagePath, mediaViewModel);
-                    }
-                    catch (Exception)
-                    {
-                        return (false, string.Empty, new MediaViewModel(string.Empty, string.Empty, string.Empty));
-                    }
-                });
             }
 
             /// <summary>
@@ -208,13 +138,7 @@ namespace Evtavo.Helpers
             public static async Task<EmbyRecord.SearchEmbyInfo> SearchZspaceVideo(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential,
                 string searchText, int startIndex, int limit)
             {
-                return await EmbyService.SearchEmby(credential.request_url,
-                    credential.xEmbyToken,
-                    credential.user_id,
-                    username: credential.username,
-                    searchText: searchText,
-                    startIndex: startIndex,
-                    limit: limit);
+                return await SearchAsync(credential, startIndex, limit, searchText);
             }
 
             /// <summary>
@@ -222,15 +146,7 @@ namespace Evtavo.Helpers
             /// </summary>
             public static async Task StartPlaying(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential, BigInteger positionTicks, BigInteger runtimeTicks, string playSessionId, string mediaSourceId, string itemId)
             {
-                await EmbyService.StartPlaying(credential.xEmbyToken,
-                    itemId,
-                    credential.user_id,
-                    credential.request_url,
-                    positionTicks,
-                    newRuntimeTicks: runtimeTicks,
-                    playSessionId: playSessionId,
-                    mediaSourceId: mediaSourceId,
-                    username: credential.username);
+                await ReportPlaybackProgressAsync(credential, playSessionId, positionTicks, runtimeTicks, mediaSourceId, itemId);
             }
 
             /// <summary>
@@ -245,17 +161,7 @@ namespace Evtavo.Helpers
             /// <returns>Asynchronous task.</returns>
             public static async Task UpdatePlayingProgress(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential, BigInteger positionTicks, BigInteger runtimeTicks, string playSessionId, string mediaSourceId, string itemId)
             {
-                await EmbyService.UpdatePlayingProgress(
-                        accessToken: credential.xEmbyToken,
-                        itemId: itemId,
-                        userId: credential.user_id,
-                        requestUrl: credential.request_url,
-                        positionTicks: positionTicks,
-                        newRuntimeTicks: runtimeTicks,
-                        playSessionId: playSessionId,
-                        mediaSourceId: mediaSourceId,
-                        username: credential.username
-                    );
+                await ReportPlaybackProgressAsync(credential, playSessionId, positionTicks, runtimeTicks, mediaSourceId, itemId);
             }
 
             /// <summary>
@@ -269,40 +175,11 @@ namespace Evtavo.Helpers
             }
 
             /// <summary>
-            /// Retrieves the resume list from ZSpace server with the specified start index and limit.
-            /// </summary>
-            private static async Task<EmbyRecord.GetResume_RES> GetResumeAsync(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential, int? startIndex = null, int? limit = null)
-            {
-                var responseData = await EmbyService.GetResume(credential.request_url,
-                    credential.user_id,
-                    credential.xEmbyToken,
-                    startIndex: startIndex,
-                    limit: limit,
-                    excludeItemTypes: "Photo,Person,Movie,Series");
-                return responseData.Item1 ? Json.ToObjectAsync<EmbyRecord.GetResume_RES>(responseData.Item3) : new EmbyRecord.GetResume_RES();
-            }
-
-            /// <summary>
             /// Retrieves playback information for a specific ZSpace item.
             /// </summary>
             public static async Task<EmbyRecord.GetHideFromResume_RES> GetZspaceVideoPlayInfo(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential, string itemId)
             {
                 return await GetHideFromResumeAsync(credential, itemId);
-            }
-
-            /// <summary>
-            /// Retrieves the playback information (e.g., progress) for a specific item (movie/episode) from NetDisk (ZSpace type) server.
-            /// </summary>
-            /// <param name="credential">Authentication credentials for accessing the media server.</param>
-            /// <param name="itemId">The ID of the item to retrieve playback information for.</param>
-            /// <returns>A Task containing GetHideFromResume_RES with the item's playback information.</returns>
-            private static async Task<EmbyRecord.GetHideFromResume_RES> GetHideFromResumeAsync(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential, string itemId)
-            {
-                var responseData = await EmbyService.GetMediaServerPlayInfo(credential.request_url,
-                        credential.user_id,
-                        credential.xEmbyToken,
-                        itemId);
-                return responseData.Item1 ? Json.ToObjectAsync<EmbyRecord.GetHideFromResume_RES>(responseData.Item3) : new EmbyRecord.GetHideFromResume_RES();
             }
 
             /// <summary>
@@ -351,30 +228,6 @@ namespace Evtavo.Helpers
                             .Select(stream => (stream.Type, stream.BitRate.ToString(), stream.Width.ToString() + "*" + stream.Height.ToString()))
                             .ToList(),
                         mediaSource.Id);
-            }
-
-            /// <summary>
-            /// Retrieves playback information for a media item from the media server.
-            /// </summary>
-            private static async Task<EmbyRecord.GetPlaybackInfo_RES> GetPlaybackInfoAsync(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential, EmbyRecord.MediaSource mediaSource, EmbyRecord.Item itemInfo)
-            {
-                return await EmbyService.GetPlaybackInfo(credential.request_url
-                    , credential.xEmbyToken
-                    , credential.user_id
-                    , "android"
-                    , new PlaybackInfoDto()
-                    {
-                        AutoOpenLiveStream = true,
-                        DeviceProfile = await PlayInfoHandle.BuildNewDeviceProfile(VideoDataHelper.NetDiskZSpaceTypeVideo),
-                        EnableDirectPlay = true,
-                        EnableDirectStream = true,
-                        ItemId = string.IsNullOrEmpty(mediaSource.ItemId) ? itemInfo.Id : mediaSource.ItemId,
-                        MediaSourceId = mediaSource.Id,
-                        StartTimeTicks = 0,
-                        UserId = credential.user_id,
-                    }
-                    , tokenOnHeader: false
-                    , username: credential.username);
             }
 
             /// <summary>

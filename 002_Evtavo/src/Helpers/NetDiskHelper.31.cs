@@ -48,7 +48,7 @@ namespace Evtavo.Helpers
                     $"{StringPool.amZ()}{credentials.token}{StringPool.aOY()}{credentials.zspace_user_id}{StringPool.aob()}{NetDiskHelper.ZspaceNetDisk.ServiceToken}";
 
                 var (isSuccess, result, statusCode) = await TestConnectionAsync(paramStringReq, targetAddress,
-                    () => NetDiskHelper.ZspaceNetDisk.CreateHttpClient(credentials).GetAsync(paramStringReq), refresh);
+                    new DetailRequest { Credentials = credentials, RequestPath = paramStringReq }.Execute, refresh);
                 // A failed check or an empty body returns null with whatever status was seen. A
                 // null status is logged with a placeholder instead.
                 if (!isSuccess || string.IsNullOrEmpty(result))
@@ -111,7 +111,7 @@ namespace Evtavo.Helpers
                 // This check returns no status code, so the failure log below cannot include one,
                 // and callers only ever see null.
                 var (isSuccess, result) = await ValidateDriveWithFlagAsync(paramStringReq, targetAddress,
-                    () => NetDiskHelper.ZspaceNetDisk.CreateHttpClient(credentials).GetAsync(paramStringReq), refresh);
+                    new AuthenticatedListRequest { Credentials = credentials, RequestPath = paramStringReq }.Execute, refresh);
                 if (!isSuccess || string.IsNullOrEmpty(result))
                 {
                     Services
@@ -147,7 +147,7 @@ namespace Evtavo.Helpers
             }
 
             public static async Task<(MediaLibraryInfo?, HttpStatusCode?)> GetMediaLibraryListWithStatus(
-                Zspace_credentials credentials, Item? item,
+                Zspace_credentials credentials, Item? item = null,
                 int? startIndex = null, int? limit = null, bool refresh = false)
             {
                 var baseAddress = NetDiskHelper.ZspaceNetDisk.BuildBaseUrl(credentials) ??
@@ -284,7 +284,7 @@ namespace Evtavo.Helpers
                     $"{StringPool.amZ()}{credentials.token}{StringPool.aOY()}{credentials.zspace_user_id}{StringPool.Sm()}";
 
                 var (isSuccess, result, statusCode) = await TestConnectionAsync(paramStringReq, targetAddress,
-                    () => NetDiskHelper.ZspaceNetDisk.CreateHttpClient(credentials).GetAsync(paramStringReq), refresh);
+                    new AuthenticatedFetchRequest { Credentials = credentials, RequestPath = paramStringReq }.Execute, refresh);
                 // Only the body length is logged here, to keep successful replies out of the log.
                 // The full body is logged only when parsing fails.
                 Services

@@ -14,6 +14,24 @@ namespace Evtavo.Helpers
     {
         public partial class ZspaceNetDisk : NetDiskBase
         {
+            // Query names, separators and log texts of this file; values the code does not show are empty.
+            private const string zspace_user_id = "zspace_user_id";
+            private const string NextUp_method = "";
+            private const string Episode_method = "";
+            private const string Season_method = "";
+            private const string instring = "";
+            private const string Empty = "";
+            private const string Failed = "Failed";
+            private const string success_3 = "";
+            private const string success_4 = "";
+            private const string success_5 = "";
+            private const string success_6 = "";
+            private const string success_7 = "";
+            private const string Get_NextUpInfo = "Get_NextUpInfo";
+            private const string Get_EpisodeInfo = "Get_EpisodeInfo";
+            private const string Get_Series_Season = "Get_Series_Season";
+            private const string error_level = "";
+
             /// <summary>
             /// 获取极空间用户昵称
             /// </summary>
@@ -66,7 +84,7 @@ namespace Evtavo.Helpers
                 // headers.
                 var cookie = $"token={credential.token}; zspace_user_id={credential.zspace_user_id}; ";
 
-                var (success, content) = await SendGetRequestAsync(request.RequestPath, cookie, request.Execute);
+                var (success, content) = await ValidateDriveAsync(request.RequestPath, cookie, request.Execute);
                 // A failed request and an empty body are handled alike: the path is logged and
                 // null is returned.
                 if (!success || string.IsNullOrEmpty(content))
@@ -110,7 +128,7 @@ namespace Evtavo.Helpers
 
                 var cookie = $"token={credential.token}; zspace_user_id={credential.zspace_user_id}; ";
 
-                var (success, content) = await SendGetRequestAsync(request.RequestPath, cookie, request.Execute);
+                var (success, content) = await ValidateDriveAsync(request.RequestPath, cookie, request.Execute);
                 // A failed request or empty body is logged and returns null.
                 if (!success || string.IsNullOrEmpty(content))
                 {
@@ -147,7 +165,7 @@ namespace Evtavo.Helpers
 
                 var cookie = $"token={credential.token}; zspace_user_id={credential.zspace_user_id}; ";
 
-                var (success, content) = await SendGetRequestAsync(request.RequestPath, cookie, request.Execute);
+                var (success, content) = await ValidateDriveAsync(request.RequestPath, cookie, request.Execute);
                 // A failed request or empty body is logged with the path and returns null.
                 if (!success || string.IsNullOrEmpty(content))
                 {
@@ -168,7 +186,7 @@ namespace Evtavo.Helpers
             /// 探测播放地址，返回最终地址（含重定向）和错误信息
             /// </summary>
             /// <returns></returns>
-            public async Task<(string url, string error)> ProbeStream(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials? credential, string streamUrl, string fallbackName)
+            public static async Task<(string url, string error)> ProbeStream(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials? credential, string streamUrl, string fallbackName)
             {
                 string? redirectUrl = string.Empty;
                 // Bounds the whole send by DefaultTimeoutSeconds. When it fires, the request

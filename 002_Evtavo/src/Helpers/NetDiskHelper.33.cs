@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
+using StringPool = global::Resources.StringPool;
 
 namespace Evtavo.Helpers
 {
@@ -24,18 +25,18 @@ namespace Evtavo.Helpers
             /// <returns></returns>
             public static async Task<EmbyUserConfigInfo?> ZspaceLogin(GetDriveAllTokens_RES.Zspace_credentials zspaceConfig)
             {
-                var domain = BuildBaseUrl(zspaceConfig) ?? global::Resources.StringPool.GetString5();
-                var url = $"{domain}{global::Resources.StringPool.amy()}{zspaceConfig.zspace_user_id}";
-                var cookie = $"{global::Resources.StringPool.amZ()}{zspaceConfig.token}{global::Resources.StringPool.aOY()}{zspaceConfig.zspace_user_id}{global::Resources.StringPool.Sm()}";
+                var domain = BuildBaseUrl(zspaceConfig) ?? StringPool.GetString5();
+                var url = $"{domain}{StringPool.amy()}{zspaceConfig.zspace_user_id}";
+                var cookie = $"{StringPool.amZ()}{zspaceConfig.token}{StringPool.aOY()}{zspaceConfig.zspace_user_id}{StringPool.Sm()}";
                 var (ok, response) = await ValidateDriveAsync(
                     url,
                     cookie,
-                    () => NetDiskClient.GetAsync(url, cookie));
+                    new AuthenticatedGetRequest { Credentials = zspaceConfig, RequestPath = url }.Execute);
                 // A failed check and an empty body are both treated as a failed login and give
                 // null, so callers only have to test for null.
                 if (!ok || string.IsNullOrEmpty(response))
                 {
-                    LogService.Log(global::Resources.StringPool.aqa() + url, global::Resources.StringPool.anE(), global::Resources.StringPool.Sq(), 10393);
+                    LogService.Log(StringPool.aqa() + url, StringPool.anE(), StringPool.Sq(), 10393);
                     return null;
                 }
                 else
@@ -45,7 +46,7 @@ namespace Evtavo.Helpers
                     // also gives null.
                     if (info == null)
                     {
-                        LogService.Log(global::Resources.StringPool.ane() + url + global::Resources.StringPool.aNb() + response, global::Resources.StringPool.anE(), global::Resources.StringPool.Sq(), 10400);
+                        LogService.Log(StringPool.ane() + url + StringPool.aNb() + response, StringPool.anE(), StringPool.Sq(), 10400);
 
                         return null;
                     }
@@ -60,14 +61,14 @@ namespace Evtavo.Helpers
             /// </summary>
             /// <param name="zspaceConfig"></param>
             /// <returns></returns>
-            public static async Task<(string paths, string names, string userid, List<(string source_id, string file_path, string file_name)> source_paths, string percentage)> GetItemPathPercentageLL(GetDriveAllTokens_RES.Zspace_credentials zspaceConfig, EmbyRecord.Item item)
+            public static async Task<(string paths, string names, string userid, List<(string Name, string Location, string LinkUrl)> source_paths, string percentage)> GetItemPathPercentageLL(GetDriveAllTokens_RES.Zspace_credentials zspaceConfig, EmbyRecord.Item item)
             {
                 // All outputs start empty so that an item with no media sources yields empty
                 // strings and an empty list rather than nulls.
                 var paths = string.Empty;
                 var names = string.Empty;
                 var userid = string.Empty;
-                var source_paths = new List<(string source_id, string file_path, string file_name)>();
+                var source_paths = new List<(string Name, string Location, string LinkUrl)>();
                 var percentage = string.Empty;
                 var sources = item.MediaSources;
                 // The first source whose play link resolves wins; later sources are not tried, and
@@ -104,7 +105,7 @@ namespace Evtavo.Helpers
                 var PlaybackInfoRes = await GetPlaybackInfoAsync(zspaceConfig, source, item);
                 if (PlaybackInfoRes == null)
                 {
-                    LogService.Log(global::Resources.StringPool.aqB(), global::Resources.StringPool.aje(), global::Resources.StringPool.Sq(), 10141);
+                    LogService.Log(StringPool.aqB(), StringPool.aje(), StringPool.Sq(), 10141);
                     return string.Empty;
                 }
                 var directStreamUrl = string.Empty;
@@ -125,12 +126,12 @@ namespace Evtavo.Helpers
                     var remotePath = GetRemotePlaybackPath(PlaybackInfoRes);
                     if (!string.IsNullOrEmpty(remotePath))
                     {
-                        LogService.Log(global::Resources.StringPool.ajE() + remotePath, global::Resources.StringPool.aje(), global::Resources.StringPool.Sq(), 10161);
+                        LogService.Log(StringPool.ajE() + remotePath, StringPool.aje(), StringPool.Sq(), 10161);
                         return remotePath;
                     }
                     else
                     {
-                        LogService.Log(global::Resources.StringPool.ajF() + Json.StringifyAsync(PlaybackInfoRes), global::Resources.StringPool.aje(), global::Resources.StringPool.Sq(), 10164);
+                        LogService.Log(StringPool.ajF() + Json.StringifyAsync(PlaybackInfoRes), StringPool.aje(), StringPool.Sq(), 10164);
                     }
                     return string.Empty;
                 }
@@ -155,20 +156,20 @@ namespace Evtavo.Helpers
                 var _Request_UserId = string.IsNullOrEmpty(zspaceConfig.zspace_user_id) ? zspaceConfig.user_id : zspaceConfig.zspace_user_id;
                 var urlParams = new Dictionary<string, string>
                 {
-                    [global::Resources.StringPool.amq()] = _Request_UserId,
-                    [global::Resources.StringPool.amR()] = MaxStreamingBitrate.ToString(),
+                    [StringPool.amq()] = _Request_UserId,
+                    [StringPool.amR()] = MaxStreamingBitrate.ToString(),
                 };
-                urlParams[global::Resources.StringPool.aJJ()] = mediaSource.Id ?? string.Empty;
-                urlParams[global::Resources.StringPool.aOx()] = global::Resources.StringPool.GetString9();
+                urlParams[StringPool.aJJ()] = mediaSource.Id ?? string.Empty;
+                urlParams[StringPool.aOx()] = StringPool.GetString9();
                 // The source's own ItemId is preferred because a media source can belong to a
                 // different item than the one being browsed; item.Id is used only when it is
                 // missing.
                 var itemId = string.IsNullOrEmpty(mediaSource.ItemId) ? item.Id : mediaSource.ItemId;
                 // Values are joined into the query without escaping, so an id containing reserved
                 // URL characters would change the query.
-                var queryParamsList = urlParams.Select(kv => kv.Key + global::Resources.StringPool.h() + kv.Value);
-                var url = BuildBaseUrl(zspaceConfig) + global::Resources.StringPool.aJG() + itemId + global::Resources.StringPool.amr();
-                var _url = url + global::Resources.StringPool.Qa() + string.Join(global::Resources.StringPool.QB(), queryParamsList);
+                var queryParamsList = urlParams.Select(kv => kv.Key + StringPool.h() + kv.Value);
+                var url = BuildBaseUrl(zspaceConfig) + StringPool.aJG() + itemId + StringPool.amr();
+                var _url = url + StringPool.Qa() + string.Join(StringPool.QB(), queryParamsList);
                 PlaybackInfo_RES _PlaybackInfo_Req = new PlaybackInfo_RES
                 {
                     MaxStreamingBitrate = MaxStreamingBitrate,
@@ -179,10 +180,10 @@ namespace Evtavo.Helpers
                         MaxStaticBitrate = MaxStreamingBitrate,
                         MusicStreamingTranscodingBitrate = MaxStreamingBitrate,
                         DirectPlayProfiles = new List<PlaybackInfo_RES.DirectPlayProfiles> { new PlaybackInfo_RES.DirectPlayProfiles{
-                                Container= global::Resources.StringPool.amS(),
-                                Type= global::Resources.StringPool.Wz(),
-                                VideoCodec= global::Resources.StringPool.ams(),
-                                AudioCodec= global::Resources.StringPool.amT()
+                                Container= StringPool.amS(),
+                                Type= StringPool.Wz(),
+                                VideoCodec= StringPool.ams(),
+                                AudioCodec= StringPool.amT()
                             }
                         }
                     }
@@ -190,17 +191,17 @@ namespace Evtavo.Helpers
                 // The serialized request body is appended to the cookie string below, so it
                 // travels together with the token and user id in one value handed to PostAsync.
                 var jsonStr = Newtonsoft.Json.JsonConvert.SerializeObject(_PlaybackInfo_Req);
-                var cookie = $"{global::Resources.StringPool.amZ()}{zspaceConfig.token}{global::Resources.StringPool.aOY()}{zspaceConfig.zspace_user_id}{global::Resources.StringPool.aOy()}{jsonStr}";
+                var cookie = $"{StringPool.amZ()}{zspaceConfig.token}{StringPool.aOY()}{zspaceConfig.zspace_user_id}{StringPool.aOy()}{jsonStr}";
                 var (ok, response) = await ValidateDriveAsync(
                     _url,
                     cookie,
-                    () => NetDiskClient.PostAsync(_url, cookie));
+                    new AuthenticatedPostRequest { Credentials = zspaceConfig, Body = jsonStr, RequestPath = _url }.SendPost);
                 // Both network failure and an empty response return null after logging the URL and
                 // request body.
                 if (!ok || string.IsNullOrEmpty(response))
                 {
 
-                    LogService.Log(global::Resources.StringPool.aqb() + _url + global::Resources.StringPool.amu() + jsonStr, global::Resources.StringPool.aqC(), global::Resources.StringPool.Sq(), 9955);
+                    LogService.Log(StringPool.aqb() + _url + StringPool.amu() + jsonStr, StringPool.aqC(), StringPool.Sq(), 9955);
                     return null;
                 }
                 else
@@ -208,14 +209,14 @@ namespace Evtavo.Helpers
                     var info = Json.ToObjectAsync<EmbyRecord.GetPlaybackInfo_RES>(response);
                     if (info == null)
                     {
-                        LogService.Log(global::Resources.StringPool.aqc() + _url + global::Resources.StringPool.amu() + jsonStr + global::Resources.StringPool.amw() + response, global::Resources.StringPool.aqC(), global::Resources.StringPool.Sq(), 9962);
+                        LogService.Log(StringPool.aqc() + _url + StringPool.amu() + jsonStr + StringPool.amw() + response, StringPool.aqC(), StringPool.Sq(), 9962);
                         return null;
                     }
                     else
                     {
                         // The full response is logged on success as well, which helps trace which
                         // links the server offered.
-                        LogService.Log(global::Resources.StringPool.aqD() + response, global::Resources.StringPool.aqC(), global::Resources.StringPool.Sq(), 9966);
+                        LogService.Log(StringPool.aqD() + response, StringPool.aqC(), StringPool.Sq(), 9966);
                         return info;
                     }
                 }

@@ -222,11 +222,11 @@ namespace Evtavo.Helpers
                 int? startIndex = default,
                 bool cacheOnly = false)
             {
-                // Latest items reuse the library list call with only ParentId set. Note the
+                // Latest items reuse the library list call with only the library's Id set. Note the
                 // argument order here is startIndex then limit, matching the callee.
                 return (await GetMediaLibraryList(credential, new EmbyRecord.Item()
                 {
-                    ParentId = parentId
+                    Id = parentId
                 }, startIndex, limit, cacheOnly)).Items;
             }
 
@@ -249,103 +249,6 @@ namespace Evtavo.Helpers
                     return StringPool.Rd();
                 }
                 return StringPool.aJB();
-            }
-
-            public static async Task<EmbyRecord.MediaLibraryInfo> GetMediaLibraryList(
-                NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential,
-                EmbyRecord.Item item = null,
-                int? startIndex = default,
-                int? limit = default,
-                bool cacheOnly = false)
-            {
-                var (mediaLibrary, _) = await GetMediaLibraryListWithStatus(credential, item, startIndex, limit, cacheOnly);
-                return mediaLibrary;
-            }
-
-            public static async Task<(EmbyRecord.MediaLibraryInfo? MediaLibrary, HttpStatusCode? StatusCode)> GetMediaLibraryListWithStatus(
-                NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential,
-                EmbyRecord.Item item = null,
-                int? startIndex = default,
-                int? limit = default,
-                bool cacheOnly = false)
-            {
-                // The start index and limit are always present as query keys, with empty values
-                // when null. ParentId is appended only when set.
-                var url = $"{BuildBaseUrl(credential)}{StringPool.bPO}{StringPool.bPP}{startIndex?.ToString() ?? string.Empty}limit{StringPool.bPQ}{limit?.ToString() ?? string.Empty}";
-                if (!string.IsNullOrEmpty(item?.ParentId)) url += $"{StringPool.bPR}{item.ParentId}";
-
-                LogService.Log($"{StringPool.bPS}{url}", StringPool.norrabex_api_client, StringPool.mediaItemListInfoUrl, 10322);
-
-                EvtavoHttpClient client = CreateHttpClient(credential);
-                client.DefaultRequestHeaders.Add(StringPool.VI(), credential.token);
-                client.DefaultRequestHeaders.Add(StringPool.Vi(), StringPool.Sj() + credential.zspace_user_id + StringPool.Sm());
-
-                // Clients in these request methods are not disposed. Non-success responses return
-                // null with the status code instead of throwing, while network failures still
-                // throw.
-                HttpResponseMessage response = await client.GetAsync(url);
-                if (response.IsSuccessStatusCode)
-                {
-                    var content = await response.Content.ReadAsStringAsync();
-                    // The whole response body is written to the log below, so large library
-                    // listings produce large log entries.
-                    var item0 = JsonConvert.DeserializeObject<EmbyRecord.MediaLibraryInfo>(content);
-                    DefaultInterpolatedStringHandler handler = new DefaultInterpolatedStringHandler(11, 1);
-                    handler.AppendLiteral(StringPool.bPV);
-                    handler.AppendFormatted(content);
-                    string logContent = handler.ToStringAndClear();
-                    LogService.Log(logContent, StringPool.mediaItemListInfoUrl, StringPool.enJFAEleC, 10331);
-                    return (item0, response.StatusCode);
-                }
-                else
-                {
-                    string? str = await response.Content.ReadAsStringAsync();
-                    LogService.LogWarning(str, StringPool.AddUserToNas, StringPool.ProcessMOfficeDiskActionAsync, 10338);
-                    return (null, response.StatusCode);
-                }
-            }
-
-            public static async Task<EmbyRecord.EmbyVideoDetailInfo> GetMediaItemDetailInfo(
-                NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential,
-                string itemId,
-                bool cacheOnly = false)
-            {
-                var (detail, _) = await GetMediaItemDetailInfoWithStatus(credential, itemId, cacheOnly);
-                return detail;
-            }
-
-            public static async Task<(EmbyRecord.EmbyVideoDetailInfo? Detail, HttpStatusCode? StatusCode)> GetMediaItemDetailInfoWithStatus(
-                NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential,
-                string itemId,
-                bool cacheOnly = false)
-            {
-                var url = $"{BuildBaseUrl(credential)}{StringPool.bPW}{StringPool.bPX}{itemId}{StringPool.bPY}";
-                LogService.Log($"{StringPool.bPZ}{url}", StringPool.norrabex_api_client, StringPool.mediaDetailInfo, 10356);
-
-                EvtavoHttpClient client = CreateHttpClient(credential);
-                client.DefaultRequestHeaders.Add(StringPool.VI(), credential.token);
-                client.DefaultRequestHeaders.Add(StringPool.Vi(), StringPool.Sj() + credential.zspace_user_id + StringPool.Sm());
-
-                HttpResponseMessage response = await client.GetAsync(url);
-                if (response.IsSuccessStatusCode)
-                {
-                    var content = await response.Content.ReadAsStringAsync();
-                    var item0 = JsonConvert.DeserializeObject<EmbyRecord.EmbyVideoDetailInfo>(content);
-
-                    DefaultInterpolatedStringHandler logHandler = new DefaultInterpolatedStringHandler(11, 1);
-                    logHandler.AppendLiteral(StringPool.bQb);
-                    logHandler.AppendFormatted(content);
-                    string logContent = logHandler.ToStringAndClear();
-                    LogService.Log(logContent, StringPool.mediaDetailInfo, StringPool.enJFAEleC, 10366);
-
-                    return (item0, response.StatusCode);
-                }
-                else
-                {
-                    string? str = await response.Content.ReadAsStringAsync();
-                    LogService.LogWarning(str, StringPool.FileDownloadHandler, StringPool.ProcessMOfficeDiskActionAsync, 10371);
-                    return (null, response.StatusCode);
-                }
             }
 
             public static async Task<EmbyRecord.EmbyTVSeriesSeasonInfo> GetTVSeriesSeasonsInfo(
@@ -626,6 +529,13 @@ namespace Evtavo.Helpers
                 // item's Type is ignored.
                 return UnsupportedCollectionTypes.Contains(item.CollectionType ?? string.Empty);
             }
+
+            // The stand-in answers of a failed season, episode or next-up request: empty lists.
+            private static EmbyRecord.EmbyTVSeriesSeasonInfo GetMockSeriesSeasonInfoResponseModel() => new() { Items = new List<EmbyRecord.Item>() };
+
+            private static EmbyRecord.EmbyTVSeriesEpisodeInfo GetMockSeriesEpisodeInfoResponseModel() => new() { Items = new List<EmbyRecord.Item>() };
+
+            private static EmbyRecord.EmbyTVSeriesNextUpInfo GetMockNextUpInfoResponseModel() => new() { Items = new List<EmbyRecord.Item>() };
         }
     }
 }

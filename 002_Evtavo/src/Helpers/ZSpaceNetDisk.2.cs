@@ -45,7 +45,7 @@ namespace Evtavo.Helpers
 
                     // Error code 5001 returns at once with the localized expired-account message
                     // as the third item. No candidate is tried in that case.
-                    if (playbackInfo.ErrorCode == 5001)
+                    if (playbackInfo.ErrorCode == "5001")
                     {
                         LogService.Log($"zspace云盘账号过期或无权限");
                         return (string.Empty, string.Empty, "Base_AccountExpired".GetLocalized(), mediaSource);
@@ -90,7 +90,7 @@ namespace Evtavo.Helpers
                     {
                         var uname = await NetDiskHelper.GetNetDiskUserName("zspace", credentials.user_id);
 
-                        (cookieStr, playSessionId) = await NetDiskHelper.ZspaceNetDisk.ResolveUserIdentityAsync(candidate, uname, credentials);
+                        (cookieStr, playSessionId) = await ProbeStream(credentials, candidate, uname);
 
                         LogService.Log($"【验证】历史记录中找到可用任意token表：{candidate} , cookie:{cookieStr}");
 
@@ -108,7 +108,7 @@ namespace Evtavo.Helpers
 
             #region 异步 API：获取恢复位置.
             //获取 "继续观看" 列表. /zspace/v1/Users/{Userid}/Items/Resume
-            public static async Task<EmbyRecord.GetResume_RES> GetResumeAsync(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credentials, int? StartIndex, int? Limit)
+            public static async Task<EmbyRecord.GetResume_RES> GetResumeAsync(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credentials, int? startIndex, int? limit)
             {
                 //构建url参数query部分
                 Dictionary<string, string> parameters = new Dictionary<string, string> {
@@ -120,10 +120,10 @@ namespace Evtavo.Helpers
             };
                 // Paging values are sent only when given, so a null value leaves the server's
                 // default in place.
-                if (StartIndex.HasValue)
-                    parameters["StartIndex"] = StartIndex.Value.ToString();
-                if (Limit.HasValue)
-                    parameters["Limit"] = Limit.Value.ToString();
+                if (startIndex.HasValue)
+                    parameters["StartIndex"] = startIndex.Value.ToString();
+                if (limit.HasValue)
+                    parameters["Limit"] = limit.Value.ToString();
                 // Keys and values are joined without URL encoding, so a value holding '&', '=' or
                 // spaces would change the query.
                 var query = parameters.Select(kv => $"{kv.Key}={kv.Value}");
@@ -133,7 +133,7 @@ namespace Evtavo.Helpers
                 // below.
                 var header = $"Authorization=Emby Token=\"{credentials.token}\", UserId=\"{credentials.zspace_user_id}\"";
                 var (success, json) = await NetDiskHelper.ValidateDriveAsync(url, header,
-                    () => CreateHttpClient(credentials).GetAsync(url)
+                    new AuthenticatedDownloadRequest { Credentials = credentials, RequestPath = url }.Execute
                 );
                 // Returns null both on a failed request and on an empty body.
                 if (!success || string.IsNullOrEmpty(json))
@@ -169,7 +169,7 @@ namespace Evtavo.Helpers
                 // The POST has no body, hence the zero content length.
                 var header = "Content-Length=0";
                 var (success, json) = await NetDiskHelper.ValidateDriveAsync(url, header,
-                () => CreateHttpClient(credentials).PostAsync(url, null)
+                new HideFromResumeRequest { Credentials = credentials, RequestPath = url }.SendPost
                 );
                 if (!success || string.IsNullOrEmpty(json))
                 {
@@ -209,7 +209,7 @@ namespace Evtavo.Helpers
 
                 var header = $"Authorization=Emby Token=\"{credentials.token}\", UserId=\"{credentials.zspace_user_id}\"";
                 var (success, json) = await NetDiskHelper.ValidateDriveAsync(url, header,
-                () => CreateHttpClient(credentials).GetAsync(url)
+                new AuthenticatedQueryRequest { Credentials = credentials, RequestPath = url }.Execute
                 );
                 if (!success || string.IsNullOrEmpty(json))
                 {
@@ -257,7 +257,7 @@ namespace Evtavo.Helpers
                 // The JSON body goes both into the header string and into the POST content.
                 var header = "X-Emby-Authorization=" + userTag + ";Json=" + body;
                 await NetDiskHelper.ValidateDriveAsync(url, header,
-                    () => CreateHttpClient(credentials).PostAsync(url, new StringContent(body, Encoding.UTF8, "application/json"))
+                    new AuthenticatedFormPostRequest { Credentials = credentials, Body = body, UserId = userTag, RequestPath = url }.Execute
                 );
             }
             #endregion

@@ -17,6 +17,9 @@ public partial class NetDiskHelper
     {
         private sealed partial class HideFromResumeRequest
         {
+            public NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials Credentials;
+            public string RequestPath;
+
             internal Task<HttpResponseMessage> SendPost()
             {
                 // The body is empty but still typed as JSON with a UTF-8 charset, and no
@@ -350,7 +353,7 @@ public partial class NetDiskHelper
                 return (false, string.Empty, null);
             }
             var (mediaUrl, playSessionId, mediaSourceId, externalSubtitles, message)
-                = await GetZspacePlayUrl(MODEL.ZspaceRelatedInfo.Credential, MODEL.ZspaceRelatedInfo.Item);
+                = await GetItemPathPercentageLL(MODEL.ZspaceRelatedInfo.Credential, MODEL.ZspaceRelatedInfo.Item);
             // An empty play URL means resolution failed; the resolver's message is passed back to
             // the caller.
             if (string.IsNullOrEmpty(mediaUrl))
@@ -387,7 +390,7 @@ public partial class NetDiskHelper
                 }
                 // Each subtitle is downloaded to a local file; only entries with both a valid URI
                 // and a local copy are added to the model.
-                var localSubtitle = await ResolveZspaceUrlAsync(subtitle.LinkUrl, subtitle.Location, MODEL.ZspaceRelatedInfo.Credential);
+                var localSubtitle = await GetPicUrl2Async(MODEL.ZspaceRelatedInfo.Credential, subtitle.LinkUrl, subtitle.Location);
                 if (string.IsNullOrEmpty(localSubtitle))
                 {
                     LogService.Log(L字符串变量4 + subtitle.Name + ApiConstants.SUBTITLE_LOCATION_SEPARATOR + subtitle.Location + L字符串变量5 + subtitle.LinkUrl, ApiConstants.ZSPACE_PLAY_LOG_TITLE, LogService.LOG_CONST.ERROR, 9618);
@@ -429,5 +432,79 @@ public partial class NetDiskHelper
             vm.SetVlcOptions(new[] { ApiConstants.NO_STIMEOUT + url, ApiConstants.NO_BSF_BOUND + str_headers });
             return (true, string.Empty, vm);
         }
+
+        /// <summary>The player's item of a Zspace file is built by HandlePlayFile.</summary>
+        public override async Task<(bool, string, MediaViewModel)> CreateMediaViewModelAsync(PlayRelatedInfo playRelatedInfo)
+            => await HandlePlayFile(playRelatedInfo);
+
+        /// <summary>The drive type of Zspace files (Drive_Path_Info.drive_type) and of its accounts.</summary>
+        public const string DriveType = "zspace";
+
+        /// <summary>
+        /// The resume list of the account, one page. The Zspace server's resume list does not use
+        /// the further arguments of this shared call.
+        /// </summary>
+        public static Task<EmbyRecord.GetResume_RES?> GetResumeItems(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credentials, string userId,
+            int? startIndex, int? limit, string? parentId = null, bool includeAudio = false, bool includePhoto = false, bool includeVideo = true)
+            => ReportPlaybackToEmby_GetResume(credentials, startIndex, limit);
+
+        /// <summary>
+        /// As ValidateDriveWithFlagAsync, and also gives the status of the answer (null when no
+        /// request was sent or no answer came), so that callers can tell a refused sign-in apart.
+        /// </summary>
+        private static async Task<(bool, string, System.Net.HttpStatusCode?)> TestConnectionAsync(string url, string key, Func<Task<HttpResponseMessage>> send, bool forceRefresh)
+        {
+            var cacheKey = key + "\n" + url;
+            if (!forceRefresh && ServerAnswerCache.TryGetValue(cacheKey, out var cached))
+                return (true, cached, null);
+            try
+            {
+                using var response = await send();
+                var body = await response.Content.ReadAsStringAsync();
+                if (!response.IsSuccessStatusCode)
+                {
+                    LogService.Log($"{(int)response.StatusCode} {url}", nameof(TestConnectionAsync), nameof(ZspaceNetDisk));
+                    return (false, body, response.StatusCode);
+                }
+                if (!string.IsNullOrEmpty(body))
+                    ServerAnswerCache[cacheKey] = body;
+                return (true, body, response.StatusCode);
+            }
+            catch (Exception ex)
+            {
+                LogService.Log($"{ex.GetType().Name}: {ex.Message} {url}", nameof(TestConnectionAsync), nameof(ZspaceNetDisk));
+                return (false, string.Empty, null);
+            }
+        }
+
+        // Log texts of this file; the code does not show them.
+        private const string L字符串变量 = "";
+        private const string L字符串变量4 = "";
+        private const string L字符串变量5 = "";
+        private const string L字符串变量6 = "";
+        private const string L字符串变量RES = "";
+        private const string L元素提示信息 = "";
+        private const string L元素提示信息2 = "";
+        private const string L元素提示信息3 = "";
+        private const string L元素提示信息4 = "";
+        private const string L元素提示信息5 = "";
+        private const string L图片下载出错 = "";
+        private const string L当前线程 = "";
+        private const string L格式不支持获取接口返回的路径 = "";
+    }
+}
+
+public partial class NetDiskHelper
+{
+    /// <summary>
+    /// The address the player opens for a media server's stream. No local proxy is part of the
+    /// program, so the stream is opened at its own address; a server whose certificate is not
+    /// to be verified is named in the log.
+    /// </summary>
+    public static string WrapProxyUrl(string url, Uri uri, bool verifyTlsCert, string proxyName)
+    {
+        if (!verifyTlsCert && uri.Scheme == Uri.UriSchemeHttps)
+            LogService.Log($"{proxyName}: {uri.Host} without certificate check", nameof(WrapProxyUrl), nameof(NetDiskHelper));
+        return url;
     }
 }
