@@ -118,6 +118,7 @@ public partial class NetDiskHelper
         ["m123"] = new(() => new AsyncOperations()),
         ["guangya"] = new(() => new DriveSubtitleProvider()),
         ["wopan"] = new(() => new PlayInfoResolver()),
+        [ZspaceNetDisk.DriveType] = new(() => new ZspaceNetDisk()),
     };
 
     private static NtHelperRecord.GetDriveAllTokens_RES? _driveTokens;
