@@ -152,7 +152,9 @@ public sealed class RequestCacheStorage : IAPICacheable
         {
             lock (_sync)
             {
-                if (Directory.Exists(_cacheDirectory))
+                // The folder's names come from the string pool; while the pool answers empty
+                // names the folder is LocalApplicationData itself, which is never deleted.
+                if (Directory.Exists(_cacheDirectory) && Path.GetRelativePath(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), _cacheDirectory) != ".")
                 {
                     // Deleting and recreating the folder clears every file in one step; if the
                     // folder is missing, nothing is created.
