@@ -119,6 +119,8 @@ public partial class NetDiskHelper
         ["guangya"] = new(() => new DriveSubtitleProvider()),
         ["wopan"] = new(() => new PlayInfoResolver()),
         [ZspaceNetDisk.DriveType] = new(() => new ZspaceNetDisk()),
+        ["emby"] = new(() => new EmbyNetDisk()),
+        ["jellyfin"] = new(() => new JellyfinNetDisk()),
     };
 
     private static NtHelperRecord.GetDriveAllTokens_RES? _driveTokens;
