@@ -6,7 +6,7 @@ using CommunityToolkit.Mvvm.Messaging;
 using Evtavo.Contracts.ViewModels;
 using Evtavo.Core.Contracts.Services;
 using Evtavo.Core.Helpers;
-using Evtavo.Core.Models;
+using Microsoft.UI;
 using Evtavo.Core.Services;
 using Evtavo.Helpers;
 using Evtavo.Messages;
@@ -32,6 +32,10 @@ public partial class JellyfinVideoDetailViewModel : ObservableRecipient, INaviga
 
   [ObservableProperty]
   public string _VideoBgImage;
+
+  // The backdrop that the page caches and shows.
+  [ObservableProperty]
+  public partial Microsoft.UI.Xaml.Media.Imaging.BitmapImage? CoverImage { get; set; }
 
   [ObservableProperty]
   public partial string VideoScore { get; set; }
