@@ -54,7 +54,7 @@ internal partial class StringPool
 
 	// The pool's encoded data and its decoder are not part of this project: DecodeAndCache
 	// caches and returns an empty string for every slot.
-	private static readonly string?[] CachedStrings = new string?[5709];
+	private static readonly string?[] CachedStrings = new string?[5729];
 
 	private static string DecodeAndCache(int index, int offset, int length)
 	{
@@ -8852,5 +8852,105 @@ internal partial class StringPool
 	public static string amY()
 	{
 		return StringPool.CachedStrings[5708] ?? StringPool.DecodeAndCache(5708, 0, 0);
+	}
+
+	public static string mM()
+	{
+		return StringPool.CachedStrings[5709] ?? StringPool.DecodeAndCache(5709, 0, 0);
+	}
+
+	public static string NN()
+	{
+		return StringPool.CachedStrings[5710] ?? StringPool.DecodeAndCache(5710, 0, 0);
+	}
+
+	public static string Ni()
+	{
+		return StringPool.CachedStrings[5711] ?? StringPool.DecodeAndCache(5711, 0, 0);
+	}
+
+	public static string Nn()
+	{
+		return StringPool.CachedStrings[5712] ?? StringPool.DecodeAndCache(5712, 0, 0);
+	}
+
+	public static string mf()
+	{
+		return StringPool.CachedStrings[5713] ?? StringPool.DecodeAndCache(5713, 0, 0);
+	}
+
+	public static string mn()
+	{
+		return StringPool.CachedStrings[5714] ?? StringPool.DecodeAndCache(5714, 0, 0);
+	}
+
+	public static string NO()
+	{
+		return StringPool.CachedStrings[5715] ?? StringPool.DecodeAndCache(5715, 0, 0);
+	}
+
+	public static string No()
+	{
+		return StringPool.CachedStrings[5716] ?? StringPool.DecodeAndCache(5716, 0, 0);
+	}
+
+	public static string NP()
+	{
+		return StringPool.CachedStrings[5717] ?? StringPool.DecodeAndCache(5717, 0, 0);
+	}
+
+	public static string Np()
+	{
+		return StringPool.CachedStrings[5718] ?? StringPool.DecodeAndCache(5718, 0, 0);
+	}
+
+	public static string NQ()
+	{
+		return StringPool.CachedStrings[5719] ?? StringPool.DecodeAndCache(5719, 0, 0);
+	}
+
+	public static string Nq()
+	{
+		return StringPool.CachedStrings[5720] ?? StringPool.DecodeAndCache(5720, 0, 0);
+	}
+
+	public static string NR()
+	{
+		return StringPool.CachedStrings[5721] ?? StringPool.DecodeAndCache(5721, 0, 0);
+	}
+
+	public static string Nr()
+	{
+		return StringPool.CachedStrings[5722] ?? StringPool.DecodeAndCache(5722, 0, 0);
+	}
+
+	public static string Ns()
+	{
+		return StringPool.CachedStrings[5723] ?? StringPool.DecodeAndCache(5723, 0, 0);
+	}
+
+	public static string NT()
+	{
+		return StringPool.CachedStrings[5724] ?? StringPool.DecodeAndCache(5724, 0, 0);
+	}
+
+	public static string Nt()
+	{
+		return StringPool.CachedStrings[5725] ?? StringPool.DecodeAndCache(5725, 0, 0);
+	}
+
+	public static string NU()
+	{
+		return StringPool.CachedStrings[5726] ?? StringPool.DecodeAndCache(5726, 0, 0);
+	}
+
+	public static string GetString195()
+	{
+		return StringPool.CachedStrings[5727] ?? StringPool.DecodeAndCache(5727, 0, 0);
+	}
+
+	public static string Nu()
+	{
+		return StringPool.CachedStrings[5728] ?? StringPool.DecodeAndCache(5728, 0, 0);
 	}
 }

@@ -1,7 +1,8 @@
-namespace Evtavo.Helpers;
+namespace Evtavo;
 
 /// <summary>
-/// The drive_type of the media-server accounts, also the kind passed to GetNetDiskUserName.
+/// The drive_type of the media-server accounts, also the kind passed to GetNetDiskUserName. It
+/// stands in the namespace Evtavo so that it is not ambiguous with System.IO.DriveType.
 /// </summary>
 public static class DriveType
 {
