@@ -507,4 +507,10 @@ public partial class NetDiskHelper
             LogService.Log($"{proxyName}: {uri.Host} without certificate check", nameof(WrapProxyUrl), nameof(NetDiskHelper));
         return url;
     }
+
+    /// <summary>The account kind under which a user's name is looked up (GetNetDiskUserName).</summary>
+    public static class UserProfileKeys
+    {
+        public const string ZSPACE_USER_NAME = ZspaceNetDisk.DriveType;
+    }
 }

@@ -135,7 +135,7 @@ public sealed partial class ZspaceMediaSimplifiedPage : Page,INotifyPropertyChan
 			var (itemsCollection, requestStatusCode) = await NetDiskHelper.ZspaceNetDisk.GetMediaLibraryListWithStatus(ZspaceCredentials);
 			//Read from cache if network failed without login issue.
 			var tmpLibrary = await Evtavo.Helpers.NtHelper.GetMediaLibraryListCached($"{ZspaceSettingsComboKeys.LATEST_MEDIA_ADDED_QUERY_USER_ID}{ZspaceCredentials.user_id}", default, default, () => Task.FromResult(itemsCollection));
-			var cachedLibrary = tmpLibrary.itemsCollection;
+			var cachedLibrary = tmpLibrary.cacheResult;
 			// The cached list is used only when the request returned nothing and the status was
 			// not 401 or 403. A login failure must go to the auth-failure page and must not be
 			// hidden by stale cached libraries.
@@ -445,4 +445,16 @@ public sealed partial class ZspaceMediaSimplifiedPage : Page,INotifyPropertyChan
 		if (!string.IsNullOrEmpty(posterImageUrl))
 			tmpFileInfo.ImageUri = new Uri(posterImageUrl);
 	}
+}
+
+/// <summary>Cache-key prefix of this page; the code does not show it.</summary>
+internal static class ZspaceSettingsComboKeys
+{
+	public const string LATEST_MEDIA_ADDED_QUERY_USER_ID = "";
+}
+
+/// <summary>Log texts of this page; the code does not show them.</summary>
+internal static class Resources_Local
+{
+	public const string ZspaceInvalidItemError = "";
 }
