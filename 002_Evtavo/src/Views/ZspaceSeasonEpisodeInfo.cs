@@ -8,7 +8,7 @@ namespace Evtavo.Views;
 /// Bindable entry for one episode; only the image, name, progress, selection and card-size
 /// properties raise PropertyChanged.
 /// </summary>
-public class CytavioSeasonEpisodeInfo : INotifyPropertyChanged
+public class ZspaceSeasonEpisodeInfo : INotifyPropertyChanged
 {
     private BitmapImage _episodeImageSource;
     private string _name;

@@ -7,7 +7,7 @@ namespace Evtavo.Views;
 /// Bindable entry for one cast or crew member; only ActorImageSource and ActorAvatarGridWidth raise
 /// PropertyChanged, so other fields must be set before the entry is bound.
 /// </summary>
-public class CytavioRelatedActorInfo : INotifyPropertyChanged
+public class ZspaceRelatedActorInfo : INotifyPropertyChanged
 {
     private BitmapImage _actorImageSource;
     private string _name;
