@@ -267,7 +267,7 @@ public sealed partial class ZspaceVideoDetailPage : Page
             // IsDataloadOk stays false while validation runs. If ValidateImageFileAsync throws, it
             // is never set back to true.
             OwnerPage.ViewModel.IsDataloadOk = false;
-            await OwnerPage.ValidateImageFileAsync(ImageInfo);
+            await OwnerPage.GetZspaceVideoDetailInfoAsync(ImageInfo);
             OwnerPage.ViewModel.IsDataloadOk = true;
         }
 

@@ -24,6 +24,7 @@ using System.Net;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Dispatching;
 using Microsoft.UI.Windowing;
+using CommunityToolkit.Mvvm.Messaging;
 
 namespace Evtavo.Views;
 
@@ -86,18 +87,18 @@ public sealed partial class ZspaceVideoDetailPage : Page
                             this,
                             typeof(ZspaceAuthFailureViewModel).FullName!,
                             navParam,
-                            backStackNavigationEnabled: false);
+                            false);
                     }
                     else
                     {
                         CommunityToolkit.Mvvm.Messaging.WeakReferenceMessenger.Default.Send(
-                            new UpdateToastMessage(StringPool.Vd().GetLocalized(), delayClosed: 100));
+                            new UpdateToastMessage(StringPool.Vd().GetLocalized(), 100));
 
                         ShellPage.ShellNavigateToPage(
                             this,
                             typeof(NetWorkUnConnectedViewModel).FullName!,
                             new RelayCommand<object>(OnRetryGetVideoDetailInfo),
-                            backStackNavigationEnabled: false);
+                            false);
                     }
                 }
 
@@ -121,10 +122,10 @@ public sealed partial class ZspaceVideoDetailPage : Page
             // single files.
             if (StringPool.Rd()==videoDetail.Type)
             {
-                var imageEntry = new NextUpContext { page = this };
+                var imageEntry = new NextUpContext { OwnerPage = this };
 
                 var (tvSeriesSeasonInfo, tvSeriesEpisodeInfoLIst) =
-                    await GetZspaceTvSeriesRelatedInfo(
+                    await _GetTVShowInfo(
                         ImageFile.ZspaceRelatedInfo.Credential,
                         videoDetail.Id);
 
@@ -140,7 +141,7 @@ public sealed partial class ZspaceVideoDetailPage : Page
                     if (IsCurrentNavigatePage())
                     {
                         CommunityToolkit.Mvvm.Messaging.WeakReferenceMessenger.Default.Send(
-                            new UpdateToastMessage(StringPool.Vd().GetLocalized(), delayClosed: 100));
+                            new UpdateToastMessage(StringPool.Vd().GetLocalized(), 100));
                     }
 
                     return false;
@@ -161,17 +162,17 @@ public sealed partial class ZspaceVideoDetailPage : Page
                 SetScrollPageIndex(0);
                 SetScrollLastIndex(0);
 
-                imageEntry.nextUp = await NetDiskHelper.ZspaceNetDisk.GetTVSeriesNextUpInfo(
+                imageEntry.NextUpInfo = await NetDiskHelper.ZspaceNetDisk.GetTVSeriesNextUpInfo(
                         ImageFile.ZspaceRelatedInfo.Credential,
                         videoDetail.Id);
 
-                if (imageEntry.nextUp is not null &&
-                    imageEntry.nextUp.Items.Count > 0)
+                if (imageEntry.NextUpInfo is not null &&
+                    imageEntry.NextUpInfo.Items.Count > 0)
                 {
                     // The next-up season number is 1-based and is converted to a 0-based index
                     // that cannot go below 0. For example, season 2 gives index 1.
-                    int SeasonIndex = Math.Max(imageEntry.nextUp.Items[0].ParentIndexNumber - 1, 0);
-                    int EpisoodeIndex = Math.Max(imageEntry.nextUp.Items[0].IndexNumber, 0);
+                    int SeasonIndex = Math.Max(imageEntry.NextUpInfo.Items[0].ParentIndexNumber - 1, 0);
+                    int EpisoodeIndex = Math.Max(imageEntry.NextUpInfo.Items[0].IndexNumber, 0);
                     // An index past the loaded list falls back to 0, so the season and episode
                     // lookups that follow stay in range.
                     SetScrollPageIndex(SeasonIndex >= EpisodeInfoList.Count ?
@@ -248,7 +249,7 @@ public sealed partial class ZspaceVideoDetailPage : Page
                 ViewModel._CurrVideoFileId = videoDetail.Id;
 
                 NetDiskHelper.EmbyNetDisk.GetEmbyVideoDuration(
-                    in videoDetail,
+                    videoDetail,
                     out uint playbackPositionTicks,
                     out uint runTimeTicks);
 
@@ -294,7 +295,7 @@ public sealed partial class ZspaceVideoDetailPage : Page
 
             foreach (EmbyVideoDetailInfo.Actor actor in actors ?? Enumerable.Empty<EmbyVideoDetailInfo.Actor>())
             {
-                var actorContext = new ActorContext { page = this };
+                var actorContext = new ActorContext { OwnerPage = this };
 
                 string img_url = NetDiskHelper.ZspaceNetDisk.GetZspacePicUrl(
                     imageFileInfo.ZspaceRelatedInfo.Credential,
@@ -303,12 +304,12 @@ public sealed partial class ZspaceVideoDetailPage : Page
                     actor.PrimaryImageTag, 
                     185);
                 
-                actorContext.isPlayable = actor.Type == StringPool.VL();
-                actorContext.actorInfo = new() 
+                actorContext.InsertAtTop = actor.Type == StringPool.VL();
+                actorContext.NewActor = new() 
                 { Name = actor.Name,
-                    Identity = actorContext.isPlayable ? StringPool.Vm() : (actor.Type == StringPool.Vl() ? StringPool.VM() : StringPool.GetString5()) + actor.Role };
+                    Identity = actorContext.InsertAtTop ? StringPool.Vm() : (actor.Type == StringPool.Vl() ? StringPool.VM() : StringPool.GetString5()) + actor.Role };
 
-                actorContext.actorModel = actorContext.actorInfo;
+                actorContext.ImageTarget = actorContext.NewActor;
 
                 // Actors are loaded one at a time, each waiting for its cached image before it is
                 // inserted, so they appear in list order.
@@ -320,7 +321,7 @@ public sealed partial class ZspaceVideoDetailPage : Page
                 {
                     img = await App.AppImageCacheService.LoadBitmapImageFromFileAsync(pic_cache_path);
                 }
-                actorContext.actorInfo.ActorImageSource = img;
+                actorContext.NewActor.ActorImageSource = img;
                 
                 await UIDispatcher.EnqueueAsync(actorContext.InsertActor);
             }
@@ -347,20 +348,20 @@ public sealed partial class ZspaceVideoDetailPage : Page
     {
         var context = new CoverImageContext
         {
-            viewModel = viewModel,
-            coverKey = coverKey,
-            headers = headers
+            ViewModel10 = viewModel,
+            ImageKey = coverKey,
+            Labels = headers
         };
 
         // The context is built before this check, but it is only used when there is a URL.
         if (string.IsNullOrEmpty(imageTag))
             return;
 
-        context.coverPath = await App.AppImageCacheService.GetImageFileAsync(imageTag, context.headers,
+        context.BackgroundImage = await App.AppImageCacheService.GetImageFileAsync(imageTag, context.Labels,
             ImageCacheService.ImageCacheType.EmTVFilmCoverImageCache, true, false,
             context.EnqueueVideoBackgroundUpdate, context.ApplyVideoBackground);
 
-        if (!string.IsNullOrEmpty(context.coverPath))
+        if (!string.IsNullOrEmpty(context.BackgroundImage))
         {
             UIDispatcher.TryEnqueue(context.AssignVideoBackground);
         }
@@ -374,19 +375,19 @@ public sealed partial class ZspaceVideoDetailPage : Page
     {
         var context = new EpisodeImageLoader
         {
-            seasonInfo = seasonInfo,
-            seasonKey = seasonKey,
-            headers = headers
+            Episode = seasonInfo,
+            ImageKey = seasonKey,
+            Labels = headers
         };
 
         if (string.IsNullOrEmpty(imageTag))
             return;
 
-        context.imagePath = await App.AppImageCacheService.GetImageFileAsync(imageTag, context.headers,
+        context.ImagePath = await App.AppImageCacheService.GetImageFileAsync(imageTag, context.Labels,
             ImageCacheService.ImageCacheType.EmSeasonEpisodeImageCache, true, false,
             context.EnqueueEpisodeImageUpdate, context.ApplyEpisodeImage);
 
-        if (!string.IsNullOrEmpty(context.imagePath))
+        if (!string.IsNullOrEmpty(context.ImagePath))
         {
             UIDispatcher.TryEnqueue(context.LoadEpisodeImageAsync);
         }

@@ -37,16 +37,17 @@ public sealed partial class ZspaceVideoDetailPage : Page
 
             // The handlers are stored in fields so they can be unsubscribed later; each one
             // captures the file info for this navigation.
-            refreshPageHandler = () => OnRefreshPageRequested(zspaceImageInfoOnDetail);
+            var pageUpdater = new PlaybackProgressUpdater { OwnerPage = this, ImageInfo = zspaceImageInfoOnDetail };
+            refreshPageHandler = pageUpdater.LoadDataAsync;
             ViewModel.RefreshPageHandler += refreshPageHandler;
 
-            episodeProgressHandler = (mediaId, watchedTime, totalTime) => OnUpdateEpisodeTimeProgressRequested(zspaceImageInfoOnDetail, mediaId, watchedTime, totalTime);
+            episodeProgressHandler = pageUpdater.UpdatePlaybackProgress;
             ViewModel.UpdateEpisodeTimeProgressHandler += episodeProgressHandler;
 
             // IsDataloadOk stays false while validation runs; if ValidateImageFileAsync throws it
             // is never set back to true.
             ViewModel.IsDataloadOk = false;
-            await ValidateImageFileAsync(zspaceImageInfoOnDetail);
+            await GetZspaceVideoDetailInfoAsync(zspaceImageInfoOnDetail);
             ViewModel.IsDataloadOk = true;
         }
 
@@ -106,12 +107,12 @@ public sealed partial class ZspaceVideoDetailPage : Page
                     credential,
                     embyTVSeriesEpisodeInfo,
                     imageType: ImageType.Primary,
-                    maxWidthOverride: 1280);
+                    maxWidth: 1280);
 
                 // The user name is fetched once for each episode, inside the loop, so queue
                 // building takes one await for every episode.
-                string netdiskUserName = await NetDiskHelper.GetNetDiskUserName(driveType: StringPool.GetString1917(), zspaceUserId: credential.zspace_user_id);
-                var itemZspaceRelatedInfo = new ZspaceRelatedInfo(credential, embyTVSeriesEpisodeInfo, netdiskUserName, drivePath: StringPool.GetString5(), currentSubtitlesFolderPath: StringPool.GetString5());
+                string netdiskUserName = await NetDiskHelper.GetNetDiskUserName(driveType: StringPool.GetString1917(), userId: credential.zspace_user_id);
+                var itemZspaceRelatedInfo = new ZspaceRelatedInfo(credential, embyTVSeriesEpisodeInfo, netdiskUserName);
                 // An empty picture URL becomes null rather than an invalid Uri; each episode's id
                 // is used for both id arguments and the series TMDB id is taken from the current
                 // item.
@@ -206,7 +207,7 @@ public sealed partial class ZspaceVideoDetailPage : Page
 
             // Logging is switched off here because the failure path below logs its own line with
             // the credential, episode id and status.
-            var (latestEmbyMediaInfo, httpStatus) = await NetDiskHelper.ZspaceNetDisk.GetMediaItemDetailInfoWithStatus(imageFileInfo.ZspaceRelatedInfo.Credential, episodeValue.id, log: false);
+            var (latestEmbyMediaInfo, httpStatus) = await NetDiskHelper.ZspaceNetDisk.GetMediaItemDetailInfoWithStatus(imageFileInfo.ZspaceRelatedInfo.Credential, episodeValue.id, refresh: false);
             if (latestEmbyMediaInfo == null)
             {
                 LogService.Log(StringPool.GetString2227() + imageFileInfo.ZspaceRelatedInfo.Credential + StringPool.GetString2179() + episodeValue.id + StringPool.GetString2538() + (httpStatus?.ToString() ?? StringPool.GetString2523()), StringPool.GetString2216());
@@ -332,6 +333,10 @@ public sealed partial class ZspaceVideoDetailPage : Page
     {
         await LoadDetailAsync();
     }
+
+    /// <summary>A season picked in the season menu.</summary>
+    [RelayCommand]
+    private Task SetSeasonContextMenuItemSelect(int seasonIndex) => SelectCurrentSeasonAndRefreshVideoInfo(seasonIndex);
 
     private async Task SelectCurrentSeasonAndRefreshVideoInfo(int selectedSeasonIndex)
     {

@@ -19,7 +19,7 @@ public sealed partial class ZspaceVideoDetailPage : Page
     /// <summary>
     /// 加载指定季的剧集列表，并选中指定的集
     /// </summary>
-    private async Task LoadEpisodes(int seasonIndex, int episodeIndex)
+    private async Task SwitchSeasonEpisodeSelectionAsync(int seasonIndex, int episodeIndex)
     {
         // Each guard logs and returns without touching the page, so the current display stays as
         // it was.

@@ -117,35 +117,7 @@ public sealed partial class ZspaceVideoDetailPage : Page
         {
             o.IsSelected = true;
         }
-        // Selecting the item first lets the binding update SelectedEpisode; if nothing is selected
-        // afterwards, only a warning is logged.
-        if (ViewModel.SelectedEpisode is MediaSource model)
-        {
-            Log(InMemoryLogSource, "发起播放请求");
-            await Play(model);
-        }
-        else
-        {
-            Log(InMemoryLogSource, "未选择视频文件", Microsoft.Extensions.Logging.LogLevel.Warning);
-        }
-    }
-
-    private async void OnEpisodeSelectionChanged(object sender, SelectionChangedEventArgs e)
-    {
-        if (ViewModel.SelectedSeason is not null &&
-            ViewModel.TvSeriesInfo is not null)
-        {
-            // Only the page that is currently navigated in the shell rebuilds the list, so a
-            // cached page does not overwrite the shared view model.
-            if (IsCurrentNavigatePage())
-            {
-                var itemscoll = Evtavo.Core.Helpers.ObservableCollectionHelper.Where(ViewModel.TvSeriesInfo.Items,
-                              t => t.ParentIndexNumber == ViewModel.SelectedSeason.ParentIndexNumber);
-                ViewModel.FilteredSeriesList = itemscoll;
-                // First() throws if the selected season has no episodes.
-                ViewModel.SelectedEpisode = ViewModel.FilteredSeriesList.First();
-            }
-        }
+        await LoadDetailAsync();
     }
 
     bool IsCurrentNavigatePage()
@@ -155,39 +127,6 @@ public sealed partial class ZspaceVideoDetailPage : Page
             return true;
         }
         return false;
-    }
-
-    /// <summary>
-    /// 根据selectedSeason， selectedEpisode切换显示季集选择集的内容
-    /// </summary>
-    public async Task SwitchSeasonEpisodeSelectionAsync(int selectedSeason, int selectedEpisode)
-    {
-        if (ViewModel is null)
-        {
-            return;
-        }
-        if (ViewModel.TvSeriesInfo is null || ViewModel.TvSeriesInfo.Items is null)
-        {
-            return;
-        }
-        var selectedSingleEpisode = ViewModel.TvSeriesInfo.Items.FirstOrDefault(t => t.ParentIndexNumber == selectedSeason);
-        // The season is missing from the items, so the next-part control is switched off and the
-        // selection stays as it was.
-        if (selectedSingleEpisode == null)
-        {
-            IsNextMediaPartEnable = false;
-            return;
-        }
-        ViewModel.SelectedSeason = selectedSingleEpisode;
-        var epis = ViewModel.TvSeriesInfo.Items.Where(t => t.ParentIndexNumber == selectedSeason);
-        ViewModel.FilteredSeriesList = new(epis);
-
-        ViewModel.SelectedEpisode = ViewModel.FilteredSeriesList.FirstOrDefault(t => t.IndexNumber == selectedEpisode);
-
-        if (ViewModel.SelectedEpisode == null)
-        {
-            ViewModel.SelectedEpisode = ViewModel.FilteredSeriesList.FirstOrDefault();//如果找不到集数显示选中剧集的第一集
-        }
     }
 
     public void CoverImageFailedRoutedEventHandler(object sender, RoutedEventArgs e)
@@ -205,17 +144,22 @@ public sealed partial class ZspaceVideoDetailPage : Page
         posterImage.Source = null;
     }
 
-    public async Task UpdateSelectionEpisodeInfo(Item selectedEpisodeInfo)
-    {
-        await UIDispatcher.RunOnUIThreadAsync(async () =>
-        {
-            await ZspaceVideoDetailViewModel.UpdateSelectionEpisodeInfo(selectedEpisodeInfo);
-        });
-    }
-
     private sealed partial class ScrollState
     {
         public ZspaceVideoDetailPage Page = null!;
         public int Index;
+
+        internal async void ScrollToIndexAsync()
+        {
+            await Task.Delay(10);
+            double offset = Page.GetEpisodeOffset(Index);
+            Page.episodeScrollViewer.ChangeView(offset, null, null);
+        }
+    }
+
+    /// <summary>The image shown where a cover fails to open.</summary>
+    private static class ZspaceImageCaches
+    {
+        public static readonly Uri NotOpenedUrl = new("ms-appx:///unreadable");
     }
 }

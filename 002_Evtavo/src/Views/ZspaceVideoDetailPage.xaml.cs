@@ -62,41 +62,13 @@ public sealed partial class ZspaceVideoDetailPage : Page
     private readonly DispatcherQueueTimer actorResizeTimer;
     private readonly DispatcherQueueTimer episodeResizeTimer;
     private ZspaceImageFileInfo imageFileInfo;
-    private IReadOnlyDictionary<string, string> imageInfoMap;
+    private Dictionary<string, string> imageInfoMap;
     private EmbyVideoDetailInfo videoDetailInfo;
     private EmbyTVSeriesSeasonInfo seasonInfo;
     private ZspaceSeasonEpisodeInfo currentEpisode;
     private object navigationParameter;
     private ViewModels.ZspaceVideoDetailViewModel.UpdateEpisodeTimeProgressEventHandler episodeProgressHandler;
     private Contracts.ViewModels.INavigationApiCall.RefreshPageEventHandler refreshPageHandler;
-
-    private Page rootPage;
-    private ScrollViewer pageScrollViewer;
-    private ContentDialog infoDialog;
-    private Grid detailGrid;
-    private StackPanel seasonPanel;
-    private StackPanel actorPanel;
-    private TextBlock actorTitleText;
-    private TextBlock actorCountText;
-    private ScrollViewer actorScrollViewer;
-    private ListBox actorListBox;
-    private Button actorPreviousButton;
-    private Button actorNextButton;
-    private ScrollViewer episodeScrollViewer;
-    private ListBox episodeListBox;
-    private Button episodePreviousButton;
-    private Button episodeNextButton;
-    private Button favoriteButton;
-    private Image posterImage;
-    private Image backdropImage;
-    private Button playButton;
-    private Grid infoGrid;
-    private Hyperlink seriesLink;
-    private TextBlock titleText;
-    private TextBlock overviewText;
-    private TextBlock runtimeText;
-    private TextBlock genreText;
-    private TextBlock yearText;
 
     private IList<EmbyTVSeriesEpisodeInfo> EpisodeInfoList
     {
@@ -708,4 +680,23 @@ public sealed partial class ZspaceVideoDetailPage : Page
             LogService.Log("OnEpisodeGridSizeChanged: " + ex.Message);
         }
     }
+
+    private sealed class EpisodeGridSizeClosure
+    {
+        public ZspaceVideoDetailPage Page;
+        public int Index;
+
+        internal void ScrollToIndex()
+        {
+            double offset = Page.GetEpisodeOffset(Index);
+            Page.episodeScrollViewer.ChangeView(offset, null, null);
+        }
+    }
+}
+
+/// <summary>Resource keys under which the episode list's item templates find the page's commands.</summary>
+internal static class UiHelper
+{
+    public const string EpisodeListBoxPlayButtonClickCommandKey = "EpisodeListBoxPlayButtonClickCommand";
+    public const string EpisodeListBoxRightClickCommandKey = "EpisodeListBoxRightClickCommand";
 }
