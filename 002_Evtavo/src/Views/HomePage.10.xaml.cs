@@ -235,7 +235,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
 
             // Episodes carry their SeriesId, so their card points at the series. Other items fall
             // back to their own Id.
-            var image = new FnosImageFileInfo(displayTitle, string.Empty, baseFileInfo, ltem.SeriesId ?? ltem.Id, EmbyNetDisk.ToEmMediaType(ltem.Type), subTitle, displayTitle, GetBelongingId: userName, RelatedInfo: relatedInfo);
+            var image = new FnosImageFileInfo(displayTitle, string.Empty, baseFileInfo, ltem.SeriesId ?? ltem.Id, EmbyNetDisk.ToEmMediaType(ltem.Type), subTitle, displayTitle, fnosUserName: userName, fnosRelatedInfo: relatedInfo);
 
             UIDispatcher.TryEnqueue(() =>
             {

@@ -76,7 +76,7 @@ public sealed partial class HomePage : Page,INotifyPropertyChanged
                 {
                     // Set only once the sender and its DataContext have matched, so a click from
                     // another control leaves the flag untouched.
-                    GlobalSetting.Instance._bItemListPageResourceNeedRefresh = true;
+                    GlobalSetting.Instance._bJellyfinItemListPageResourceNeedRefresh = true;
 
                     var possibleTokens = await NetDiskHelper.GetJellyfinCredentialsAsync();
 

@@ -54,8 +54,8 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                     sourceImage.ImageOpened -= OnImageUnloaded;
                     sourceImage.ImageOpened += OnImageUnloaded;
                     // The awaited call can finish after the container was recycled for another
-                    // item. UpdateUiAction is handed over so the item can refresh the UI itself.
-                    var thumbnail = await fileItem.GetImageThumbnailAsync(UpdateUiAction);
+                    // item. The callback sets the poster itself when a download finishes later.
+                    var thumbnail = await fileItem.GetImageThumbnailAsync(i => sourceImage.Source = i);
 
                     if (thumbnail != null)
                     {
@@ -107,7 +107,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                     sourceImage.ImageFailed += VideoItemImageExceptionRoutedEventHandler;
                     sourceImage.ImageOpened -= OnImageUnloaded;
                     sourceImage.ImageOpened += OnImageUnloaded;
-                    var thumbnail = await fileItem.GetImageThumbnailAsync(UpdateUiAction);
+                    var thumbnail = await fileItem.GetImageThumbnailAsync(i => sourceImage.Source = i);
 
                     if (thumbnail != null)
                     {
@@ -160,7 +160,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                     sourceImage.ImageFailed += ZspaceMediaItemImageExceptionRoutedEventHandler;
                     sourceImage.ImageOpened -= OnImageUnloaded;
                     sourceImage.ImageOpened += OnImageUnloaded;
-                    var thumbnail = await fileItem.GetImageThumbnailAsync(UpdateUiAction);
+                    var thumbnail = await fileItem.GetImageThumbnailAsync(i => sourceImage.Source = i);
                     sourceImage.Source = thumbnail;
                 }
                 catch (Exception)
@@ -234,7 +234,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                     sourceImage.ImageOpened -= imageOpenHandler;
                     sourceImage.ImageOpened += imageOpenHandler;
 
-                    var thumbnail = await item_.GetImageThumbnailAsync(UpdateUiAction);
+                    var thumbnail = await item_.GetImageThumbnailAsync(i => sourceImage.Source = i);
                     sourceImage.Source = thumbnail;
                 }
                 catch (Exception)
@@ -281,7 +281,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                     sourceImage.ImageOpened -= OnImageUnloaded;
                     sourceImage.ImageOpened += OnImageUnloaded;
 
-                    var thumbnail = await fileItem.GetImageThumbnailAsync(UpdateUiAction);
+                    var thumbnail = await fileItem.GetImageThumbnailAsync(i => sourceImage.Source = i);
                     sourceImage.Source = thumbnail;
                 }
                 catch (Exception)

@@ -198,7 +198,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged, IComponentC
             // The section was already swapped in, so it stays on the page, titled but empty.
             if (detailInfo == null)
             {
-                LogService.Log($"{global::Resources.Resources.sjQUuR}{credentials.user_id}{global::Resources.Resources.svUDR5}{itemId}",
+                LogService.Log($"{(global::Resources.Resources.sjQUuR)}{credentials.user_id}{(global::Resources.Resources.svUDR5)}{itemId}",
                     nameof(HomePage), nameof(RunAsync));
 
                 return;
@@ -225,7 +225,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged, IComponentC
 
             if (latestItemList == null)
             {
-                LogService.Log($"{global::Resources.Resources.sBKrw3}{credentials.user_id}{global::Resources.Resources.svUDR5}{itemId}",
+                LogService.Log($"{(global::Resources.Resources.sBKrw3)}{credentials.user_id}{(global::Resources.Resources.svUDR5)}{itemId}",
                     nameof(HomePage), nameof(RunAsync));
                 return;
             }
