@@ -171,7 +171,17 @@ public partial class NetDiskHelper
             LogService.Log($"CreateNewMediaViewModel: no provider for drive type '{driveType}'");
             return null;
         }
-        var (success, message, model) = await provider.Value.CreateMediaViewModelAsync(playRelatedInfo);
+        bool success;
+        string message;
+        MediaViewModel model;
+        try
+        {
+            (success, message, model) = await provider.Value.CreateMediaViewModelAsync(playRelatedInfo);
+        }
+        catch (Exception ex)
+        {
+            (success, message, model) = (false, ex.Message, null);
+        }
         if (!success || model == null)
         {
             LogService.Log($"CreateNewMediaViewModel: {driveType} failed: {message}");
