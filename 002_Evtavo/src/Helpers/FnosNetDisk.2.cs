@@ -124,7 +124,7 @@ namespace Evtavo.Helpers
                     // A null source id becomes an empty string so the returned tuple never carries
                     // null here.
                     sourceId = source.Id ?? string.Empty;
-                    (url, secondaryUrl, extraInfo) = await ResolveStreamTupleAsync(credentials, source, item);
+                    (url, secondaryUrl, extraInfo) = await GetPlaybackInfo(credentials, source, item);
                     if (!string.IsNullOrEmpty(url))
                     {
                         subtitles = GetExternalSubtitleTracks(credentials, item, source);

@@ -28,14 +28,14 @@ public partial class NetDiskHelper
         /// <summary>
         /// This disk never uses strm playback, whatever playRelatedInfo contains.
         /// </summary>
-        public bool IsStrmPlayback(PlayRelatedInfo playRelatedInfo)
+        public override bool IsStrmPlayback(PlayRelatedInfo playRelatedInfo)
         {
             return false;
         }
 
         #region 基础
 
-        public string GetNetDiskShowName()
+        public override string GetNetDiskShowName()
         {
             return StringPool.aJv();
         }
@@ -43,7 +43,7 @@ public partial class NetDiskHelper
         /// Fixed tag identifying this platform in data reports; it differs from the display name
         /// returned above.
         /// </summary>
-        public string GetVideoOriginalPlatformForDataReport()
+        public override string GetVideoOriginalPlatformForDataReport()
         {
             return StringPool.SW();
         }

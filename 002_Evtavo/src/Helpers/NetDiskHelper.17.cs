@@ -41,45 +41,6 @@ namespace Evtavo.Helpers
             private static readonly int RetryLimit = 15;
             private static readonly string ProviderKey = AppInfo.A();
 
-            private static async Task<GetPlaybackInfo_RES?> GetPlaybackInfoAsync(NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials fnosCredential, MediaSource mediaSource, Item mediaItemDetailInfo)
-            {
-                var tasks = new[]
-                {
-                   NetDiskHelper.GetPlaybackInfoById(fnosCredential, mediaSource.Id, mediaSource.ItemId, -1, false),
-                   NetDiskHelper.GetPlaybackInfoById(fnosCredential, mediaSource.Id, mediaItemDetailInfo.ParentId, -1, false),
-                   NetDiskHelper.GetPlaybackInfoById(fnosCredential, mediaSource.Id, mediaSource.ParentId, -1, false),
-                   NetDiskHelper.GetPlaybackInfoById(fnosCredential, mediaSource.Id, mediaSource.EffectId, -1, false),
-                   NetDiskHelper.GetPlaybackInfoById(fnosCredential, mediaSource.Id, mediaSource.GeneralCommands, -1, false),
-                   NetDiskHelper.GetPlaybackInfoById(fnosCredential, mediaSource.Id, mediaItemDetailInfo.SeriesId, -1, false)
-                };
-                var taskResults = await Task.WhenAll(tasks);
-                // Of the lookups that returned a result, the one with the most media sources wins;
-                // ties keep array order, so the lookup by the source's own item id is preferred.
-                // If every lookup returns null, the result is null.
-                return taskResults.Where(x => x != null).OrderByDescending(t => t.MediaSources.Count).FirstOrDefault();
-            }
-
-            private static async Task<(string Token1, string Token2, string Id)> ResolveStreamTupleAsync(NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials fnosCredential, MediaSource mediaSource, Item mediaItemDetailInfo)
-            {
-                var tasks = new[]
-                {
-                   GetTokenAndIdByType(mediaSource.ItemId, DataModelType.Episode, fnosCredential),
-                   GetTokenAndIdByType(mediaItemDetailInfo.ParentId, DataModelType.Season, fnosCredential),
-                   GetTokenAndIdByType(mediaSource.ParentId, DataModelType.Episode, fnosCredential),
-                   GetTokenAndIdByType(mediaSource.EffectId, DataModelType.Season, fnosCredential),
-                   GetTokenAndIdByType(string.Empty, DataModelType.Season, fnosCredential),
-                   GetTokenAndIdByType(mediaItemDetailInfo.SeriesId, DataModelType.SeriesChilden, fnosCredential)
-                };
-                var taskResults = await Task.WhenAll(tasks);
-                // Results are taken in array order, not by completion order, so an episode match
-                // on the source's item id beats a season match on the parent id. A lookup that
-                // yields an empty id counts as a miss.
-                var result = taskResults.FirstOrDefault(x => !string.IsNullOrEmpty(x.id));
-                // When every candidate misses, all three parts come back empty rather than a
-                // partly filled tuple, so callers can test any one part for emptiness.
-                return string.IsNullOrEmpty(result.id) ? (string.Empty, string.Empty, string.Empty) : (result.token1, result.token2, result.id);
-            }
-
             private static string ResolvePlayableUrl(NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials fnosCredential, GetPlaybackInfo_RES playbackInfo)
             {
                 var url = string.Empty;
@@ -274,7 +235,7 @@ namespace Evtavo.Helpers
                     if (response.IsSuccessStatusCode)
                     {
                         var jsonResult = await response.Content.ReadAsStringAsync();
-                        var responseObject = Json.Parse<FnosUserConfigResponse>(jsonResult);
+                        var responseObject = Json.ToObjectAsync<FnosUserConfigResponse>(jsonResult);
                         // The null-forgiving operator assumes the body always parses. A body that
                         // parses to null throws here and ends up in the catch block, which then
                         // uses the local fallback.
@@ -364,7 +325,7 @@ namespace Evtavo.Helpers
                     if (response.IsSuccessStatusCode)
                     {
                         var jsonResult = await response.Content.ReadAsStringAsync();
-                        var responseObject = Json.Parse<FnosServerInfoResponse>(jsonResult)!;
+                        var responseObject = Json.ToObjectAsync<FnosServerInfoResponse>(jsonResult)!;
                         if (responseObject.code != StringPool.qq())
                         {
                             LogService.Log(StringPool.aJH() + BuildBaseUrl(credential) + StringPool.aJg() + responseObject.code + StringPool.aJI() + jsonResult, StringPool.aJw(), StringPool.Sq());
@@ -440,7 +401,7 @@ namespace Evtavo.Helpers
                     if (response.error == null)
                     {
                         var jsonResult = await response.response!.Content.ReadAsStringAsync();
-                        var responseObject = Json.Parse<FnosMediaDirectoryResponse>(jsonResult);
+                        var responseObject = Json.ToObjectAsync<FnosMediaDirectoryResponse>(jsonResult);
                         if (responseObject?.code != StringPool.qq())
                         {
                             LogService.Log("query json:" + Json.StringifyAsync(item) + StringPool.HU() + BuildBaseUrl(credential) + StringPool.HU() + responseObject?.code + StringPool.HU() + jsonResult, StringPool.aJw(), StringPool.Sq());
@@ -644,8 +605,8 @@ namespace Evtavo.Helpers
                                         {
                                             PlaybackPositionTicks = item1.UserData!.PlaybackPositionTicks,
                                             UnplayedItemCount = DetailViewModel.calRestCount(
-                                                  Json.ParseToT<SeasonsRes>((await NetDiskHelper.GetTVSeriesSeasonsById(credential, episodeSearchData, cacheOnly))!)!.Items,
-                                                  Json.ParseToT<SeasonsRes>((await NetDiskHelper.GetTVSeriesSeasonsById(credential, $"{item1.Id}{StringPool.aJx()}{specialRecord.userTokens}", cacheOnly))!)!.Items
+                                                  Json.ToObjectAsync<SeasonsRes>((await NetDiskHelper.GetTVSeriesSeasonsById(credential, episodeSearchData, cacheOnly))!)!.Items,
+                                                  Json.ToObjectAsync<SeasonsRes>((await NetDiskHelper.GetTVSeriesSeasonsById(credential, $"{item1.Id}{StringPool.aJx()}{specialRecord.userTokens}", cacheOnly))!)!.Items
                                                   ),
                                             PlayCount = 0,
                                             IsFavorite = false,
@@ -717,7 +678,7 @@ namespace Evtavo.Helpers
                 {
                     // 处理响应内容
                     var jsonResult = await response.response!.Content.ReadAsStringAsync();
-                    var responseObject = Json.Parse<FnosMediaDetailResponse>(jsonResult);
+                    var responseObject = Json.ToObjectAsync<FnosMediaDetailResponse>(jsonResult);
                     if (responseObject!.code == StringPool.qG() || responseObject!.data == null)
                     {
                         return null;
@@ -761,7 +722,7 @@ namespace Evtavo.Helpers
                         PlayAccess = StringPool.aJO(),
                         ProductionYear = updateRecord.year,
                         CalendarDate = updateRecord.calendarDate,
-                        ProviderIds = updateRecord.crew?.actors?.ToDictionary(tag => tag.courtesyName ?? tag.name) ?? [],
+                        ProviderIds = updateRecord.crew?.actors?.ToDictionary(tag => tag.courtesyName ?? tag.name, tag => tag.name) ?? [],
                         RemoteTrailers = mediaData.tailer?.Select(trailer => new EmbyTrailer { Url = trailer }).ToList() ?? [],
 
                         ExtraType = StringPool.aJq(),
@@ -864,14 +825,14 @@ namespace Evtavo.Helpers
                     keys = rootReocord.Select(x => x.Value).Distinct(),
                     type = "SeriesGuid"
                 };
-                var bodyContent = new StringContent(Json.Stringify(requestBody), System.Text.Encoding.UTF8, StringPool.qJ());
+                var bodyContent = new StringContent(Json.StringifyAsync(requestBody), System.Text.Encoding.UTF8, StringPool.qJ());
 
                 var response1 = await client.PostAsync(urlTv, bodyContent);
                 if (response1.IsSuccessStatusCode)
                 {
                     // 处理响应内容
                     var jsonResult = await response1.Content.ReadAsStringAsync();
-                    var mediasResult = Json.Parse<FnosPlayContentsRes>(jsonResult);
+                    var mediasResult = Json.ToObjectAsync<FnosPlayContentsRes>(jsonResult);
                     if (mediasResult == null)
                     {
                         LogService.Log(StringPool.aiG() + urlTv + StringPool.HU() + StringPool.Hb() + response1.Headers.ToString() + jsonResult, StringPool.aJw(),StringPool.Sq());
@@ -907,7 +868,7 @@ namespace Evtavo.Helpers
                                  Container = StringPool.aJj(),
                                  Overview = silterRecorder.epInfo!.overview,
                                  IndexNumber = silterRecorder.epInfo.index,
-                                 ProviderIds = ep.crew?.actors?.ToDictionary(tag => tag.courtesyName ?? tag.name) ?? new Dictionary<string, string>(),
+                                 ProviderIds = ep.crew?.actors?.ToDictionary(tag => tag.courtesyName ?? tag.name, tag => tag.name) ?? new Dictionary<string, string>(),
                                  Video3DFormat = StringPool.HU(),
                                  ImageTags = new ImageTags()
                                  {
@@ -938,8 +899,8 @@ namespace Evtavo.Helpers
                     #endregion
                     // The parent backdrop is the first snapshot path of the first video, prefixed
                     // with the server.
-                    string GetServerUrl2() => $"{credential.Server}{(filterRecorder!.Select(x => x.mediaInfo).ToList())![0]!.snaps!.group!.First().path}";
-                    string[] GetBackdropUrl() => [credential.server + silterRecorder.epInfo!.icon];
+                    string GetServerUrl2() => $"{credential.server}{(filterRecorder!.Select(x => x.mediaInfo).ToList())![0]!.snaps!.group!.First().path}";
+                    List<string> GetBackdropUrl() => [credential.server + silterRecorder.epInfo!.icon];
                 }
                 else
                 {
@@ -969,7 +930,7 @@ namespace Evtavo.Helpers
                     keys = rootReocord.Select(x => x.Value).Distinct(),
                     type = StringPool.aJO()
                 };
-                var bodyContent = new StringContent(Json.Stringify(requestBody), System.Text.Encoding.UTF8, StringPool.qJ());
+                var bodyContent = new StringContent(Json.StringifyAsync(requestBody), System.Text.Encoding.UTF8, StringPool.qJ());
 
                 client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.aJz(), credential.token);
                 client.DefaultRequestHeaders.Add(StringPool.Hb(), StringPool.GetString9());
@@ -982,7 +943,7 @@ namespace Evtavo.Helpers
                 {
                     // 处理响应内容
                     var jsonResult = await responseGetMediaPlayInfos.Content.ReadAsStringAsync();
-                    var mediasResult = Json.Parse<FnosPlayContentsRes>(jsonResult);
+                    var mediasResult = Json.ToObjectAsync<FnosPlayContentsRes>(jsonResult);
                     if (mediasResult == null)
                     {
                         LogService.Log(StringPool.aiG() + urlSchmdels + StringPool.HU() + StringPool.Hb() + client.DefaultRequestHeaders.ToString() + jsonResult, StringPool.aJw(), StringPool.Sq());
@@ -1040,7 +1001,7 @@ namespace Evtavo.Helpers
                             Container=System.IO.Path.GetExtension(mediaPath),
                             Overview= silterRecorder.epInfo.overview,
                             IndexNumber= silterRecorder.epInfo.index,
-                            ProviderIds= currentTailer.crew?.actors?.ToDictionary(tag => tag.courtesyName ?? tag.name) ?? new Dictionary<string, string>(),
+                            ProviderIds= currentTailer.crew?.actors?.ToDictionary(tag => tag.courtesyName ?? tag.name, tag => tag.name) ?? new Dictionary<string, string>(),
                             ImageTags=new ImageTags()
                             {
                                 Primary= currentTailer.covers,

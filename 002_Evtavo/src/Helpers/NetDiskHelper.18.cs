@@ -6,8 +6,6 @@ using Evtavo.ViewModels;
 using System.Net;
 using System.Security.Cryptography;
 using XamlBindings;
-using static Evtavo.Helpers.AliyunpanHelper;
-using static Evtavo.Services.NetworkService;
 
 namespace Evtavo.Helpers;
 
@@ -50,7 +48,7 @@ public partial class NetDiskHelper
             //播放链接、播放会话ID、媒体ID（通常一样）
             (string? playUrl, string playSessionId, string mediaSourceId,
                     List<(string ext_name, string lang_code, string subtitle_url)> sub_url_info, string getPlayUrlErrMsg) =
-                await GetFnosPlayUrl(PlayRelatedInfo.FnosRelatedInfo.Credential, PlayRelatedInfo.FnosRelatedInfo.Item);
+                await GetPlayUrlAsync(PlayRelatedInfo.FnosRelatedInfo.Item, PlayRelatedInfo.FnosRelatedInfo.Credential);
 
             // A failed link lookup is the only failure whose message goes back to the caller. The
             // other failures return an empty message.
@@ -102,7 +100,7 @@ public partial class NetDiskHelper
                 }
 
                 var downSub =
-                    await FetchFnosUrlAsync(subtitle.subtitle_url, subtitle.lang_code,
+                    await DownloadCachedFileAsync(subtitle.lang_code, subtitle.subtitle_url,
                         PlayRelatedInfo
                             .FnosRelatedInfo
                             .Credential);

@@ -27,7 +27,7 @@ namespace Evtavo.Helpers
             /// <param name="offset"></param>
             /// <param name="limit"></param>
             /// <returns></returns>
-            public async Task<EmbyRecord.GetResume_RES?> LoadVideoList(NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials credentials, int? offset = null, int? limit = null)
+            public static async Task<EmbyRecord.GetResume_RES?> LoadVideoList(NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials credentials, int? offset = null, int? limit = null)
             {
                 var queryParamsDic = new Dictionary<string, string>
                 {
@@ -91,7 +91,7 @@ namespace Evtavo.Helpers
             #endregion
 
             #region public async Task<EmbyRecord.GetHideFromResume_RES?> LoadVideoPlayInfo(NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials credentials, string itemKey)
-            public async Task<EmbyRecord.GetHideFromResume_RES?> LoadVideoPlayInfo(NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials credentials, string itemKey)
+            public static async Task<EmbyRecord.GetHideFromResume_RES?> LoadVideoPlayInfo(NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials credentials, string itemKey)
             {
                 var queryParams = new Dictionary<string, string>
                 {
@@ -140,7 +140,7 @@ namespace Evtavo.Helpers
             /// <param name="pageSize"></param>
             /// <param name="keyword"></param>
             /// <returns></returns>
-            public async Task<EmbyRecord.SearchEmbyInfo?> SearchEmbyVideo(NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials credentials, int pageIndex, int pageSize, string keyword)
+            public static async Task<EmbyRecord.SearchEmbyInfo?> SearchEmbyVideo(NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials credentials, int pageIndex, int pageSize, string keyword)
             {
                 var queryParamsDic = new Dictionary<string, string>();
                 // Here the paging values are always sent, because pageIndex and pageSize are not
@@ -194,7 +194,7 @@ namespace Evtavo.Helpers
             /// <param name="media_source_id"></param>
             /// <param name="item_id"></param>
             /// <returns></returns>
-            public async Task StartPlaying(NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials credentials, string play_session_id,
+            public static async Task StartPlaying(NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials credentials, string play_session_id,
                BigInteger position_ticks, BigInteger run_time_ticks, string media_source_id, string item_id)
             {
                 // The same uid goes into the query string, the request header and the debug text,
@@ -257,7 +257,7 @@ namespace Evtavo.Helpers
             /// <param name="media_source_id"></param>
             /// <param name="item_id"></param>
             /// <returns></returns>
-            public async Task UpdatePlayingProgress(NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials credentials, string play_session_id,
+            public static async Task UpdatePlayingProgress(NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials credentials, string play_session_id,
                BigInteger position_ticks, BigInteger run_time_ticks, string media_source_id, string item_id)
             {
                 var url = BuildBaseUrl(credentials) + StringPool.ant();

@@ -41,7 +41,7 @@ public partial class NetDiskHelper
         return credentialsResult.data?.emby_credentials;
     }
 
-    public static async Task<GetDriveAllTokens_RES.Fnos_credentials?> GetFnosCredentials_UserAuthorizationAsync(string user_id)
+    public static async Task<GetDriveAllTokens_RES.Fnos_credentials?> GetFnosCredentialAsync(string user_id)
     {
         // Reuses the list loader, so its three failure logs fire first; this method adds one more
         // log line on any failure.

@@ -12,6 +12,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Evtavo.Services;
 using static Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
+using XamlBindings;
 
 namespace Evtavo.Helpers;
 
@@ -221,7 +222,7 @@ public partial class NetDiskHelper
             foreach (var candidate in codes)
             {
                 if (string.IsNullOrEmpty(candidate)) continue;
-                string userName = await GetNetDiskUserName("fnos", Credentials.user_id);
+                string userName = await NetDiskHelper.GetNetDiskUserName("fnos", Credentials.user_id);
                 (title, message) = await ResolveUrlPairAsync(candidate, userName, Credentials);
                 LogService.Log($"请求Code检查视频媒体相关信息是否可访问:{candidate}：{title}", "Evtavo$uApplication$uDomain$uFnosPlaybackInfo$pGetPlaybackInfo$m59520f87905b9902faaccdbd2e078fa1", "Evtavo/Evtavo/Helpers/NetDiskHelper.cs", 6283);
                 if (!string.IsNullOrEmpty(title)) break;

@@ -119,6 +119,7 @@ public partial class NetDiskHelper
         ["guangya"] = new(() => new DriveSubtitleProvider()),
         ["wopan"] = new(() => new PlayInfoResolver()),
         [ZspaceNetDisk.DriveType] = new(() => new ZspaceNetDisk()),
+        [DriveType.Fnos] = new(() => new FnosNetDisk()),
     };
 
     private static NtHelperRecord.GetDriveAllTokens_RES? _driveTokens;

@@ -657,6 +657,23 @@ namespace Evtavo.Helpers
 
                 public string fnos_session_id { get; set; }
 
+                /// <summary>The server's own id, and the account's fnOS playback settings.</summary>
+                public string fnosId { get; set; }
+
+                public FnosAppConfig fnosAppConfig { get; set; } = new();
+
+                public class FnosAppConfig
+                {
+                    public FnosGeneralSetting fnosGeneralSetting { get; set; } = new();
+                }
+
+                public class FnosGeneralSetting
+                {
+                    public string DefaultAudioTrackTitle { get; set; }
+
+                    public bool DisplayMissingEpisodes { get; set; }
+                }
+
                 public string token { get; set; }
 
                 public bool verify_tls_cert { get; set; }
