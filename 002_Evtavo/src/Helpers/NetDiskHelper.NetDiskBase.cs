@@ -121,6 +121,7 @@ public partial class NetDiskHelper
         [ZspaceNetDisk.DriveType] = new(() => new ZspaceNetDisk()),
         ["emby"] = new(() => new EmbyNetDisk()),
         ["jellyfin"] = new(() => new JellyfinNetDisk()),
+        [DriveType.Fnos] = new(() => new FnosNetDisk()),
     };
 
     private static NtHelperRecord.GetDriveAllTokens_RES? _driveTokens;
