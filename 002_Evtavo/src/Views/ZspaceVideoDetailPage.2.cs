@@ -20,7 +20,7 @@ public sealed partial class ZspaceVideoDetailPage : Page
     /// <returns></returns>
     [global::System.Diagnostics.CodeAnalysis.UnconditionalSuppressMessageAttribute("Trimming", "IL2111:显式动态代码类别引用中可能存在的类型引用不兼容 XAML", Justification = "<挂起>")]
     [global::System.Diagnostics.CodeAnalysis.UnconditionalSuppressMessageAttribute("AOT", "IL3050:Calling members annotated with 'RequiresDynamicCodeAttribute' may break functionality when AOT compiling.", Justification = "<挂起>")]
-    private async Task<(EmbyTVSeriesSeasonInfo? TVSeasons, IList<EmbyTVSeriesEpisodeInfo>? TVEpisodesList)> _GetTVShowInfo(GetDriveAllTokens_RES.Zspace_credentials credentials, string itemId)
+    public static async Task<(EmbyTVSeriesSeasonInfo? info, IList<EmbyTVSeriesEpisodeInfo>? infoEps)> GetZspaceTvSeriesRelatedInfo(GetDriveAllTokens_RES.Zspace_credentials credentials, string itemId)
     {
         EmbyTVSeriesSeasonInfo? seasonsList = await ZspaceNetDisk.GetTVSeriesSeasonsInfo(credentials, itemId);
         if (seasonsList == null)

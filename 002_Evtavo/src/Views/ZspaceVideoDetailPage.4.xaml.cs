@@ -125,7 +125,7 @@ public sealed partial class ZspaceVideoDetailPage : Page
                 var imageEntry = new NextUpContext { OwnerPage = this };
 
                 var (tvSeriesSeasonInfo, tvSeriesEpisodeInfoLIst) =
-                    await _GetTVShowInfo(
+                    await GetZspaceTvSeriesRelatedInfo(
                         ImageFile.ZspaceRelatedInfo.Credential,
                         videoDetail.Id);
 

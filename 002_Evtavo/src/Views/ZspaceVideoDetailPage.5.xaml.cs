@@ -57,7 +57,7 @@ public sealed partial class ZspaceVideoDetailPage : Page
         base.OnNavigatedTo(e);
     }
 
-    private static async Task SetZspacePlayListQueueToPlayer(
+    internal static async Task SetZspacePlayListQueueToPlayer(
         NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential,
         MediaViewModel currentMediaViewModel,
         IList<EmbyTVSeriesEpisodeInfo> targetMediaSeasons)
