@@ -131,13 +131,13 @@ namespace Evtavo.Views
                     var relatedInfo = await EmbyVideoDetailPage.GetEmbyTvSeriesRelatedInfo(credential, seriesId);
                     // Either part of the series lookup can fail on its own. Both are needed, so a
                     // missing part stops queuing, but the episode already playing keeps playing.
-                    if ((relatedInfo.info == null) || (relatedInfo.infoEps == null))
+                    if ((relatedInfo.Item1 == null) || (relatedInfo.Item2 == null))
                     {
                         LogService.Log(Constant_GetEmbyTvSeriesRelatedInfoFail + $" {seriesId}", EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 128);
                         return;
                     }
 
-                    await EmbyVideoDetailPage.SetEmbyPlayListQueueToPlayer(credential, mediaViewModel, relatedInfo.infoEps!);
+                    await EmbyVideoDetailPage.SetEmbyPlayListQueueToPlayer(credential, mediaViewModel, relatedInfo.Item2!);
                 }
                 else if (clickedItem.JellyfinRelatedInfo != null)
                 {
@@ -149,13 +149,13 @@ namespace Evtavo.Views
                         return;
                     }
                     var relatedInfo = await JellyfinVideoDetailPage.GetJellyfinTvSeriesRelatedInfo(credential, seriesId);
-                    if ((relatedInfo.info == null) || (relatedInfo.infoEps == null))
+                    if ((relatedInfo.Item1 == null) || (relatedInfo.Item2 == null))
                     {
                         LogService.Log("GetJellyfinTvSeriesRelatedInfo Fail: " + $" {seriesId}", EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 149);
                         return;
                     }
 
-                    await JellyfinVideoDetailPage.SetJellyfinPlayListQueueToPlayer(credential, mediaViewModel, relatedInfo.infoEps!);
+                    await JellyfinVideoDetailPage.SetJellyfinPlayListQueueToPlayer(credential, mediaViewModel, relatedInfo.Item2!);
                 }
                 else if (clickedItem.FnosRelatedInfo != null)
                 {
@@ -167,13 +167,13 @@ namespace Evtavo.Views
                         return;
                     }
                     var relatedInfo = await FnosVideoDetailPage.GetFnosTvSeriesRelatedInfo(credential, seriesId);
-                    if ((relatedInfo.info == null) || (relatedInfo.infoEps == null))
+                    if ((relatedInfo.Item1 == null) || (relatedInfo.Item2 == null))
                     {
                         LogService.Log(Constant_GetFnosTvSeriesRelatedInfoFail + $" {seriesId}", EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 170);
                         return;
                     }
 
-                    await FnosVideoDetailPage.SetFnosPlayListQueueToPlayer(credential, mediaViewModel, relatedInfo.infoEps!);
+                    await FnosVideoDetailPage.SetFnosPlayListQueueToPlayer(credential, mediaViewModel, relatedInfo.Item2!);
                 }
                 else if (clickedItem.ZspaceRelatedInfo != null)
                 {
@@ -185,13 +185,13 @@ namespace Evtavo.Views
                         return;
                     }
                     var relatedInfo = await ZspaceVideoDetailPage.GetZspaceTvSeriesRelatedInfo(credential, seriesId);
-                    if ((relatedInfo.info == null) || (relatedInfo.infoEps == null))
+                    if ((relatedInfo.Item1 == null) || (relatedInfo.Item2 == null))
                     {
                         LogService.Log(Constant_GetZspaceTvSeriesRelatedInfoFail + $" {seriesId}", EmLogLevel.LOG_ERR, EmLogType.LOG_APP_MEMO, 191);
                         return;
                     }
 
-                    await ZspaceVideoDetailPage.SetZspacePlayListQueueToPlayer(credential, mediaViewModel, relatedInfo.infoEps!);
+                    await ZspaceVideoDetailPage.SetZspacePlayListQueueToPlayer(credential, mediaViewModel, relatedInfo.Item2!);
                 }
                 else
                 {

@@ -219,7 +219,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
             string imageId = item.SeriesId ?? item.Id;
 
             var imageFileInfo = new ZspaceImageFileInfo(item.Name, string.Empty, oldInfo, imageId, NetDiskHelper.EmbyNetDisk.ToEmMediaType(item.Type), thumbList, item.Name, userName,
-                                                        new ZspaceRelatedInfo(userToken, item, userName, oldInfo.CanModified(), oldInfo.CanDelete()));
+                                                        new ZspaceRelatedInfo(userToken, item, userName, global::Resources.StringPool.GetString5(), global::Resources.StringPool.GetString5()));
             _ = UIDispatcher.TryEnqueue(() =>
             {
                 viewModel2.Images.Add(imageFileInfo);

@@ -33,10 +33,10 @@ namespace Evtavo.Views
             this.ViewModel.IsDataLoadError = false;
             // The four credential fetches start here without awaiting, so they run alongside each
             // other and alongside the album-list request below.
-            Task<List<global::Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials>> task = NetDiskHelper.GetEmbyCredentialsAsync();
-            Task<List<global::Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials>> task2 = NetDiskHelper.GetJellyfinCredentialsAsync();
-            Task<List<global::Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials>> task3 = NetDiskHelper.GetFnosCredentialsAsync();
-            Task<List<global::Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials>> task4 = NetDiskHelper.GetZspaceCredentialsAsync();
+            var task = NetDiskHelper.GetEmbyCredentialsAsync();
+            var task2 = NetDiskHelper.GetJellyfinCredentialsAsync();
+            var task3 = NetDiskHelper.GetFnosCredentialsAsync();
+            var task4 = NetDiskHelper.GetZspaceCredentialsAsync();
             global::Evtavo.Helpers.NtHelperRecord.Query_AlbumsList_RES query_AlbumsList_RES;
             if (bCachedMode)
             {
