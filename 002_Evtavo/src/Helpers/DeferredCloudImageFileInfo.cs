@@ -54,7 +54,7 @@ public sealed class DeferredCloudImageFileInfo : ImageFileInfo
                    id = itemId,
                    drive_path_info = new NtHelperRecord.Drive_Path_Info
                    {
-                       drive_type = Driver_Type.Emby
+                       drive_type = DriveType.Emby
                    }
                })
     {

@@ -57,12 +57,20 @@ namespace Evtavo.Helpers
             public DateTime? LastPlayedDate { get; set; }
         }
 
+        // "ProviderIds" of an item: the ids the recent-play list keys its entries by.
+        public class ItemProviderIds
+        {
+            public string Tmdb { get; set; }
+            public string Imdb { get; set; }
+        }
+
         // /Users/{UserId}/Items, /Items/Latest, /Shows/{Id}/Episodes ... : one element of "Items"
         public class Item
         {
             public string Name { get; set; }
             public string ServerId { get; set; }
             public string Id { get; set; }
+            public ItemProviderIds ProviderIds { get; set; }
             public string Etag { get; set; }
             public DateTime DateCreated { get; set; }
             public bool CanDelete { get; set; }

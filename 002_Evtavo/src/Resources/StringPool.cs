@@ -54,7 +54,7 @@ internal partial class StringPool
 
 	// The pool's encoded data and its decoder are not part of this project: DecodeAndCache
 	// caches and returns an empty string for every slot.
-	private static readonly string?[] CachedStrings = new string?[5709];
+	private static readonly string?[] CachedStrings = new string?[5710];
 
 	private static string DecodeAndCache(int index, int offset, int length)
 	{
@@ -8852,5 +8852,10 @@ internal partial class StringPool
 	public static string amY()
 	{
 		return StringPool.CachedStrings[5708] ?? StringPool.DecodeAndCache(5708, 0, 0);
+	}
+
+	public static string agk()
+	{
+		return StringPool.CachedStrings[5709] ?? StringPool.DecodeAndCache(5709, 0, 0);
 	}
 }

@@ -103,7 +103,7 @@ namespace Evtavo.Services
                     Directory.Delete(extractDir, true);
                 Directory.CreateDirectory(extractDir);
 
-                using (var archive = ArchiveFactory.Open(zipPath))
+                using (var archive = ArchiveFactory.OpenArchive(zipPath))
                 {
                     foreach (var entry in archive.Entries.Where(e => !e.IsDirectory))
                     {

@@ -14,6 +14,13 @@ namespace Evtavo.ViewModels;
 
 public partial class RecentPlayViewModel : ObservableRecipient, INavigationAware, IRecipient<ProgressChangedMessage>, INavigationApiCall
 {
+    // Log texts of the query wrappers; the code does not show the message.
+    private const string LOG_QueryRecentPlayDataFailed = "";
+    private const string LOG_LOGLEVEL_ERROR = LogService.LogLevel.Error;
+    private const string LOG_BACKGROUNDNAME = nameof(RecentPlayViewModel);
+
+    private static int LINENUMBER([System.Runtime.CompilerServices.CallerLineNumber] int lineNumber = 0) => lineNumber;
+
     #region 数据查询
     /// <summary>
     /// Starts one background load per Zspace account that still has items left and waits for all of

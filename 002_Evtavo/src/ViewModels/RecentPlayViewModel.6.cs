@@ -25,7 +25,6 @@ using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using Windows.Foundation;
 using WinRT.Interop;
-using static Evtavo.Helpers.NtHelperRecord.GetFilmsChangeRecord;
 
 namespace Evtavo.ViewModels
 {

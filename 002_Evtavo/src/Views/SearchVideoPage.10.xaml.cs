@@ -38,6 +38,11 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged
         base.OnNavigatedTo(e);
     }
 
+    private async void RunPageLoadAsync()
+    {
+        await OnSearchAllVideoList();
+    }
+
     private async Task OnSearchAllVideoList()
     {
         isRefreshRequested = false;

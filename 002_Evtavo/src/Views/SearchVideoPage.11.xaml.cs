@@ -8,6 +8,7 @@ using Microsoft.UI.Xaml.Media.Animation;
 using Evtavo.Helpers;
 using Microsoft.UI;
 using Evtavo.Models;
+using Evtavo.Services;
 using CommunityToolkit.WinUI.Converters;
 using Windows.Storage;
 using Debug = System.Diagnostics.Debug;

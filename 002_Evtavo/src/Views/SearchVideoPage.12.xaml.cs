@@ -17,7 +17,7 @@ using Windows.Foundation;
 
 namespace Evtavo.Views;
 
-public sealed partial class SearchVideoPage : global::Microsoft.UI.Xaml.Controls.Page, global::System.ComponentModel.INotifyPropertyChanged, global::Microsoft.UI.Xaml.Markup.IComponentConnector
+public sealed partial class SearchVideoPage : global::Microsoft.UI.Xaml.Controls.Page, global::System.ComponentModel.INotifyPropertyChanged
 {
     // The methods below start the compiled async bodies of this file.
     private Task<bool> OnSearchJellyfinVideoList()

@@ -368,7 +368,7 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged
                         // The awaited thumbnail is assigned to whichever item the container holds
                         // when the await ends.
                         var bitmap =
-                            await fileInfo.GetImageThumbnailAsync(uiCallback: new ImageSetter { ImageInfo = fileInfo }.ApplyImage);
+                            await fileInfo.GetImageThumbnailAsync(new ImageSetter { ImageInfo = fileInfo }.ApplyImage);
                         // Any exception in this async void handler would otherwise reach the
                         // dispatcher. The catch below replaces it with the placeholder image.
                         imageElement.Source = bitmap;

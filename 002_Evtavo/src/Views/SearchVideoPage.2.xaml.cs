@@ -10,6 +10,7 @@ using System.Runtime.CompilerServices;
 using Windows.Foundation;
 using Evtavo.Helpers;
 using Evtavo.Services;
+using static Evtavo.Services.LogService;
 using Evtavo.ViewModels;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
@@ -457,4 +458,10 @@ public sealed partial class SearchVideoPage : INotifyPropertyChanged
             });
         }
     }
+}
+
+/// <summary>Log sources of the search page.</summary>
+internal static class LogChannel
+{
+    public const string SearchVideoPage = nameof(SearchVideoPage);
 }

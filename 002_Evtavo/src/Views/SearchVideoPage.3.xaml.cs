@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using Microsoft.UI.Xaml.Navigation;
 using CommunityToolkit.WinUI;
 using Evtavo.Controls;
-using static Evtavo.Helpers.ThemeHelper;
 using Microsoft.UI.Xaml.Media.Animation;
 using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Data;
@@ -16,12 +15,10 @@ using Evtavo.Helpers;
 using Microsoft.UI;
 using Microsoft.Web.WebView2.Core;
 using Windows.Foundation;
-using static Evtavo.Helpers.CDKHelper;
 using CommunityToolkit.Mvvm.Input;
 using System.Net.Http;
 using Microsoft.UI.Text;
 using System;
-using static Evtavo.Views.NewActorControlPage;
 
 namespace Evtavo.Views;
 

@@ -106,8 +106,8 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged {
                         continue;
                     }
 
-                    var userName = await NetDiskHelper.GetNetDiskUserName(V.NtEmbyDriveType, embyCredential.user_id);
-                    var baseFileInfo = new Base_File_Info { drive_path_info = new Drive_Path_Info { drive_type = V.NtEmbyDriveType }, id = video.item_id };
+                    var userName = await NetDiskHelper.GetNetDiskUserName(DriveType.Emby, embyCredential.user_id);
+                    var baseFileInfo = new Base_File_Info { drive_path_info = new Drive_Path_Info { drive_type = DriveType.Emby }, id = video.item_id };
                     var item = new Item { Name = video.name ?? string.Empty, Id = video.item_id };
                     var relatedInfo = new EmbyRelatedInfo(embyCredential, item, userName, StringPool.GetString5(), StringPool.GetString5());
                     // media_type is cast to EmMediaType unchecked, so a server hit of any type
@@ -131,8 +131,8 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged {
                         continue;
                     }
 
-                    var userName = await NetDiskHelper.GetNetDiskUserName(V.NtJellyfinDriveType, jellyfinCredential.user_id);
-                    var baseFileInfo = new Base_File_Info { drive_path_info = new Drive_Path_Info { drive_type = V.NtJellyfinDriveType }, id = video.item_id };
+                    var userName = await NetDiskHelper.GetNetDiskUserName(DriveType.Jellyfin, jellyfinCredential.user_id);
+                    var baseFileInfo = new Base_File_Info { drive_path_info = new Drive_Path_Info { drive_type = DriveType.Jellyfin }, id = video.item_id };
                     var item = new Item { Name = video.name ?? string.Empty, Id = video.item_id };
                     var relatedInfo = new JellyfinRelatedInfo(jellyfinCredential, item, userName, StringPool.GetString5(), StringPool.GetString5());
                     var imageInfo = new JellyfinImageFileInfo(video.name, posterUrl, baseFileInfo, video.item_id, (EmMediaType)video.media_type, video.name, video.name, userName, relatedInfo, null, null);
@@ -152,8 +152,8 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged {
                         continue;
                     }
 
-                    var userName = await NetDiskHelper.GetNetDiskUserName(V.NtFnosDriveType, fnosCredential.user_id);
-                    var baseFileInfo = new Base_File_Info { drive_path_info = new Drive_Path_Info { drive_type = V.NtFnosDriveType }, id = video.item_id };
+                    var userName = await NetDiskHelper.GetNetDiskUserName(DriveType.Fnos, fnosCredential.user_id);
+                    var baseFileInfo = new Base_File_Info { drive_path_info = new Drive_Path_Info { drive_type = DriveType.Fnos }, id = video.item_id };
                     var item = new Item { Name = video.name ?? string.Empty, Id = video.item_id };
                     var relatedInfo = new FnosRelatedInfo(fnosCredential, item, userName, StringPool.GetString5(), StringPool.GetString5());
                     var imageInfo = new FnosImageFileInfo(video.name, posterUrl, baseFileInfo, video.item_id, (EmMediaType)video.media_type, video.name, video.name, userName, relatedInfo, null, null);
@@ -173,8 +173,8 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged {
                         continue;
                     }
 
-                    var userName = await NetDiskHelper.GetNetDiskUserName(V.NtZspaceDriveType, zspaceCredential.user_id);
-                    var baseFileInfo = new Base_File_Info { drive_path_info = new Drive_Path_Info { drive_type = V.NtZspaceDriveType }, id = video.item_id };
+                    var userName = await NetDiskHelper.GetNetDiskUserName(DriveType.Zspace, zspaceCredential.user_id);
+                    var baseFileInfo = new Base_File_Info { drive_path_info = new Drive_Path_Info { drive_type = DriveType.Zspace }, id = video.item_id };
                     var item = new Item { Name = video.name ?? string.Empty, Id = video.item_id };
                     var relatedInfo = new ZspaceRelatedInfo(zspaceCredential, item, userName, StringPool.GetString5(), StringPool.GetString5());
                     var imageInfo = new ZspaceImageFileInfo(video.name, posterUrl, baseFileInfo, video.item_id, (EmMediaType)video.media_type, video.name, video.name, userName, relatedInfo, null, null);
@@ -253,7 +253,7 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged {
         closure.Credentials = closure.RelatedInfo.EmbyCredential;
         closure.SearchKeyword = this.keyword;
         closure.SearchInfo = await NetDiskHelper.EmbyNetDisk.SearchEmbyVideo(closure.Credentials, closure.SearchKeyword, StartIndex, PageSizeCount);
-        closure.ServerAddress = await NetDiskHelper.GetNetDiskUserName(V.NtEmbyDriveType, closure.Credentials.user_id);
+        closure.ServerAddress = await NetDiskHelper.GetNetDiskUserName(DriveType.Emby, closure.Credentials.user_id);
         // Tiles are built on the UI thread by the queued callback, while the end-of-list check
         // below runs right away; TryEnqueue's result is dropped, so a refused enqueue adds no
         // tiles and still returns true.
