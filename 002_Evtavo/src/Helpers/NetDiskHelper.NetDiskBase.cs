@@ -118,6 +118,10 @@ public partial class NetDiskHelper
         ["m123"] = new(() => new AsyncOperations()),
         ["guangya"] = new(() => new DriveSubtitleProvider()),
         ["wopan"] = new(() => new PlayInfoResolver()),
+        [ZspaceNetDisk.DriveType] = new(() => new ZspaceNetDisk()),
+        ["emby"] = new(() => new EmbyNetDisk()),
+        ["jellyfin"] = new(() => new JellyfinNetDisk()),
+        [DriveType.Fnos] = new(() => new FnosNetDisk()),
     };
 
     private static NtHelperRecord.GetDriveAllTokens_RES? _driveTokens;
@@ -170,7 +174,17 @@ public partial class NetDiskHelper
             LogService.Log($"CreateNewMediaViewModel: no provider for drive type '{driveType}'");
             return null;
         }
-        var (success, message, model) = await provider.Value.CreateMediaViewModelAsync(playRelatedInfo);
+        bool success;
+        string message;
+        MediaViewModel model;
+        try
+        {
+            (success, message, model) = await provider.Value.CreateMediaViewModelAsync(playRelatedInfo);
+        }
+        catch (Exception ex)
+        {
+            (success, message, model) = (false, ex.Message, null);
+        }
         if (!success || model == null)
         {
             LogService.Log($"CreateNewMediaViewModel: {driveType} failed: {message}");
