@@ -54,7 +54,7 @@ internal partial class StringPool
 
 	// The pool's encoded data and its decoder are not part of this project: DecodeAndCache
 	// caches and returns an empty string for every slot.
-	private static readonly string?[] CachedStrings = new string?[5729];
+	private static readonly string?[] CachedStrings = new string?[5730];
 
 	private static string DecodeAndCache(int index, int offset, int length)
 	{
@@ -8952,5 +8952,10 @@ internal partial class StringPool
 	public static string Nu()
 	{
 		return StringPool.CachedStrings[5728] ?? StringPool.DecodeAndCache(5728, 0, 0);
+	}
+
+	public static string agk()
+	{
+		return StringPool.CachedStrings[5729] ?? StringPool.DecodeAndCache(5729, 0, 0);
 	}
 }
