@@ -42,13 +42,6 @@ namespace Evtavo.Helpers
             public string Id { get; set; }
         }
 
-        // "ProviderIds" of an item: its ids in the outside film databases.
-        public class ExternalIds
-        {
-            public string Tmdb { get; set; }
-            public string Imdb { get; set; }
-        }
-
         public class EmbyTrailer
         {
             public string Url { get; set; }
@@ -121,7 +114,6 @@ namespace Evtavo.Helpers
             // Zspace's resume list is sorted on this.
             public DateTime? XCreationTime { get; set; }
             public bool? IsFolder { get; set; }
-            public ExternalIds ProviderIds { get; set; }
 
             // A film or a series opens a detail page; other items (folders, music, photos) don't.
             [Newtonsoft.Json.JsonIgnore]
