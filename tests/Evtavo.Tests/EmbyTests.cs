@@ -84,6 +84,20 @@ public class EmbyTests
     }
 
     [Fact]
+    public async Task JellyfinLibrariesAreListedAndTheKindsThatDontOpenAreToldApart()
+    {
+        using var server = new EmbyStandIn();
+        server.Reply = (_, _) => (200, """{"Items":[{"Id":"l1","Name":"Films","CollectionType":"movies"},{"Id":"l2","Name":"Songs","CollectionType":"music"},{"Id":"l3","Name":"Mixed"}],"TotalRecordCount":3}""");
+
+        var libraries = await NetDiskHelper.JellyfinNetDisk.GetMediaLibraryList(server.Jellyfin);
+
+        Assert.Equal(new[] { "l1", "l2", "l3" }, libraries.Items.Select(l => l.Id));
+        Assert.Equal(new[] { false, true, false }, libraries.Items.Select(NetDiskHelper.JellyfinNetDisk.IsUnsupportTypeInMediaItemList));
+        Assert.Equal(new[] { true, false, false }, libraries.Items.Select(NetDiskHelper.JellyfinNetDisk.IsUnsupportTypeInItemList));
+        Assert.Equal("tok", Assert.Single(server.Requests).Token);
+    }
+
+    [Fact]
     public async Task PlayingAnEmbyItemPostsPlaybackInfoProbesTheDirectStreamAndKeepsTheSession()
     {
         using var server = new EmbyStandIn();
