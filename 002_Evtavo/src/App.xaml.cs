@@ -270,7 +270,7 @@ namespace Evtavo
 
                 _ = Task.Run(async () =>
                 {
-                    _ = await DataReportHelper.SendShenceEvent("15591d69-7144-4c67-88ea-0d8e2c0f7904", []);
+                    await DataReportHelper.SendShenceEvent("15591d69-7144-4c67-88ea-0d8e2c0f7904", []);
                 });
             };
             // Started without await. The handler above must be attached first so it cannot miss
@@ -371,6 +371,12 @@ namespace Evtavo
         /// NoInlining keeps every call as a real stack frame so the recursion actually exhausts the
         /// stack.
         /// </summary>
+        /// <summary>Thread-pool work item for the ThreadPoolFault action: throws off the UI thread.</summary>
+        private static void ThrowOnThreadPool(object? state)
+        {
+            throw new InvalidOperationException($"{nameof(LaunchAction.ThreadPoolFault)} test");
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void RecurseForever(long depth)
         {
@@ -595,7 +601,7 @@ namespace Evtavo
                         sMsg = "未知问题尝试修复中，如问题仍然存在，请检查备份恢复状态或自助手册，亦可尝试重装以恢复问题";
                     }
 
-                    IMessengerExtensions.Send(WeakReferenceMessenger.Default, message: new UpdateToastMessage(Message: sMsg, Progress: 100, ShowProgressBar: true));
+                    IMessengerExtensions.Send(WeakReferenceMessenger.Default, message: new UpdateToastMessage(message: sMsg, _millisecondsDelay: 100, isPlayerToast: true));
                 }
                 catch
                 {

@@ -183,10 +183,11 @@ public sealed partial class MainWindow : WindowEx {
     }
 
     /// <summary>
-    /// 托盘菜单退出项的点击处理：激活主窗口
+    /// 托盘菜单退出项的点击处理：激活主窗口，再经退出确认框强制退出
     /// </summary>
-    private void OnEvtavoExitClicked(object sender, RoutedEventArgs e) {
+    private async void OnEvtavoExitClicked(object sender, RoutedEventArgs e) {
         Activate(); // 确保主窗口处于激活状态
+        await EvtavoForceExit();
     }
 
     private void UISettings_ColorValuesChanged(UISettings sender, object args) {

@@ -29,6 +29,8 @@ public class WindowEx : Window
         Closed += (_, _) => SavePlacement();
     }
 
+    public void BringToFront() => AppWindow.MoveInZOrderAtTop();
+
     private OverlappedPresenter Presenter => (OverlappedPresenter)AppWindow.Presenter;
 
     /// <summary>Pixels per device-independent unit of the monitor the window is on.</summary>

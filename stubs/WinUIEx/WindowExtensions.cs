@@ -1,5 +1,5 @@
 // Stand-in for the WinUIEx package (not served): the Window extension methods the app calls
-// (show, hide, restore, bring to front, move, center, always-on-top, message dialog).
+// (show, hide, restore, move, center, always-on-top, message dialog).
 using Microsoft.UI.Windowing;
 using Microsoft.UI.Xaml;
 using Windows.Graphics;
@@ -19,8 +19,6 @@ public static class WindowExtensions
             presenter.Restore();
         }
     }
-
-    public static void BringToFront(this Window window) => window.AppWindow.MoveInZOrderAtTop();
 
     /// <summary>Moves the window's top-left corner to (x, y) in screen pixels.</summary>
     public static void Move(this Window window, int x, int y) => window.AppWindow.Move(new PointInt32(x, y));

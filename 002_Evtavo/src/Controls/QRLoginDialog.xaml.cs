@@ -179,8 +179,8 @@ public sealed partial class QRLoginDialog : UserControl
                 return;
             }
 
-            // The previous state is captured before the field is overwritten, so the AUTH event
-            // below fires only on the transition into AUTH and not on every poll.
+            // The previous state is captured before the field is overwritten, so the scanning event
+            // below fires only on the transition into scanning and not on every poll.
             string? prev_qrstate = _currQRCode_State?.data?.state ?? "";
             if (_currQRCodePng?.data?.token is null)
             {
@@ -224,7 +224,7 @@ public sealed partial class QRLoginDialog : UserControl
 
             if (_currQRCode_State?.code == 0)
             {
-                if (_currQRCode_State?.data?.state == "LOGIN_SUCCESS")
+                if (_currQRCode_State?.data?.state == QRCodeState.confirm)
                 {
                     if (_currQRCode_State?.data?.user != null)
                     {
@@ -247,15 +247,15 @@ public sealed partial class QRLoginDialog : UserControl
                 }
                 else
                 {
-                    // Any state other than SCAN, AUTH or TIMEOUT falls through to the failed
-                    // panel.
+                    // Any state other than wait_scan, scanning or expired falls through to the
+                    // failed panel.
                     QRSCANSTATE targetState = QRSCANSTATE.EM_QRSCAN_FAILED_STATE;
                     var currState = _currQRCode_State?.data?.state;
-                    if (QRCODE_STATES.SCAN == currState)
+                    if (QRCodeState.waitscan == currState)
                     {
                         targetState = QRSCANSTATE.EM_QRSCAN_READY_STATE;
                     }
-                    else if (QRCODE_STATES.AUTH == currState)
+                    else if (QRCodeState.scanning == currState)
                     {
                         if (prev_qrstate != currState)
                         {
@@ -268,9 +268,9 @@ public sealed partial class QRLoginDialog : UserControl
                         
                         targetState = QRSCANSTATE.EM_QRSCAN_SUCCESS_STATE;
                     }
-                    else if (QRCODE_STATES.TIMEOUT == currState )
+                    else if (QRCodeState.expired == currState )
                     {
-                        // On TIMEOUT a fresh QR code is requested; that fetch starts its own state
+                        // On expired a fresh QR code is requested; that fetch starts its own state
                         // loop, so this round returns without scheduling another poll.
                         targetState = QRSCANSTATE.EM_QRSCAN_LOADING_STATE;
                         // 超时 重新请求二维码

@@ -1957,11 +1957,13 @@ namespace Evtavo.Helpers
         }
 
         /// <summary>
-        /// Values of QRCode_State_RES.Data.state, as its comment lists them.
+        /// Values of QRCode_State_RES.Data.state, as its comment lists them: waiting for a scan,
+        /// scanned and waiting for the phone's confirmation, confirmed (signed in), expired.
         /// </summary>
         public static class QRCodeState
         {
             public const string waitscan = "wait_scan";
+            public const string scanning = "scanning";
             public const string confirm = "confirmed";
             public const string expired = "expired";
         }

@@ -4,6 +4,7 @@ using Microsoft.UI.Dispatching;
 using Microsoft.Windows.AppNotifications;
 using System.Collections.Specialized;
 using System.Web;
+using WinUIEx;
 
 namespace Evtavo.Notifications;
 

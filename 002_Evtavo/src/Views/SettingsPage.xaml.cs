@@ -25,6 +25,7 @@ using Windows.Foundation.Metadata;
 using Evtavo.Models;
 using System.Text.RegularExpressions;
 using CommunityToolkit.Mvvm.Messaging;
+using CommunityToolkit.WinUI;
 using Evtavo.Messages;
 
 namespace Evtavo.Views;

@@ -129,7 +129,7 @@ namespace Evtavo.Views
                 {
                     var state = state_res?.data?.state;
 
-                    if (state == DataReportHelper.UnFeachQrCodeFailed)
+                    if (state == Helpers.NtHelperRecord.QRCodeState.confirm)
                     {
                         if (state_res.data.user != null)
                         {
@@ -148,10 +148,10 @@ namespace Evtavo.Views
                     {
                         uiState = QRSCANSTATE.EM_QRSCAN_READY_STATE;
                     }
-                    else if (state == Helpers.NtHelperRecord.QRCodeState.confirm)
+                    else if (state == Helpers.NtHelperRecord.QRCodeState.scanning)
                     {
-                        // Only the change into confirm is reported. A repeated confirm reply just
-                        // updates the UI.
+                        // Only the change into scanned (waiting for the phone's confirmation) is
+                        // reported. A repeated reply just updates the UI.
                         if (oldState != state)
                         {
                             DataReportHelper.SendShenceEvent(DataReportHelper.UnFeachQrCodeFailed, new()
