@@ -26,7 +26,7 @@ public partial class FnosItemListViewModel : ObservableRecipient, INavigationApi
         ClassUniqueId = Guid.NewGuid();
         LogService.Log($"{this}构造函数，ClassUniqueId={ClassUniqueId}", (
             (int)AppConstants.LogID.LOGID_APP) + ".UI.FnosItemListViewModel.FnosItemListViewModel",
-            true, 25);
+            lineNumber: 25);
     }
 
     /// <summary>
@@ -37,6 +37,14 @@ public partial class FnosItemListViewModel : ObservableRecipient, INavigationApi
         if (this.RefreshPageHandler != null)
         {
             this.RefreshPageHandler();
+        }
+    }
+
+    private static class AppConstants
+    {
+        public enum LogID
+        {
+            LOGID_APP,
         }
     }
 }

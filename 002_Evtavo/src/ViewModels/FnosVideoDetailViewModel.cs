@@ -10,7 +10,6 @@ using Microsoft.UI.Xaml.Shapes;
 using CommunityToolkit.WinUI;
 using CommunityToolkit.WinUI.Converters;
 using Windows.System;
-using Evtavo.Core.Models;
 using Evtavo.Core.Contracts.Services;
 using Microsoft.UI.Xaml.Media.Imaging;
 using Microsoft.UI.Xaml.Media;

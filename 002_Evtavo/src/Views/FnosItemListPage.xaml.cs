@@ -694,4 +694,11 @@ public sealed partial class FnosItemListPage : Page, INotifyPropertyChanged
             }
         }
     }
+
+    private static class UIStrings
+    {
+        public const string NtHelper_GetMediaLibraryListCached_ResponseIsEmph = "";
+        public const string NetWorkUnConnected = "";
+        public const string FnosItemListPage = "";
+    }
 }

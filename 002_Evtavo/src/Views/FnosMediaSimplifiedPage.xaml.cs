@@ -380,4 +380,10 @@ public sealed partial class FnosMediaSimplifiedPage : Page, INotifyPropertyChang
         var parameter = new FnosItemViewModelRecord(title, imgInfo.Credential, imgInfo.Item);
         ShellPage.ShellNavigateToPage(this, typeof(FnosItemListViewModel).FullName, parameter);
     }
+
+    private static class PathSystemType
+    {
+        // The drive type whose provider names an fnOS account.
+        public const string SystemLinkMenu = DriveType.Fnos;
+    }
 }

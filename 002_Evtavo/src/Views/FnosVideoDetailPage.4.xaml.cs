@@ -17,10 +17,14 @@ using System.Text.RegularExpressions;
 
 namespace Evtavo.Views;
 
-public sealed partial class FnosVideoDetailPage : Page, IComponentConnector
+public sealed partial class FnosVideoDetailPage : Page
 {
     private sealed partial class EpisodeNextUpContext
     {
+        public FnosVideoDetailPage Page;
+
+        public EmbyTVSeriesNextUpInfo NextUpInfo;
+
         internal void BuildSeasonMenu()
         {
             // The menu is rebuilt from scratch on every call, so stale season entries never
@@ -491,33 +495,5 @@ public sealed partial class FnosVideoDetailPage : Page, IComponentConnector
         {
             Builder.SetStateMachine(stateMachine);
         }
-    }
-
-    [StructLayout(LayoutKind.Auto)]
-    private partial struct SeasonEpisodesStateMachine : IAsyncStateMachine
-    {
-        public int State;
-
-        public AsyncTaskMethodBuilder<(EmbyTVSeriesSeasonInfo, IList<EmbyTVSeriesEpisodeInfo>)> Builder;
-
-        public NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials Credentials;
-
-        public string Argument;
-
-        private EmbyTVSeriesSeasonInfo SeasonInfo;
-
-        private IList<EmbyTVSeriesEpisodeInfo> EpisodeList;
-
-        private TaskAwaiter<EmbyTVSeriesSeasonInfo> SeasonAwaiter;
-
-        private TaskAwaiter<EmbyTVSeriesEpisodeInfo> EpisodeAwaiter;
-
-        private HashSet<string> SeenIds;
-
-        private List<Item> Items;
-
-        private IEnumerator<Item> ItemEnumerator;
-
-        private Item CurrentItem;
     }
 }

@@ -16,7 +16,7 @@ public sealed partial class FnosVideoDetailPage : Page
     /// Returns (null, null) when the season list or the single-season episode lookup fails. In the
     /// multi-season path, a failed season lookup is logged and skipped.
     /// </summary>
-    private static async Task<(EmbyTVSeriesSeasonInfo season, IList<EmbyTVSeriesEpisodeInfo> episodes)> getTVSeriesEpisodesInfo(NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials account, string seriesId)
+    public static async Task<(EmbyTVSeriesSeasonInfo info, IList<EmbyTVSeriesEpisodeInfo> infoEps)> GetFnosTvSeriesRelatedInfo(NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials account, string seriesId)
     {
         var seriesData = await NetDiskHelper.FnosNetDisk.GetTVSeriesSeasonsInfo(account, seriesId);
         if (seriesData is null)

@@ -21,7 +21,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Windows.Foundation;
 using Windows.System;
-using static Evtavo.Messages.PlayMessage;
 using static Evtavo.ViewModels.FnosVideoDetailViewModel;
 using Microsoft.UI.Dispatching;
 using WinRT.Interop;
@@ -44,8 +43,8 @@ namespace Evtavo.Views
             // token and user id.
             localizedStrings = new Dictionary<string, string>()
             {
-                [Resources.StringPool.VI()] = fnosImageFileInfo.FnosRelatedInfo.Credential.token,
-                [Resources.StringPool.Vi()] = Resources.StringPool.Sj() + fnosImageFileInfo.FnosRelatedInfo.Credential.fnos_user_id + Resources.StringPool.Sm()
+                [global::Resources.StringPool.VI()] = fnosImageFileInfo.FnosRelatedInfo.Credential.token,
+                [global::Resources.StringPool.Vi()] = global::Resources.StringPool.Sj() + fnosImageFileInfo.FnosRelatedInfo.Credential.fnos_user_id + global::Resources.StringPool.Sm()
             };
 
             ViewModel.IsShowLoadingProgress = true;
@@ -54,13 +53,13 @@ namespace Evtavo.Views
                 EmbyVideoDetailInfo? videoDetail = await NetDiskHelper.FnosNetDisk.GetMediaItemDetailInfo(fnosImageFileInfo.FnosRelatedInfo.Credential, fnosImageFileInfo.Base_File_Info.id, false);
                 if (videoDetail == null)
                 {
-                    LogService.Log(Resources.StringPool.VJ(), Resources.StringPool.Vj(), Resources.StringPool.NM(), 1241);
+                    LogService.Log(global::Resources.StringPool.VJ(), global::Resources.StringPool.Vj(), global::Resources.StringPool.NM(), 1241);
 
                     // The toast and the retry navigation happen only while this page is current,
                     // so a late failure does not move the user away from another page.
                     if (IsCurrentPage())
                     {
-                        WeakReferenceMessenger.Default.Send(new UpdateToastMessage(Resources.StringPool.Vd().GetLocalized(), 100, false));
+                        WeakReferenceMessenger.Default.Send(new UpdateToastMessage(global::Resources.StringPool.Vd().GetLocalized(), 100, false));
                         ShellPage.ShellNavigateToPage(this, typeof(NetWorkUnConnectedViewModel).FullName, new RelayCommand<object>(OnRetryGetVideoDetailInfo), false);
                     }
                     return false;
@@ -73,15 +72,15 @@ namespace Evtavo.Views
                     ViewModel.VideoCategoryLabel = string.Join(' ', videoDetailInfo.Genres);
                 }
 
-                ViewModel.VideoScore = videoDetailInfo.CommunityRating?.ToString(Resources.StringPool.VK()) ?? Resources.StringPool.GetString5();
+                ViewModel.VideoScore = videoDetailInfo.CommunityRating?.ToString(global::Resources.StringPool.VK()) ?? global::Resources.StringPool.GetString5();
                 if (videoDetailInfo.PremiereDate.Ticks > 0)
                 {
-                    ViewModel.VideoDate = videoDetailInfo.PremiereDate.ToString(Resources.StringPool.Vk());
+                    ViewModel.VideoDate = videoDetailInfo.PremiereDate.ToString(global::Resources.StringPool.Vk());
                 }
                 ViewModel.VideoDescription = videoDetailInfo.Overview;
                 var actors = videoDetailInfo.People;
 
-                if (Resources.StringPool.Rd() == videoDetail.Type)
+                if (global::Resources.StringPool.Rd() == videoDetail.Type)
                 {
                     var (seasonInfoResult, episodeInfos) = await GetFnosTvSeriesRelatedInfo(fnosImageFileInfo.FnosRelatedInfo.Credential, videoDetail.Id);
 
@@ -89,10 +88,10 @@ namespace Evtavo.Views
                     // state is never half-assigned.
                     if (seasonInfoResult == null || episodeInfos == null)
                     {
-                        LogService.Log(Resources.StringPool.WZ() + fnosImageFileInfo.FnosRelatedInfo.Credential.fnos_user_id + Resources.StringPool.Vn() + videoDetail.Id, Resources.StringPool.Vj(), Resources.StringPool.NM(), 1280);
+                        LogService.Log(global::Resources.StringPool.WZ() + fnosImageFileInfo.FnosRelatedInfo.Credential.fnos_user_id + global::Resources.StringPool.Vn() + videoDetail.Id, global::Resources.StringPool.Vj(), global::Resources.StringPool.NM(), 1280);
                         if (IsCurrentPage())
                         {
-                            WeakReferenceMessenger.Default.Send(new UpdateToastMessage(Resources.StringPool.Vd().GetLocalized(), 100, false));
+                            WeakReferenceMessenger.Default.Send(new UpdateToastMessage(global::Resources.StringPool.Vd().GetLocalized(), 100, false));
                         }
                         return false;
                     }
@@ -111,7 +110,7 @@ namespace Evtavo.Views
                     SetActorTotalPages(0);
                     SetEpisodeTotalPages(0);
 
-                    Evtavo.Helpers.EmbyRecord.EmbyTVSeriesNextUpInfo? nextUpResult = await NetDiskHelper.FnosNetDisk.GetTVSeriesNextUpInfo(fnosImageFileInfo.FnosRelatedInfo.Credential, videoDetail.Id);
+                    Evtavo.Helpers.EmbyRecord.EmbyTVSeriesNextUpInfo? nextUpResult = await NetDiskHelper.FnosNetDisk.GetNextUp(fnosImageFileInfo.FnosRelatedInfo.Credential, videoDetail.Id);
                     EmbyTVSeriesNextUpInfo? nextUpInfo = nextUpResult;
                     if (nextUpInfo != null && nextUpInfo.Items.Count > 0)
                     {
@@ -128,15 +127,13 @@ namespace Evtavo.Views
                         SetEpisodeTotalPages(SeasonEpisodeInfos[GetActorTotalPages()]?.Items.Count is int episodeCount && EpisodeIndexNumber >= episodeCount ? 0 : EpisodeIndexNumber);
                     }
 
-                    // The empty delegate is awaited only to resume on the UI dispatcher before
-                    // switching the season and episode selection below.
-                    await UIDispatcher.EnqueueAsync(() =>
-                    {
-                    });
+                    // The season menu is built on the UI dispatcher before the season and episode
+                    // selection is switched below.
+                    await UIDispatcher.EnqueueAsync(new EpisodeNextUpContext { Page = this, NextUpInfo = nextUpInfo }.BuildSeasonMenu);
 
                     await SwitchSeasonEpisodeSelectionAsync(GetActorTotalPages(), GetEpisodeTotalPages());
                 }
-                else if (Resources.StringPool.VO() == videoDetail.Type || Resources.StringPool.Wz() == videoDetail.Type)
+                else if (global::Resources.StringPool.VO() == videoDetail.Type || global::Resources.StringPool.Wz() == videoDetail.Type)
                 {
                     ViewModel.VideoTitle = MediaTitleBuilder.BuildEmbyDetailHeader(videoDetail.Name);
 
@@ -189,7 +186,7 @@ namespace Evtavo.Views
                     }
 
                     var userName = imageFileInfo.FnosUserName;
-                    ViewModel.FileSrcInfo = Humanizer.GetFileSrcInfo(Resources.StringPool.SW(), userName, fileDirectory);
+                    ViewModel.FileSrcInfo = Humanizer.GetFileSrcInfo(global::Resources.StringPool.SW(), userName, fileDirectory);
                     ViewModel.FileName = fileName;
 
                     ViewModel._CurrVideoFileId = videoDetail.Id;
@@ -203,14 +200,14 @@ namespace Evtavo.Views
                     // text is prefixed with the resume label.
                     if (PlaybackPosition == 0)
                     {
-                        ViewModel.StartPlayTimeSpan = Resources.StringPool.Vo();
+                        ViewModel.StartPlayTimeSpan = global::Resources.StringPool.Vo();
                     }
                     else
                     {
-                        ViewModel._StartPlayTimeSpanFormat = Resources.StringPool.VP();
+                        ViewModel._StartPlayTimeSpanFormat = global::Resources.StringPool.VP();
                         // PlaybackPosition is multiplied by 1000 before formatting; a position of
                         // 90 becomes 90000.
-                        ViewModel.StartPlayTimeSpan = (PlaybackPosition) == 0 ? Resources.StringPool.Vo() : (Resources.StringPool.VP() + Humanizer.ToDuration4(PlaybackPosition * 1000));
+                        ViewModel.StartPlayTimeSpan = (PlaybackPosition) == 0 ? global::Resources.StringPool.Vo() : (global::Resources.StringPool.VP() + Humanizer.ToDuration4(PlaybackPosition * 1000));
                     }
 
                     // Width, Height and Size are cast to unsigned types, so a negative value wraps
@@ -234,31 +231,25 @@ namespace Evtavo.Views
                     var actorImageSrc = NetDiskHelper.FnosNetDisk.GetFnosPicUrl(imageFileInfo.FnosRelatedInfo.Credential, actor.Id,
                         ImageType.Primary, actor.PrimaryImageTag, 185);
 
-                    var IsDirector = actor.Type == Resources.StringPool.VL();
+                    var IsDirector = actor.Type == global::Resources.StringPool.VL();
 
                     var fnosRelatedActorInfo = new FnosRelatedActorInfo()
                     {
                         Name = actor.Name,
-                        Identity = IsDirector ? Resources.StringPool.Vm() : (actor.Type == Resources.StringPool.Vl() ? Resources.StringPool.VM() : Resources.StringPool.GetString5()) + actor.Role,
+                        Identity = IsDirector ? global::Resources.StringPool.Vm() : (actor.Type == global::Resources.StringPool.Vl() ? global::Resources.StringPool.VM() : global::Resources.StringPool.GetString5()) + actor.Role,
                     };
 
-                    // The callback captures this reference so that it can set a remote URL as the
-                    // image source if no cached file is available.
+                    // The callback captures this reference so that it can set the downloaded image
+                    // as the source if no cached file is available yet.
                     var imageActorInfo = fnosRelatedActorInfo;
 
                     var cachedCastImgPath = await App.AppImageCacheService.GetImageFileAsync(
                         actorImageSrc,
                         localizedStrings,
                         ImageCacheService.ImageCacheType.EmActorHeadImageCache,
-                        addToMemoryCache: true,
-                        forceLocalFallback: false,
-                        onRemoteFallback: (remoteUrl) =>
-                        {
-                            if (!string.IsNullOrEmpty(remoteUrl))
-                            {
-                                imageActorInfo.ActorImageSource = remoteUrl;
-                            }
-                        });
+                        success: true,
+                        failure: false,
+                        OnDownloadCompleted_: new ActorListUpdater { Page = this, ImageActor = imageActorInfo }.EnqueueActorImage);
 
                     BitmapImage? actorBitmap = null;
                     if (!string.IsNullOrEmpty(cachedCastImgPath))
@@ -266,8 +257,8 @@ namespace Evtavo.Views
                         actorBitmap = await App.AppImageCacheService.LoadBitmapImageFromFileAsync(cachedCastImgPath);
                     }
 
-                    // This assignment runs after the cache call, so a null bitmap overwrites any
-                    // remote URL set by the fallback callback.
+                    // This assignment runs after the cache call; when the file was not cached yet it
+                    // is null, and the download callback sets the image later.
                     fnosRelatedActorInfo.ActorImageSource = actorBitmap;
 
                     // Items are added on the UI dispatcher one at a time, so the list fills in
@@ -306,24 +297,17 @@ namespace Evtavo.Views
             {
                 var localImagePath = await App.AppImageCacheService.GetImageFileAsync(
                     imageUrl, headers, ImageCacheService.ImageCacheType.EmTVFilmCoverImageCache,
-                    addToMemoryCache: true,
-                    forceLocalFallback: false,
-                    onRemoteFallback: (remoteUrl) =>
-                    {
-                        viewModel.VideoCoverImageSource = remoteUrl;
-                    },
-                    onCachedFile: () =>
+                    success: true,
+                    failure: false,
+                    OnDownloadCompleted_: new VideoBackgroundUpdater { TargetViewModel = viewModel }.EnqueueBackgroundUpdate,
+                    OnDownloadFailed_: () =>
                     {
                     });
 
-                // The cached local path replaces any remote URL that was set by the fallback, and
-                // the assignment is posted to the UI dispatcher.
+                // A cached file is shown at once; the assignment is posted to the UI dispatcher.
                 if (!string.IsNullOrEmpty(localImagePath))
                 {
-                    UIDispatcher.TryEnqueue(() =>
-                    {
-                        viewModel.VideoCoverImageSource = localImagePath;
-                    });
+                    new VideoBackgroundUpdater { TargetViewModel = viewModel }.EnqueueBackgroundUpdate(localImagePath);
                 }
             }
         }
@@ -338,24 +322,17 @@ namespace Evtavo.Views
             {
                 var localImagePath = await App.AppImageCacheService.GetImageFileAsync(
                     episodeImageUrl, headers, ImageCacheService.ImageCacheType.EmSeasonEpisodeImageCache,
-                    addToMemoryCache: true,
-                    forceLocalFallback: false,
-                    onRemoteFallback: (remoteUrl) =>
-                    {
-                        seasonEpisodeInfo.ImageUrl = remoteUrl;
-                    },
-                    onCachedFile: () =>
+                    success: true,
+                    failure: false,
+                    OnDownloadCompleted_: new EpisodeImageLoader { Episode = seasonEpisodeInfo }.EnqueueEpisodeImage,
+                    OnDownloadFailed_: () =>
                     {
                     });
 
-                // LocalImageUrl is set on the UI dispatcher, while ImageUrl from the fallback is
-                // set on whatever thread runs the callback.
+                // The image of a cached file is loaded on the UI dispatcher.
                 if (!string.IsNullOrEmpty(localImagePath))
                 {
-                    UIDispatcher.TryEnqueue(() =>
-                    {
-                        seasonEpisodeInfo.LocalImageUrl = localImagePath;
-                    });
+                    new EpisodeImageLoader { Episode = seasonEpisodeInfo }.EnqueueEpisodeImage(localImagePath);
                 }
             }
         }

@@ -839,19 +839,4 @@ public sealed partial class FnosVideoDetailPage : Page
             Builder.SetStateMachine(p);
         }
     }
-
-    private partial struct EmptyState : IAsyncStateMachine
-    {
-        public int State;
-
-        public AsyncTaskMethodBuilder Builder;
-
-        public FnosVideoDetailPage Page;
-
-        public int FirstIndex;
-
-        public int SecondIndex;
-
-        private TaskAwaiter Awaiter;
-    }
 }

@@ -11,7 +11,8 @@ namespace Evtavo.Views
 {
     public sealed partial class FnosVideoDetailPage
     {
-        private async Task LoadEpisodes(int seasonIndex, int episodeIndex)
+        /// <summary>Shows the episodes of one season and selects one of them.</summary>
+        public async Task SwitchSeasonEpisodeSelectionAsync(int seasonIndex, int episodeIndex)
         {
             if (SeasonEpisodeInfos is null || SeasonEpisodeInfos.Count == 0)
             {

@@ -95,8 +95,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
             });
 
             var t_mediaInfo = FnosNetDisk.GetMediaLibraryList(
-                credential: credential,
-                bUsingTranscoding: bFnosVideoTranscoding
+                credential: credential
             );
 
             var mediaInfo = await t_mediaInfo;
@@ -172,7 +171,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
             return;
         }
 
-        var t_itemDetailInfo = FnosNetDisk.GetMediaItemDetailInfo(credential, item_id, bUsingTranscoding: bFnosVideoTranscoding);
+        var t_itemDetailInfo = FnosNetDisk.GetMediaItemDetailInfo(credential, item_id);
 
         // Waiting on all three means the Result reads below never block. If any of the tasks
         // faults, this await throws and the section stays with no title or cards.
@@ -203,12 +202,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         }
 
         // At most 30 latest items are requested.
-        var latestList = await FnosNetDisk.GetMediaLibraryLatestItemList(
-                credential: credential,
-                item_id: item_id,
-                limit: 30,
-                bUsingTranscoding: bFnosVideoTranscoding
-            );
+        var latestList = await new FnosNetDisk().GetLatestItemsAsync(credential, item_id, 30, null, false);
         if (latestList == null)
         {
             LogService.Log($"Can't get Jellyfin User {credential.user_id} latest item list by item_id {item_id}", StaticLogs.UpdateFnosMediaListSection, StaticLogs.LogSystemName, lineNumber: 1259);
