@@ -41,6 +41,16 @@ public partial class NetDiskHelper
         return credentialsResult.data?.emby_credentials;
     }
 
+    /// <summary>
+    /// The Emby account whose user_id is given (the credential id of backend albums and cards), or
+    /// null.
+    /// </summary>
+    public static async Task<GetDriveAllTokens_RES.Emby_credentials?> GetEmbyCredentialAsync(string user_id)
+    {
+        var credentialsEmby = await GetEmbyCredentialsAsync();
+        return credentialsEmby?.FirstOrDefault(emby => emby.user_id == user_id);
+    }
+
     public static async Task<GetDriveAllTokens_RES.Fnos_credentials?> GetFnosCredentialAsync(string user_id)
     {
         // Reuses the list loader, so its three failure logs fire first; this method adds one more
@@ -95,11 +105,10 @@ public partial class NetDiskHelper
     /// <summary>
     /// 获取Jellyfin的令牌。
     /// </summary>
-    public static async Task<GetDriveAllTokens_RES.Jellyfin_credentials?> GetJellyfinCredentialsAsync(
+    public static async Task<GetDriveAllTokens_RES.Jellyfin_credentials?> GetJellyfinCredentialAsync(
         string user_id)
     {
-        // This calls the parameterless overload, which returns the whole Jellyfin list; overload
-        // resolution picks it because no argument is passed.
+        // This loads the whole Jellyfin list and picks the account from it.
         var credentialsJellyfin = await GetJellyfinCredentialsAsync();
         if (credentialsJellyfin == null)
         {

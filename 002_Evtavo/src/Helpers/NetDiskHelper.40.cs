@@ -186,7 +186,7 @@ namespace Evtavo.Helpers
             // that the same as a failed token fetch.
             return getDriveAllTokens.data?.zspace_credentials;
         }
-        public static async Task<NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials?> GetZspaceCredentialsByUserIdAsync(string UserId)
+        public static async Task<NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials?> GetZspaceCredentialAsync(string UserId)
         {
             var getDriveAllTokens = await GetZspaceCredentialsAsync();
             if (getDriveAllTokens == null)
