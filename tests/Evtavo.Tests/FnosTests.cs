@@ -105,4 +105,19 @@ public class FnosTests
             new EmbyRecord.MediaSource { Id = "ms1" }, new EmbyRecord.Item { Id = "/e1" }));
         Assert.Equal(2, server.Requests.Count);
     }
+
+    [Fact]
+    public void ImageAddressesPreferTheItemThenItsSeriesAndSkipMissingIds()
+    {
+        var credentials = new Fnos_credentials { scheme = "http://", server = "127.0.0.1:", port = 1 };
+        var episode = new EmbyRecord.Item { Id = "ep1", SeriesId = "ser1", ImageTags = new EmbyRecord.ImageTags { Primary = "p1" } };
+
+        var (main, fallback) = NetDiskHelper.FnosNetDisk.GetFnosPicUrlWithFallback(credentials, episode);
+
+        Assert.True(main.Contains("ep1") && main.Contains("Primary") && !main.Contains("ser1"), main);
+        Assert.True(fallback.Contains("ser1") && fallback.Contains("Primary"), fallback);
+        var backdrop = NetDiskHelper.FnosNetDisk.GetFnosPicUrl(credentials, episode, EmbyRecord.ImageType.Backdrop);
+        Assert.True(backdrop.Contains("ep1") && backdrop.Contains("Backdrop"), backdrop);
+        Assert.Equal(string.Empty, NetDiskHelper.FnosNetDisk.GetFnosPicUrl(credentials, new EmbyRecord.Item()));
+    }
 }
