@@ -1227,6 +1227,11 @@ namespace Evtavo.Helpers
         {
             public int code { get; set; }
             public string message { get; set; }
+
+            public static class EmRecordWatched_RES_CODE
+            {
+                public const int SUCCESS = 0;
+            }
         }
 
         public class UpdateConfig_RES

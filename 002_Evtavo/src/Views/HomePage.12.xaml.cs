@@ -184,13 +184,13 @@ public sealed partial class HomePage : Page,INotifyPropertyChanged
 
                 var fnosCredential = dataContextContainer.FnosCredential;
 
-                // Asks for the library list once without and, only if that returns null, once with
-                // hasMore: true; a null from both ends in the log branch below.
+                // Asks for the library list once and, only if that returns null, once more with the
+                // last argument set to true; a null from both ends in the log branch below.
                 var fnosItemList = await NetDiskHelper.FnosNetDisk.GetMediaLibraryList(fnosCredential);
 
                 if (fnosItemList == null)
                 {
-                    fnosItemList = await NetDiskHelper.FnosNetDisk.GetMediaLibraryList(fnosCredential, hasMore: true);
+                    fnosItemList = await NetDiskHelper.FnosNetDisk.GetMediaLibraryList(fnosCredential, null, null, null, true);
                 }
 
                 if (fnosItemList?.Items != null)

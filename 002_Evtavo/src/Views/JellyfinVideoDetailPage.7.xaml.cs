@@ -171,7 +171,7 @@ public sealed partial class JellyfinVideoDetailPage : Page
     /// <summary>
     /// Set new emby PLAYLIST
     /// </summary>
-    private static async Task SetJellyfinPlayListQueueToPlayer(NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials Credential, MediaViewModel ViewModel6, IList<EmbyTVSeriesEpisodeInfo> Episodes)
+    internal static async Task SetJellyfinPlayListQueueToPlayer(NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials Credential, MediaViewModel ViewModel6, IList<EmbyTVSeriesEpisodeInfo> Episodes)
     {
         // Counts seasons, not episodes: one season with ten episodes still counts as single.
         bool IsSingleEpisode = Episodes.Count <= 1;
