@@ -11,7 +11,7 @@ using Evtavo.Services;
 using static Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
 using App.Callbacks;
 using caa;
-using NetDiskType = Evtavo.Helpers.DriveType;
+using NetDiskType = Evtavo.DriveType;
 
 namespace Evtavo.Helpers
 {

@@ -21,7 +21,7 @@ using System.ComponentModel;
 using Windows.Foundation;
 using Windows.Foundation.Collections;
 using Windows.UI.Notifications;
-using DriveType = Evtavo.Helpers.DriveType;
+using DriveType = Evtavo.DriveType;
 
 namespace Evtavo.Views
 {

@@ -9,7 +9,7 @@ using Evtavo.ViewModels;
 
 namespace Evtavo.Views
 {
-    public sealed partial class HomePage : global::Microsoft.UI.Xaml.Controls.Page, global::System.ComponentModel.INotifyPropertyChanged, global::Microsoft.UI.Xaml.Markup.IComponentConnector
+    public sealed partial class HomePage : global::Microsoft.UI.Xaml.Controls.Page, global::System.ComponentModel.INotifyPropertyChanged
     {
         private async void OnItemClickAsync(object sender, global::Microsoft.UI.Xaml.Controls.ItemClickEventArgs e)
         {

@@ -12,7 +12,7 @@ using Microsoft.UI.Xaml.Markup;
 
 namespace Evtavo.Views;
 
-public sealed partial class HomePage : Page, INotifyPropertyChanged, IComponentConnector
+public sealed partial class HomePage : Page, INotifyPropertyChanged
 {
     private sealed partial class AsyncStates
     {

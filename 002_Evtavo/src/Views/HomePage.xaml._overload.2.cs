@@ -47,7 +47,7 @@ using Windows.Storage;
 
 namespace Evtavo.Views;
 
-public sealed partial class HomePage : Page, INotifyPropertyChanged, IComponentConnector
+public sealed partial class HomePage : Page, INotifyPropertyChanged
 {
     private async void OnCategoryContainerChangingAsync(ListViewBase sender, ContainerContentChangingEventArgs args)
     {

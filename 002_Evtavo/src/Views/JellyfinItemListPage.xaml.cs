@@ -8,7 +8,7 @@ using Evtavo.ViewModels;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Navigation;
-using DriveType = Evtavo.Helpers.DriveType;
+using DriveType = Evtavo.DriveType;
 
 namespace Evtavo.Views;
 

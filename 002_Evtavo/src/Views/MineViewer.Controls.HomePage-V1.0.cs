@@ -13,7 +13,7 @@ using Resources;
 
 namespace Evtavo.Views
 {
-    public sealed partial class HomePage : Page, global::System.ComponentModel.INotifyPropertyChanged, global::Microsoft.UI.Xaml.Markup.IComponentConnector
+    public sealed partial class HomePage : Page, global::System.ComponentModel.INotifyPropertyChanged
     {
         /// <summary>
         /// Builds the home page sections from the user's album layout. In cached mode everything
