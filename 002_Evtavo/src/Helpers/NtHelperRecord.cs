@@ -1227,6 +1227,11 @@ namespace Evtavo.Helpers
         {
             public int code { get; set; }
             public string message { get; set; }
+
+            public static class EmRecordWatched_RES_CODE
+            {
+                public const int SUCCESS = 0;
+            }
         }
 
         public class UpdateConfig_RES
@@ -1957,11 +1962,13 @@ namespace Evtavo.Helpers
         }
 
         /// <summary>
-        /// Values of QRCode_State_RES.Data.state, as its comment lists them.
+        /// Values of QRCode_State_RES.Data.state, as its comment lists them: waiting for a scan,
+        /// scanned and waiting for the phone's confirmation, confirmed (signed in), expired.
         /// </summary>
         public static class QRCodeState
         {
             public const string waitscan = "wait_scan";
+            public const string scanning = "scanning";
             public const string confirm = "confirmed";
             public const string expired = "expired";
         }
