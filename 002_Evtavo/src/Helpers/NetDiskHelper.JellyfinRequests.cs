@@ -93,6 +93,14 @@ public partial class NetDiskHelper
             return Tuple.Create(success, body);
         }
 
+        /// <summary>
+        /// The resume list of the account, one page, as the recent-play list asks for it (the same
+        /// call as Zspace's); the Jellyfin resume request does not use the further arguments.
+        /// </summary>
+        public static Task<EmbyRecord.GetResume_RES> GetResumeItems(Jellyfin_credentials credentials, string userId,
+            int? startIndex, int? limit, string? parentId = null, bool includeAudio = false, bool includePhoto = false, bool includeVideo = true)
+            => GetVideoListAsync(credentials, startIndex, limit);
+
         /// <summary>The Fields query of the resume list: the same fields as the Emby resume request.</summary>
         private static string GetFieldsUrlString() => $"{Resources.StringPool.FieldsQueryKey()}={Resources.StringPool.ResumeFieldsValue()}";
 
