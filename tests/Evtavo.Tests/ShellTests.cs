@@ -21,6 +21,9 @@ public class FileServiceTests
         Assert.Equal("true", read["IsUerAccountLogged"]);
         Assert.Equal("100", read["Values/Volume"]);
         Assert.Null(await service.ReadAsync<IDictionary<string, object>>(dir, "missing.json"));
+        // A damaged settings file reads as none, so the settings start empty instead of failing.
+        File.WriteAllText(Path.Combine(dir, "LocalSettings.json"), "{\"IsUerAccountLogged\":");
+        Assert.Null(service.Read<IDictionary<string, object>>(dir, "LocalSettings.json"));
     }
 }
 

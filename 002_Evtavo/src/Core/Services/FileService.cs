@@ -8,10 +8,21 @@ namespace Evtavo.Core.Services;
 
 public class FileService : IFileService
 {
+    /// <summary>
+    /// A missing or unreadable file (not JSON of T, or not accessible) gives default, which
+    /// LocalSettingsService takes as an empty store.
+    /// </summary>
     public T Read<T>(string folderPath, string fileName)
     {
         var path = Path.Combine(folderPath, fileName);
-        return File.Exists(path) ? JsonConvert.DeserializeObject<T>(File.ReadAllText(path))! : default!;
+        try
+        {
+            return File.Exists(path) ? JsonConvert.DeserializeObject<T>(File.ReadAllText(path))! : default!;
+        }
+        catch (Exception e) when (e is JsonException or IOException or UnauthorizedAccessException)
+        {
+            return default!;
+        }
     }
 
     public async Task<T> ReadAsync<T>(string folderPath, string fileName)
