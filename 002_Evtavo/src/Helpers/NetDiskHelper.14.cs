@@ -313,7 +313,7 @@ namespace Evtavo.Helpers
             /// <summary>
             /// Always false, so this disk type never treats playback as strm.
             /// </summary>
-            public bool IsStrmPlayback(PlayRelatedInfo playRelatedInfo)
+            public override bool IsStrmPlayback(PlayRelatedInfo playRelatedInfo)
             {
                 return false;
             }
@@ -335,7 +335,7 @@ namespace Evtavo.Helpers
             /// <returns>
             /// The current Jellyfin authenticated NetDisk user's name, if one exists.
             /// </returns>
-            public async Task<string> GetNetDiskUserNameAsync(string userId)
+            public override async Task<string> GetNetDiskUserNameAsync(string userId)
             {
                 Dictionary<string, string?> dictionary = new()
                 {

@@ -17,11 +17,11 @@ public partial class NetDiskHelper
 {
     public partial class JellyfinNetDisk : NetDiskBase
     {
-        public string GetNetDiskShowName()
+        public override string GetNetDiskShowName()
         {
             return "Emby";
         }
-        public string GetVideoOriginalPlatformForDataReport()
+        public override string GetVideoOriginalPlatformForDataReport()
         {
             return "emby";
         }
