@@ -149,7 +149,7 @@ public sealed partial class MusicPage : Page, INotifyPropertyChanged
 
         var videoListResponseTuple
             = await NtHelper.Query_AlbumsCached(Code_Identifier.Mobile_App_Code, Code_Identifier.Mobile_App_Code,
-                frontId: "",
+                albumType: "",
                 pageIndex, pageSize, null);
 
         var videoListResponse = videoListResponseTuple.Item2;
