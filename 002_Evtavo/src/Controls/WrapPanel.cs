@@ -11,15 +11,15 @@ namespace Evtavo.Controls
         /// The default of 0 places items edge to edge.
         /// </summary>
         public static readonly DependencyProperty HorizontalSpacingProperty =
-            DependencyProperty.Register(Resources.StringPool.hf(), typeof(double), typeof(WrapPanel),
+            DependencyProperty.Register(global::Resources.StringPool.hf(), typeof(double), typeof(WrapPanel),
                 new PropertyMetadata(0d, OnSpacingPropertyChanged));
 
         public static readonly DependencyProperty VerticalSpacingProperty =
-            DependencyProperty.Register(Resources.StringPool.hG(), typeof(double), typeof(WrapPanel),
+            DependencyProperty.Register(global::Resources.StringPool.hG(), typeof(double), typeof(WrapPanel),
                 new PropertyMetadata(0d, OnSpacingPropertyChanged));
 
         public static readonly DependencyProperty OrientationProperty =
-            DependencyProperty.Register(Resources.StringPool.hF(), typeof(Orientation), typeof(WrapPanel),
+            DependencyProperty.Register(global::Resources.StringPool.hF(), typeof(Orientation), typeof(WrapPanel),
                 new PropertyMetadata(Orientation.Horizontal, OnOrientationPropertyChanged));
 
         public double HorizontalSpacing

@@ -29,10 +29,10 @@ public class VisibilityToObjectConverter : global::Microsoft.UI.Xaml.DependencyO
     /// Registered with a null default, so an unset TrueValue yields null after conversion.
     /// </summary>
     public static readonly global::Microsoft.UI.Xaml.DependencyProperty TrueValueProperty =
-        global::Microsoft.UI.Xaml.DependencyProperty.Register(global::Localization.StringPool.FF(), typeof(object), typeof(VisibilityToObjectConverter), new global::Microsoft.UI.Xaml.PropertyMetadata((object)null));
+        global::Microsoft.UI.Xaml.DependencyProperty.Register(global::Resources.StringPool.FF(), typeof(object), typeof(VisibilityToObjectConverter), new global::Microsoft.UI.Xaml.PropertyMetadata((object)null));
 
     public static readonly global::Microsoft.UI.Xaml.DependencyProperty FalseValueProperty =
-        global::Microsoft.UI.Xaml.DependencyProperty.Register(global::Localization.StringPool.Ff(), typeof(object), typeof(VisibilityToObjectConverter), new global::Microsoft.UI.Xaml.PropertyMetadata((object)null));
+        global::Microsoft.UI.Xaml.DependencyProperty.Register(global::Resources.StringPool.Ff(), typeof(object), typeof(VisibilityToObjectConverter), new global::Microsoft.UI.Xaml.PropertyMetadata((object)null));
 
     public object Convert(object value, global::System.Type targetType, object parameter, string language)
     {
