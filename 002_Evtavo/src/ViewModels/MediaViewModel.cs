@@ -59,7 +59,8 @@ public sealed partial class MediaViewModel : ObservableObject
 
     public List<ResolutionsInfo> ResolutionsList { get; set; } = [];
 
-    public int CurrentResolutionIndex { get; set; }
+    /// <summary>The id of the chosen resolution (CurSelectResolution.resolutionID).</summary>
+    public EmResolutionID CurrentResolutionIndex { get; set; }
 
     public ResolutionsInfo? CurSelectResolution { get; set; }
 
@@ -111,18 +112,18 @@ public sealed partial class MediaViewModel : ObservableObject
     }
 
     /// <summary>
-    /// Switches to the resolution at the index and resumes there from the given position. False
-    /// when the index is out of range, is the current one or has no address.
+    /// Switches to the resolution at the list index and resumes there from the given position.
+    /// False when the index is out of range, is the current one or has no address.
     /// </summary>
     public bool ChangeResolution(int index, TimeSpan position)
     {
-        if (index < 0 || index >= ResolutionsList.Count || index == CurrentResolutionIndex)
+        if (index < 0 || index >= ResolutionsList.Count)
             return false;
         var resolution = ResolutionsList[index];
-        if (resolution?.mediaUri is null)
+        if (resolution?.mediaUri is null || ReferenceEquals(resolution, CurSelectResolution))
             return false;
 
-        CurrentResolutionIndex = index;
+        CurrentResolutionIndex = resolution.resolutionID;
         CurSelectResolution = resolution;
         SeekToPosition = position;
         _isFromChangeResolution = true;

@@ -132,7 +132,7 @@ public sealed partial class PlayerControlsViewModel : ObservableRecipient,
             var menuItem = new ToggleMenuFlyoutItem
             {
                 Text = item.ResolutionsList[i]?.ToString(),
-                IsChecked = i == item.CurrentResolutionIndex
+                IsChecked = ReferenceEquals(item.ResolutionsList[i], item.CurSelectResolution)
             };
             menuItem.Click += (_, _) => ChangeResolution(index);
             menu.Items.Add(menuItem);

@@ -57,7 +57,7 @@ public class PlayerElementMediaManager : IDisposable
     /// </summary>
     public async Task<bool> InitializeAsync()
     {
-        "InitializeAsync called".Log();
+        LogService.Log("InitializeAsync called");
         // Any previous player is torn down first, so repeated calls leave at most one live player
         // and one set of event subscriptions.
         await DisposeMediaPlayerAsync();
@@ -77,12 +77,12 @@ public class PlayerElementMediaManager : IDisposable
             // The new player is announced only after its events are wired, so listeners never see
             // a player whose state changes go unreported.
             WeakReferenceMessenger.Default.Send(new VLCMediaPlayerChangedMessage(_vlcMediaPlayer));
-            "Successfully created new MediaPlayer".Log();
+            LogService.Log("Successfully created new MediaPlayer");
             return true;
         }
         catch (Exception ex)
         {
-            $"Failed to create MediaPlayer: {ex.Message}".Log();
+            LogService.Log($"Failed to create MediaPlayer: {ex.Message}");
             var message = $"{StringResourceType.FailedToInitializeNotificationTitle.GetFormateString()}{ResourceHelper.GetString("ErrorSeparator")}{ex.Message}";
             // The 100 passed with a critical style appears to set the toast's level for failures;
             // volume and seek toasts pass 0.
