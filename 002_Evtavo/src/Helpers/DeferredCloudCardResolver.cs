@@ -131,7 +131,7 @@ public static class DeferredCloudCardResolver
             // The two trailing arguments are always null here.
             var imageInfo = new JellyfinImageFileInfo(name, url, file, deferredCard.ItemId, deferredCard.MediaType,
                 deferredCard.Subtitle, deferredCard.PlayerTitle, userFolder,
-                new JellyfinRelatedInfo(credentials, item, userFolder, NetFactory.CreateEmbyServiceOption().GetAwaiter().GetResult(), NetFactory.CreateEmbyServiceOption().GetAwaiter().GetResult()), null, null);
+                new JellyfinRelatedInfo(credentials, item, userFolder, string.Empty, string.Empty), null, null);
 
             // This navigation passes true, unlike the blank and error pages, which pass false.
             ShellPage.ShellNavigateToPage(sender, typeof(JellyfinVideoDetailViewModel).FullName, imageInfo, true);
@@ -151,7 +151,7 @@ public static class DeferredCloudCardResolver
             var item = new EmbyRecord.Item { Name = name, Id = deferredCard.ItemId };
             var imageInfo = new FnosImageFileInfo(name, url, file, deferredCard.ItemId, deferredCard.MediaType,
                 deferredCard.Subtitle, deferredCard.PlayerTitle, userFolder,
-                new FnosRelatedInfo(credentials, item, userFolder, NetFactory.CreateEmbyServiceOption().GetAwaiter().GetResult(), NetFactory.CreateEmbyServiceOption().GetAwaiter().GetResult()), null, null);
+                new FnosRelatedInfo(credentials, item, userFolder, string.Empty, string.Empty), null, null);
 
             ShellPage.ShellNavigateToPage(sender, typeof(FnosVideoDetailViewModel).FullName, imageInfo, true);
             return true;
@@ -168,7 +168,7 @@ public static class DeferredCloudCardResolver
             var item = new EmbyRecord.Item { Name = name, Id = deferredCard.ItemId };
             var imageInfo = new ZspaceImageFileInfo(name, url, file, deferredCard.ItemId, deferredCard.MediaType,
                 deferredCard.Subtitle, deferredCard.PlayerTitle, userFolder,
-                new ZspaceRelatedInfo(credentials, item, userFolder, NetFactory.CreateEmbyServiceOption().GetAwaiter().GetResult(), NetFactory.CreateEmbyServiceOption().GetAwaiter().GetResult()), null, null);
+                new ZspaceRelatedInfo(credentials, item, userFolder, string.Empty, string.Empty), null, null);
 
             ShellPage.ShellNavigateToPage(sender, typeof(ZspaceVideoDetailViewModel).FullName, imageInfo, true);
             return true;
@@ -187,7 +187,7 @@ public static class DeferredCloudCardResolver
             var item = new EmbyRecord.Item { Name = name, Id = deferredCard.ItemId };
             var imageInfo = new EmbyImageFileInfo(name, url, file, deferredCard.ItemId, deferredCard.MediaType,
                 deferredCard.Subtitle, deferredCard.PlayerTitle, userFolder,
-                new EmbyRelatedInfo(credentials, item, userFolder, NetFactory.CreateEmbyServiceOption().GetAwaiter().GetResult(), NetFactory.CreateEmbyServiceOption().GetAwaiter().GetResult()), null, null);
+                new EmbyRelatedInfo(credentials, item, userFolder, string.Empty, string.Empty), null, null);
 
             ShellPage.ShellNavigateToPage(sender, typeof(EmbyVideoDetailViewModel).FullName, imageInfo, true);
             return true;
