@@ -26,7 +26,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         if (e.Phase == 1)
         {
             if ((e.ItemContainer.ContentTemplateRoot as RecentPlayGridViewItem) is RecentPlayGridViewItem item &&
-               item.FindName("PosterImage") is Microsoft.UI.Xaml.Controls.Image sourceImage)
+               item.FindName("ThumbnailImage") is Microsoft.UI.Xaml.Controls.Image sourceImage)
             {
                 try
                 {
@@ -134,7 +134,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         if (e.Phase == 1)
         {
             if ((e.ItemContainer.ContentTemplateRoot as MediaGridViewItem) is MediaGridViewItem item &&
-               item.FindName("PosterImage") is Microsoft.UI.Xaml.Controls.Image sourceImage)
+               item.FindName("ThumbnailImage") is Microsoft.UI.Xaml.Controls.Image sourceImage)
             {
                 try
                 {
@@ -254,7 +254,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         if (e.Phase == 1)
         {
             if ((e.ItemContainer.ContentTemplateRoot as MediaGridViewItem) is MediaGridViewItem item &&
-                           item.FindName("PosterImage") is Microsoft.UI.Xaml.Controls.Image sourceImage)
+                           item.FindName("ThumbnailImage") is Microsoft.UI.Xaml.Controls.Image sourceImage)
             {
                 try
                 {

@@ -74,7 +74,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
     {
         if (args.InRecycleQueue)
         {
-            Image? coverImageControl = ((args.ItemContainer as Microsoft.UI.Xaml.Controls.ContentControl)?.ContentTemplateRoot as MediaGridViewItem)?.FindName("CoverImage") as Image;
+            Image? coverImageControl = ((args.ItemContainer as Microsoft.UI.Xaml.Controls.ContentControl)?.ContentTemplateRoot as MediaGridViewItem)?.FindName("ThumbnailImage") as Image;
             if (coverImageControl is not null)
             {
                 coverImageControl.Source = null;

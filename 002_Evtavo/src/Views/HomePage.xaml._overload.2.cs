@@ -58,11 +58,11 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
             return;
         }
 
-        // Containers are recycled, so the template root and its "gridThumbnail" image are looked
+        // Containers are recycled, so the template root and its front image are looked
         // up again on each call. A template without that image yields null and the item is
         // skipped.
         CategoryGridViewItem? cgvi = args.ItemContainer.ContentTemplateRoot as CategoryGridViewItem;
-        Image? itemContainer = (Image?)cgvi?.FindName("gridThumbnail");
+        Image? itemContainer = (Image?)cgvi?.FindName("ForegroundImage");
         if (itemContainer == null)
         {
             return;
@@ -121,7 +121,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         }
 
         MediaGridViewItem? cgvi = args.ItemContainer.ContentTemplateRoot as MediaGridViewItem;
-        Image? itemContainer = (Image?)cgvi?.FindName("gridThumbnail");
+        Image? itemContainer = (Image?)cgvi?.FindName("ThumbnailImage");
         if (itemContainer == null)
         {
             return;
@@ -163,7 +163,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         }
 
         FilmGridViewItem? cgvi = args.ItemContainer.ContentTemplateRoot as FilmGridViewItem;
-        Image? itemContainer = (Image?)cgvi?.FindName("gridThumbnail");
+        Image? itemContainer = (Image?)cgvi?.FindName("ItemImage");
         if (itemContainer == null)
         {
             return;
@@ -239,7 +239,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         }
 
         FilmGridViewItem? cgvi = args.ItemContainer.ContentTemplateRoot as FilmGridViewItem;
-        Image? itemContainer = (Image?)cgvi?.FindName("gridThumbnail");
+        Image? itemContainer = (Image?)cgvi?.FindName("ItemImage");
         if (itemContainer == null)
         {
             return;
@@ -313,7 +313,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         }
 
         MediaGridViewItem? cgvi = args.ItemContainer.ContentTemplateRoot as MediaGridViewItem;
-        Image? itemContainer = (Image?)cgvi?.FindName("gridThumbnail");
+        Image? itemContainer = (Image?)cgvi?.FindName("ThumbnailImage");
         if (itemContainer == null)
         {
             return;
@@ -359,7 +359,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         }
 
         FilmGridViewItem? cgvi = args.ItemContainer.ContentTemplateRoot as FilmGridViewItem;
-        Image? itemContainer = (Image?)cgvi?.FindName("gridThumbnail");
+        Image? itemContainer = (Image?)cgvi?.FindName("ItemImage");
         if (itemContainer == null)
         {
             return;
