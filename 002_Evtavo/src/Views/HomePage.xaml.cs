@@ -379,7 +379,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
             // 247.
             int x = position.X + (int)(App.MainWindow.Width * dpi / 2) - (int)(804 * dpi / 2);
             int y = position.Y + (int)(App.MainWindow.Height * dpi / 2) - (int)(486 * dpi / 2);
-            WindowExtensions.Move(lpwin, x, y);
+            WinUIEx.WindowExtensions.Move(lpwin, x, y);
 
             UserGuideWindow = lpwin;
             // Clearing the reference on close makes the next call build a fresh window.
