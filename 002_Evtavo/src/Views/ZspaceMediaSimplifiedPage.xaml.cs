@@ -244,11 +244,11 @@ public sealed partial class ZspaceMediaSimplifiedPage : Page,INotifyPropertyChan
 			// which avoids a divide by zero further on.
 			int countPerRow = (int)Math.Max(actualWindowWidth / fixMarginWidth, 1);
 			var allCount = this.ViewModel.ZspaceMediaImages.Count;
-			this.OnUpdateItemSize(allCount, countPerRow, fixMarginWidth, actualWindowWidth);
+			this.OnUpdateItemSizeTo(allCount, countPerRow, fixMarginWidth, actualWindowWidth);
 		}
 	}
 
-	private void OnUpdateItemSize(int allCount, int countPerRow, double fixMarginWidth, double actualWidth)
+	private void OnUpdateItemSizeTo(int allCount, int countPerRow, double fixMarginWidth, double actualWidth)
 	{
 		//item number less than row item size if item number is greater than 0.
 		if (countPerRow > allCount && allCount > 0)

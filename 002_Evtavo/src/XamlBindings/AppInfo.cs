@@ -50,5 +50,8 @@ internal static class AppInfo
     /// <summary>The client key that the media-server clients send; the code does not show it.</summary>
     public static string A() => string.Empty;
 
+    /// <summary>Whether the player window is maximized.</summary>
+    public static bool CheckMaxState() => Evtavo.App.GetService<Evtavo.Services.IWindowPresenterService>().IsMaximized;
+
     public static clr.wrapper.ServerType GetServerType() => clr.wrapper.ServerType.Product;
 }
