@@ -1,3 +1,6 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using Evtavo.Helpers;
 using Xunit;
 
@@ -58,5 +61,57 @@ public class LibraryTests
         Assert.Equal("Show·第 1 季", MediaTitleBuilder.BuildEmbySeasonHeader("Show", "第1季", 2));
         Assert.Equal("Show", MediaTitleBuilder.BuildEmbySeasonHeader("Show", "第1季", 1));
         Assert.Equal("第 1 季", MediaTitleBuilder.BuildEmbySeasonHeader(null, "第1季", 2));
+    }
+}
+
+/// <summary>
+/// The album pages ask NtHelper for a page of their album; the engine stand-in carries the call to
+/// the backend named by EVTAVO_BACKEND_HOST, played here by an HttpListener on 127.0.0.1.
+/// </summary>
+[Collection("Search environment")]
+public class LibraryBackendTests
+{
+    [Fact]
+    public async Task AlbumPageAsksWithTheAlbumsStoredSortRule()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        string host = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}";
+        probe.Stop();
+        using var listener = new HttpListener();
+        listener.Prefixes.Add(host + "/");
+        listener.Start();
+        var pageQueries = new List<System.Collections.Specialized.NameValueCollection>();
+        _ = Task.Run(async () =>
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context;
+                try { context = await listener.GetContextAsync(); } catch (Exception) { return; }
+                string reply;
+                if (context.Request.Url!.AbsolutePath == NtHelperConstants.Path_albums_list)
+                {
+                    reply = "{\"code\":0,\"data\":{\"user_list\":[{\"album_id\":\"a1\",\"sort_type\":\"vote\",\"is_ascending\":true}]}}";
+                }
+                else
+                {
+                    lock (pageQueries) pageQueries.Add(context.Request.QueryString);
+                    reply = "{\"code\":0,\"data\":{\"count\":3,\"list\":[{\"type\":2,\"title\":\"F\"},{\"type\":3,\"title\":\"S\"}]}}";
+                }
+                byte[] bytes = Encoding.UTF8.GetBytes(reply);
+                context.Response.OutputStream.Write(bytes);
+                context.Response.Close();
+            }
+        });
+        Environment.SetEnvironmentVariable("EVTAVO_BACKEND_HOST", host);
+
+        var (cached, page2) = await NtHelper.Query_AlbumsCached("t", "a1", "t", 2, 50);
+        var other = await NtHelper.Query_AlbumsCached("t", "unknown", "t", 2, 50);
+
+        Assert.Null(cached);
+        Assert.Equal(new[] { 2, 3 }, page2.data.list.Select(i => i.type));
+        Assert.Equal(("2", "50", "vote", "true"), (pageQueries[0]["page"], pageQueries[0]["page_size"], pageQueries[0]["sort_type"], pageQueries[0]["is_ascending"]));
+        Assert.Equal(("added_time", "false"), (pageQueries[1]["sort_type"], pageQueries[1]["is_ascending"]));
+        Assert.Equal(3, other.remoteResult.data.count);
     }
 }
