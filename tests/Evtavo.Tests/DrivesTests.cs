@@ -12,7 +12,7 @@ namespace Evtavo.Tests;
 /// The drive core against a backend played by an HttpListener, reached through the engine's
 /// EVTAVO_BACKEND_HOST setting: the drive tokens and the subtitle ranking come from there.
 /// </summary>
-[Collection("backend")]
+[Collection(ProcessStateCollection.Name)]
 public sealed class DrivesTests : IDisposable
 {
     private readonly HttpListener _listener = new();

@@ -58,8 +58,11 @@ internal sealed class EmbyStandIn : IDisposable
     public void Dispose() => _listener.Close();
 }
 
+[Collection(ProcessStateCollection.Name)]
 public class EmbyTests
 {
+    public EmbyTests() => TestEnvironment.UseTestAgentHeader();
+
     private static PlayRelatedInfo Playing(EmbyRelatedInfo? emby, JellyfinRelatedInfo? jellyfin) =>
         new(EmMediaType.EmMediaType_FILM, new NtHelperRecord.Base_File_Info(), null, "Pilot", "", "e1", "e1", 0, 0, true, emby, jellyfin);
 

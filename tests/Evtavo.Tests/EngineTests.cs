@@ -1,6 +1,5 @@
 using System.Net;
 using System.Net.Sockets;
-using System.Runtime.CompilerServices;
 using System.Text;
 using Evtavo.Helpers;
 using Evtavo.Services.Cache;
@@ -13,20 +12,11 @@ namespace Evtavo.Tests;
 /// The backend calls go through NtHelper, the clr.wrapper proxies and the engine stand-in, which
 /// reaches the backend named by its host setting (EVTAVO_BACKEND_HOST); an HttpListener on
 /// 127.0.0.1 plays the backend. NtHelper holds one engine for the process, so these tests share
-/// one class and run in turn, in the collection of the other tests that set the backend host.
+/// one class and run in turn, in the collection of the other tests that set process-wide state.
 /// </summary>
-[Collection("Search environment")]
+[Collection(ProcessStateCollection.Name)]
 public class EngineTests
 {
-    /// <summary>
-    /// LocalApplicationData (the engine folders and the response cache) points at a fresh folder.
-    /// </summary>
-    [ModuleInitializer]
-    internal static void UseTemporaryAppData()
-    {
-        Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateTempSubdirectory().FullName);
-    }
-
     private sealed class Backend : IDisposable
     {
         private readonly HttpListener _listener = new();

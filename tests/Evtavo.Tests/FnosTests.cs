@@ -54,8 +54,11 @@ internal sealed class FnosStandIn : IDisposable
     public void Dispose() => _listener.Close();
 }
 
+[Collection(ProcessStateCollection.Name)]
 public class FnosTests
 {
+    public FnosTests() => TestEnvironment.UseTestAgentHeader();
+
     [Fact]
     public async Task TheNextUpEpisodeOfASeriesIsReadFromTheServer()
     {

@@ -68,7 +68,7 @@ public class LibraryTests
 /// The album pages ask NtHelper for a page of their album; the engine stand-in carries the call to
 /// the backend named by EVTAVO_BACKEND_HOST, played here by an HttpListener on 127.0.0.1.
 /// </summary>
-[Collection("Search environment")]
+[Collection(ProcessStateCollection.Name)]
 public class LibraryBackendTests
 {
     [Fact]

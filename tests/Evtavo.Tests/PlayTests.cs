@@ -1,12 +1,15 @@
 using Evtavo.Contracts.Services;
 using Evtavo.Helpers;
+using Evtavo.Messages;
 using Evtavo.Playback;
 using Evtavo.Services;
+using Evtavo.ViewModels;
 using Xunit;
 using static Evtavo.Helpers.NtHelperRecord.Get_Config_RES;
 
 namespace Evtavo.Tests;
 
+[Collection(ProcessStateCollection.Name)]
 public class PlayTests
 {
     /// <summary>The network configuration's track rules, as the engine's service would give them.</summary>
@@ -103,5 +106,86 @@ public class PlayTests
         Assert.True(service.CalculateVolumeChange(-100, 50) > 50);
         Assert.True(service.ShouldActivateDisplayRequest(Windows.Media.Playback.MediaPlaybackState.Buffering));
         Assert.False(service.ShouldActivateDisplayRequest(Windows.Media.Playback.MediaPlaybackState.Paused));
+    }
+
+    private static PlayRelatedInfo Info(string fileId, string collectionId) =>
+        new(EmMediaType.EmMediaType_TVEPISODE, new NtHelperRecord.Base_File_Info { id = fileId }, null, "title", "tmdb", collectionId, fileId, 1, 1, false);
+
+    [Fact]
+    public void ResolutionSwitchTakesTheChosenSourceAndResumePosition()
+    {
+        var list = new List<ResolutionsInfo>
+        {
+            new("原画", new Uri("http://127.0.0.1/orig.mkv"), null),
+            new("1080P", new Uri("http://127.0.0.1/1080.m3u8"), null) { resolutionID = EmResolutionID.Em_1080P_RES },
+            new("none", (Uri?)null, null),
+        };
+        var vm = new MediaViewModel(list[0].mediaUri!) { ResolutionsList = list, CurSelectResolution = list[0] };
+
+        Assert.True(vm.ChangeResolution(1, TimeSpan.FromSeconds(42)));
+        Assert.Equal(EmResolutionID.Em_1080P_RES, vm.CurrentResolutionIndex);
+        Assert.Same(list[1], vm.CurSelectResolution);
+        Assert.Equal(list[1].mediaUri, vm.Source);
+        Assert.Equal(TimeSpan.FromSeconds(42), vm.SeekToPosition);
+
+        // The current index, an entry without an address and an index out of range change nothing.
+        Assert.False(vm.ChangeResolution(1, TimeSpan.Zero));
+        Assert.False(vm.ChangeResolution(2, TimeSpan.Zero));
+        Assert.False(vm.ChangeResolution(3, TimeSpan.Zero));
+        Assert.Same(list[1], vm.CurSelectResolution);
+        Assert.Equal(TimeSpan.FromSeconds(42), vm.SeekToPosition);
+    }
+
+    [Fact]
+    public void QueueFindsItsItemsAndResumesOnlyAPausedCurrentItem()
+    {
+        var messenger = CommunityToolkit.Mvvm.Messaging.WeakReferenceMessenger.Default;
+        var first = new MediaViewModel(new Uri("http://127.0.0.1/1.mkv")) { PlayRelatedInfo = Info("f1", "c1") };
+        var second = new MediaViewModel(new Uri("http://127.0.0.1/2.mkv")) { PlayRelatedInfo = Info("f2", "c1") };
+        var toggles = 0;
+        var recipient = new object();
+        CommunityToolkit.Mvvm.Messaging.IMessengerExtensions.Register<PlaylistQueueRequestMessage>(messenger, recipient, (_, m) => m.Reply(new Evtavo.Models.PlaylistQueueInfo([first, second], first)));
+        CommunityToolkit.Mvvm.Messaging.IMessengerExtensions.Register<TogglePausePlayMessage>(messenger, recipient, (_, _) => toggles++);
+        try
+        {
+            var playback = new global::App.Callbacks.PlaybackMessenger();
+            Assert.Same(second, playback.FindQueuedItem("f2", "c1"));
+            Assert.Same(second, playback.FindQueuedItem("f2", null));
+            Assert.Null(playback.FindQueuedItem("f2", "c2"));
+            Assert.Null(playback.FindQueuedItem("f3", "c1"));
+
+            Assert.True(playback.TryTogglePlayback("f1", true));
+            Assert.Equal(1, toggles);
+            first.IsPlaying = true;
+            Assert.True(playback.TryTogglePlayback("f1", true));
+            Assert.Equal(1, toggles);
+            Assert.False(playback.TryTogglePlayback("f2", true));
+        }
+        finally
+        {
+            messenger.UnregisterAll(recipient);
+        }
+    }
+
+    [Fact]
+    public void SeekBarPushesOnlyRealJumpsToThePlayer()
+    {
+        var service = new SeekBarService();
+        var playing = Windows.Media.Playback.MediaPlaybackState.Playing;
+        Assert.False(service.ShouldUpdatePlayerPosition(60_000, 60_400, playing, false));
+        Assert.True(service.ShouldUpdatePlayerPosition(60_000, 75_000, playing, false));
+        Assert.True(service.ShouldUpdatePlayerPosition(60_000, 60_400, Windows.Media.Playback.MediaPlaybackState.Paused, false));
+
+        Assert.True(service.IsCloseToEnd(599_500, 600_000));
+        Assert.False(service.IsCloseToEnd(600_000, 600_000));
+        Assert.False(service.IsCloseToEnd(300_000, 600_000));
+
+        Assert.Equal(0, service.CalculatePreviewTime(-0.2, 600_000));
+        Assert.Equal(150_000, service.CalculatePreviewTime(0.25, 600_000));
+        Assert.Equal(0.5, service.CalculateNormalizedPosition(100, 200, 20), 6);
+
+        var status = service.FormatSeekStatus(TimeSpan.FromSeconds(75), TimeSpan.FromSeconds(60), TimeSpan.FromMinutes(10));
+        Assert.EndsWith($"[+{Humanizer.ToDuration(TimeSpan.FromSeconds(15))}]", status);
+        Assert.EndsWith("[end]", service.FormatSeekStatus(TimeSpan.FromSeconds(75), TimeSpan.FromSeconds(60), TimeSpan.FromMinutes(10), "end"));
     }
 }

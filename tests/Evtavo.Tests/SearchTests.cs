@@ -15,7 +15,7 @@ namespace Evtavo.Tests;
 /// The local HTTP bridge on 127.0.0.1, with the backend played by an HttpListener that the engine
 /// stand-in reaches through its host setting.
 /// </summary>
-[Collection("Search environment")]
+[Collection(ProcessStateCollection.Name)]
 public sealed class HttpBridgeServiceTests : IDisposable
 {
     private readonly HttpListener _backend = new();
@@ -211,27 +211,26 @@ public class RecentPlayMergeTests
 /// Folder rules of the skill installer. Junctions need Windows, so the links here are the symbolic
 /// links the installer falls back to.
 /// </summary>
-[Collection("Search environment")]
+[Collection(ProcessStateCollection.Name)]
 public sealed class AISkillInstallerServiceTests : IDisposable
 {
     private readonly string _root = Directory.CreateTempSubdirectory().FullName;
-    private readonly string? _oldDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
     private readonly AISkillInstallerService _installer = new();
     private readonly string _agentSkills;
 
+    /// <summary>
+    /// The skills source lies under LocalApplicationData, which the run points at a fresh folder
+    /// (TestEnvironment). A data folder that doesn't exist yet would read as "" and give a relative
+    /// source, and every link to it would dangle.
+    /// </summary>
     public AISkillInstallerServiceTests()
     {
-        Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(_root, "data"));
         Directory.CreateDirectory(AISkillsDownloadService.SkillsInstallDir);
         File.WriteAllText(Path.Combine(AISkillsDownloadService.SkillsInstallDir, "SKILL.md"), "skill");
         _agentSkills = Path.Combine(_root, "agent", "skills");
     }
 
-    public void Dispose()
-    {
-        Environment.SetEnvironmentVariable("XDG_DATA_HOME", _oldDataHome);
-        Directory.Delete(_root, true);
-    }
+    public void Dispose() => Directory.Delete(_root, true);
 
     // The skill's folder under an agent: the one entry the installer creates there.
     private string Target => Directory.GetFileSystemEntries(_agentSkills).Single();
@@ -284,9 +283,4 @@ public sealed class AISkillInstallerServiceTests : IDisposable
         await _installer.UninstallAllAsync([], [custom]);
         Assert.False(Directory.Exists(target));
     }
-}
-
-[CollectionDefinition("Search environment", DisableParallelization = true)]
-public class SearchEnvironmentCollection
-{
 }

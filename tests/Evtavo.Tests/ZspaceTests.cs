@@ -59,8 +59,11 @@ internal sealed class ZspaceStandIn : IDisposable
     public void Dispose() => _listener.Close();
 }
 
+[Collection(ProcessStateCollection.Name)]
 public class ZspaceTests
 {
+    public ZspaceTests() => TestEnvironment.UseTestAgentHeader();
+
     [Fact]
     public async Task SignInSendsTheAccountTokenAndUserAndReadsTheUserConfig()
     {
