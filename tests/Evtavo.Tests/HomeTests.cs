@@ -1,5 +1,9 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using Evtavo.Helpers;
 using Evtavo.ViewModels;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Evtavo.Tests;
@@ -101,5 +105,85 @@ public class HomeTests
 
         Assert.Equal(983.0 / 8, wide.ItemSizeWidth, 6);
         Assert.Equal(983.0 / 8, VerticalPosterWidthCoordinator.CurrentUnifiedWidth, 6);
+    }
+}
+
+/// <summary>
+/// HomeViewModel's progress reports and resume positions. The backend is an HttpListener on
+/// 127.0.0.1 that the engine stand-in reaches through EVTAVO_BACKEND_HOST.
+/// </summary>
+[Collection("Search environment")]
+public class HomeViewModelTests
+{
+    private static List<string> ServeBackend(out HttpListener listener)
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var host = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}";
+        probe.Stop();
+        var bodies = new List<string>();
+        var server = listener = new HttpListener();
+        server.Prefixes.Add(host + "/");
+        server.Start();
+        _ = Task.Run(async () =>
+        {
+            while (server.IsListening)
+            {
+                HttpListenerContext context;
+                try { context = await server.GetContextAsync(); } catch (Exception) { return; }
+                lock (bodies) bodies.Add(new StreamReader(context.Request.InputStream).ReadToEnd());
+                context.Response.OutputStream.Write(Encoding.UTF8.GetBytes("{\"code\":0}"));
+                context.Response.Close();
+            }
+        });
+        Environment.SetEnvironmentVariable("EVTAVO_BACKEND_HOST", host);
+        return bodies;
+    }
+
+    private static PlayRelatedInfo Played(EmbyRelatedInfo? emby = null) =>
+        new(EmMediaType.EmMediaType_TVEPISODE, new NtHelperRecord.Base_File_Info { id = "file-1", total_duration = 2400 }, null,
+            "Show S1E2", "77", "col-1", "media-1", 1, 2, false, emby);
+
+    [Fact]
+    public async Task ProgressOfALibraryTitleIsSavedAsAWatchRecord()
+    {
+        var bodies = ServeBackend(out var listener);
+        using var _ = listener;
+
+        await new HomeViewModel(null!).UpdateProgressToServer(Played(), 90, 2400);
+
+        var sent = JObject.Parse(Assert.Single(bodies));
+        Assert.Equal("file-1", (string)sent["file_id"]!);
+        Assert.Equal(90, (int)sent["watched_duration"]!);
+        Assert.Equal(2400, (int)sent["total_duration"]!);
+        Assert.Equal((int)EmMediaType.EmMediaType_TVEPISODE, (int)sent["media_type"]!);
+        Assert.Equal(("77", "col-1", 1, 2), ((string)sent["tmdb_id"]!, (string)sent["collection_id"]!, (int)sent["season_index"]!, (int)sent["episode_index"]!));
+    }
+
+    [Fact]
+    public async Task ServerItemWithoutIdIsNotReportedAnywhere()
+    {
+        var bodies = ServeBackend(out var listener);
+        using var _ = listener;
+        var emby = new EmbyRelatedInfo(new NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials(), new EmbyRecord.Item(), "user");
+
+        await new HomeViewModel(null!).UpdateProgressToServer(Played(emby), 90, 2400);
+        await Task.Delay(200);
+
+        Assert.Empty(bodies);
+    }
+
+    [Fact]
+    public void ResumePositionComesFromTheRecentPlayRow()
+    {
+        var viewModel = new HomeViewModel(null!);
+        Assert.Equal(TimeSpan.Zero, viewModel.GetRecentPlayVideoStartTime("file-1"));
+
+        viewModel.RecentPlayListSectionViewModel = new RecentPlayListSectionViewModel(1);
+        viewModel.RecentPlayListSectionViewModel.Images.Add(new RecentPlayImageFileInfo("Show", null, "77",
+            new NtHelperRecord.Base_File_Info { id = "file-1", watched_duration = 95, total_duration = 2400 }, "media-1", EmMediaType.EmMediaType_TVEPISODE, 0));
+
+        Assert.Equal(TimeSpan.FromSeconds(95), viewModel.GetRecentPlayVideoStartTime("file-1"));
+        Assert.Equal(TimeSpan.Zero, viewModel.GetRecentPlayVideoStartTime("file-2"));
     }
 }
