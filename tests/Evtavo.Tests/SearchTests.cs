@@ -221,7 +221,8 @@ public sealed class AISkillInstallerServiceTests : IDisposable
 
     public AISkillInstallerServiceTests()
     {
-        Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(_root, "data"));
+        // The folder must exist first: LocalApplicationData reads as empty while it does not.
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(_root, "data")).FullName);
         Directory.CreateDirectory(AISkillsDownloadService.SkillsInstallDir);
         File.WriteAllText(Path.Combine(AISkillsDownloadService.SkillsInstallDir, "SKILL.md"), "skill");
         _agentSkills = Path.Combine(_root, "agent", "skills");
@@ -230,7 +231,9 @@ public sealed class AISkillInstallerServiceTests : IDisposable
     public void Dispose()
     {
         Environment.SetEnvironmentVariable("XDG_DATA_HOME", _oldDataHome);
-        Directory.Delete(_root, true);
+        // The data folder stays: the engine may have opened its log there.
+        foreach (var dir in new[] { "agent", "custom" }.Select(d => Path.Combine(_root, d)).Where(Directory.Exists))
+            Directory.Delete(dir, true);
     }
 
     // The skill's folder under an agent: the one entry the installer creates there.
