@@ -14,7 +14,7 @@ using static Evtavo.Helpers.NtHelperRecord;
 
 namespace Evtavo.ViewModels;
 
-public partial class HomeViewModel : ObservableRecipient, INavigationApiCall, IRecipient<ProgressChangedMessage>
+public partial class HomeViewModel : ObservableRecipient, INavigationApiCall, INavigationAware, IRecipient<ProgressChangedMessage>
 {
     /// <summary>
     /// Raised after the recent-play order or content changes, so the view can recompute item sizes.
