@@ -242,6 +242,7 @@ namespace Evtavo
                     // Services
                     services.AddSingleton<MediaViewModelFactory>();
                     services.AddSingleton<MediaPlayerKitService>();
+                    services.AddSingleton<MediaLibVlcService>();
                     services.AddSingleton<PlayerElementService>();
                     services.AddSingleton<SeekBarService>();
 

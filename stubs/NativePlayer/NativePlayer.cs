@@ -186,7 +186,7 @@ namespace App.Callbacks
             if (PlayerNative.L(r.sO) is { Length: > 0 } pass) args.Add("--smb-pwd=" + pass);
             if (PlayerNative.L(r.sN) is { Length: > 0 } domain) args.Add("--smb-domain=" + domain);
             _libVlc = new LibVLC(false, args.ToArray());
-            Player = new MediaPlayer(_libVlc);
+            Player = new MediaPlayer(_libVlc) { EnableHardwareDecoding = r.sk != 0 };
             PlayerHandle = new VlcPlayerHandle(Player);
             Tracks = new VlcTracks(this);
             Handle = GCHandle.Alloc(this);
@@ -242,7 +242,7 @@ namespace App.Callbacks
             {
                 if (line.StartsWith(':')) media.AddOption(line);
             }
-            if (startMs > 0) media.AddOption($":start-time={startMs / 1000d:0.###}");
+            if (startMs > 0) media.AddOption(FormattableString.Invariant($":start-time={startMs / 1000d:0.###}"));
             var old = Media;
             Media = media;
             Player.Media = media;

@@ -66,6 +66,8 @@ public sealed partial class PlayerElement : UserControl, IDisposable
 
         _libvlcSharpModeSwitched = false;
         VideoView.SwapChainCreationFailed += OnSwapChainCreationFailed;
+        // The swap chain options of the view go to a LibVLC player that the element creates.
+        VideoView.Initialized += (_, args) => viewModel.CurrSwapChainOptions = args.SwapChainOptions;
     }
 
     // 交换链创建失败的回调
@@ -83,11 +85,21 @@ public sealed partial class PlayerElement : UserControl, IDisposable
             _ => EvtavoLocales.SwapChainCreationFailureOtherMessage
         };
         WeakReferenceMessenger.Default.Send(new UpdateToastMessage(toastMessage, 100, true));
+        WeakReferenceMessenger.Default.Send(new SwitchLibVLCModeMessage());
     }
 
-    private void OnSwitchLibVLCSharpModeEvent(object sender, EventArgs e)
+    private async void OnSwitchLibVLCSharpModeEvent(object sender, EventArgs e)
     {
         LogService.Log(EvtavoLocales.SwitchLibVLCSharpModeFailureCalled, EvtavoLocales.SwitchLibVLCSharpModeFailure, nameof(OnSwapChainCreationFailed), 77);
+        // Switches once, and only away from the player kit: the player is created again, now
+        // through LibVLC, and its announcement reaches the view and the playlist.
+        if (GlobalSetting.Instance._IsLibVLCSharpModeSwitched || viewModel.PlayerKitPlayer is null)
+        {
+            return;
+        }
+        GlobalSetting.Instance._IsLibVLCSharpModeSwitched = true;
+        OnClearViewRequested(this, EventArgs.Empty);
+        await viewModel.InitializeAsync();
     }
 
     private void OnVideoViewDoubleTapped(object sender, DoubleTappedRoutedEventArgs e)
@@ -132,7 +144,7 @@ public sealed partial class PlayerElement : UserControl, IDisposable
         viewModel.ClearViewRequested += OnClearViewRequested;
         await viewModel.InitializeAsync();
         // 设置视图的播放器实例
-        VideoView.MediaPlayer = viewModel.PlayerKitPlayer;
+        VideoView.MediaPlayer = viewModel.MediaVlcPlayer;
         // 播放器清理完成标记为未完成
         _libvlcSharpModeSwitched = false;
 

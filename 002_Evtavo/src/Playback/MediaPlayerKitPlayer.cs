@@ -113,6 +113,8 @@ public sealed class MediaPlayerKitPlayer : IMediaPlayer, IDisposable
         options.Referer = user;
         options.Cookies = pass;
         options.UserAgent = domain;
+        // The hardware decoding switch of the settings page.
+        options.IsHardwareDecoding = App.GetService<Contracts.Services.ILocalSettingsService>().EnableHardwareDecoding;
 
         // Without a D3D11 device the session is created with no window handle or title.
         if (_d3d11Device is not null)

@@ -272,6 +272,8 @@ public sealed class MediaVLCPlayer : IMediaPlayer
             if (value != null)
             {
                 _playbackItem = value;
+                // The item's locator and options become a media of this player's LibVLC.
+                _playbackItem.Media ??= CreateMedia(value);
                 // A new item must be started with Play(Media) once, so Play knows to hand the
                 // media over instead of resuming.
                 _needPlayAfterOpening = true;
@@ -293,6 +295,25 @@ public sealed class MediaVLCPlayer : IMediaPlayer
             }
             PlaybackItemChanged?.Invoke(this, EventArgs.Empty);
         }
+    }
+
+    /// <summary>
+    /// The ':option=value' lines that MediaViewModel passes in HttpHeaders, the user agent and the
+    /// start position become media options.
+    /// </summary>
+    private LibVLCSharp.Shared.Media CreateMedia(PlaybackItem item)
+    {
+        var options = (item.HttpHeaders ?? string.Empty).Split("\r\n", StringSplitOptions.RemoveEmptyEntries).Where(o => o.StartsWith(':')).ToList();
+        if (!string.IsNullOrEmpty(item.HttpUserAgent))
+        {
+            options.Add(":http-user-agent=" + item.HttpUserAgent);
+        }
+        if (item.StartPosition > TimeSpan.Zero)
+        {
+            options.Add(FormattableString.Invariant($":start-time={item.StartPosition.TotalSeconds:0.###}"));
+        }
+        var fromType = Uri.TryCreate(item.Mrl, UriKind.Absolute, out var uri) && !uri.IsFile ? FromType.FromLocation : FromType.FromPath;
+        return new LibVLCSharp.Shared.Media(LibVLC, item.Mrl, fromType, options.ToArray());
     }
 
     private void OnMediaPlayer_Paused(object sender, EventArgs e)

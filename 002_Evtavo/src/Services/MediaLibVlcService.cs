@@ -2,6 +2,7 @@ using LibVLCSharp.Shared;
 using System;
 using System.Collections.Generic;
 using Evtavo.Playback;
+using Evtavo.Contracts.Services;
 using Evtavo.Helpers;
 
 namespace Evtavo.Services
@@ -23,6 +24,8 @@ namespace Evtavo.Services
         {
             List<string> options = new(swapChainOptions.Length + 5);
             options.AddRange(swapChainOptions);
+            // The native libraries are loaded before the first LibVLC is made.
+            LibVLCSharp.Shared.Core.Initialize();
             // The first argument turns off LibVLC's debug-level logging.
             var libVlc = new LibVLC(false, options.ToArray());
             InitLibVLC(libVlc);
@@ -31,7 +34,11 @@ namespace Evtavo.Services
         public MediaVLCPlayer CreateNewMediaVLCPlayer(string[] swapChainOptions)
         {
             var libVlc = InitNewLibVLC(swapChainOptions);
-            MediaVlcPlayer = new MediaVLCPlayer(libVlc);
+            MediaVlcPlayer = new MediaVLCPlayer(libVlc)
+            {
+                // The hardware decoding switch of the settings page.
+                IsEnableHardwareDecoding = App.GetService<ILocalSettingsService>().EnableHardwareDecoding
+            };
             LibVlc = libVlc;
             return MediaVlcPlayer;
         }

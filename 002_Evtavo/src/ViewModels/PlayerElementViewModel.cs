@@ -108,7 +108,7 @@ public sealed partial class PlayerElementViewModel : ObservableRecipient, IRecip
     }
     public async Task<bool> InitializeAsync()
     {
-        return await mediaManager.InitializeAsync();
+        return await mediaManager.InitializeAsync(CurrSwapChainOptions);
     }
     public void Receive(ReInitializePlayerMessage message)
     {
@@ -116,7 +116,7 @@ public sealed partial class PlayerElementViewModel : ObservableRecipient, IRecip
         // awaited or caught by the sender.
         UIDispatcher.TryEnqueue(async void () =>
         {
-            await mediaManager.InitializeAsync();
+            await mediaManager.InitializeAsync(CurrSwapChainOptions);
         });
     }
     // The arguments are typed loosely so that the XAML compiler of the Linux build accepts the x:Bind event.

@@ -23,14 +23,14 @@ public class PlayerElementMediaManager : IDisposable
     private readonly PlayerElementService _playerElementService;
     private readonly ISystemMediaTransportControlsService _systemMediaTransportControlsService;
     private readonly IDisplayRequestHelper _displayRequestHelper;
-    private MediaPlayerKitPlayer? _vlcMediaPlayer;
+    private IMediaPlayer? _vlcMediaPlayer;
     private Size _viewSize;
     private Size _aspectRatio;
 
     private bool _disposedValue;
 
-    public MediaPlayerKitPlayer? MediaPlayer => _vlcMediaPlayer;
-    public MediaPlayerKitPlayer? PlayerKitPlayer => _vlcMediaPlayer;
+    public IMediaPlayer? MediaPlayer => _vlcMediaPlayer;
+    public MediaPlayerKitPlayer? PlayerKitPlayer => _vlcMediaPlayer as MediaPlayerKitPlayer;
     public event EventHandler<EventArgs>? ClearViewRequested;
 
     public PlayerElementMediaManager(PlayerElementService playerElementService, ISystemMediaTransportControlsService transportControlsService)
@@ -55,7 +55,7 @@ public class PlayerElementMediaManager : IDisposable
     /// <summary>
     /// Initializes the media player and subscribes to events
     /// </summary>
-    public async Task<bool> InitializeAsync()
+    public async Task<bool> InitializeAsync(string[] swapChainOptions)
     {
         LogService.Log("InitializeAsync called");
         // Any previous player is torn down first, so repeated calls leave at most one live player
@@ -63,8 +63,11 @@ public class PlayerElementMediaManager : IDisposable
         await DisposeMediaPlayerAsync();
         try
         {
-            // Create new media player using the service
-            _vlcMediaPlayer = App.GetService<MediaPlayerKitService>().CreateNewMediaPlayer();
+            // Create new media player using the service: the native player check box of the
+            // settings page, or a failed swap chain of this player element, plays through LibVLC.
+            _vlcMediaPlayer = GlobalSetting.Instance._bIsOpenNativeVLCPlayer || GlobalSetting.Instance._IsLibVLCSharpModeSwitched
+                ? App.GetService<MediaLibVlcService>().CreateNewMediaVLCPlayer(swapChainOptions)
+                : App.GetService<MediaPlayerKitService>().CreateNewMediaPlayer();
             
             if (_vlcMediaPlayer == null)
             {
@@ -75,8 +78,10 @@ public class PlayerElementMediaManager : IDisposable
             SubscribeToMediaPlayerEvents();
                 
             // The new player is announced only after its events are wired, so listeners never see
-            // a player whose state changes go unreported.
-            WeakReferenceMessenger.Default.Send(new VLCMediaPlayerChangedMessage(_vlcMediaPlayer));
+            // a player whose state changes go unreported. The announcement is queued behind the
+            // one that disposing the previous player queued, and names the player current when it
+            // runs, so listeners end with the live player.
+            UIDispatcher.TryEnqueue(() => WeakReferenceMessenger.Default.Send(new VLCMediaPlayerChangedMessage(_vlcMediaPlayer)));
             LogService.Log("Successfully created new MediaPlayer");
             return true;
         }
@@ -164,8 +169,13 @@ public class PlayerElementMediaManager : IDisposable
             (int)_vlcMediaPlayer.VideoSizeWidth, 
             (int)_vlcMediaPlayer.VideoSizeHeight);
 
-        // The crop rectangle is given as floats in normalized units, not in pixels.
-        _vlcMediaPlayer.NormalizedCropRect = (
+        // The crop rectangle is given in normalized units, not in pixels.
+        if (_vlcMediaPlayer is MediaVLCPlayer libVlcPlayer)
+        {
+            libVlcPlayer.NormalizedCropRect = cropGeometry;
+            return;
+        }
+        PlayerKitPlayer!.NormalizedCropRect = (
             (float)cropGeometry.X,
             (float)cropGeometry.Y,
             (float)cropGeometry.Width,
@@ -288,9 +298,10 @@ public class PlayerElementMediaManager : IDisposable
             _systemMediaTransportControlsService.CloseSystemMedia();
             _vlcMediaPlayer.CurPlaybackItem?.Uninit();
             _vlcMediaPlayer.Close();
-            // The null announcement goes through the UI dispatcher, while the field is cleared
-            // immediately, so listeners may still hold the old player briefly.
-            UIDispatcher.TryEnqueue(()=> WeakReferenceMessenger.Default.Send(new VLCMediaPlayerChangedMessage(null)));
+            // The announcement goes through the UI dispatcher, while the field is cleared
+            // immediately, so listeners may still hold the old player briefly. It names the player
+            // current when it runs: null, or the one InitializeAsync created meanwhile.
+            UIDispatcher.TryEnqueue(()=> WeakReferenceMessenger.Default.Send(new VLCMediaPlayerChangedMessage(_vlcMediaPlayer)));
             _vlcMediaPlayer = null;
         }
     }

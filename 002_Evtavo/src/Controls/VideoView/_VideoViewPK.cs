@@ -1,17 +1,19 @@
+using CommunityToolkit.Mvvm.Messaging;
 using LibVLCSharp.Platforms.Windows;
 using Evtavo.Helpers;
+using Evtavo.Messages;
 using Evtavo.Playback;
 using Microsoft.UI.Xaml;
 
 namespace Evtavo.Controls.VideoView;
 
 /// <summary>
-/// The video view of the native player kit: hands the player the window to draw into and the
-/// view's size in pixels.
+/// The video view of the player element: hands the player (the native player kit, or LibVLC's
+/// MediaVLCPlayer) the window to draw into, and the kit the view's size in pixels.
 /// </summary>
 public sealed class _VideoViewPK : _VideoView
 {
-    private MediaPlayerKitPlayer? _mediaPlayer;
+    private IMediaPlayer? _mediaPlayer;
 
     /// <summary>Raised when the player cannot take the view's surface.</summary>
     public event EventHandler<Exception>? SwapChainCreationFailed;
@@ -20,9 +22,13 @@ public sealed class _VideoViewPK : _VideoView
     {
         SizeChanged += (_, _) => UpdateViewSize();
         Initialized += (_, _) => Attach();
+        // While loaded, the view draws the player that the element's media manager announces, so
+        // a player created again (a retry, or the switch to LibVLC) is drawn too.
+        Loaded += (_, _) => WeakReferenceMessenger.Default.Register<_VideoViewPK, VLCMediaPlayerChangedMessage>(this, (view, message) => view.MediaPlayer = message.Value);
+        Unloaded += (_, _) => WeakReferenceMessenger.Default.Unregister<VLCMediaPlayerChangedMessage>(this);
     }
 
-    public MediaPlayerKitPlayer? MediaPlayer
+    public IMediaPlayer? MediaPlayer
     {
         get => _mediaPlayer;
         set
@@ -33,7 +39,11 @@ public sealed class _VideoViewPK : _VideoView
             }
             try
             {
-                _mediaPlayer?.DetachSurface();
+                (_mediaPlayer as MediaPlayerKitPlayer)?.DetachSurface();
+                if (_mediaPlayer is MediaVLCPlayer libVlcPlayer)
+                {
+                    libVlcPlayer.MediaPlayer.Hwnd = IntPtr.Zero;
+                }
             }
             catch (Exception ex)
             {
@@ -52,8 +62,13 @@ public sealed class _VideoViewPK : _VideoView
         }
         try
         {
-            var window = WindowHelper.GetWindowForElement(this);
-            _mediaPlayer.SetOverlayHandle(WinRT.Interop.WindowNative.GetWindowHandle(window));
+            var hwnd = WinRT.Interop.WindowNative.GetWindowHandle(WindowHelper.GetWindowForElement(this));
+            if (_mediaPlayer is MediaVLCPlayer libVlcPlayer)
+            {
+                libVlcPlayer.MediaPlayer.Hwnd = hwnd;
+                return;
+            }
+            ((MediaPlayerKitPlayer)_mediaPlayer).SetOverlayHandle(hwnd);
             UpdateViewSize();
         }
         catch (Exception ex)
@@ -64,11 +79,11 @@ public sealed class _VideoViewPK : _VideoView
 
     private void UpdateViewSize()
     {
-        if (_mediaPlayer is null || XamlRoot is null)
+        if (_mediaPlayer is not MediaPlayerKitPlayer kitPlayer || XamlRoot is null)
         {
             return;
         }
         var scale = XamlRoot.RasterizationScale;
-        _mediaPlayer.SetViewSize((int)(ActualWidth * scale), (int)(ActualHeight * scale));
+        kitPlayer.SetViewSize((int)(ActualWidth * scale), (int)(ActualHeight * scale));
     }
 }
