@@ -363,7 +363,7 @@ namespace nt
                 code = response.IsSuccessStatusCode ? 0 : (int)response.StatusCode;
                 message = response.IsSuccessStatusCode ? string.Empty : response.ReasonPhrase ?? string.Empty;
             }
-            catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException || e is UriFormatException || e is InvalidOperationException)
+            catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException || e is UriFormatException || e is InvalidOperationException || e is ArgumentException || e is JsonException)
             {
                 code = ErrorCode.Transport;
                 message = e.Message;
