@@ -1,5 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using Evtavo.Core.Helpers;
@@ -9,13 +7,13 @@ using Xunit;
 namespace Evtavo.Tests;
 
 /// <summary>
-/// The drive core against a backend played by an HttpListener, reached through the engine's
+/// The drive core against a backend played by a LoopbackServer, reached through the engine's
 /// EVTAVO_BACKEND_HOST setting: the drive tokens and the subtitle ranking come from there.
 /// </summary>
 [Collection(ProcessStateCollection.Name)]
 public sealed class DrivesTests : IDisposable
 {
-    private readonly HttpListener _listener = new();
+    private readonly LoopbackServer _backend = new LoopbackServer().AsBackend();
     private int _tokenRequests;
 
     /// <summary>The answer to the subtitle-match request, and the request's body.</summary>
@@ -39,51 +37,22 @@ public sealed class DrivesTests : IDisposable
 
     public DrivesTests()
     {
-        var socket = new TcpListener(IPAddress.Loopback, 0);
-        socket.Start();
-        var port = ((IPEndPoint)socket.LocalEndpoint).Port;
-        socket.Stop();
-        _listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-        _listener.Start();
-        Environment.SetEnvironmentVariable("EVTAVO_BACKEND_HOST", $"http://127.0.0.1:{port}");
-        _ = Task.Run(ServeAsync);
-        NetDiskHelper.ClearAllCredentialsInfo();
-    }
-
-    private async Task ServeAsync()
-    {
-        while (_listener.IsListening)
+        _backend.Reply = (request, body) =>
         {
-            HttpListenerContext context;
-            try
-            {
-                context = await _listener.GetContextAsync();
-            }
-            catch (Exception)
-            {
-                return;
-            }
-            string reply;
-            if (context.Request.Url!.AbsolutePath == "/v1/drive/alltokens")
+            if (request.Url!.AbsolutePath == "/v1/drive/alltokens")
             {
                 Interlocked.Increment(ref _tokenRequests);
-                reply = Tokens;
+                return (200, Tokens);
             }
-            else
-            {
-                using var reader = new StreamReader(context.Request.InputStream);
-                _matchRequest = await reader.ReadToEndAsync();
-                reply = _matchReply;
-            }
-            var body = Encoding.UTF8.GetBytes(reply);
-            context.Response.OutputStream.Write(body);
-            context.Response.Close();
-        }
+            _matchRequest = body;
+            return (200, _matchReply);
+        };
+        NetDiskHelper.ClearAllCredentialsInfo();
     }
 
     public void Dispose()
     {
-        _listener.Close();
+        _backend.Dispose();
         NetDiskHelper.ClearAllCredentialsInfo();
     }
 

@@ -1,6 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using Evtavo.Helpers;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -8,54 +5,18 @@ using static Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
 
 namespace Evtavo.Tests;
 
-/// <summary>A small Emby/Jellyfin server on 127.0.0.1: answers each request from its method and path, and keeps what it got.</summary>
-internal sealed class EmbyStandIn : IDisposable
+/// <summary>The accounts of a small Emby/Jellyfin server played by a LoopbackServer.</summary>
+internal static class EmbyStandIn
 {
-    private readonly HttpListener _listener = new();
-    public readonly List<(string Method, string PathAndQuery, string Body, string Token)> Requests = new();
-    public Func<string, string, (int Status, string Body)> Reply = (_, _) => (200, "{}");
-    public int Port { get; }
-
-    public EmbyStandIn()
+    public static Emby_credentials Emby(this LoopbackServer server) => new()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        _listener.Prefixes.Add($"http://127.0.0.1:{Port}/");
-        _listener.Start();
-        _ = Task.Run(LoopAsync);
-    }
-
-    public Emby_credentials Emby => new()
-    {
-        scheme = "http", server = "127.0.0.1", port = Port, emby_user_id = "u1", user_id = "acc1", token = "tok", verify_tls_cert = true,
+        scheme = "http", server = "127.0.0.1", port = server.Port, emby_user_id = "u1", user_id = "acc1", token = "tok", verify_tls_cert = true,
     };
 
-    public Jellyfin_credentials Jellyfin => new()
+    public static Jellyfin_credentials Jellyfin(this LoopbackServer server) => new()
     {
-        scheme = "http", server = "127.0.0.1", port = Port, jellyfin_user_id = "u1", user_id = "acc1", token = "tok", verify_tls_cert = true,
+        scheme = "http", server = "127.0.0.1", port = server.Port, jellyfin_user_id = "u1", user_id = "acc1", token = "tok", verify_tls_cert = true,
     };
-
-    private async Task LoopAsync()
-    {
-        while (_listener.IsListening)
-        {
-            HttpListenerContext ctx;
-            try { ctx = await _listener.GetContextAsync(); } catch { return; }
-            var body = new StreamReader(ctx.Request.InputStream).ReadToEnd();
-            var token = (ctx.Request.Headers["X-Emby-Token"] ?? "").Trim();
-            lock (Requests) Requests.Add((ctx.Request.HttpMethod, ctx.Request.Url!.PathAndQuery, body, token));
-            var (status, reply) = Reply(ctx.Request.HttpMethod, ctx.Request.Url.AbsolutePath);
-            var bytes = Encoding.UTF8.GetBytes(reply);
-            ctx.Response.StatusCode = status;
-            ctx.Response.ContentType = "application/json";
-            await ctx.Response.OutputStream.WriteAsync(bytes);
-            ctx.Response.Close();
-        }
-    }
-
-    public void Dispose() => _listener.Close();
 }
 
 [Collection(ProcessStateCollection.Name)]
@@ -69,12 +30,12 @@ public class EmbyTests
     [Fact]
     public async Task EpisodesOfASeasonAreListedIntoEmbyRecord()
     {
-        using var server = new EmbyStandIn();
-        server.Reply = (_, path) => path == "/Shows/s1/Episodes"
+        using var server = new LoopbackServer();
+        server.Reply = (request, _) => request.Url!.AbsolutePath == "/Shows/s1/Episodes"
             ? (200, """{"Items":[{"Id":"e1","Name":"Pilot","Type":"Episode","IndexNumber":1,"ParentIndexNumber":2,"RunTimeTicks":36000000000,"UserData":{"PlaybackPositionTicks":9000000000,"Played":false},"MediaSources":[{"Id":"ms1","ItemId":"e1","Container":"mkv"}]}],"TotalRecordCount":1}""")
             : (404, "");
 
-        var episodes = await NetDiskHelper.EmbyNetDisk.GetTVSeriesEpisodesInfo(server.Emby, "s1", "season2");
+        var episodes = await NetDiskHelper.EmbyNetDisk.GetTVSeriesEpisodesInfo(server.Emby(), "s1", "season2");
 
         var episode = Assert.Single(episodes.Items);
         Assert.Equal(1, episodes.TotalRecordCount);
@@ -83,28 +44,28 @@ public class EmbyTests
         Assert.Equal((900u, 3600u), (watched, total));
         var request = Assert.Single(server.Requests);
         Assert.Contains("SeasonId=season2", request.PathAndQuery);
-        Assert.Equal("tok", request.Token);
+        Assert.Equal("tok", request.Headers["X-Emby-Token"]);
     }
 
     [Fact]
     public async Task JellyfinLibrariesAreListedAndTheKindsThatDontOpenAreToldApart()
     {
-        using var server = new EmbyStandIn();
+        using var server = new LoopbackServer();
         server.Reply = (_, _) => (200, """{"Items":[{"Id":"l1","Name":"Films","CollectionType":"movies"},{"Id":"l2","Name":"Songs","CollectionType":"music"},{"Id":"l3","Name":"Mixed"}],"TotalRecordCount":3}""");
 
-        var libraries = await NetDiskHelper.JellyfinNetDisk.GetMediaLibraryList(server.Jellyfin);
+        var libraries = await NetDiskHelper.JellyfinNetDisk.GetMediaLibraryList(server.Jellyfin());
 
         Assert.Equal(new[] { "l1", "l2", "l3" }, libraries.Items.Select(l => l.Id));
         Assert.Equal(new[] { false, true, false }, libraries.Items.Select(NetDiskHelper.JellyfinNetDisk.IsUnsupportTypeInMediaItemList));
         Assert.Equal(new[] { true, false, false }, libraries.Items.Select(NetDiskHelper.JellyfinNetDisk.IsUnsupportTypeInItemList));
-        Assert.Equal("tok", Assert.Single(server.Requests).Token);
+        Assert.Equal("tok", Assert.Single(server.Requests).Headers["X-Emby-Token"]);
     }
 
     [Fact]
     public async Task PlayingAnEmbyItemPostsPlaybackInfoProbesTheDirectStreamAndKeepsTheSession()
     {
-        using var server = new EmbyStandIn();
-        server.Reply = (method, path) => (method, path) switch
+        using var server = new LoopbackServer();
+        server.Reply = (request, _) => (request.HttpMethod, request.Url!.AbsolutePath) switch
         {
             ("POST", "/Items/e1/PlaybackInfo") => (200, """{"PlaySessionId":"ps1","MediaSources":[{"Id":"ms1","DirectStreamUrl":"/videos/e1/stream.mkv?Static=true"}]}"""),
             ("GET", "/videos/e1/stream.mkv") => (206, "x"),
@@ -115,7 +76,7 @@ public class EmbyTests
             Id = "e1",
             MediaSources = [new EmbyRecord.MediaSource { Id = "ms1", Container = "mkv", MediaStreams = [new EmbyRecord.MediaStream { Index = 3, Type = "Subtitle", IsExternal = true, Codec = "srt", Title = "zh" }] }],
         };
-        var related = new EmbyRelatedInfo(server.Emby, item, "user");
+        var related = new EmbyRelatedInfo(server.Emby(), item, "user");
 
         var (ok, _, resolutions) = await new NetDiskHelper.EmbyNetDisk().GetResolutionsAsync(Playing(related, null));
 
@@ -135,10 +96,10 @@ public class EmbyTests
     [Fact]
     public async Task AnEmbyItemWhoseStreamsAreAllRefusedGivesNothingToPlay()
     {
-        using var server = new EmbyStandIn();
-        server.Reply = (method, _) => method == "POST" ? (200, """{"PlaySessionId":"ps1","MediaSources":[{"Id":"ms1","DirectStreamUrl":"/videos/e1/stream.mkv"}]}""") : (401, "");
+        using var server = new LoopbackServer();
+        server.Reply = (request, _) => request.HttpMethod == "POST" ? (200, """{"PlaySessionId":"ps1","MediaSources":[{"Id":"ms1","DirectStreamUrl":"/videos/e1/stream.mkv"}]}""") : (401, "");
         var item = new EmbyRecord.Item { Id = "e1", MediaSources = [new EmbyRecord.MediaSource { Id = "ms1", Container = "mkv" }] };
-        var related = new EmbyRelatedInfo(server.Emby, item, "user");
+        var related = new EmbyRelatedInfo(server.Emby(), item, "user");
 
         var (ok, _, resolutions) = await new NetDiskHelper.EmbyNetDisk().GetResolutionsAsync(Playing(related, null));
 
@@ -150,12 +111,12 @@ public class EmbyTests
     [Fact]
     public async Task JellyfinProgressIsPostedWithTheItemSessionAndPosition()
     {
-        using var server = new EmbyStandIn();
+        using var server = new LoopbackServer();
 
-        await NetDiskHelper.JellyfinNetDisk.UpdatePlayingProgress(server.Jellyfin, 600_000_000, 36_000_000_000, "ps1", "ms1", "e1");
+        await NetDiskHelper.JellyfinNetDisk.UpdatePlayingProgress(server.Jellyfin(), 600_000_000, 36_000_000_000, "ps1", "ms1", "e1");
 
         var request = Assert.Single(server.Requests);
-        Assert.Equal(("POST", "/Sessions/Playing/Progress", "tok"), (request.Method, request.PathAndQuery, request.Token));
+        Assert.Equal(("POST", "/Sessions/Playing/Progress", "tok"), (request.Method, request.PathAndQuery, request.Headers["X-Emby-Token"]));
         var body = JObject.Parse(request.Body);
         Assert.Equal(("e1", "ms1", "ps1", "TimeUpdate"), ((string)body["ItemId"]!, (string)body["MediaSourceId"]!, (string)body["PlaySessionId"]!, (string)body["EventName"]!));
         Assert.Equal((600_000_000L, 36_000_000_000L), ((long)body["PositionTicks"]!, (long)body["RunTimeTicks"]!));
@@ -164,29 +125,29 @@ public class EmbyTests
     [Fact]
     public async Task JellyfinSearchIsParsedAndAnEmptyAnswerBecomesAnEmptyResult()
     {
-        using var server = new EmbyStandIn();
+        using var server = new LoopbackServer();
         server.Reply = (_, _) => (200, """{"Items":[{"Id":"m1","Name":"Film","Type":"Movie","ProductionYear":2020}],"TotalRecordCount":1}""");
 
-        var found = await NetDiskHelper.JellyfinNetDisk.SearchJellyfinVideo(server.Jellyfin, "a b&c", 0, 20);
+        var found = await NetDiskHelper.JellyfinNetDisk.SearchJellyfinVideo(server.Jellyfin(), "a b&c", 0, 20);
 
         Assert.Equal(("m1", "Film", 1), (found.Items[0].Id, found.Items[0].Name, found.TotalRecordCount));
         var query = Assert.Single(server.Requests).PathAndQuery;
         Assert.StartsWith("/Items?SearchTerm=a+b%26c&StartIndex=0&Limit=20", query);
 
         server.Reply = (_, _) => (200, """{"Items":[],"TotalRecordCount":0}""");
-        var none = await NetDiskHelper.JellyfinNetDisk.SearchJellyfinVideo(server.Jellyfin, "x", 0, 20);
+        var none = await NetDiskHelper.JellyfinNetDisk.SearchJellyfinVideo(server.Jellyfin(), "x", 0, 20);
         Assert.Null(none.Items);
     }
 
     [Fact]
     public async Task AServerErrorGivesNoSeasonsAndAnUnreachableServerNoUserConfig()
     {
-        using var server = new EmbyStandIn();
+        using var server = new LoopbackServer();
         server.Reply = (_, _) => (500, """{"error":"boom"}""");
 
-        Assert.Null(await NetDiskHelper.EmbyNetDisk.GetTVSeriesSeasonsInfo(server.Emby, "s1"));
+        Assert.Null(await NetDiskHelper.EmbyNetDisk.GetTVSeriesSeasonsInfo(server.Emby(), "s1"));
 
-        var gone = server.Emby;
+        var gone = server.Emby();
         server.Dispose();
         Assert.Null(await NetDiskHelper.EmbyNetDisk.GetEmbyUserConfigAsync(gone));
     }
@@ -194,10 +155,10 @@ public class EmbyTests
     [Fact]
     public async Task AJellyfinDetailIsReusedUntilARefreshIsForced()
     {
-        using var server = new EmbyStandIn();
+        using var server = new LoopbackServer();
         var count = 0;
         server.Reply = (_, _) => (200, $$"""{"Id":"e1","Name":"n{{++count}}"}""");
-        var credential = server.Jellyfin;
+        var credential = server.Jellyfin();
 
         var first = await NetDiskHelper.JellyfinNetDisk.GetMediaItemDetailInfo(credential, "e1");
         var again = await NetDiskHelper.JellyfinNetDisk.GetMediaItemDetailInfo(credential, "e1");
@@ -205,6 +166,6 @@ public class EmbyTests
 
         Assert.Equal(("n1", "n1", "n2"), (first.Name, again.Name, forced.Name));
         Assert.Equal(2, server.Requests.Count);
-        Assert.All(server.Requests, r => Assert.Equal("tok", r.Token));
+        Assert.All(server.Requests, r => Assert.Equal("tok", r.Headers["X-Emby-Token"]));
     }
 }

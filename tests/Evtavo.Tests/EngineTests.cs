@@ -1,5 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using Evtavo.Helpers;
 using Evtavo.Services.Cache;
@@ -10,63 +8,20 @@ namespace Evtavo.Tests;
 
 /// <summary>
 /// The backend calls go through NtHelper, the clr.wrapper proxies and the engine stand-in, which
-/// reaches the backend named by its host setting (EVTAVO_BACKEND_HOST); an HttpListener on
-/// 127.0.0.1 plays the backend. NtHelper holds one engine for the process, so these tests share
-/// one class and run in turn, in the collection of the other tests that set process-wide state.
+/// reaches the backend named by its host setting (EVTAVO_BACKEND_HOST); a LoopbackServer plays the
+/// backend. NtHelper holds one engine for the process, so these tests share one class and run in
+/// turn, in the collection of the other tests that set process-wide state.
 /// </summary>
 [Collection(ProcessStateCollection.Name)]
 public class EngineTests
 {
-    private sealed class Backend : IDisposable
-    {
-        private readonly HttpListener _listener = new();
-        public string Host { get; }
-        public Func<HttpListenerRequest, string, string> Reply = (_, _) => "{}";
-        public readonly List<string> Bodies = new();
-
-        public Backend()
-        {
-            Host = $"http://127.0.0.1:{FreePort()}";
-            _listener.Prefixes.Add(Host + "/");
-            _listener.Start();
-            _ = Task.Run(Serve);
-            Environment.SetEnvironmentVariable("EVTAVO_BACKEND_HOST", Host);
-        }
-
-        private async Task Serve()
-        {
-            while (_listener.IsListening)
-            {
-                HttpListenerContext context;
-                try { context = await _listener.GetContextAsync(); } catch (Exception) { return; }
-                string body = new StreamReader(context.Request.InputStream).ReadToEnd();
-                lock (Bodies) Bodies.Add(body);
-                byte[] bytes = Encoding.UTF8.GetBytes(Reply(context.Request, body));
-                context.Response.ContentType = "application/json";
-                context.Response.OutputStream.Write(bytes);
-                context.Response.Close();
-            }
-        }
-
-        public void Dispose() => _listener.Close();
-    }
-
-    private static int FreePort()
-    {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        return port;
-    }
-
     [Fact]
     public async Task QrLoginIsQueriedThroughTheEngineAndParsed()
     {
-        using var backend = new Backend();
-        backend.Reply = (request, _) => request.QueryString[NtHelperConstants.REQ_PARAM_STR_TOKEN] == "tok"
+        using var backend = new LoopbackServer().AsBackend();
+        backend.Reply = (request, _) => (200, request.QueryString[NtHelperConstants.REQ_PARAM_STR_TOKEN] == "tok"
             ? "{\"code\":0,\"data\":{\"state\":\"wait_scan\",\"query_after_second\":2}}"
-            : "{\"code\":0,\"data\":{\"qrcode_url\":\"https://qr.test/q.png\",\"token\":\"tok\",\"expired_in_second\":120}}";
+            : "{\"code\":0,\"data\":{\"qrcode_url\":\"https://qr.test/q.png\",\"token\":\"tok\",\"expired_in_second\":120}}");
 
         var png = await NtHelper.Query_QRCode_PNG();
         var state = await NtHelper.Query_QRCode_State(png.data.token);
@@ -79,7 +34,7 @@ public class EngineTests
     [Fact]
     public async Task TransportErrorGivesNull()
     {
-        Environment.SetEnvironmentVariable("EVTAVO_BACKEND_HOST", $"http://127.0.0.1:{FreePort()}");
+        Environment.SetEnvironmentVariable("EVTAVO_BACKEND_HOST", $"http://127.0.0.1:{LoopbackServer.FreePort()}");
 
         Assert.Null(await NtHelper.Query_AccountInfo());
     }
@@ -87,15 +42,15 @@ public class EngineTests
     [Fact]
     public async Task RecordWatchedLeavesOutEmptyFieldsAndRejectsNonZeroCode()
     {
-        using var backend = new Backend();
-        backend.Reply = (_, body) => JObject.Parse(body)["file_id"]!.ToString() == "ok" ? "{\"code\":0}" : "{\"code\":7}";
+        using var backend = new LoopbackServer().AsBackend();
+        backend.Reply = (_, body) => (200, JObject.Parse(body)["file_id"]!.ToString() == "ok" ? "{\"code\":0}" : "{\"code\":7}");
 
         var saved = await NtHelper.Save_RecordWatched(new NtHelperRecord.RecordWatched_REQ { file_id = "ok", tmdb_id = "42", collection_id = "", total_duration = 0, watched_duration = 5 });
         var rejected = await NtHelper.Save_RecordWatched(new NtHelperRecord.RecordWatched_REQ { file_id = "no", tmdb_id = "42" });
 
         Assert.Equal(0, saved.code);
         Assert.Null(rejected);
-        var sent = JObject.Parse(backend.Bodies[0]);
+        var sent = JObject.Parse(backend.Requests[0].Body);
         Assert.Equal("42", sent["tmdb_id"]!.ToString());
         Assert.Null(sent["collection_id"]);
         Assert.Null(sent["total_duration"]);
@@ -104,10 +59,10 @@ public class EngineTests
     [Fact]
     public async Task AlbumFirstPageIsCachedAndAFailedReplyKeepsIt()
     {
-        using var backend = new Backend();
+        using var backend = new LoopbackServer().AsBackend();
         string albumId = Guid.NewGuid().ToString("N");
         int code = 0;
-        backend.Reply = (request, _) => $"{{\"code\":{code},\"data\":{{\"album_id\":\"{request.QueryString["album_id"]}\",\"count\":{request.QueryString["page"]}}}}}";
+        backend.Reply = (request, _) => (200, $"{{\"code\":{code},\"data\":{{\"album_id\":\"{request.QueryString["album_id"]}\",\"count\":{request.QueryString["page"]}}}}}");
 
         var first = await NtHelper.Query_AlbumsCached("films", albumId, "1", 1, 20, "added_time", false);
         code = 5;

@@ -1,6 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using Evtavo.Helpers;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -8,50 +5,15 @@ using static Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
 
 namespace Evtavo.Tests;
 
-/// <summary>A small fnOS server on 127.0.0.1: answers each request with the reply for its path, and keeps what it got.</summary>
-internal sealed class FnosStandIn : IDisposable
+/// <summary>The account of a small fnOS server played by a LoopbackServer.</summary>
+internal static class FnosStandIn
 {
-    private readonly HttpListener _listener = new();
-    public readonly List<(string Method, string PathAndQuery, string Body)> Requests = new();
-    public Func<string, (int Status, string Body)> Reply = _ => (200, "{}");
-    public int Port { get; }
-
-    public FnosStandIn()
-    {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        _listener.Prefixes.Add($"http://127.0.0.1:{Port}/");
-        _listener.Start();
-        _ = Task.Run(LoopAsync);
-    }
-
     // The client joins scheme, server and port with separators from the hidden string pool,
     // which are empty in this build, so the account carries them in its own fields.
-    public Fnos_credentials Credentials => new()
+    public static Fnos_credentials Fnos(this LoopbackServer server) => new()
     {
-        scheme = "http://", server = "127.0.0.1:", port = Port, fnos_user_id = "u1", user_id = "acc1", token = "tok", verify_tls_cert = true,
+        scheme = "http://", server = "127.0.0.1:", port = server.Port, fnos_user_id = "u1", user_id = "acc1", token = "tok", verify_tls_cert = true,
     };
-
-    private async Task LoopAsync()
-    {
-        while (_listener.IsListening)
-        {
-            HttpListenerContext ctx;
-            try { ctx = await _listener.GetContextAsync(); } catch { return; }
-            var body = new StreamReader(ctx.Request.InputStream).ReadToEnd();
-            lock (Requests) Requests.Add((ctx.Request.HttpMethod, ctx.Request.Url!.PathAndQuery, body));
-            var (status, reply) = Reply(ctx.Request.Url.AbsolutePath);
-            var bytes = Encoding.UTF8.GetBytes(reply);
-            ctx.Response.StatusCode = status;
-            ctx.Response.ContentType = "application/json";
-            await ctx.Response.OutputStream.WriteAsync(bytes);
-            ctx.Response.Close();
-        }
-    }
-
-    public void Dispose() => _listener.Close();
 }
 
 [Collection(ProcessStateCollection.Name)]
@@ -62,12 +24,12 @@ public class FnosTests
     [Fact]
     public async Task TheNextUpEpisodeOfASeriesIsReadFromTheServer()
     {
-        using var server = new FnosStandIn();
-        server.Reply = path => path == "/"
+        using var server = new LoopbackServer();
+        server.Reply = (request, _) => request.Url!.AbsolutePath == "/"
             ? (200, """{"Items":[{"Id":"e3","Name":"Three","SeasonId":"s2","IndexNumber":3,"ParentIndexNumber":2}],"TotalRecordCount":1}""")
             : (404, "");
 
-        var nextUp = await NetDiskHelper.FnosNetDisk.GetNextUp(server.Credentials, "series1");
+        var nextUp = await NetDiskHelper.FnosNetDisk.GetNextUp(server.Fnos(), "series1");
 
         var episode = Assert.Single(nextUp!.Items);
         Assert.Equal(("e3", "s2", 3, 2), (episode.Id, episode.SeasonId, episode.IndexNumber, episode.ParentIndexNumber));
@@ -79,15 +41,15 @@ public class FnosTests
     [Fact]
     public async Task PlaybackInfoIsPostedAndTheStreamBecomesAFullAddressOnTheAccountsServer()
     {
-        using var server = new FnosStandIn();
+        using var server = new LoopbackServer();
         // The item id follows the server address directly (the pooled path separator is empty).
-        server.Reply = path => path == "/e1"
+        server.Reply = (request, _) => request.Url!.AbsolutePath == "/e1"
             ? (200, """{"PlaySessionId":"ps1","MediaSources":[{"Id":"ms1","DirectStreamUrl":"/videos/e1/stream.mkv?static=true"}]}""")
             : (404, "");
         var item = new EmbyRecord.Item { Id = "/e1" };
         var source = new EmbyRecord.MediaSource { Id = "ms1" };
 
-        var url = await NetDiskHelper.FnosNetDisk.GetDirectStreamUrlAsync(server.Credentials, source, item);
+        var url = await NetDiskHelper.FnosNetDisk.GetDirectStreamUrlAsync(server.Fnos(), source, item);
 
         Assert.Equal($"http://127.0.0.1:{server.Port}/videos/e1/stream.mkv?static=true", url);
         var request = Assert.Single(server.Requests);
@@ -100,11 +62,11 @@ public class FnosTests
     [Fact]
     public async Task AServerErrorGivesNoNextUpAndNoStreamAddress()
     {
-        using var server = new FnosStandIn();
-        server.Reply = _ => (500, """{"error":"boom"}""");
+        using var server = new LoopbackServer();
+        server.Reply = (_, _) => (500, """{"error":"boom"}""");
 
-        Assert.Null(await NetDiskHelper.FnosNetDisk.GetNextUp(server.Credentials, "series1"));
-        Assert.Equal(string.Empty, await NetDiskHelper.FnosNetDisk.GetDirectStreamUrlAsync(server.Credentials,
+        Assert.Null(await NetDiskHelper.FnosNetDisk.GetNextUp(server.Fnos(), "series1"));
+        Assert.Equal(string.Empty, await NetDiskHelper.FnosNetDisk.GetDirectStreamUrlAsync(server.Fnos(),
             new EmbyRecord.MediaSource { Id = "ms1" }, new EmbyRecord.Item { Id = "/e1" }));
         Assert.Equal(2, server.Requests.Count);
     }

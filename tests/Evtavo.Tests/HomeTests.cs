@@ -1,6 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using Evtavo.Helpers;
 using Evtavo.ViewModels;
 using Newtonsoft.Json.Linq;
@@ -109,36 +106,13 @@ public class HomeTests
 }
 
 /// <summary>
-/// HomeViewModel's progress reports and resume positions. The backend is an HttpListener on
-/// 127.0.0.1 that the engine stand-in reaches through EVTAVO_BACKEND_HOST.
+/// HomeViewModel's progress reports and resume positions. The backend is a LoopbackServer that the
+/// engine stand-in reaches through EVTAVO_BACKEND_HOST.
 /// </summary>
 [Collection("Search environment")]
 public class HomeViewModelTests
 {
-    private static List<string> ServeBackend(out HttpListener listener)
-    {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        var host = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}";
-        probe.Stop();
-        var bodies = new List<string>();
-        var server = listener = new HttpListener();
-        server.Prefixes.Add(host + "/");
-        server.Start();
-        _ = Task.Run(async () =>
-        {
-            while (server.IsListening)
-            {
-                HttpListenerContext context;
-                try { context = await server.GetContextAsync(); } catch (Exception) { return; }
-                lock (bodies) bodies.Add(new StreamReader(context.Request.InputStream).ReadToEnd());
-                context.Response.OutputStream.Write(Encoding.UTF8.GetBytes("{\"code\":0}"));
-                context.Response.Close();
-            }
-        });
-        Environment.SetEnvironmentVariable("EVTAVO_BACKEND_HOST", host);
-        return bodies;
-    }
+    private static LoopbackServer ServeBackend() => new LoopbackServer { Reply = (_, _) => (200, "{\"code\":0}") }.AsBackend();
 
     private static PlayRelatedInfo Played(EmbyRelatedInfo? emby = null) =>
         new(EmMediaType.EmMediaType_TVEPISODE, new NtHelperRecord.Base_File_Info { id = "file-1", total_duration = 2400 }, null,
@@ -147,12 +121,11 @@ public class HomeViewModelTests
     [Fact]
     public async Task ProgressOfALibraryTitleIsSavedAsAWatchRecord()
     {
-        var bodies = ServeBackend(out var listener);
-        using var _ = listener;
+        using var backend = ServeBackend();
 
         await new HomeViewModel(null!).UpdateProgressToServer(Played(), 90, 2400);
 
-        var sent = JObject.Parse(Assert.Single(bodies));
+        var sent = JObject.Parse(Assert.Single(backend.Requests).Body);
         Assert.Equal("file-1", (string)sent["file_id"]!);
         Assert.Equal(90, (int)sent["watched_duration"]!);
         Assert.Equal(2400, (int)sent["total_duration"]!);
@@ -163,14 +136,13 @@ public class HomeViewModelTests
     [Fact]
     public async Task ServerItemWithoutIdIsNotReportedAnywhere()
     {
-        var bodies = ServeBackend(out var listener);
-        using var _ = listener;
+        using var backend = ServeBackend();
         var emby = new EmbyRelatedInfo(new NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials(), new EmbyRecord.Item(), "user");
 
         await new HomeViewModel(null!).UpdateProgressToServer(Played(emby), 90, 2400);
         await Task.Delay(200);
 
-        Assert.Empty(bodies);
+        Assert.Empty(backend.Requests);
     }
 
     [Fact]

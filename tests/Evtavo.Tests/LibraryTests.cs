@@ -1,6 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using Evtavo.Helpers;
 using Xunit;
 
@@ -66,7 +63,7 @@ public class LibraryTests
 
 /// <summary>
 /// The album pages ask NtHelper for a page of their album; the engine stand-in carries the call to
-/// the backend named by EVTAVO_BACKEND_HOST, played here by an HttpListener on 127.0.0.1.
+/// the backend named by EVTAVO_BACKEND_HOST, played here by a LoopbackServer.
 /// </summary>
 [Collection(ProcessStateCollection.Name)]
 public class LibraryBackendTests
@@ -74,36 +71,15 @@ public class LibraryBackendTests
     [Fact]
     public async Task AlbumPageAsksWithTheAlbumsStoredSortRule()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        string host = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}";
-        probe.Stop();
-        using var listener = new HttpListener();
-        listener.Prefixes.Add(host + "/");
-        listener.Start();
+        using var backend = new LoopbackServer().AsBackend();
         var pageQueries = new List<System.Collections.Specialized.NameValueCollection>();
-        _ = Task.Run(async () =>
+        backend.Reply = (request, _) =>
         {
-            while (listener.IsListening)
-            {
-                HttpListenerContext context;
-                try { context = await listener.GetContextAsync(); } catch (Exception) { return; }
-                string reply;
-                if (context.Request.Url!.AbsolutePath == NtHelperConstants.Path_albums_list)
-                {
-                    reply = "{\"code\":0,\"data\":{\"user_list\":[{\"album_id\":\"a1\",\"sort_type\":\"vote\",\"is_ascending\":true}]}}";
-                }
-                else
-                {
-                    lock (pageQueries) pageQueries.Add(context.Request.QueryString);
-                    reply = "{\"code\":0,\"data\":{\"count\":3,\"list\":[{\"type\":2,\"title\":\"F\"},{\"type\":3,\"title\":\"S\"}]}}";
-                }
-                byte[] bytes = Encoding.UTF8.GetBytes(reply);
-                context.Response.OutputStream.Write(bytes);
-                context.Response.Close();
-            }
-        });
-        Environment.SetEnvironmentVariable("EVTAVO_BACKEND_HOST", host);
+            if (request.Url!.AbsolutePath == NtHelperConstants.Path_albums_list)
+                return (200, "{\"code\":0,\"data\":{\"user_list\":[{\"album_id\":\"a1\",\"sort_type\":\"vote\",\"is_ascending\":true}]}}");
+            lock (pageQueries) pageQueries.Add(request.QueryString);
+            return (200, "{\"code\":0,\"data\":{\"count\":3,\"list\":[{\"type\":2,\"title\":\"F\"},{\"type\":3,\"title\":\"S\"}]}}");
+        };
 
         var (cached, page2) = await NtHelper.Query_AlbumsCached("t", "a1", "t", 2, 50);
         var other = await NtHelper.Query_AlbumsCached("t", "unknown", "t", 2, 50);

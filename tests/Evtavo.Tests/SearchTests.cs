@@ -1,5 +1,4 @@
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
@@ -12,61 +11,36 @@ using Xunit;
 namespace Evtavo.Tests;
 
 /// <summary>
-/// The local HTTP bridge on 127.0.0.1, with the backend played by an HttpListener that the engine
+/// The local HTTP bridge on 127.0.0.1, with the backend played by a LoopbackServer that the engine
 /// stand-in reaches through its host setting.
 /// </summary>
 [Collection(ProcessStateCollection.Name)]
 public sealed class HttpBridgeServiceTests : IDisposable
 {
-    private readonly HttpListener _backend = new();
+    /// <summary>
+    /// The backend: the search request (a POST) gets two hits of 25; every other request, such as
+    /// the drive tokens, gets an empty success, so no media server is searched.
+    /// </summary>
+    private readonly LoopbackServer _backend = new()
+    {
+        Reply = (request, _) => (200, request.HttpMethod == "POST"
+            ? """{"code":0,"data":{"total_count":25,"list":[{"id":"m1","name":"Alpha","media_type":2,"source":0,"release_year":"2020","poster_image":"http://img/a.jpg"},{"id":"s1","name":"Beta","media_type":3,"source":0,"poster_image_fallback":"http://img/b.jpg"}]}}"""
+            : """{"code":0,"data":{}}"""),
+    };
     private readonly HttpBridgeService _bridge = new();
     private readonly HttpClient _client = new();
     private readonly string? _oldHost = Environment.GetEnvironmentVariable("EVTAVO_BACKEND_HOST");
 
     public HttpBridgeServiceTests()
     {
-        var socket = new TcpListener(IPAddress.Loopback, 0);
-        socket.Start();
-        var port = ((IPEndPoint)socket.LocalEndpoint).Port;
-        socket.Stop();
-        _backend.Prefixes.Add($"http://127.0.0.1:{port}/");
-        _backend.Start();
-        _ = Task.Run(ServeAsync);
-        Environment.SetEnvironmentVariable("EVTAVO_BACKEND_HOST", $"http://127.0.0.1:{port}");
+        _backend.AsBackend();
         _bridge.Start();
-    }
-
-    /// <summary>
-    /// The search request (a POST) gets two hits of 25; every other request, such as the drive
-    /// tokens, gets an empty success, so no media server is searched.
-    /// </summary>
-    private async Task ServeAsync()
-    {
-        while (_backend.IsListening)
-        {
-            HttpListenerContext context;
-            try
-            {
-                context = await _backend.GetContextAsync();
-            }
-            catch (Exception)
-            {
-                return;
-            }
-            var body = context.Request.HttpMethod == "POST"
-                ? """{"code":0,"data":{"total_count":25,"list":[{"id":"m1","name":"Alpha","media_type":2,"source":0,"release_year":"2020","poster_image":"http://img/a.jpg"},{"id":"s1","name":"Beta","media_type":3,"source":0,"poster_image_fallback":"http://img/b.jpg"}]}}"""
-                : """{"code":0,"data":{}}""";
-            var bytes = Encoding.UTF8.GetBytes(body);
-            context.Response.ContentType = "application/json";
-            context.Response.OutputStream.Write(bytes);
-            context.Response.Close();
-        }
     }
 
     public void Dispose()
     {
         _bridge.Stop();
-        _backend.Close();
+        _backend.Dispose();
         Environment.SetEnvironmentVariable("EVTAVO_BACKEND_HOST", _oldHost);
     }
 

@@ -1,5 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
 using Evtavo.Core.Services;
 using Evtavo.Services;
 using Xunit;
@@ -29,7 +27,7 @@ public class FileServiceTests
 
 public sealed class ImageCacheServiceTests : IDisposable
 {
-    private readonly HttpListener _listener = new();
+    private readonly LoopbackServer _server = new();
     private readonly string _prefix;
     private readonly string _cacheRoot = Directory.CreateTempSubdirectory().FullName;
     private int _requests;
@@ -37,45 +35,17 @@ public sealed class ImageCacheServiceTests : IDisposable
 
     public ImageCacheServiceTests()
     {
-        var socket = new TcpListener(IPAddress.Loopback, 0);
-        socket.Start();
-        var port = ((IPEndPoint)socket.LocalEndpoint).Port;
-        socket.Stop();
-        _prefix = $"http://127.0.0.1:{port}/";
-        _listener.Prefixes.Add(_prefix);
-        _listener.Start();
-        _ = Task.Run(ServeAsync);
-    }
-
-    private async Task ServeAsync()
-    {
-        while (_listener.IsListening)
+        _prefix = _server.Url + "/";
+        // The cover is the bytes 1, 2, 3, 4 (the same characters in UTF-8); any other path is missing.
+        _server.Reply = (request, _) =>
         {
-            HttpListenerContext context;
-            try
-            {
-                context = await _listener.GetContextAsync();
-            }
-            catch (Exception)
-            {
-                return;
-            }
             Interlocked.Increment(ref _requests);
-            _lastToken = context.Request.Headers["X-Token"];
-            if (context.Request.Url!.AbsolutePath == "/cover.jpg")
-            {
-                var body = new byte[] { 1, 2, 3, 4 };
-                context.Response.OutputStream.Write(body);
-            }
-            else
-            {
-                context.Response.StatusCode = 404;
-            }
-            context.Response.Close();
-        }
+            _lastToken = request.Headers["X-Token"];
+            return request.Url!.AbsolutePath == "/cover.jpg" ? (200, "\u0001\u0002\u0003\u0004") : (404, "");
+        };
     }
 
-    public void Dispose() => _listener.Close();
+    public void Dispose() => _server.Dispose();
 
     [Fact]
     public async Task MissDownloadsWithHeadersOnceThenHitsTheCache()

@@ -1,5 +1,9 @@
+using System.Collections.Specialized;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Text;
 using Xunit;
 
 namespace Evtavo.Tests;
@@ -53,4 +57,63 @@ internal static class TestEnvironment
         var cache = (string?[])typeof(global::Resources.StringPool).GetField("CachedStrings", BindingFlags.NonPublic | BindingFlags.Static)!.GetValue(null)!;
         cache[1707] = "X-Test-Agent";
     }
+}
+
+/// <summary>
+/// A server on a free 127.0.0.1 port for the tests that play one. Until it is disposed it answers
+/// every request through Reply (given the request and its body; sent as JSON) and keeps each
+/// request it got in Requests.
+/// </summary>
+internal sealed class LoopbackServer : IDisposable
+{
+    private readonly HttpListener _listener = new();
+    public readonly List<Received> Requests = new();
+    public Func<HttpListenerRequest, string, (int Status, string Body)> Reply = (_, _) => (200, "{}");
+    public int Port { get; } = FreePort();
+    public string Url => $"http://127.0.0.1:{Port}";
+
+    public LoopbackServer()
+    {
+        _listener.Prefixes.Add(Url + "/");
+        _listener.Start();
+        _ = Task.Run(ServeAsync);
+    }
+
+    /// <summary>A port on 127.0.0.1 that nothing listens on.</summary>
+    public static int FreePort()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
+
+    /// <summary>Makes this server the backend that the engine stand-in reaches (EVTAVO_BACKEND_HOST).</summary>
+    public LoopbackServer AsBackend()
+    {
+        Environment.SetEnvironmentVariable("EVTAVO_BACKEND_HOST", Url);
+        return this;
+    }
+
+    private async Task ServeAsync()
+    {
+        while (_listener.IsListening)
+        {
+            HttpListenerContext context;
+            try { context = await _listener.GetContextAsync(); } catch (Exception) { return; }
+            var request = context.Request;
+            var body = await new StreamReader(request.InputStream).ReadToEndAsync();
+            lock (Requests) Requests.Add(new(request.HttpMethod, request.Url!.PathAndQuery, request.Headers, body));
+            var (status, reply) = Reply(request, body);
+            context.Response.StatusCode = status;
+            context.Response.ContentType = "application/json";
+            await context.Response.OutputStream.WriteAsync(Encoding.UTF8.GetBytes(reply));
+            context.Response.Close();
+        }
+    }
+
+    public void Dispose() => _listener.Close();
+
+    public sealed record Received(string Method, string PathAndQuery, NameValueCollection Headers, string Body);
 }
