@@ -109,7 +109,7 @@ public class HomeTests
 /// HomeViewModel's progress reports and resume positions. The backend is a LoopbackServer that the
 /// engine stand-in reaches through EVTAVO_BACKEND_HOST.
 /// </summary>
-[Collection("Search environment")]
+[Collection(ProcessStateCollection.Name)]
 public class HomeViewModelTests
 {
     private static LoopbackServer ServeBackend() => new LoopbackServer { Reply = (_, _) => (200, "{\"code\":0}") }.AsBackend();
