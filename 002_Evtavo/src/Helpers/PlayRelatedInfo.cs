@@ -87,82 +87,74 @@ public class PlayRelatedInfo
     }
 }
 
+/// <summary>
+/// A media-server item being played, with the account it comes from; the Emby, Jellyfin, fnOS and
+/// Zspace classes below add the server's user name.
+/// </summary>
+public abstract class ServerRelatedInfo<TCredential>
+{
+    protected ServerRelatedInfo(TCredential credential, EmbyRecord.Item item, string playSessionId, string mediaSourceId)
+    {
+        Credential = credential;
+        Item = item;
+        PlaySessionId = playSessionId;
+        MediaSourceId = mediaSourceId;
+    }
+
+    public TCredential Credential { get; set; }
+    public EmbyRecord.Item Item { get; set; }
+    public string PlaySessionId { get; set; }
+    public string MediaSourceId { get; set; }
+}
+
 /// <summary>An Emby item being played, with the account it comes from.</summary>
-public class EmbyRelatedInfo
+public class EmbyRelatedInfo : ServerRelatedInfo<Emby_credentials>
 {
     public EmbyRelatedInfo(Emby_credentials credential, EmbyRecord.Item item, string embyUserName,
         string playSessionId = "", string mediaSourceId = "")
+        : base(credential, item, playSessionId, mediaSourceId)
     {
-        Credential = credential;
-        Item = item;
         EmbyUserName = embyUserName;
-        PlaySessionId = playSessionId;
-        MediaSourceId = mediaSourceId;
     }
 
-    public Emby_credentials Credential { get; set; }
-    public EmbyRecord.Item Item { get; set; }
     public string EmbyUserName { get; set; }
-    public string PlaySessionId { get; set; }
-    public string MediaSourceId { get; set; }
 }
 
 /// <summary>A Jellyfin item being played, with the account it comes from.</summary>
-public class JellyfinRelatedInfo
+public class JellyfinRelatedInfo : ServerRelatedInfo<Jellyfin_credentials>
 {
     public JellyfinRelatedInfo(Jellyfin_credentials credential, EmbyRecord.Item item, string jellyfinUserName,
         string playSessionId = "", string mediaSourceId = "")
+        : base(credential, item, playSessionId, mediaSourceId)
     {
-        Credential = credential;
-        Item = item;
         JellyfinUserName = jellyfinUserName;
-        PlaySessionId = playSessionId;
-        MediaSourceId = mediaSourceId;
     }
 
-    public Jellyfin_credentials Credential { get; set; }
-    public EmbyRecord.Item Item { get; set; }
     public string JellyfinUserName { get; set; }
-    public string PlaySessionId { get; set; }
-    public string MediaSourceId { get; set; }
 }
 
 /// <summary>An fnOS item being played, with the account it comes from.</summary>
-public class FnosRelatedInfo
+public class FnosRelatedInfo : ServerRelatedInfo<Fnos_credentials>
 {
     public FnosRelatedInfo(Fnos_credentials credential, EmbyRecord.Item item, string fnosUserName,
         string playSessionId = "", string mediaSourceId = "")
+        : base(credential, item, playSessionId, mediaSourceId)
     {
-        Credential = credential;
-        Item = item;
         FnosUserName = fnosUserName;
-        PlaySessionId = playSessionId;
-        MediaSourceId = mediaSourceId;
     }
 
-    public Fnos_credentials Credential { get; set; }
-    public EmbyRecord.Item Item { get; set; }
     public string FnosUserName { get; set; }
-    public string PlaySessionId { get; set; }
-    public string MediaSourceId { get; set; }
 }
 
 /// <summary>A Zspace item being played, with the account it comes from.</summary>
-public class ZspaceRelatedInfo
+public class ZspaceRelatedInfo : ServerRelatedInfo<Zspace_credentials>
 {
     public ZspaceRelatedInfo(Zspace_credentials credential, EmbyRecord.Item item, string zspaceUserName,
         string playSessionId = "", string mediaSourceId = "")
+        : base(credential, item, playSessionId, mediaSourceId)
     {
-        Credential = credential;
-        Item = item;
         ZspaceUserName = zspaceUserName;
-        PlaySessionId = playSessionId;
-        MediaSourceId = mediaSourceId;
     }
 
-    public Zspace_credentials Credential { get; set; }
-    public EmbyRecord.Item Item { get; set; }
     public string ZspaceUserName { get; set; }
-    public string PlaySessionId { get; set; }
-    public string MediaSourceId { get; set; }
 }
