@@ -121,18 +121,13 @@ namespace App.Callbacks
     internal sealed class VlcPlayerHandle
     {
         private readonly MediaPlayer _player;
-        private nint _select, _resume, _suspend;
-        private int _width, _height;
         internal VlcPlayerHandle(MediaPlayer player) => _player = player;
 
-        public void SetSurface(nint select, nint resume, nint suspend) => (_select, _resume, _suspend) = (select, resume, suspend);
+        // The swap-chain surface and the view size are the renderer's, which is not rebuilt.
+        public void SetSurface(nint select, nint resume, nint suspend) { }
         public void SetOverlayHandle(nint wnd) => _player.Hwnd = wnd;
-        public void SetViewSize(int width, int height) => (_width, _height) = (width, height);
-        public void DetachSurface()
-        {
-            (_select, _resume, _suspend) = (0, 0, 0);
-            _player.Hwnd = IntPtr.Zero;
-        }
+        public void SetViewSize(int width, int height) { }
+        public void DetachSurface() => _player.Hwnd = IntPtr.Zero;
     }
 
     /// <summary>Track queries and selection of the session.</summary>
@@ -233,6 +228,9 @@ namespace App.Callbacks
             Run(CodeKind.Code100, () => Load(mrl, 0));
         }
 
+        // LibVLC reads the seconds with a dot, whatever the user's number format.
+        private static string StartTimeOption(double seconds) => FormattableString.Invariant($":start-time={seconds:0.###}");
+
         /// <summary>Builds the media; the user agent and the ':option=value' header lines become media options.</summary>
         private void Load(string mrl, long startMs)
         {
@@ -242,7 +240,7 @@ namespace App.Callbacks
             {
                 if (line.StartsWith(':')) media.AddOption(line);
             }
-            if (startMs > 0) media.AddOption(FormattableString.Invariant($":start-time={startMs / 1000d:0.###}"));
+            if (startMs > 0) media.AddOption(StartTimeOption(startMs / 1000d));
             var old = Media;
             Media = media;
             Player.Media = media;
@@ -278,7 +276,7 @@ namespace App.Callbacks
                 }
                 else
                 {
-                    Media?.AddOption($":start-time={seconds:0.###}");
+                    Media?.AddOption(StartTimeOption(seconds));
                 }
             });
             completed?.Invoke(true);
