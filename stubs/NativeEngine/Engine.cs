@@ -330,7 +330,15 @@ namespace nt
             if (string.IsNullOrWhiteSpace(host) && _dataPath != null)
             {
                 string file = Path.Combine(_dataPath, HostFile);
-                host = File.Exists(file) ? File.ReadAllText(file) : null;
+                try
+                {
+                    host = File.Exists(file) ? File.ReadAllText(file) : null;
+                }
+                catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+                {
+                    // An unreadable setting counts as none, so a request is still answered.
+                    host = null;
+                }
             }
             return string.IsNullOrWhiteSpace(host) ? null : host.Trim().TrimEnd('/');
         }
