@@ -381,10 +381,6 @@ namespace clr.wrapper
         public abstract clr.wrapper.IRequestService GetRequestService();
         public abstract clr.wrapper.IUpdateService GetUpdateService();
         /// <summary>
-        /// The first 8 bytes of the native handle hold the object pointer. Zero means the handle is
-        /// empty, and the result is null instead of a proxy.
-        /// </summary>
-        /// <summary>
         /// The process-wide engine. The temporary native handle is released once the proxy holds
         /// its own reference.
         /// </summary>
@@ -401,6 +397,10 @@ namespace clr.wrapper
                 Module1.Release(&cpp);
             }
         }
+        /// <summary>
+        /// The first 8 bytes of the native handle hold the object pointer. Zero means the handle is
+        /// empty, and the result is null instead of a proxy.
+        /// </summary>
         internal unsafe static IEngine FromCppOpt(NativeInterop.EngineHandle* cpp)
         {
             int isSet;

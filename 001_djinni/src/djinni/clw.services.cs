@@ -159,10 +159,6 @@ namespace clr.wrapper
         /// </summary>
         internal unsafe static IGlobalAdapter FromCppOpt(GlobalAdapterHandleRaw* cpp)
         {
-            if (*(long*)cpp == 0L)
-            {
-                return null;
-            }
             return (IGlobalAdapter)Module1.Managed(cpp);
         }
         internal unsafe static IGlobalAdapter FromCpp(GlobalAdapterHandleRaw* cpp)
@@ -176,10 +172,6 @@ namespace clr.wrapper
         public abstract void OnResult(int result, string errMsg, string value);
         internal unsafe static IGetMiscCallback FromCppOpt(MiscHandleRaw* cpp)
         {
-            if (*(long*)cpp == 0L)
-            {
-                return null;
-            }
             return (IGetMiscCallback)Module1.Managed(cpp);
         }
         internal unsafe static IGetMiscCallback FromCpp(MiscHandleRaw* cpp)
@@ -194,7 +186,7 @@ namespace clr.wrapper
     {
         internal unsafe static ISetMiscCallback FromCppOpt(SetMiscCallbackHandle* cpp)
         {
-            return *(long*)cpp == 0L ? null : (ISetMiscCallback)Module1.Managed(cpp);
+            return (ISetMiscCallback)Module1.Managed(cpp);
         }
     }
 
@@ -202,7 +194,7 @@ namespace clr.wrapper
     {
         internal unsafe static INetworkListener FromCppOpt(NetworkListenerHandle* cpp)
         {
-            return *(long*)cpp == 0L ? null : (INetworkListener)Module1.Managed(cpp);
+            return (INetworkListener)Module1.Managed(cpp);
         }
     }
 
@@ -210,7 +202,7 @@ namespace clr.wrapper
     {
         internal unsafe static IGetHostCallback FromCppOpt(CallbackHandleAno* cpp)
         {
-            return *(long*)cpp == 0L ? null : (IGetHostCallback)Module1.Managed(cpp);
+            return (IGetHostCallback)Module1.Managed(cpp);
         }
     }
 
@@ -218,7 +210,7 @@ namespace clr.wrapper
     {
         internal unsafe static IRequestCallback FromCppOpt(RequestCallbackHolder* cpp)
         {
-            return *(long*)cpp == 0L ? null : (IRequestCallback)Module1.Managed(cpp);
+            return (IRequestCallback)Module1.Managed(cpp);
         }
     }
 
@@ -226,7 +218,7 @@ namespace clr.wrapper
     {
         internal unsafe static IStartUpdateCallback FromCppOpt(StartUpdateCallbackHandle* cpp)
         {
-            return *(long*)cpp == 0L ? null : (IStartUpdateCallback)Module1.Managed(cpp);
+            return (IStartUpdateCallback)Module1.Managed(cpp);
         }
     }
 }
