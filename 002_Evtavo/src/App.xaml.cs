@@ -368,16 +368,16 @@ namespace Evtavo
             }
         }
 
-        /// <summary>
-        /// NoInlining keeps every call as a real stack frame so the recursion actually exhausts the
-        /// stack.
-        /// </summary>
         /// <summary>Thread-pool work item for the ThreadPoolFault action: throws off the UI thread.</summary>
         private static void ThrowOnThreadPool(object? state)
         {
             throw new InvalidOperationException($"{nameof(LaunchAction.ThreadPoolFault)} test");
         }
 
+        /// <summary>
+        /// NoInlining keeps every call as a real stack frame so the recursion actually exhausts the
+        /// stack.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void RecurseForever(long depth)
         {

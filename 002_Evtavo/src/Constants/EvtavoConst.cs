@@ -6,13 +6,13 @@ internal static class EvtavoConst
     public const int DownloadTimeoutSeconds = 10;
 }
 
-/// <summary>The drive_type values of the personal media servers.</summary>
+/// <summary>The drive_type values of the personal media servers, under the names the subtitle manager reads.</summary>
 internal static class PanelTypes
 {
-    public const string Emby = "emby";
-    public const string Jellyfin = "jellyfin";
-    public const string FnosTV = "fnos";
-    public const string Zspace = "zspace";
+    public const string Emby = DriveType.Emby;
+    public const string Jellyfin = DriveType.Jellyfin;
+    public const string FnosTV = DriveType.Fnos;
+    public const string Zspace = DriveType.Zspace;
 }
 
 internal static class PlayerSettings
