@@ -4,12 +4,15 @@ using System.Text;
 namespace Evtavo.Helpers;
 
 /// <summary>
-/// The HTTP calls of the drive providers. The blocking Get and Post go through one shared client,
-/// so the authorization header set on GetInstance() applies to them. Failures give an empty body.
+/// The HTTP calls of the drive providers. The blocking Post goes through the shared client, so the
+/// authorization header that the Aliyun drive sets on GetInstance() applies to it; the GETs use a
+/// client of their own, so that token never reaches the other drives' hosts. Failures give an
+/// empty body.
 /// </summary>
 public class HttpClientHelper
 {
     private static readonly HttpClient SharedClient = new EvtavoHttpClient();
+    private static readonly HttpClient GetClient = new EvtavoHttpClient();
 
     public static HttpClient GetInstance() => SharedClient;
 
@@ -20,7 +23,7 @@ public class HttpClientHelper
         var requestUrl = query.Length == 0 ? url : url + (url.Contains('?') ? "&" : "?") + query;
         try
         {
-            using var response = await SharedClient.GetAsync(requestUrl);
+            using var response = await GetClient.GetAsync(requestUrl);
             return await response.Content.ReadAsStringAsync();
         }
         catch (Exception ex)
@@ -38,7 +41,7 @@ public class HttpClientHelper
             using var request = new HttpRequestMessage(HttpMethod.Get, url);
             foreach (var header in headers ?? new())
                 request.Headers.TryAddWithoutValidation(header.Key, header.Value);
-            using var response = await SharedClient.SendAsync(request, cancellation.Token);
+            using var response = await GetClient.SendAsync(request, cancellation.Token);
             return await response.Content.ReadAsStringAsync(cancellation.Token);
         }
         catch (Exception ex)
@@ -73,7 +76,7 @@ public class HttpClientHelper
             using var request = new HttpRequestMessage(HttpMethod.Get, url);
             foreach (var header in headers ?? new())
                 request.Headers.TryAddWithoutValidation(header.Key, header.Value);
-            using var response = SharedClient.SendAsync(request).GetAwaiter().GetResult();
+            using var response = GetClient.SendAsync(request).GetAwaiter().GetResult();
             return response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
         }
         catch (Exception ex)
