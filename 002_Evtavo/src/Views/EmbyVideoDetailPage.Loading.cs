@@ -150,10 +150,6 @@ public sealed partial class EmbyVideoDetailPage
             setter.BackgroundImage = path;
             setter.ApplyBackgroundImage();
         }
-        else if (string.IsNullOrEmpty(imageUrl))
-        {
-            setter.ApplyBackgroundIfAny();
-        }
     }
 
     /// <summary>Caches an episode picture (or the fallback) and shows it on its tile.</summary>
