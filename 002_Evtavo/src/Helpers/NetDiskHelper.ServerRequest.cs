@@ -1,4 +1,5 @@
 using System.Collections.Concurrent;
+using System.Net;
 using System.Net.Http;
 using Evtavo.Services;
 
@@ -27,21 +28,35 @@ public partial class NetDiskHelper
     /// </summary>
     public static async Task<(bool, string)> ValidateDriveAsync(string url, string description, Func<Task<HttpResponseMessage>> send)
     {
+        // A null description would drop the word from the log line; the empty string keeps the
+        // line as it always was.
+        var (success, body, _) = await ValidateDriveWithStatusAsync(url, description ?? string.Empty, send);
+        return (success, body);
+    }
+
+    /// <summary>
+    /// As ValidateDriveAsync, and also gives the status of the answer (null when no answer
+    /// came), so that callers can tell a refused sign-in apart. A null description is left out
+    /// of the log line, for requests whose description carries a token.
+    /// </summary>
+    public static async Task<(bool, string, HttpStatusCode?)> ValidateDriveWithStatusAsync(string url, string? description, Func<Task<HttpResponseMessage>> send)
+    {
+        var logged = description == null ? url : url + " " + description;
         try
         {
             using var response = await send();
             var body = await response.Content.ReadAsStringAsync();
             if (!response.IsSuccessStatusCode)
             {
-                LogService.Log($"{(int)response.StatusCode} {url} {description}", nameof(ValidateDriveAsync), nameof(NetDiskHelper));
-                return (false, body);
+                LogService.Log($"{(int)response.StatusCode} {logged}", nameof(ValidateDriveAsync), nameof(NetDiskHelper));
+                return (false, body, response.StatusCode);
             }
-            return (true, body);
+            return (true, body, response.StatusCode);
         }
         catch (Exception ex)
         {
-            LogService.Log($"{ex.GetType().Name}: {ex.Message} {url} {description}", nameof(ValidateDriveAsync), nameof(NetDiskHelper));
-            return (false, string.Empty);
+            LogService.Log($"{ex.GetType().Name}: {ex.Message} {logged}", nameof(ValidateDriveAsync), nameof(NetDiskHelper));
+            return (false, string.Empty, null);
         }
     }
 
@@ -51,13 +66,24 @@ public partial class NetDiskHelper
     /// </summary>
     public static async Task<(bool, string)> ValidateDriveWithFlagAsync(string url, string key, Func<Task<HttpResponseMessage>> send, bool forceRefresh)
     {
+        var (success, body, _) = await ValidateDriveWithFlagAndStatusAsync(url, key, send, forceRefresh);
+        return (success, body);
+    }
+
+    /// <summary>
+    /// As ValidateDriveWithFlagAsync, and also gives the status of the answer (null when it came
+    /// from the cache or no answer came). logKey false keeps the key out of the log line, for
+    /// keys that carry a token.
+    /// </summary>
+    public static async Task<(bool, string, HttpStatusCode?)> ValidateDriveWithFlagAndStatusAsync(string url, string key, Func<Task<HttpResponseMessage>> send, bool forceRefresh, bool logKey = true)
+    {
         var cacheKey = key + "\n" + url;
         if (!forceRefresh && ServerAnswerCache.TryGetValue(cacheKey, out var cached))
-            return (true, cached);
-        var (success, body) = await ValidateDriveAsync(url, key, send);
+            return (true, cached, null);
+        var (success, body, status) = await ValidateDriveWithStatusAsync(url, logKey ? key ?? string.Empty : null, send);
         if (success && !string.IsNullOrEmpty(body))
             ServerAnswerCache[cacheKey] = body;
-        return (success, body);
+        return (success, body, status);
     }
 
     /// <summary>Joins a server address and a path with exactly one slash between them.</summary>

@@ -449,33 +449,12 @@ public partial class NetDiskHelper
             => ReportPlaybackToEmby_GetResume(credentials, startIndex, limit);
 
         /// <summary>
-        /// As ValidateDriveWithFlagAsync, and also gives the status of the answer (null when no
-        /// request was sent or no answer came), so that callers can tell a refused sign-in apart.
+        /// The cached, status-giving server request (ValidateDriveWithFlagAndStatusAsync) under
+        /// the name the item requests call. The key carries the account's token, so it is kept
+        /// out of the log line.
         /// </summary>
-        private static async Task<(bool, string, System.Net.HttpStatusCode?)> TestConnectionAsync(string url, string key, Func<Task<HttpResponseMessage>> send, bool forceRefresh)
-        {
-            var cacheKey = key + "\n" + url;
-            if (!forceRefresh && ServerAnswerCache.TryGetValue(cacheKey, out var cached))
-                return (true, cached, null);
-            try
-            {
-                using var response = await send();
-                var body = await response.Content.ReadAsStringAsync();
-                if (!response.IsSuccessStatusCode)
-                {
-                    LogService.Log($"{(int)response.StatusCode} {url}", nameof(TestConnectionAsync), nameof(ZspaceNetDisk));
-                    return (false, body, response.StatusCode);
-                }
-                if (!string.IsNullOrEmpty(body))
-                    ServerAnswerCache[cacheKey] = body;
-                return (true, body, response.StatusCode);
-            }
-            catch (Exception ex)
-            {
-                LogService.Log($"{ex.GetType().Name}: {ex.Message} {url}", nameof(TestConnectionAsync), nameof(ZspaceNetDisk));
-                return (false, string.Empty, null);
-            }
-        }
+        private static Task<(bool, string, System.Net.HttpStatusCode?)> TestConnectionAsync(string url, string key, Func<Task<HttpResponseMessage>> send, bool forceRefresh)
+            => ValidateDriveWithFlagAndStatusAsync(url, key, send, forceRefresh, logKey: false);
 
         // Log texts of this file; the code does not show them.
         private const string L字符串变量 = "";
