@@ -339,10 +339,8 @@ namespace Evtavo.Helpers
                 var page = await SearchFileList(videoName, pageIndex, 100, driveDiskId ?? string.Empty);
                 foreach (var file in page?.fileInfoList ?? new List<NtHelperRecord.GetDriveAllTokens_RES.Wopan_FileInfo>())
                 {
-                    string baseName = Path.GetFileNameWithoutExtension(file.name ?? string.Empty);
-                    string extension = Path.GetExtension(file.name ?? string.Empty).ToLowerInvariant();
-                    if (string.IsNullOrEmpty(baseName) || !new[] { ".srt", ".ass", ".ssa" }.Contains(extension)
-                        || (!string.IsNullOrEmpty(parentFileId) && file.directoryId != parentFileId))
+                    var level = GradeSubtitleName(file.name, videoName);
+                    if (level == null || (!string.IsNullOrEmpty(parentFileId) && file.directoryId != parentFileId))
                     {
                         continue;
                     }
@@ -351,10 +349,7 @@ namespace Evtavo.Helpers
                     {
                         continue;
                     }
-                    var level = baseName.Equals(videoName, StringComparison.CurrentCultureIgnoreCase) ? PlayRelatedInfo.ExternalSubtitle.MatchLevel.ExactName
-                        : baseName.StartsWith(videoName, StringComparison.CurrentCultureIgnoreCase) ? PlayRelatedInfo.ExternalSubtitle.MatchLevel.PrefixName
-                        : PlayRelatedInfo.ExternalSubtitle.MatchLevel.Other;
-                    candidates.Add(new SubtitleCandidate { Name = file.name, Url = uri, Level = level });
+                    candidates.Add(new SubtitleCandidate { Name = file.name, Url = uri, Level = level.Value });
                 }
                 if (page?.nextPage != true)
                 {

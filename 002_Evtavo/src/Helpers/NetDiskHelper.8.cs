@@ -201,17 +201,13 @@ private static async Task<List<SubtitleCandidate>> SearchSubtitlesAsync(string d
         foreach (var href in listing.Descendants().Where(e => e.Name.LocalName == "href"))
         {
             string name = System.IO.Path.GetFileName(Uri.UnescapeDataString(href.Value).TrimEnd('/'));
-            string extension = System.IO.Path.GetExtension(name).ToLowerInvariant();
-            string baseName = System.IO.Path.GetFileNameWithoutExtension(name);
-            if (string.IsNullOrEmpty(baseName) || !new[] { ".srt", ".ass", ".ssa" }.Contains(extension))
+            var level = GradeSubtitleName(name, videoName);
+            if (level == null)
                 continue;
             var (url, _) = await ResolveSubtitleUrlAsync(driveUserId, folder + "/" + name);
             if (url == null)
                 continue;
-            var level = baseName.Equals(videoName, StringComparison.CurrentCultureIgnoreCase) ? PlayRelatedInfo.ExternalSubtitle.MatchLevel.ExactName
-                : baseName.StartsWith(videoName, StringComparison.CurrentCultureIgnoreCase) ? PlayRelatedInfo.ExternalSubtitle.MatchLevel.PrefixName
-                : PlayRelatedInfo.ExternalSubtitle.MatchLevel.Other;
-            candidates.Add(new SubtitleCandidate { Name = name, Url = url, Level = level });
+            candidates.Add(new SubtitleCandidate { Name = name, Url = url, Level = level.Value });
         }
     }
     catch (Exception ex)

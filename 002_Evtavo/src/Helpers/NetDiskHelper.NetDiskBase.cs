@@ -51,6 +51,24 @@ public partial class NetDiskHelper
     private const int RequestTimeoutSeconds = 10;
 
     /// <summary>
+    /// How a listed file's name fits the video's name: null when it is no subtitle file (its
+    /// extension is not one of the external subtitle extensions, or no name is left without it);
+    /// otherwise ExactName for the same name, PrefixName for a name that starts with the video's,
+    /// and Other for the rest, which the server ranks later. Names are compared ignoring case in
+    /// the current culture.
+    /// </summary>
+    private static PlayRelatedInfo.ExternalSubtitle.MatchLevel? GradeSubtitleName(string? fileName, string videoName)
+    {
+        string baseName = System.IO.Path.GetFileNameWithoutExtension(fileName ?? string.Empty);
+        string extension = System.IO.Path.GetExtension(fileName ?? string.Empty).ToLowerInvariant();
+        if (string.IsNullOrEmpty(baseName) || !SubtitleExtensionsClassification.External_InternationalLanguageSubtitleExtensions.Contains(extension))
+            return null;
+        return baseName.Equals(videoName, StringComparison.CurrentCultureIgnoreCase) ? PlayRelatedInfo.ExternalSubtitle.MatchLevel.ExactName
+            : baseName.StartsWith(videoName, StringComparison.CurrentCultureIgnoreCase) ? PlayRelatedInfo.ExternalSubtitle.MatchLevel.PrefixName
+            : PlayRelatedInfo.ExternalSubtitle.MatchLevel.Other;
+    }
+
+    /// <summary>
     /// Asks the server to rank the subtitle files that match the video's name neither exactly nor
     /// by prefix, by their path beside the video: the best becomes ServerBest, the others it lists
     /// ServerList, and the rest are dropped. A failed answer drops them all.
