@@ -1,6 +1,5 @@
 using System.Net.Http;
 using System.Numerics;
-using System.Security.Cryptography;
 using System.Text;
 using App.Callbacks;
 using Evtavo.ViewModels;
@@ -60,7 +59,7 @@ public partial class NetDiskHelper
         /// <summary>The marker tokens of a library and the MD5 key of them.</summary>
         private static NotMediaDirectoryDataModel GetMd5Dict(string userTokens)
             => string.IsNullOrEmpty(userTokens) ? new NotMediaDirectoryDataModel()
-                : new NotMediaDirectoryDataModel { userTokens = userTokens, seriesOrMovieKey = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(userTokens))).ToLowerInvariant() };
+                : new NotMediaDirectoryDataModel { userTokens = userTokens, seriesOrMovieKey = EncryptionHelper.GetMd5Hash(Encoding.UTF8.GetBytes(userTokens)) };
 
         /// <summary>A GET that carries the account's token and client tag.</summary>
         private static Task<HttpResponseMessage> SendTokenGet(Fnos_credentials user, string url)
