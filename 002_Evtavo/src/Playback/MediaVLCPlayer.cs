@@ -260,6 +260,9 @@ public sealed class MediaVLCPlayer : IMediaPlayer
     }
 
     private PlaybackItem _playbackItem;
+    // The media of the item being played; built when the item is opened, so it carries the item's
+    // start position of that moment.
+    private LibVLCSharp.Shared.Media? _media;
     public PlaybackItem CurPlaybackItem
     {
         get => _playbackItem;
@@ -272,10 +275,8 @@ public sealed class MediaVLCPlayer : IMediaPlayer
             if (value != null)
             {
                 _playbackItem = value;
-                // The item's locator and options become a media of this player's LibVLC.
-                _playbackItem.Media ??= CreateMedia(value);
-                // A new item must be started with Play(Media) once, so Play knows to hand the
-                // media over instead of resuming.
+                // A new item must be started with Play(Media) once, so Play knows to build the
+                // media and hand it over instead of resuming.
                 _needPlayAfterOpening = true;
                 _needUpdateVideoSizeWhenPlaying = true;
                 // Subscriptions go to the new item only; handlers attached to a previously set
@@ -535,17 +536,25 @@ public sealed class MediaVLCPlayer : IMediaPlayer
     public void Close()
     {
         MediaPlayer.Dispose();
+        _media?.Dispose();
+        _media = null;
     }
     public void Play()
     {
-        if (CurPlaybackItem?.Media == null)
+        if (CurPlaybackItem == null)
         {
             return;
         }
         if (_needPlayAfterOpening)
         {
             _needPlayAfterOpening = false;
-            MediaPlayer.Play(CurPlaybackItem.Media);
+            // The item's locator, options and current start position become a media of this
+            // player's LibVLC; the previous item's media is released once the player holds the
+            // new one.
+            var previousMedia = _media;
+            _media = CreateMedia(CurPlaybackItem);
+            MediaPlayer.Play(_media);
+            previousMedia?.Dispose();
             return;
         }
         // An ended player has to be stopped before Play() will start again from the beginning.

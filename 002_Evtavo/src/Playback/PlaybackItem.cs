@@ -70,11 +70,6 @@ public class PlaybackItem : IDisposable
 
     public IReadOnlyList<ExternalSubtitleDescriptor> ExternalSubtitles => _externalSubtitles;
 
-    /// <summary>
-    /// The LibVLC media that MediaVLCPlayer plays.
-    /// </summary>
-    public LibVLCSharp.Shared.Media? Media { get; set; }
-
     public bool IsFromChangeResolution
     {
         get => _isFromChangeResolution;
