@@ -147,7 +147,6 @@ public sealed partial class PlayerControlsViewModel : ObservableRecipient,
         {
             return;
         }
-        item.PlaybackItem.Value.StartPosition = item.SeekToPosition;
         _player.CurPlaybackItem = item.PlaybackItem.Value;
         _player.Play();
         UpdateCurrentResolution();
