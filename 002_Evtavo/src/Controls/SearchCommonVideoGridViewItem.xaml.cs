@@ -139,16 +139,25 @@ public sealed partial class SearchCommonVideoGridViewItem : UserControl
         if (CaptionTextBlock == null)
             return;
 
-        var caption = Caption ?? string.Empty;
+        ShowHighlightedCaption(CaptionTextBlock, Caption, HighlightWords);
+    }
+
+    /// <summary>
+    /// Shows the caption in the text block with each of the words in its own highlighted run; the
+    /// search cards share it.
+    /// </summary>
+    internal static void ShowHighlightedCaption(TextBlock captionTextBlock, string? caption, List<string>? highlightWords)
+    {
+        caption ??= string.Empty;
         // Inlines are cleared before both paths so runs from an earlier highlight never stay
         // behind when the caption or words change.
-        CaptionTextBlock.Inlines.Clear();
+        captionTextBlock.Inlines.Clear();
 
         // With nothing to highlight, the plain caption is shown as a single text value and no
         // regex is built.
-        if (string.IsNullOrEmpty(caption) || HighlightWords == null || HighlightWords.Count == 0)
+        if (string.IsNullOrEmpty(caption) || highlightWords == null || highlightWords.Count == 0)
         {
-            CaptionTextBlock.Text = caption;
+            captionTextBlock.Text = caption;
             return;
         }
 
@@ -156,14 +165,14 @@ public sealed partial class SearchCommonVideoGridViewItem : UserControl
         // tried in list order, so when one word is a prefix of another at the same spot, the
         // earlier one wins (with "star" before "stars", only "star" is highlighted). An empty
         // entry makes the pattern match empty strings.
-        var pattern = string.Join("|", HighlightWords.Select(Regex.Escape));
+        var pattern = string.Join("|", highlightWords.Select(Regex.Escape));
         // Matches never overlap and come back in left-to-right order, which the loop below relies
         // on to slice the caption without gaps or repeats.
         var matches = Regex.Matches(caption, pattern, RegexOptions.IgnoreCase);
 
         if (matches.Count == 0)
         {
-            CaptionTextBlock.Text = caption;
+            captionTextBlock.Text = caption;
             return;
         }
 
@@ -174,10 +183,10 @@ public sealed partial class SearchCommonVideoGridViewItem : UserControl
             // the previous one.
             if (match.Index > lastIndex)
             {
-                CaptionTextBlock.Inlines.Add(new Run { Text = caption.Substring(lastIndex, match.Index - lastIndex) });
+                captionTextBlock.Inlines.Add(new Run { Text = caption.Substring(lastIndex, match.Index - lastIndex) });
             }
 
-            CaptionTextBlock.Inlines.Add(new Run { Text = match.Value, Foreground = new SolidColorBrush(Microsoft.UI.Colors.Blue) });
+            captionTextBlock.Inlines.Add(new Run { Text = match.Value, Foreground = new SolidColorBrush(Microsoft.UI.Colors.Blue) });
             // A zero-length match leaves lastIndex where it was, so nothing is skipped or
             // repeated.
             lastIndex = match.Index + match.Length;
@@ -187,7 +196,7 @@ public sealed partial class SearchCommonVideoGridViewItem : UserControl
         // character adds nothing.
         if (lastIndex < caption.Length)
         {
-            CaptionTextBlock.Inlines.Add(new Run { Text = caption.Substring(lastIndex) });
+            captionTextBlock.Inlines.Add(new Run { Text = caption.Substring(lastIndex) });
         }
     }
 }

@@ -1,10 +1,7 @@
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
-using Microsoft.UI.Xaml.Documents;
-using Microsoft.UI.Xaml.Media;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.RegularExpressions;
 
 namespace Evtavo.Controls;
 
@@ -80,31 +77,14 @@ public sealed partial class SearchOtherVideoGridViewItem : UserControl
     }
 
     /// <summary>
-    /// Shows the caption with each search word in its own highlighted run, as the common card does.
+    /// Shows the caption with each search word in its own highlighted run, as the common card does;
+    /// empty words are left out, so they never hide the others.
     /// </summary>
     private void UpdateCaption()
     {
         if (CaptionTextBlock == null)
             return;
 
-        var caption = Caption ?? string.Empty;
-        CaptionTextBlock.Inlines.Clear();
-        var words = HighlightWords?.Where(w => !string.IsNullOrEmpty(w)).ToList();
-        if (string.IsNullOrEmpty(caption) || words == null || words.Count == 0)
-        {
-            CaptionTextBlock.Text = caption;
-            return;
-        }
-
-        var lastIndex = 0;
-        foreach (Match match in Regex.Matches(caption, string.Join("|", words.Select(Regex.Escape)), RegexOptions.IgnoreCase))
-        {
-            if (match.Index > lastIndex)
-                CaptionTextBlock.Inlines.Add(new Run { Text = caption[lastIndex..match.Index] });
-            CaptionTextBlock.Inlines.Add(new Run { Text = match.Value, Foreground = new SolidColorBrush(Microsoft.UI.Colors.Blue) });
-            lastIndex = match.Index + match.Length;
-        }
-        if (lastIndex < caption.Length)
-            CaptionTextBlock.Inlines.Add(new Run { Text = caption[lastIndex..] });
+        SearchCommonVideoGridViewItem.ShowHighlightedCaption(CaptionTextBlock, Caption, HighlightWords?.Where(w => !string.IsNullOrEmpty(w)).ToList());
     }
 }
