@@ -447,7 +447,7 @@ public sealed partial class FnosItemListPage : Page, INotifyPropertyChanged
         if (args.InRecycleQueue)
         {
             FilmGridViewItem? content = args.ItemContainer.ContentTemplateRoot as FilmGridViewItem;
-            Image? imagePoster = content?.FindName("_contentImage") as Image;
+            Image? imagePoster = content?.FindName("ItemImage") as Image;
             if (imagePoster != null)
             {
                 imagePoster.Source = null;
@@ -460,7 +460,7 @@ public sealed partial class FnosItemListPage : Page, INotifyPropertyChanged
                            : _defaultBitmapImage;
             }
 
-            if (content?.FindName("_contentImageBadge") is Image imageBadge)
+            if (content?.FindName("ItemExtraImage") is Image imageBadge)
             {
                 // invisible badge image 
                 imageBadge.Source = null;
@@ -503,7 +503,7 @@ public sealed partial class FnosItemListPage : Page, INotifyPropertyChanged
         }
 
         FilmGridViewItem? content = args.ItemContainer.ContentTemplateRoot as FilmGridViewItem;
-        if (content?.FindName("_contentImage") is not Image image)
+        if (content?.FindName("ItemImage") is not Image image)
         {
             return;
         }
@@ -517,7 +517,7 @@ public sealed partial class FnosItemListPage : Page, INotifyPropertyChanged
         // the default poster.
         bool bItemCanShowSubTitle = fnosImageFileInfo.FnosRelatedInfo?.Item.IsShouldEnterDetail == false;
         BitmapImage bitmapToSet = bItemCanShowSubTitle ? _listBackBitmapImage : _defaultBitmapImage;
-        Image? imageBadge = content.FindName("_contentImageBadge") as Image;
+        Image? imageBadge = content.FindName("ItemExtraImage") as Image;
         // The caption is copied into the image tag so the thumbnail callback can tell whether this
         // container still shows the same item after recycling.
         image.Tag = new string(content.Caption.AsSpan());

@@ -263,7 +263,7 @@ public sealed partial class FnosMediaSimplifiedPage : Page, INotifyPropertyChang
         // library's image. The placeholder is put back if nothing else is set.
         if (args.InRecycleQueue)
         {
-            var imageItem = (((ContentControl)args.ItemContainer).ContentTemplateRoot as MediaGridViewItem)?.FindName("Image_Bar") as Microsoft.UI.Xaml.Controls.Image;
+            var imageItem = (((ContentControl)args.ItemContainer).ContentTemplateRoot as MediaGridViewItem)?.FindName("ThumbnailImage") as Microsoft.UI.Xaml.Controls.Image;
             if (imageItem != null)
                 imageItem.Source = null;
 
@@ -311,7 +311,7 @@ public sealed partial class FnosMediaSimplifiedPage : Page, INotifyPropertyChang
         if (args.Phase == 1)
         { //asynchronously load the image into item area on fly
             var mediaItem = ((args.ItemContainer as GridViewItem)?.ContentTemplateRoot as MediaGridViewItem);
-            Microsoft.UI.Xaml.Controls.Image? imageItem = mediaItem?.FindName("Image_Bar") as Microsoft.UI.Xaml.Controls.Image;
+            Microsoft.UI.Xaml.Controls.Image? imageItem = mediaItem?.FindName("ThumbnailImage") as Microsoft.UI.Xaml.Controls.Image;
             if (imageItem != null)
             {
                 try

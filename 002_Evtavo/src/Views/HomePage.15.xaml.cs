@@ -83,7 +83,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
     {
         if (e.Phase == 1)
         {
-            if ((e.ItemContainer.ContentTemplateRoot as FrameworkElement)?.FindName("PosterImage") is Microsoft.UI.Xaml.Controls.Image sourceImage)
+            if ((e.ItemContainer.ContentTemplateRoot as FrameworkElement)?.FindName(e.ItemContainer.ContentTemplateRoot is OthersGridViewItem ? "thumbnailImage" : "PosterImage") is Microsoft.UI.Xaml.Controls.Image sourceImage)
             {
                 try
                 {

@@ -472,7 +472,7 @@ namespace Evtavo.Views
             if(args.InRecycleQueue)
             {
                 var itemGridViewItem = ((FrameworkElement)args.ItemContainer.ContentTemplateRoot) as FilmGridViewItem;
-                Microsoft.UI.Xaml.Controls.Image? clearImage = itemGridViewItem?.FindName("FilmImage") as Microsoft.UI.Xaml.Controls.Image;
+                Microsoft.UI.Xaml.Controls.Image? clearImage = itemGridViewItem?.FindName("ItemImage") as Microsoft.UI.Xaml.Controls.Image;
                 if (clearImage != null)
                 {
                     clearImage.Source = null;            // 清除 UI 绑定的图片
@@ -512,7 +512,7 @@ namespace Evtavo.Views
             if (args.Phase == 1)
             {
                 var itemGridViewItem = ((FrameworkElement)args.ItemContainer.ContentTemplateRoot) as FilmGridViewItem;
-                Microsoft.UI.Xaml.Controls.Image? image = itemGridViewItem?.FindName("FilmImage") as Microsoft.UI.Xaml.Controls.Image;
+                Microsoft.UI.Xaml.Controls.Image? image = itemGridViewItem?.FindName("ItemImage") as Microsoft.UI.Xaml.Controls.Image;
                 if (image != null && args.Item is ZspaceImageFileInfo imageFileInfo)
                 {
                     bool shouldUseMusicDefaultImg = imageFileInfo.ZspaceRelatedInfo?.Item.IsShouldEnterDetail == false;

@@ -292,7 +292,7 @@ public sealed partial class ZspaceMediaSimplifiedPage : Page,INotifyPropertyChan
 		if (e.InRecycleQueue)
 		{
 			var itemOuterControl = (e.ItemContainer.ContentTemplateRoot as MediaGridViewItem);
-			var itemImage = (itemOuterControl?.FindName("Grid_Item_Image")) as Image;
+			var itemImage = (itemOuterControl?.FindName("ThumbnailImage")) as Image;
 			if (itemImage != null)
 			{
 				itemImage.Source = null;
@@ -350,7 +350,7 @@ public sealed partial class ZspaceMediaSimplifiedPage : Page,INotifyPropertyChan
 			return;
 		}
 		var itemOuterControl = (args.ItemContainer.ContentTemplateRoot as MediaGridViewItem);
-		var itemImage = (itemOuterControl?.FindName("Grid_Item_Image")) as Image;
+		var itemImage = (itemOuterControl?.FindName("ThumbnailImage")) as Image;
 		if (itemImage != null)
 		{
 			try
