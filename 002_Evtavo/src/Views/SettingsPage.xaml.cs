@@ -133,7 +133,7 @@ public sealed partial class SettingsPage : Page
         var textBlock = new TextBlock
         {
             Margin = new Thickness(25, 0, 0, 0),
-            Text = "ExitAccountTips",
+            Text = "ExitAccountTips".GetLocalized(),
             HorizontalAlignment = HorizontalAlignment.Left,
             VerticalAlignment = VerticalAlignment.Center,
             TextAlignment = TextAlignment.Left,
@@ -145,10 +145,10 @@ public sealed partial class SettingsPage : Page
         var dialogIn = new ContentDialog
         {
             Content = panel,
-            CloseButtonText = "CancelButton",
+            CloseButtonText = "CancelButton".GetLocalized(),
             CloseButtonStyle = (Style)Resources["InfoBarCloseButtonStyle"],
             IsPrimaryButtonEnabled = true,
-            PrimaryButtonText = "ConfirmButton",
+            PrimaryButtonText = "ConfirmButton".GetLocalized(),
             PrimaryButtonStyle = (Style)Resources["InfoBarActionButtonStyle"],
             RequestedTheme = ViewModel.GetElementTheme(),
             XamlRoot = XamlRoot,
