@@ -20,11 +20,14 @@ public sealed class DrivesTests : IDisposable
     private string _matchReply = "{\"code\":0,\"data\":{}}";
     private string? _matchRequest;
 
+    /// <summary>The host and port of the WebDAV account w2, put into the token answer.</summary>
+    private string _webdavServer = string.Empty;
+
     private const string Tokens = """
         {"code":0,"data":{
           "baidu_credentials":[{"user_id":"b1","username":"bu","net_disk_name":"Baidu Disk"}],
           "ali_credentials":[{"user_id":"a1","username":"au"}],
-          "webdav_credentials":[{"user_id":"w1","username":"wu","nick_name":"Nas"}],
+          "webdav_credentials":[{"user_id":"w1","username":"wu","nick_name":"Nas"},{"user_id":"w2","scheme":"http://","server":"WEBDAV_SERVER","path":"/dav/"}],
           "smb_credentials":[{"user_id":"s1","username":"smbuser","nick_name":""}],
           "m139_credentials":[{"user_id":"c1","username":"13812345678"}],
           "m189_credentials":[{"user_id":"e1","username":"abcdefgh"}],
@@ -42,7 +45,7 @@ public sealed class DrivesTests : IDisposable
             if (request.Url!.AbsolutePath == "/v1/drive/alltokens")
             {
                 Interlocked.Increment(ref _tokenRequests);
-                return (200, Tokens);
+                return (200, Tokens.Replace("WEBDAV_SERVER", _webdavServer));
             }
             _matchRequest = body;
             return (200, _matchReply);
@@ -86,6 +89,27 @@ public sealed class DrivesTests : IDisposable
         // The 189 provider finds no account of this user, clears the cached tokens and asks once more.
         Assert.Null(await NetDiskHelper.CreateNewMediaViewModel(PlayInfo("m189", "nobody")));
         Assert.Equal(2, _tokenRequests);
+    }
+
+    /// <summary>
+    /// The WebDAV subtitle search lists the video's folder under the account's root, with the
+    /// path's '/' and its letters and digits as they are. The pool's "://" reads "", so the
+    /// account's scheme carries it here.
+    /// </summary>
+    [Fact]
+    public async Task WebDavSubtitleSearchListsTheVideoFolderUnderTheRoot()
+    {
+        TestEnvironment.UseTestAgentHeader();
+        using var webdav = new LoopbackServer { Reply = (_, _) => (207, "<multistatus xmlns=\"DAV:\"/>") };
+        _webdavServer = $"127.0.0.1:{webdav.Port}";
+
+        var service = typeof(NetDiskHelper).GetNestedType("NetDiskService", BindingFlags.NonPublic)!;
+        var search = service.GetMethod("SearchSubtitlesAsync", BindingFlags.NonPublic | BindingFlags.Static)!;
+        await (Task)search.Invoke(null, ["w2", "/films 2/Movie.mkv", PlayInfo("webdav", "w2")])!;
+
+        var request = Assert.Single(webdav.Requests);
+        Assert.Equal("PROPFIND", request.Method);
+        Assert.Equal("/dav/films%202/", request.PathAndQuery);
     }
 
     /// <summary>The Ali provider's ranking of the subtitle files it found beside "/films/Movie.mkv".</summary>

@@ -7,15 +7,11 @@ namespace App.Callbacks
     /// </summary>
     class UrlEncoder
     {
-        private static readonly string UnreservedChars = "-_.!~*'()1234567890";
-        /// <summary>
-        /// Only uppercase letters are kept here, so digits, lowercase letters and '-' are encoded.
-        /// For example "Ab1" becomes "A%62%31".
-        /// </summary>
-        private static readonly string PathSegmentChars = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+        private static readonly string UnreservedChars = "-_.!~*'()1234567890ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz";
+        private static readonly string PathSegmentChars = UnreservedChars;
         private static readonly string QueryValueChars = PathSegmentChars;
         /// <summary>
-        /// '-' and '_' appear twice, which the HashSet below ignores.
+        /// The letters, '-' and '_' appear twice, which the HashSet below ignores.
         /// </summary>
         private static readonly string FragmentChars = UnreservedChars + "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz-_";
 
