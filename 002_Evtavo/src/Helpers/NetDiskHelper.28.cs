@@ -46,7 +46,7 @@ public partial class NetDiskHelper
             }
             //云盘用户名
             var userName = await NetDiskHelper.GetNetDiskUserName(_playRelatedInfo.Base_File_Info.drive_path_info.drive_type, _playRelatedInfo.Base_File_Info.drive_path_info.drive_user_id);
-            var (file_download_url, uri) = await ResolveLinkPairAsync(_playRelatedInfo.Base_File_Info.drive_path_info.file_id, driveAllTokens.token, _playRelatedInfo.Base_File_Info.drive_path_info.drive_user_id, userName);
+            var (file_download_url, uri) = await ResolveLinkPairAsync(driveAllTokens.token, _playRelatedInfo.Base_File_Info.drive_path_info.file_id, _playRelatedInfo.Base_File_Info.drive_path_info.drive_user_id, userName);
             // On failure the second value carries the error text, which is both reported and
             // returned as the message to show.
             if (string.IsNullOrEmpty(file_download_url))
@@ -58,7 +58,7 @@ public partial class NetDiskHelper
             
             LogService.Log($"{caa.ResourceStrings.aps()}{file_download_url}", caa.ResourceStrings.aDA(), caa.ResourceStrings.Sq(), 9021);
 
-            var subTitles = await ListSubtitleCandidatesAsync(_playRelatedInfo.Base_File_Info.drive_path_info.file_path, _playRelatedInfo.Base_File_Info.drive_path_info.parent_file_id, driveAllTokens.token, _playRelatedInfo.Base_File_Info.drive_path_info.drive_user_id, _playRelatedInfo);
+            var subTitles = await ListSubtitleCandidatesAsync(_playRelatedInfo.Base_File_Info.drive_path_info.file_path, driveAllTokens.token, _playRelatedInfo.Base_File_Info.drive_path_info.parent_file_id, _playRelatedInfo.Base_File_Info.drive_path_info.drive_user_id, _playRelatedInfo);
             // Candidates are downloaded in ascending Level order, so ExternalSubtitles ends up
             // sorted by Level; each download runs one after another.
             foreach (var sub in subTitles.OrderBy(candidate => (int)candidate.Level))

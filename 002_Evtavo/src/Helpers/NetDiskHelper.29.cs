@@ -206,7 +206,7 @@ public partial class NetDiskHelper
 					{
 						level = PlayRelatedInfo.ExternalSubtitle.MatchLevel.Other;
 					}
-					string url = (await ResolveLinkPairAsync(file.fileId.ToString(), parentFileId, userKey, StringPool.GetString5())).Item1;
+					string url = (await ResolveLinkPairAsync(accessToken, file.fileId.ToString(), userKey, StringPool.GetString5())).Item1;
 					// A subtitle whose link cannot be resolved is left out without being reported
 					// to the user.
 					if (!string.IsNullOrEmpty(url))
