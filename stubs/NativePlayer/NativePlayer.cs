@@ -191,6 +191,8 @@ namespace App.Callbacks
             {
                 Raise(EntryKind.Entry11, new ValueUnion { FloatX = e.Cache / 100f });
                 if (e.Cache < 100f) State(ObjectHandle.Buffering);
+                // LibVLC sends buffering runs while it plays too; a full cache ends the run.
+                else if (Player.IsPlaying) State(ObjectHandle.Playing);
             };
             Player.Playing += (_, _) =>
             {
