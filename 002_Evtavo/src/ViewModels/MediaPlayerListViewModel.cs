@@ -391,6 +391,19 @@ public sealed partial class MediaPlayerListViewModel : ObservableRecipient, IDis
     /// <param name="value">新的播放项</param>
     async partial void OnCurrentItemChanging(MediaViewModel? value)
     {
+        // Toggle playing display symbol for current item
+        if (CurrentItem != null)
+        {
+            CurrentItem.IsPlaying = false;
+        
+            // 保存当前播放进度
+            // Read before the player takes the new item, since the kit engine's setter resets it.
+            if (_mMediaPlayer != null)
+            {
+                CurrentItem.SeekToPosition = _mMediaPlayer.Position;
+            }
+        }
+
         if (_mMediaPlayer != null && value != null)
         {
             if (value.PlaybackItem.IsValueCreated == false)
@@ -408,17 +421,6 @@ public sealed partial class MediaPlayerListViewModel : ObservableRecipient, IDis
                 // The new item resumes from its saved SeekToPosition, which Next and Previous
                 // record for the item being left.
                 playbackItem.StartPosition = value.SeekToPosition;
-            }
-        }
-        // Toggle playing display symbol for current item
-        if (CurrentItem != null)
-        {
-            CurrentItem.IsPlaying = false;
-        
-            // 保存当前播放进度
-            if (_mMediaPlayer != null)
-            {
-                CurrentItem.SeekToPosition = _mMediaPlayer.Position;
             }
         }
 
