@@ -2,6 +2,8 @@ using Windows.Foundation;
 using Windows.Media.Core;
 using Windows.Media.Playback;
 using LibVLCSharp.Shared;
+using App.Callbacks;
+using Evtavo.Helpers;
 using Evtavo.Services;
 using MediaPlayer = LibVLCSharp.Shared.MediaPlayer;
 
@@ -356,17 +358,38 @@ public sealed class MediaVLCPlayer : IMediaPlayer
 
     private void OnMediaPlayer_ESAdded(object sender, MediaPlayerESAddedEventArgs e)
     {
-        if (e.Type != TrackType.Text)
+        if (e.Type == TrackType.Video)
         {
             return;
         }
-        // Text tracks found while the media is still opening are not registered here; only tracks
-        // added later, such as added subtitle slaves, are recorded.
+        // Tracks found while the media is still opening are left to the first Playing; tracks
+        // added later, such as the audio of some streams or added subtitle slaves, fill the lists
+        // again.
         if (PlaybackState == MediaPlaybackState.Opening)
         {
             return;
         }
-        CurPlaybackItem?.SubtitleTracks.NotifyTrackAdded(e.Id);
+        UpdateTrackLists();
+    }
+
+    /// <summary>
+    /// The item's audio and subtitle lists are filled from this player's media, on the UI thread,
+    /// through the same members the kit engine fills them with.
+    /// </summary>
+    private void UpdateTrackLists()
+    {
+        var item = CurPlaybackItem;
+        UIDispatcher.TryEnqueue(() =>
+        {
+            // The media is read here, once LibVLC has recorded the added track in it; a closed
+            // player has no media.
+            if (_media?.Tracks is not { } tracks)
+            {
+                return;
+            }
+            item?.AudioTracks.ApplyTrackUpdate(tracks.Where(t => t.TrackType == TrackType.Audio).Select(t => new NativeTrackInfo(t)).ToList(), MediaPlayer.AudioTrack);
+            item?.SubtitleTracks.ReplaceTracks(tracks.Where(t => t.TrackType == TrackType.Text).Select(t => new NativeTrackInfo(t)).ToList(), MediaPlayer.Spu);
+        });
     }
 
     private void OnMediaPlayer_ESSelected(object sender, MediaPlayerESSelectedEventArgs e)
@@ -413,12 +436,13 @@ public sealed class MediaVLCPlayer : IMediaPlayer
     {
         PlaybackState = MediaPlaybackState.Playing;
         // The video size is read only on the first Playing after a new item is set, because the
-        // size is not known before playback starts.
+        // size is not known before playback starts; the track lists are filled then too.
         if (!_needUpdateVideoSizeWhenPlaying)
         {
             return;
         }
         _needUpdateVideoSizeWhenPlaying = false;
+        UpdateTrackLists();
         uint width = 0;
         uint height = 0;
         // Track 0 is the first video track; width and height stay 0 if LibVLC cannot report a
@@ -541,7 +565,7 @@ public sealed class MediaVLCPlayer : IMediaPlayer
     }
     public void Play()
     {
-        if (CurPlaybackItem == null)
+        if (string.IsNullOrEmpty(CurPlaybackItem?.Mrl))
         {
             return;
         }
@@ -554,6 +578,15 @@ public sealed class MediaVLCPlayer : IMediaPlayer
             var previousMedia = _media;
             _media = CreateMedia(CurPlaybackItem);
             MediaPlayer.Play(_media);
+            // The item's external subtitles are added as the kit engine adds them: the local path
+            // before the address, and an entry with neither is skipped.
+            foreach (var subtitle in CurPlaybackItem.ExternalSubtitles)
+            {
+                if (Uri.TryCreate(!string.IsNullOrEmpty(subtitle.LocalPath) ? subtitle.LocalPath : subtitle.Url, UriKind.Absolute, out var uri))
+                {
+                    AddSubtitle(uri, subtitle.Select);
+                }
+            }
             previousMedia?.Dispose();
             return;
         }
