@@ -1,4 +1,5 @@
 using Evtavo.Core.Services;
+using Evtavo.Helpers;
 using Evtavo.Services;
 using Xunit;
 
@@ -99,5 +100,25 @@ public sealed class ImageCacheServiceTests : IDisposable
 
         Assert.Equal(1, await new ImageCacheService(_cacheRoot).TraversalCacheDirItemsTask());
         Assert.Equal(new[] { "AA" }, Directory.GetFiles(folder).Select(Path.GetFileName));
+    }
+}
+
+/// <summary>The update check, as the app runs it at start.</summary>
+[Collection(ProcessStateCollection.Name)]
+public class AppUpdateAndSkillsTests
+{
+    [Fact]
+    public async Task TheSameVersionFromTheBackendNeedsNoUpdate()
+    {
+        // The backend counts 1.0.0 as 1000; the app's assembly is 1.0.0.0.
+        using var backend = new LoopbackServer { Reply = (_, _) => (200, "{\"code\":0,\"data\":{\"current_version\":1000,\"min_support_version\":1000}}") }.AsBackend();
+
+        Assert.True(await new UpdateService().CheckUpdate());
+
+        NtHelper.CloseLog();
+        var log = string.Concat(Directory.GetFiles(NtHelper.GetLogDirPath()).Select(File.ReadAllText));
+        Assert.Contains("[UpgradeHelper] Current1000Data1000", log);
+        Assert.Contains("[UpgradeHelper] True", log);
+        Assert.DoesNotContain("[UpgradeHelper] test", log);
     }
 }

@@ -36,11 +36,14 @@ internal static class AppInfo
 
     public static string GetVersionDescription(out Version version) => $"{AppName} - {GetVersion(out version)}";
 
-    /// <summary>The inner version number that the update service compares: the build number.</summary>
+    /// <summary>
+    /// The inner version number that the update service compares, in the backend's form: the four
+    /// parts of the version as digits, so 1.0.0.0 gives 1000.
+    /// </summary>
     public static int dbu()
     {
         GetVersion(out var version);
-        return version.Build;
+        return version.Major * 1000 + version.Minor * 100 + version.Build * 10 + version.Revision;
     }
 
     public static string GetUserAgent() => $"{AppName}/{GetVersion(out _)}";
