@@ -103,7 +103,7 @@ public sealed class ImageCacheServiceTests : IDisposable
     }
 }
 
-/// <summary>The update check, as the app runs it at start.</summary>
+/// <summary>The update check and the AI skills, as the app runs them at start and when the skills are switched on.</summary>
 [Collection(ProcessStateCollection.Name)]
 public class AppUpdateAndSkillsTests
 {
@@ -120,5 +120,31 @@ public class AppUpdateAndSkillsTests
         Assert.Contains("[UpgradeHelper] Current1000Data1000", log);
         Assert.Contains("[UpgradeHelper] True", log);
         Assert.DoesNotContain("[UpgradeHelper] test", log);
+    }
+
+    [Fact]
+    public async Task SwitchingTheSkillsOnWithoutDownloadInfoLinksTheBundledSkillIntoEachAgent()
+    {
+        if (Directory.Exists(AISkillsDownloadService.SkillsInstallDir))
+        {
+            Directory.Delete(AISkillsDownloadService.SkillsInstallDir, true);
+        }
+        var root = Directory.CreateTempSubdirectory().FullName;
+        // Agent folders are taken relative to the user's profile; rooted ones stay where they are.
+        var agents = new[] { Path.Combine(root, ".agent1"), Path.Combine(root, ".agent2") };
+        foreach (var agent in agents)
+        {
+            Directory.CreateDirectory(agent);
+        }
+
+        await new AISkillsDownloadService().DownloadSkillsIfNeededAsync(null!);
+        await new AISkillInstallerService().InstallAsync(agents);
+
+        foreach (var agent in agents)
+        {
+            var link = Assert.Single(Directory.GetDirectories(Path.Combine(agent, "skills")));
+            Assert.Contains("/api/media/play", File.ReadAllText(Path.Combine(link, "SKILL.md")));
+        }
+        Directory.Delete(root, true);
     }
 }

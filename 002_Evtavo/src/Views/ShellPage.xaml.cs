@@ -4,10 +4,12 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using App.Callbacks;
+using CommunityToolkit.Mvvm.Messaging;
 using CommunityToolkit.WinUI;
 using Evtavo.Contracts.Services;
 using Evtavo.Contracts.ViewModels;
 using Evtavo.Helpers;
+using Evtavo.Messages;
 using Evtavo.Services;
 using Evtavo.ViewModels;
 using Microsoft.UI.Dispatching;
@@ -78,6 +80,29 @@ public sealed partial class ShellPage : Page
         App.MainWindow.SetTitleBar(AppTitleBar);
         App.MainWindow.Activated += OnMainWindowActivated;
         AppTitlebarText.Text = "SampleAppUI".GetLocalized();
+        WeakReferenceMessenger.Default.Register<ShellPage, AISkillsEnabledChangedMessage>(this, static (page, message) => page.OnAISkillsEnabledChanged(message.IsEnabled));
+    }
+
+    /// <summary>
+    /// The notice follows the skills switch. Switching the skills on also takes them from the
+    /// backend's config (or the bundled copy) and links them into the supported agents' folders;
+    /// the settings page removes those links when they are switched off.
+    /// </summary>
+    private void OnAISkillsEnabledChanged(bool isEnabled)
+    {
+        UpdateAnnouncementNoticeTipsVisibility();
+        if (isEnabled)
+        {
+            _ = Task.Run(InstallAISkillsAsync);
+        }
+    }
+
+    private static async Task InstallAISkillsAsync()
+    {
+        var netConfigsService = App.GetService<INetConfigsService>();
+        await netConfigsService.Initialized;
+        await App.GetService<AISkillsDownloadService>().DownloadSkillsIfNeededAsync(netConfigsService.GetSkillsDownloadInfo());
+        await App.GetService<AISkillInstallerService>().InstallAsync(netConfigsService.GetSupportedAgents());
     }
 
     public void ShowNavigationFrame(Visibility visible)
@@ -214,10 +239,12 @@ public sealed partial class ShellPage : Page
     /// </summary>
     private void OnNavigationViewSizeChanged(object sender, SizeChangedEventArgs e)
     {
+        UpdateAnnouncementNoticeTipsVisibility();
     }
 
     private void OnAnnouncementNoticeGridSizeChanged(object sender, SizeChangedEventArgs e)
     {
+        UpdateAnnouncementNoticeTipsVisibility();
     }
 
     /// <summary>
