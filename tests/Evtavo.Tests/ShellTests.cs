@@ -1,4 +1,5 @@
 using Evtavo.Core.Services;
+using Evtavo.Helpers;
 using Evtavo.Services;
 using Xunit;
 
@@ -99,5 +100,51 @@ public sealed class ImageCacheServiceTests : IDisposable
 
         Assert.Equal(1, await new ImageCacheService(_cacheRoot).TraversalCacheDirItemsTask());
         Assert.Equal(new[] { "AA" }, Directory.GetFiles(folder).Select(Path.GetFileName));
+    }
+}
+
+/// <summary>The update check and the AI skills, as the app runs them at start and when the skills are switched on.</summary>
+[Collection(ProcessStateCollection.Name)]
+public class AppUpdateAndSkillsTests
+{
+    [Fact]
+    public async Task TheSameVersionFromTheBackendNeedsNoUpdate()
+    {
+        // The backend counts 1.0.0 as 1000; the app's assembly is 1.0.0.0.
+        using var backend = new LoopbackServer { Reply = (_, _) => (200, "{\"code\":0,\"data\":{\"current_version\":1000,\"min_support_version\":1000}}") }.AsBackend();
+
+        Assert.True(await new UpdateService().CheckUpdate());
+
+        NtHelper.CloseLog();
+        var log = string.Concat(Directory.GetFiles(NtHelper.GetLogDirPath()).Select(File.ReadAllText));
+        Assert.Contains("[UpgradeHelper] Current1000Data1000", log);
+        Assert.Contains("[UpgradeHelper] True", log);
+        Assert.DoesNotContain("[UpgradeHelper] test", log);
+    }
+
+    [Fact]
+    public async Task SwitchingTheSkillsOnWithoutDownloadInfoLinksTheBundledSkillIntoEachAgent()
+    {
+        if (Directory.Exists(AISkillsDownloadService.SkillsInstallDir))
+        {
+            Directory.Delete(AISkillsDownloadService.SkillsInstallDir, true);
+        }
+        var root = Directory.CreateTempSubdirectory().FullName;
+        // Agent folders are taken relative to the user's profile; rooted ones stay where they are.
+        var agents = new[] { Path.Combine(root, ".agent1"), Path.Combine(root, ".agent2") };
+        foreach (var agent in agents)
+        {
+            Directory.CreateDirectory(agent);
+        }
+
+        await new AISkillsDownloadService().DownloadSkillsIfNeededAsync(null!);
+        await new AISkillInstallerService().InstallAsync(agents);
+
+        foreach (var agent in agents)
+        {
+            var link = Assert.Single(Directory.GetDirectories(Path.Combine(agent, "skills")));
+            Assert.Contains("/api/media/play", File.ReadAllText(Path.Combine(link, "SKILL.md")));
+        }
+        Directory.Delete(root, true);
     }
 }
