@@ -105,7 +105,7 @@ internal static async Task<(Uri, string)> ResolveSubtitleUrlAsync(string driveUs
             : webdav.path;
         fullPath = root + path;
     }
-    string requestUrl = baseUrl + string.Join("/", fullPath.Split('/').Select(UrlEncoder.EncodePathSegment));
+    string requestUrl = baseUrl + UrlEncoder.EncodePath(fullPath);
     // Only the masked form of the address goes to the log, so the user name and password embedded
     // in requestUrl are not written out.
     string loggedUrl = MaskUserInfo(requestUrl);
@@ -185,7 +185,7 @@ private static async Task<List<SubtitleCandidate>> SearchSubtitlesAsync(string d
     string folder = slash >= 0 ? filePath.Substring(0, slash) : string.Empty;
     string videoName = System.IO.Path.GetFileNameWithoutExtension(filePath);
     string root = string.IsNullOrEmpty(webdav.path) ? string.Empty : webdav.path.TrimEnd('/');
-    string folderUrl = await GetAccessTokenAsync(driveUserId) + string.Join("/", (root + folder + "/").Split('/').Select(UrlEncoder.EncodePathSegment));
+    string folderUrl = await GetAccessTokenAsync(driveUserId) + UrlEncoder.EncodePath(root + folder + "/");
     try
     {
         var (userName, password) = await ResolveCredentialsAsync(driveUserId);

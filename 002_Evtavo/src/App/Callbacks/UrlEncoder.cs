@@ -25,6 +25,14 @@ namespace App.Callbacks
             return Encode(text, PathSegmentChars);
         }
 
+        /// <summary>
+        /// Encodes each segment of the path on its own, so the '/' between them stays.
+        /// </summary>
+        public static string EncodePath(string path)
+        {
+            return string.Join("/", path.Split('/').Select(EncodePathSegment));
+        }
+
         public static string EncodeQueryValue(string text)
         {
             return Encode(text, QueryValueChars);
