@@ -275,6 +275,8 @@ namespace App.Callbacks
                 {
                     State(ObjectHandle.Seeking);
                     Player.Time = (long)(seconds * 1000);
+                    // LibVLC may send no buffering run after a seek, so the seek's end is reported here.
+                    State(Player.State == VLCState.Paused ? ObjectHandle.Paused : ObjectHandle.Playing);
                 }
                 else
                 {
