@@ -441,6 +441,11 @@ namespace Evtavo.Controls.Managers
                     // the embedded series key; the resolve path reads both keys.
                     var FirstPlayKey = BuildFirstPlayKey(playRelated, isEmbyMedia, isFnosMedia, isJellyfinMedia, isZspaceMedia, isExternal);
                     await GetLocalSettingsService.SaveSettingAsync(FirstPlayKey, FirstPlayKeyValue);
+                    if (!isExternal)
+                    {
+                        var externalFirstPlayKey = BuildFirstPlayKey(playRelated, isEmbyMedia, isFnosMedia, isJellyfinMedia, isZspaceMedia, true);
+                        await GetLocalSettingsService.SaveSettingAsync(externalFirstPlayKey, string.Empty);
+                    }
                     var selectionType = trackIndex == NONE_TRACK_INDEX ? "不选择字幕" :
                         (isExternal ? "外挂字幕轨道" : "内嵌字幕轨道");
                     LogService.Log($"保存软字幕选择: id={FirstPlayKeyValue}, 类型={selectionType}, 索引={trackIndex}");
