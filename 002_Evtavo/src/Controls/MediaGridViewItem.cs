@@ -65,7 +65,7 @@ namespace Evtavo.Controls
 				}
 			};
 			Storyboard.SetTarget(num, ContentTransform);
-			Storyboard.SetTargetProperty(num, "sScale_X");
+			Storyboard.SetTargetProperty(num, "ScaleX");
 			var storyboard = new Storyboard();
 			storyboard.Children.Add(num);
 			var timeline = new DoubleAnimation
@@ -79,7 +79,7 @@ namespace Evtavo.Controls
 				}
 			};
 			Storyboard.SetTarget(timeline, ContentTransform);
-			Storyboard.SetTargetProperty(timeline, "sScale_Y");
+			Storyboard.SetTargetProperty(timeline, "ScaleY");
 			storyboard.Children.Add(timeline);
 			storyboard.Begin();
 		}
@@ -104,7 +104,7 @@ namespace Evtavo.Controls
 				}
 			};
 			Storyboard.SetTarget(num, ContentTransform);
-			Storyboard.SetTargetProperty(num, "sScale_X");
+			Storyboard.SetTargetProperty(num, "ScaleX");
 			var storyboard = new Storyboard();
 			storyboard.Children.Add(num);
 			var timeline = new DoubleAnimation
@@ -118,7 +118,7 @@ namespace Evtavo.Controls
 				}
 			};
 			Storyboard.SetTarget(timeline, ContentTransform);
-			Storyboard.SetTargetProperty(timeline, "sScale_Y");
+			Storyboard.SetTargetProperty(timeline, "ScaleY");
 			storyboard.Children.Add(timeline);
 			storyboard.Begin();
 		}
