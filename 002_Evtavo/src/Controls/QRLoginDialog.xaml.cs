@@ -97,12 +97,13 @@ public sealed partial class QRLoginDialog : UserControl
     {
         try
         {
-            while (queryqrjob_cts is { IsCancellationRequested: false })
+            var cts = queryqrjob_cts;
+            while (cts is { IsCancellationRequested: false })
             {
                 var qrCodePng = await Evtavo.Helpers.NtHelper.Query_QRCode_PNG();
                 // The dialog may have closed while the request was awaited; the token is checked
                 // again so a late response does not touch the UI.
-                if (queryqrjob_cts is not { IsCancellationRequested: false })
+                if (cts is not { IsCancellationRequested: false })
                 {
                     return;
                 }
@@ -143,12 +144,13 @@ public sealed partial class QRLoginDialog : UserControl
                     }
 
                     // 监听二维码状态
-                    if (queryqrjob_cts != null)
+                    if (cts != null)
                     {
                         // State polling is started from the UI thread only after the QR image is
                         // shown, and only if the fetch was not cancelled in the meantime.
-                        if (!queryqrjob_cts.Token.IsCancellationRequested)
+                        if (!cts.Token.IsCancellationRequested)
                         {
+                            querycodestatejob_cts?.Cancel();
                             querycodestatejob_cts = new CancellationTokenSource();
                             querycodestatejob_t = Task.Factory.StartNew(LooperToQueryQRState, querycodestatejob_cts.Token);
                         }
@@ -174,7 +176,8 @@ public sealed partial class QRLoginDialog : UserControl
     {
         try
         {
-            if (querycodestatejob_cts is not { IsCancellationRequested: false })
+            var cts = querycodestatejob_cts;
+            if (cts is not { IsCancellationRequested: false })
             {
                 return;
             }
@@ -193,7 +196,7 @@ public sealed partial class QRLoginDialog : UserControl
             
             // The token is checked again after the await because the dialog may have closed during
             // the request.
-            if (querycodestatejob_cts is not { IsCancellationRequested: false })
+            if (cts is not { IsCancellationRequested: false })
             {
                 return;
             }
@@ -208,9 +211,9 @@ public sealed partial class QRLoginDialog : UserControl
                 // A missing response shows the failed panel, and polling then retries after one
                 // second with the same token.
                 await Task.Delay(1000);
-                if (querycodestatejob_cts != null)
+                if (cts != null)
                 {
-                    if (!querycodestatejob_cts.Token.IsCancellationRequested)
+                    if (!cts.Token.IsCancellationRequested)
                     {
                         // Each poll round runs as a new task with its own token source, which
                         // replaces the field that the close handler cancels.
@@ -295,9 +298,9 @@ public sealed partial class QRLoginDialog : UserControl
                 ? queryAfterSecond.Value * 1000
                 : 3000);
 
-            if (querycodestatejob_cts != null)
+            if (cts != null)
             {
-                if (!querycodestatejob_cts.Token.IsCancellationRequested)
+                if (!cts.Token.IsCancellationRequested)
                 {
                     querycodestatejob_cts = new CancellationTokenSource();
                     querycodestatejob_t = Task.Factory.StartNew(LooperToQueryQRState, querycodestatejob_cts.Token);
@@ -351,6 +354,8 @@ public sealed partial class QRLoginDialog : UserControl
         UpdateQRScanState(QRSCANSTATE.EM_QRSCAN_LOADING_STATE);
         // Refresh starts a new fetch directly from the failed panel; the loading panel is shown
         // until that fetch resolves.
+        queryqrjob_cts?.Cancel();
+        querycodestatejob_cts?.Cancel();
         queryqrjob_cts = new CancellationTokenSource();
         queryqrjob_t = Task.Factory.StartNew(LooperToQueryQRCode, queryqrjob_cts.Token);
     }
