@@ -22,7 +22,7 @@ namespace Evtavo.Converters
             // 只保留数字和冒号
             string numericPart = System.Text.RegularExpressions.Regex.Replace(timePart, @"[^\d:]", "");
 
-            if (string.IsNullOrEmpty(numericPart) || numericPart.All(c => c == '0'))
+            if (string.IsNullOrEmpty(numericPart) || numericPart.All(c => c == '0' || c == ':'))
                 return Visibility.Collapsed;
             else
                 return Visibility.Visible;
