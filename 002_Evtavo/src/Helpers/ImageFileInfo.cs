@@ -563,6 +563,7 @@ namespace Evtavo.Helpers
         protected void OnPropertyChanged([CallerMemberName] string? propertyName = null)
         {
             PropertyChanged?.Invoke(this, new(propertyName));
+            base.OnPropertyChanged(propertyName);
         }
 
         /// <summary>
