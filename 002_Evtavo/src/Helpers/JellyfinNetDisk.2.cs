@@ -141,8 +141,8 @@ public partial class NetDiskHelper
         }
 
         /// <summary>
-        /// searchText goes into the query without escaping; spaces, '&amp;' or non-ASCII characters
-        /// in it reach the server as typed, so a '&amp;' splits the search term.
+        /// searchText is URL-escaped before it goes into the query, so spaces, '&amp;' or non-ASCII
+        /// characters in it reach the server as part of the search term.
         /// </summary>
         public static async Task<EmbyRecord.SearchEmbyInfo?> Jellyfin_Search(NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials credential, int startIndex, int limit, string searchText)
         {
@@ -154,7 +154,7 @@ public partial class NetDiskHelper
                 { StringPool.aNc(), StringPool.aND()},
                 { StringPool.amx(), StringPool.anQ()},
                 { StringPool.aNL(), StringPool.GetString9()},
-                { StringPool.anq(), searchText}
+                { StringPool.anq(), Uri.EscapeDataString(searchText)}
             };
 
             // 拼接参数
