@@ -8,6 +8,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Net.Security;
 using System.Text.Encodings.Web;
 using System.Threading;
 using System.Threading.Tasks;
@@ -205,7 +206,7 @@ namespace Evtavo.Helpers
                     var HttpClient = new EvtavoHttpClient(new HttpClientHandler
                     {
                         AllowAutoRedirect = false,
-                        ServerCertificateCustomValidationCallback = (message, cert, chain, sslPolicyErrors) => true
+                        ServerCertificateCustomValidationCallback = (message, cert, chain, sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None || Credentials?.verify_tls_cert == false
                     });
 
                     HttpClient.DefaultRequestHeaders.Add("User-Agent", baseUrl);
