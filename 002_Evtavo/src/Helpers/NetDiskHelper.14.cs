@@ -262,7 +262,7 @@ namespace Evtavo.Helpers
                 await ValidateDriveAsync(
                        _urlWithAuth,
                        StringPool.UserDescriptionPrefix() + _userName + StringPool.ContentDescriptionSeparator() + _content,
-                       () => CreateHttpClient(emby_credentials).PostAsync(_urlWithAuth, new StringContent(_content)));
+                       () => CreateHttpClient(emby_credentials).PostAsync(_urlWithAuth, new StringContent(_content, System.Text.Encoding.UTF8, StringPool.JsonMediaType())));
             }
             /// <summary>
             /// Emby专用请求
