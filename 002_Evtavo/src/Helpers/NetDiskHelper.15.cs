@@ -232,7 +232,10 @@ public partial class NetDiskHelper
 				cms5.DefaultRequestHeaders.Add(StringPool.qc(), StringPool.qD());
 				cms5.DefaultRequestHeaders.Add(StringPool.qd(), StringPool.qE());
 				cms5.Timeout = TimeSpan.FromSeconds(10.0);
-				return cms5.SendAsync(new HttpRequestMessage(HttpMethod.Post, text4));
+				return cms5.SendAsync(new HttpRequestMessage(HttpMethod.Post, text4)
+				{
+					Content = new StringContent(text5, Encoding.UTF8, "application/json")
+				});
 			});
 			// A failed validation or an empty body both yield null; callers must handle null.
 			if (!flag || string.IsNullOrEmpty(text9))
