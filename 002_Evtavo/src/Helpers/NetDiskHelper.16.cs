@@ -93,7 +93,7 @@ namespace Evtavo.Helpers
                     var client = new EvtavoHttpClient(new HttpClientHandler
                     {
                         AllowAutoRedirect = false,
-                        ServerCertificateCustomValidationCallback = (message, cert, chain, errors) => true
+                        ServerCertificateCustomValidationCallback = (message, cert, chain, errors) => errors == System.Net.Security.SslPolicyErrors.None || cred?.verify_tls_cert == false
                     });
                     client.DefaultRequestHeaders.Add(ResourceStrings.UserAgentHeader(), UserAgent);
                     if (cred != null)
