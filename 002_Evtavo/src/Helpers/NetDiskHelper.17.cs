@@ -538,7 +538,7 @@ namespace Evtavo.Helpers
                                             PlaybackPositionTicks = videoDetail?.watched?.tsMs ?? 0,
                                             PlayCount = videoDetail?.watched?.count ?? 0,
                                             IsFavorite = false,
-                                            Played = videoDetail?.watched?.count is >= 1 or null,
+                                            Played = videoDetail?.watched?.count is >= 1,
                                             UnplayedItemCount = unplayItemCount
                                         },
                                         Type= fnosItemType,
@@ -733,7 +733,7 @@ namespace Evtavo.Helpers
                             PlaybackPositionTicks = updateRecord.watched?.tsMs ?? 0,
                             PlayCount = updateRecord.watched?.count ?? 0,
                             IsFavorite = false,
-                            Played = updateRecord.watched?.count is >= 1 or null
+                            Played = updateRecord.watched?.count is >= 1
                         },
                         Studios = updateRecord.networks?.Select(network => new Studios() { Name = network }).ToList() ?? [],
                         MediaStreams = [],
@@ -818,6 +818,12 @@ namespace Evtavo.Helpers
                 // 获取集数据
                 var urlTv = BuildBaseUrl(credential);
 
+                client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.aJz(), credential.token);
+                client.DefaultRequestHeaders.Add(StringPool.Hb(), StringPool.GetString9());
+                client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.aJB(), StringPool.aJC());
+                client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.Hd(), StringPool.qp());
+                client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.HC(), $"{StringPool.he()}{credential.token}");
+
                 // Duplicate values are dropped before sending, so the child id, which fills two
                 // slots, is sent once.
                 var requestBody = new
@@ -889,9 +895,9 @@ namespace Evtavo.Helpers
                                  UserData = new UserData()
                                  {
                                      PlaybackPositionTicks = ep.watched?.tsMs ?? 0,
-                                     PlayCount = ep.watched!.count??0,
+                                     PlayCount = ep.watched?.count??0,
                                      IsFavorite = false,
-                                     Played = ep.watched.count>=1
+                                     Played = ep.watched?.count>=1
                                  },
                         }]
                     };
@@ -946,7 +952,7 @@ namespace Evtavo.Helpers
                     var mediasResult = Json.ToObjectAsync<FnosPlayContentsRes>(jsonResult);
                     if (mediasResult == null)
                     {
-                        LogService.Log(StringPool.aiG() + urlSchmdels + StringPool.HU() + StringPool.Hb() + client.DefaultRequestHeaders.ToString() + jsonResult, StringPool.aJw(), StringPool.Sq());
+                        LogService.Log(StringPool.aiG() + urlSchmdels + StringPool.HU() + StringPool.Hb() + responseGetMediaPlayInfos.Headers.ToString() + jsonResult, StringPool.aJw(), StringPool.Sq());
                         return null;
                     }
                     CurrentSeasonInfo? silterRecorder = null;
@@ -1023,9 +1029,9 @@ namespace Evtavo.Helpers
                             UserData= new UserData
                             {
                                 PlaybackPositionTicks = currentTailer.watched?.tsMs??0,
-                                PlayCount = currentTailer.watched!.count ?? 0,
+                                PlayCount = currentTailer.watched?.count ?? 0,
                                 IsFavorite = false,
-                                Played = currentTailer.watched?.count is >= 1 or null
+                                Played = currentTailer.watched?.count is >= 1
                             },
                         }]
                     };
