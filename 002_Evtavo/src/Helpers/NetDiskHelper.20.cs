@@ -150,9 +150,9 @@ namespace Evtavo.Helpers
                 queryParamsDic[StringPool.aNc()] = StringPool.aND();
                 queryParamsDic[StringPool.amx()] = StringPool.anQ();
                 queryParamsDic[StringPool.aNL()] = StringPool.GetString9();
-                // The keyword goes into the query string as it is, with no encoding, unlike a
-                // builder that escapes its values.
-                queryParamsDic[StringPool.anq()] = keyword;
+                // The keyword is escaped before it goes into the query string, so its characters
+                // cannot change the query shape.
+                queryParamsDic[StringPool.anq()] = Uri.EscapeDataString(keyword ?? string.Empty);
 
                 // If BuildBaseUrl returns null, a fixed fallback string from the pool is used as
                 // the base instead.
