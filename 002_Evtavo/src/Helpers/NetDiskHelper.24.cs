@@ -80,7 +80,7 @@ public partial class NetDiskHelper
             httpClient.DefaultRequestHeaders.Authorization =
                 new System.Net.Http.Headers.AuthenticationHeaderValue("FWJ9fJ+PDxs=".RTlUx0a5("cGnRThWIE2Q="), _115_value);
 
-            var jsonContent = new StringContent("{\"pick_code\": \"" + pick_code);
+            var jsonContent = new StringContent("{\"pick_code\": \"" + pick_code + "\"}");
             jsonContent.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("MaYUZvJVBSg=".RTlUx0a5("fsjqACIwisSWlJB6X2dStQ=="));
 
 
