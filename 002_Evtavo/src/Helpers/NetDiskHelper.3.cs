@@ -140,7 +140,10 @@ namespace Evtavo.Helpers
 
                 var  newFile = await FetchUserDriveInfoCachedAsync(surl);
                 // 缓存解析结果
-                UserDriveInfoCache[surl] = (newFile, DateTime.UtcNow + CacheDuration);
+                if (newFile != null)
+                {
+                    UserDriveInfoCache[surl] = (newFile, DateTime.UtcNow + CacheDuration);
+                }
 
                 return newFile;
             }
