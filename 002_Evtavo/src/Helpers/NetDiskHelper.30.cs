@@ -89,14 +89,14 @@ namespace Evtavo.Helpers
             public async Task<string> GetNetDiskUserNameAsync(string userId)
             {
                 var tokenResult = await GetDriveTokensAsync();
-                if (tokenResult?.data?.m123_credentials != null)
+                if (tokenResult?.data?.zspace_credentials != null)
                 {
-                    foreach (var credential in tokenResult.data.m123_credentials)
+                    foreach (var credential in tokenResult.data.zspace_credentials)
                     {
-                        if (credential.user_id == userId)
+                        if (credential?.user_id == userId)
                         {
-                            return !string.IsNullOrEmpty(credential?.username) ? credential.username :
-                                   !string.IsNullOrEmpty(credential?.user_id) ? credential.user_id : userId;
+                            var displayName = GetZspaceServerDisplayName(credential);
+                            return !string.IsNullOrEmpty(displayName) ? displayName : userId;
                         }
                     }
                 }
