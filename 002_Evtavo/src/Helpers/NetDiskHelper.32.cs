@@ -118,9 +118,9 @@ namespace Evtavo.Helpers
                 };
                 if (!string.IsNullOrEmpty(userId))
                 {
-                    // A non-empty userId is sent as StartIndex. When userId is empty, the
+                    // A non-empty userId is sent as UserId. When userId is empty, the
                     // parameter is left out.
-                    queryParams["StartIndex"] = userId;
+                    queryParams["UserId"] = userId;
                 }
                 var query_fold = BuildBaseUrl(credential) ?? string.Empty;
                 // parent_folder_id comes first, followed by the joined pairs.
