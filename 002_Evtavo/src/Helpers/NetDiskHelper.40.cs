@@ -217,6 +217,10 @@ namespace Evtavo.Helpers
             }
 
             (EmResolutionID resolutionID, ResolutionsInfo curResolution) = await ChooseResolutionAsync(PlayInfo, Resolutions);
+            if (curResolution == null)
+            {
+                return (false, null, null);
+            }
             // The media item is built from the chosen stream's URI before the resolution fields
             // are filled in; the provider then applies its own options last, after the list and
             // index are set.
