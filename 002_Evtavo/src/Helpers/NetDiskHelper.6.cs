@@ -331,10 +331,10 @@ namespace Evtavo.Helpers
                 }
                 // When the list is empty, the failure message is returned to the caller instead of
                 // reported as a play-fail event. request_id is read from previewInfo with a
-                // null-forgiving operator.
+                // null-conditional operator.
                 if (resolutions.Count == 0)
                 {
-                    var emptyListMessage = $@"云盘【{playInfo.Base_File_Info.drive_path_info.drive_type}-{playInfo.Base_File_Info.drive_path_info.drive_user_id}】预览播放错误:阿里播放链接接口返回数据为空,请求ID:" + previewInfo!.request_id;
+                    var emptyListMessage = $@"云盘【{playInfo.Base_File_Info.drive_path_info.drive_type}-{playInfo.Base_File_Info.drive_path_info.drive_user_id}】预览播放错误:阿里播放链接接口返回数据为空,请求ID:" + previewInfo?.request_id;
                     LogService.Log(emptyListMessage);
                     return (false, emptyListMessage, new List<ResolutionsInfo>());
                 }
