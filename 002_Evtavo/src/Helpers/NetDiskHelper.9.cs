@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -109,8 +110,9 @@ public partial class NetDiskHelper
 			Directory.CreateDirectory(cacheDirectory);
 			// The folder and file name are joined by plain concatenation rather than Path.Combine,
 			// so the separator has to come from the folder string itself.
-			string cachePath = cacheDirectory + fileName;
-			string rawCopyPath = cacheDirectory + StringPool.akN() + fileName;
+			string sourceKey = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(sourcePath)));
+			string cachePath = cacheDirectory + sourceKey + fileName;
+			string rawCopyPath = cacheDirectory + StringPool.akN() + sourceKey + fileName;
 			// A cached copy counts as usable only when it is larger than 200 bytes. A smaller or
 			// empty file is made again from the source on every call.
 			if (File.Exists(cachePath) && new FileInfo(cachePath).Length > 200L)
