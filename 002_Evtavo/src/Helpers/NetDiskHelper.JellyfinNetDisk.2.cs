@@ -79,9 +79,9 @@ namespace Evtavo.Helpers
                 string url = $"{baseUrl}{cnDic.amy()}{credentials.jellyfin_user_id}{cnDic.aOc()}";
 
                 // The saved sort rule and the library-specific query are applied only when a
-                // library is given and forceRefresh is false; otherwise the request falls back to
+                // library is given; otherwise the request falls back to
                 // the plain URL built above, with no paging, sort or type filters.
-                if (!forceRefresh && library != null)
+                if (library != null)
                 {
                     string? sortOrder = null;
                     string? orderBy = null;
