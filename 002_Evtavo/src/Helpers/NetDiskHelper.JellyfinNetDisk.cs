@@ -209,9 +209,8 @@ public partial class NetDiskHelper
             var directUrl = ResolveDirectStreamUrl(credential, playbackInfo);
             // The path extension and the server's Container field can differ, so both are
             // returned. Example: a Path ending in "film.mkv" gives "mkv" here while Container may
-            // say something else. A null Path makes GetExtension return null, and TrimStart would
-            // then throw.
-            string pathContainer = Path.GetExtension(playbackInfo.MediaSources.First().Path).TrimStart('.');
+            // say something else. A null Path gives an empty string here.
+            string pathContainer = Path.GetExtension(playbackInfo.MediaSources.First().Path)?.TrimStart('.') ?? string.Empty;
             var originContainer = playbackInfo.MediaSources.First().Container;
             string cookie = string.Empty;
             // Only the first media source is searched for subtitles, which matches the source
