@@ -189,7 +189,7 @@ namespace Evtavo.Helpers
             #region 异步 API：搜索.
             /// <summary>
             /// Searches video items through the library, recursively, one page at a time. The
-            /// search term is put into the query as is, without encoding.
+            /// search term is URL encoded before it is put into the query.
             /// </summary>
             public static async Task<EmbyRecord.SearchEmbyInfo> SearchAsync(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credentials, int startIndex, int limit, string searchTerm)
             {
@@ -199,7 +199,7 @@ namespace Evtavo.Helpers
                 parameters["Recursive"] = "true";
                 parameters["Fields"] = "BasicSyncInfo,CanDelete,Container,PrimaryImageAspectRatio,ProductionYear";
                 parameters["MediaTypes"] = "Video";
-                parameters["SearchTerm"] = searchTerm;
+                parameters["SearchTerm"] = Uri.EscapeDataString(searchTerm ?? string.Empty);
 
                 // A null base address leaves only a relative path here, since null is replaced
                 // with an empty string.
