@@ -232,11 +232,20 @@ public sealed class MediaSubtitleTrackList : SingleSelectMediaTrackList<MediaSub
     /// </summary>
     private void SyncTrackList()
     {
-        // Clear and re-add to synchronize
-        Clear();
-        // Rebuilding the list with Clear and Add can raise selection-change events in the base
-        // list.
-        foreach (var track in trackManager.Tracks) Add(track);
+        var wasSettingExternalSelection = _isSettingExternalSelection;
+        _isSettingExternalSelection = true;
+        try
+        {
+            // Clear and re-add to synchronize
+            Clear();
+            // Rebuilding the list with Clear and Add can raise selection-change events in the base
+            // list.
+            foreach (var track in trackManager.Tracks) Add(track);
+        }
+        finally
+        {
+            _isSettingExternalSelection = wasSettingExternalSelection;
+        }
     }
 
     /// <summary>
