@@ -211,12 +211,14 @@ public sealed class MediaVLCPlayer : IMediaPlayer
                 return;
             }
             _stretchToFillRect = value;
-            // Crop size is the fraction of the known video size. For example, 1920×1080 with a
-            // width of 0.5 and a height of 1 gives "960:1080"; before the size is known both
-            // values are 0.
+            // Crop size and offset are fractions of the known video size. For example, 1920×1080
+            // with a width of 0.5, a height of 1 and no offset gives "960x1080+0+0"; before the
+            // size is known all values are 0.
             double w = VideoSizeWidth * value.Width;
             double h = VideoSizeHeight * value.Height;
-            MediaPlayer.CropGeometry = $"{w}:{h}";
+            double x = VideoSizeWidth * value.X;
+            double y = VideoSizeHeight * value.Y;
+            MediaPlayer.CropGeometry = FormattableString.Invariant($"{w:0}x{h:0}+{x:0}+{y:0}");
         }
     }
 
