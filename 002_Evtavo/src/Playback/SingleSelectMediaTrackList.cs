@@ -225,8 +225,9 @@ public class SingleSelectMediaTrackList<T> : ObservableObject, IReadOnlyList<T>,
         }
 
         var removedItems = TrackList.ToList();
-        // The selected index is not reset here and can point past the end; SelectedTrack and
-        // HasSelection still guard against that.
+        // The selected index is reset to the uninitialized marker so the next real selection
+        // always counts as a change.
+        _selectedIndex = UNINITIALIZED_INDEX;
         TrackList.Clear();
 
         OnCollectionChanged(new NotifyCollectionChangedEventArgs(
@@ -302,7 +303,7 @@ public class SingleSelectMediaTrackList<T> : ObservableObject, IReadOnlyList<T>,
 
         // From -1 (Off) this goes to 0; from the last index it wraps to 0. Example: count 3, index
         // 2 gives (2+1)%3 = 0.
-        int newIndex = (_selectedIndex + 1) % Count;
+        int newIndex = _selectedIndex < 0 ? 0 : (_selectedIndex + 1) % Count;
         SelectedIndex = newIndex;
         return true;
     }
