@@ -220,8 +220,8 @@ public sealed class CachedHttpClient
             response = await httpClient.GetAsync(url, cancellationToken).ConfigureAwait(false);
         }
 
-        // The body is returned whatever the status code, so an error page can be cached as if it
-        // were data.
+        // Only a success status yields a body; an error status is raised as a failed request.
+        response.EnsureSuccessStatusCode();
         return await response.Content.ReadAsStringAsync(cancellationToken).ConfigureAwait(false);
     }
 
