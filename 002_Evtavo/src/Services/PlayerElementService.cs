@@ -125,7 +125,10 @@ public class PlayerElementService(ILocalSettingsService settingsService)
     {
         // Hours are shown only from one hour upward. Shorter spans use mm:ss, so 75 seconds shows
         // as "01:15".
-        return timeSpan.TotalHours >= 1 ? timeSpan.ToString(@"hh\:mm\:ss") : timeSpan.ToString(@"mm\:ss");
+        // A negative span is shown with a leading "-" and formatted by its magnitude.
+        var sign = timeSpan < TimeSpan.Zero ? "-" : string.Empty;
+        timeSpan = timeSpan.Duration();
+        return sign + (timeSpan.TotalHours >= 1 ? timeSpan.ToString(@"hh\:mm\:ss") : timeSpan.ToString(@"mm\:ss"));
     }
 
     #endregion
