@@ -66,5 +66,5 @@ public class UpdateService
         SilentUpdate,
         WindowsStableUpdate
     }
-    private static bool forceUpdate = true;
+    private static bool forceUpdate = false;
 }
