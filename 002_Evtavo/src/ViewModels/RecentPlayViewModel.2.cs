@@ -252,9 +252,9 @@ namespace Evtavo.ViewModels
 
             internal bool MatchesTmdbId(ImageFileInfo imageInfo)
             {
-                // Entries with no TMDB id match a message with no TMDB id, because null equals
-                // null.
-                return (imageInfo as RecentPlayImageFileInfo).ImageTmdbId == Message.PlayRelatedInfo?.TmdbId;
+                // A message with no TMDB id matches no entry.
+                return !string.IsNullOrEmpty(Message.PlayRelatedInfo?.TmdbId) &&
+                       (imageInfo as RecentPlayImageFileInfo).ImageTmdbId == Message.PlayRelatedInfo?.TmdbId;
             }
         }
 
