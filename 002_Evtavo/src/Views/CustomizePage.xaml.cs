@@ -559,9 +559,12 @@ public sealed partial class CustomizePage : Page, INotifyPropertyChanged
                     imageData.ImageObj.Source = img;
                 });
 
-                // The awaited result is applied as well as the callback's result. The catch below
-                // falls back to the default picture.
-                imageControl!.Source = bitmapImage;
+                // The awaited result is applied only while the control still belongs to this item.
+                // The catch below falls back to the default picture.
+                if (bitmapImage != null && imageControl.Tag as string == imageData.ImageName)
+                {
+                    imageControl!.Source = bitmapImage;
+                }
             }
             catch (Exception)
             {
