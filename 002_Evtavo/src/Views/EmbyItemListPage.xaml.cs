@@ -174,7 +174,7 @@ namespace Evtavo.Views
                 Microsoft.UI.Xaml.Controls.Image errorImageObj = imageObj.DataContext as Microsoft.UI.Xaml.Controls.Image;
                 if (errorImageObj is not null && errorImageObj != null && errorImageObj.Source is null)
                 {
-                    errorImageObj.Source = (bool)errorImageObj.Tag ? _bpNoPic : _bpErrorImageObj;
+                    errorImageObj.Source = errorImageObj.Tag is true ? _bpNoPic : _bpErrorImageObj;
                 }
                 var targetImageObj = filmItem?.FindName(ConstantField.FilmGridViewItemImageObjLackResName) as Microsoft.UI.Xaml.Controls.Image;
                 if (targetImageObj is not null)
@@ -296,9 +296,12 @@ namespace Evtavo.Views
                                     }
                                 });
                                 // The returned thumbnail goes to the container captured at the
-                                // start. The callback above may later replace it with the original
-                                // image.
-                                imageObjCopy.Source = img;
+                                // start, only while that container still shows this item. The
+                                // callback above may later replace it with the original image.
+                                if (ReferenceEquals(sender.ItemFromContainer(args.ItemContainer), fileInfo))
+                                {
+                                    imageObjCopy.Source = img;
+                                }
                                 imageObjCopy = null;
                             }
                             else
