@@ -353,6 +353,8 @@ public sealed partial class EmbyMediaSimplifiedPage : Page, INotifyPropertyChang
                     item.ImageObj.Source = x;
                 }
                 );
+                if (!ReferenceEquals(sender.ItemFromContainer(args.ItemContainer), item)) // 容器已被回收
+                    return;
                 mediaImage.Source = thumbnail;
             }
             catch (Exception)
