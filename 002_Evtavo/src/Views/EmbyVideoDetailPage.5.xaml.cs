@@ -212,7 +212,14 @@ public sealed partial class EmbyVideoDetailPage : Page
 
                 if (Page.seasonMenuItems.Count > 0)
                 {
-                    Page.ViewModel.CurrentSeasonText = ((MenuFlyoutItem)Page.seasonMenuItems[Page.GetPendingActorIndex()]).Text;
+                    foreach (var menuItem in Page.seasonMenuItems)
+                    {
+                        if (menuItem is MenuFlyoutItem flyoutItem && flyoutItem.CommandParameter is int listIndex && listIndex == Page.GetPendingActorIndex())
+                        {
+                            Page.ViewModel.CurrentSeasonText = flyoutItem.Text;
+                            break;
+                        }
+                    }
                 }
             }
             else if (Page.IsCurrentNavigatePage())
