@@ -153,7 +153,7 @@ namespace Evtavo.Views
                 return;
             }
 
-            var existingMediaId = videoDetailInfo.Id;
+            var existingMediaId = itemId!;
             // An item already open in the player is only brought forward; nothing is rebuilt or
             // queued again, so the queue and position it already has are kept.
             if (App.GetService<MainWindowManager>().ActivateItem(existingMediaId, true))
