@@ -488,7 +488,7 @@ namespace Evtavo.Views
                 }
 
                 // 这部分代码处理DataContext可能已经被更改，但ItemImageControl没有被回收的情况
-                Microsoft.UI.Xaml.Controls.Image? img = image.DataContext as Microsoft.UI.Xaml.Controls.Image;
+                Microsoft.UI.Xaml.Controls.Image? img = image?.DataContext as Microsoft.UI.Xaml.Controls.Image;
                 if (img != null && img != null && img.Source == null)
                 {
                     // 清除源
@@ -552,7 +552,8 @@ namespace Evtavo.Views
 
                     // The value returned by the thumbnail call is set immediately; the callback
                     // may set a later image.
-                    _CacheItemImageControl!.Source = SetEmbyImageSource!;
+                    if (ReferenceEquals((args.ItemContainer as ContentControl)?.Content, fileInfo))
+                        _CacheItemImageControl!.Source = SetEmbyImageSource!;
                     _CacheItemImageControl = null;
 
                 }
