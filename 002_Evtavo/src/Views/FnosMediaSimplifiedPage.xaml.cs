@@ -341,6 +341,8 @@ public sealed partial class FnosMediaSimplifiedPage : Page, INotifyPropertyChang
                         imgInfo.ImageObj.Source = h;
                     });
                     var res = await imageSource;
+                    if (!ReferenceEquals(sender.ItemFromContainer(args.ItemContainer), imgInfo))
+                        return;
                     imageItem.Source = res;
                 }
                 catch (Exception)
