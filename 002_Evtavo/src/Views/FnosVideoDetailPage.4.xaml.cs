@@ -64,10 +64,17 @@ public sealed partial class FnosVideoDetailPage : Page
                 }
                 if (Page.seasonMenuItems.Count > 0)
                 {
-                    // The current season label is read from the menu entry at
-                    // GetActorTotalPages(), so that value must be a valid index into
-                    // seasonMenuItems here; a value past the end throws.
-                    Page.ViewModel.CurrentSeasonText = ((MenuFlyoutItem)Page.seasonMenuItems[Page.GetActorTotalPages()]).Text;
+                    // The current season label is read from the menu entry whose CommandParameter
+                    // equals GetActorTotalPages(); if no entry matches, the label is left as it is.
+                    int currentSeasonIndex = Page.GetActorTotalPages();
+                    foreach (var entry in Page.seasonMenuItems)
+                    {
+                        if (entry is MenuFlyoutItem seasonItem && seasonItem.CommandParameter is int seasonIndex && seasonIndex == currentSeasonIndex)
+                        {
+                            Page.ViewModel.CurrentSeasonText = seasonItem.Text;
+                            break;
+                        }
+                    }
                 }
             }
             else if (Page.IsCurrentPage())
@@ -260,8 +267,15 @@ public sealed partial class FnosVideoDetailPage : Page
 
         internal async void LoadImage()
         {
-            FnosSeasonEpisodeInfo episode = Owner.Episode;
-            episode.EpisodeImageSource = await App.AppImageCacheService.LoadBitmapImageFromFileAsync(ImagePath);
+            try
+            {
+                FnosSeasonEpisodeInfo episode = Owner.Episode;
+                episode.EpisodeImageSource = await App.AppImageCacheService.LoadBitmapImageFromFileAsync(ImagePath);
+            }
+            catch (Exception ex)
+            {
+                Debug.WriteLine(ex.Message);
+            }
         }
     }
 
