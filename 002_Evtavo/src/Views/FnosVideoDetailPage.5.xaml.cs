@@ -67,6 +67,7 @@ public sealed partial class FnosVideoDetailPage : Page
             if (seasonData is null)
             {
                 LogService.Log($"【获取的EmbyTVSeriesEpisodeInfo为null】！\n\taccount\t=>\t{account}\n\tseriesId\t=>\t{season.SeriesId}\n\tseasonId\t=>\t{season.SeasonId}");
+                duplicateSeasons.Add(season);
                 continue;
             }
 
