@@ -57,9 +57,18 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
             if (ViewModel.RecentPlayListSectionViewModel.ImagesDisplay[i] != ViewModel.RecentPlayListSectionViewModel.Images[i])
             {
                 // Insert, not replace: with Images [C,A,B] and ImagesDisplay [A,B], index 0
-                // differs and C is inserted, giving [C,A,B]. Entries are never removed here, so
-                // ImagesDisplay can grow past _RecentItemOnlyShowNum through inserts.
+                // differs and C is inserted, giving [C,A,B]. An older copy of the item further
+                // down is removed, and the list is trimmed back to _RecentItemOnlyShowNum.
+                int oldIndex = ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.IndexOf(ViewModel.RecentPlayListSectionViewModel.Images[i]);
+                if (oldIndex > i)
+                {
+                    ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.RemoveAt(oldIndex);
+                }
                 ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.Insert(i, ViewModel.RecentPlayListSectionViewModel.Images[i]);
+                while (ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.Count > _RecentItemOnlyShowNum)
+                {
+                    ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.RemoveAt(ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.Count - 1);
+                }
                 changed = true;
                 // Stops after one insert because the indices after i no longer line up with
                 // Images.
