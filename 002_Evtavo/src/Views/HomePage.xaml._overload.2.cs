@@ -190,7 +190,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                 itemContainer.ImageOpened += this.OnImageUnloaded;
                 bool noHandleExceptionEvent = false;
                 // These are fresh lambdas on every call. Removing one before adding it only
-                // matches that same new instance, not handlers added by earlier calls.
+                // matches that same new instance; ReplaceFilmImageHandlers detaches the earlier ones.
                 Microsoft.UI.Xaml.ExceptionRoutedEventHandler? exceptionRoutedEventHandler = null;
                 Microsoft.UI.Xaml.RoutedEventHandler? routedEventHandler = null;
                 // Artwork is fetched only when it can exist: the item is not a theme cover, or its
@@ -206,8 +206,9 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                     };
                     routedEventHandler = (_, _) =>
                     {
-                        itemContainer.Source = noImage;
+                        noHandleExceptionEvent = true;
                     };
+                    this.ReplaceFilmImageHandlers(itemContainer, exceptionRoutedEventHandler, routedEventHandler);
                     itemContainer.ImageFailed -= exceptionRoutedEventHandler;
                     itemContainer.ImageFailed += exceptionRoutedEventHandler;
                     itemContainer.ImageOpened -= routedEventHandler;
@@ -279,10 +280,11 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                     };
                     routedEventHandler = (_, _) =>
                     {
-                        itemContainer.Source = noImage;
+                        noHandleExceptionEvent = true;
                     };
+                    this.ReplaceFilmImageHandlers(itemContainer, exceptionRoutedEventHandler, routedEventHandler);
                     // A new lambda instance is removed and then added, so only this call's
-                    // instance is affected.
+                    // instance is affected; ReplaceFilmImageHandlers detaches the earlier ones.
                     itemContainer.ImageFailed -= exceptionRoutedEventHandler;
                     itemContainer.ImageFailed += exceptionRoutedEventHandler;
                     itemContainer.ImageOpened -= routedEventHandler;
@@ -401,10 +403,11 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                     };
                     routedEventHandler = (_, _) =>
                     {
-                        itemContainer.Source = noImage;
+                        noHandleExceptionEvent = true;
                     };
-                    // The lambdas are new on each call, so this remove-then-add pairing does not
-                    // detach lambdas added by earlier bindings of the same container.
+                    this.ReplaceFilmImageHandlers(itemContainer, exceptionRoutedEventHandler, routedEventHandler);
+                    // The lambdas are new on each call, so lambdas added by earlier bindings of
+                    // the same container are detached by ReplaceFilmImageHandlers, not here.
                     itemContainer.ImageFailed -= exceptionRoutedEventHandler;
                     itemContainer.ImageFailed += exceptionRoutedEventHandler;
                     itemContainer.ImageOpened -= routedEventHandler;
@@ -425,5 +428,18 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                 itemContainer.Source = noImage;
             }
         }
+    }
+
+    private readonly ConditionalWeakTable<Image, Tuple<Microsoft.UI.Xaml.ExceptionRoutedEventHandler, Microsoft.UI.Xaml.RoutedEventHandler>> filmImageHandlers = new();
+
+    private void ReplaceFilmImageHandlers(Image image, Microsoft.UI.Xaml.ExceptionRoutedEventHandler failed, Microsoft.UI.Xaml.RoutedEventHandler opened)
+    {
+        if (this.filmImageHandlers.TryGetValue(image, out var previous))
+        {
+            image.ImageFailed -= previous.Item1;
+            image.ImageOpened -= previous.Item2;
+        }
+
+        this.filmImageHandlers.AddOrUpdate(image, Tuple.Create(failed, opened));
     }
 }
