@@ -393,7 +393,10 @@ public sealed partial class JellyfinMediaSimplifiedPage : Page, INotifyPropertyC
                         }
                         imageInfo.ImageObj.Source = thumbnail;
                     });
-                    imageControl.Source = bitmapImage;
+                    if (imageControl.Tag is string shownTag && shownTag == imageInfo.ImageName)
+                    {
+                        imageControl.Source = bitmapImage;
+                    }
                 }
                 catch (Exception) // 处理图像创建异常
                 {
