@@ -69,11 +69,12 @@ public sealed partial class JellyfinVideoDetailPage : Page
                 item.SeriesId ?? string.Empty,
                 jellyfinId);
 
-            // A failed season is only logged and skipped, not removed, so the returned seasons
-            // list can hold more entries than resultEpisodes, and the indexes no longer line up.
+            // A failed season is logged and removed after the loop, so the returned seasons
+            // list keeps lining up with resultEpisodes by index.
             if (episodeInfo == null)
             {
                 LogService.Log($"Failed to fetch episodes. credentials: {credentials}, Season {item.SeriesId} Episode list is empty, skipping. seasonId: {item.SeasonId}");
+                seasonsToRemove.Add(item);
             }
             else if (seenSeasonNames.Contains(item.Name))
             {
