@@ -205,16 +205,16 @@ public sealed partial class JellyfinVideoDetailPage : Page
                 {
                     // ParentIndexNumber is converted to a zero-based list index, for example
                     // season 1 → 0 and season 3 → 2. Season 0 or lower is clamped to 0.
-                    // IndexNumber is used as the episode index without subtracting one.
+                    // IndexNumber stays the episode number: SwitchSeasonEpisodeSelectionAsync
+                    // matches it against each episode's IndexNumber.
                     int curParentIndex = Math.Max(tvSeriesNextUpInfo.Items[0].ParentIndexNumber - 1, 0);
                     int curIndex = Math.Max(tvSeriesNextUpInfo.Items[0].IndexNumber, 0);
 
                     // A season index past the end of TvEpisodeInfos falls back to the first
-                    // season. An episode index past the end of that season's items falls back to
-                    // 0.
+                    // season. A null item list falls back to episode 0.
                     SetActorScrollTarget((curParentIndex >= TvEpisodeInfos.Count) ? 0 : curParentIndex);
                     var curVals = TvEpisodeInfos[GetActorScrollTarget()]?.Items;
-                    SetSeasonEpisodeScrollTarget(((curVals == null) || (curIndex >= curVals.Count)) ? 0 : curIndex);
+                    SetSeasonEpisodeScrollTarget((curVals == null) ? 0 : curIndex);
                 }
 
                 // 刷新集选择
