@@ -36,8 +36,8 @@ public sealed partial class JellyfinVideoDetailPage : Page
             // The two scroll targets act as the season index and the episode index; each is
             // checked against its list before indexing, and any failure only logs and returns
             // without playing.
-            if (GetSeasonEpisodeScrollTarget() >= GetAllSeasonEpisodes().Count) { LogService.Log($"ERROR_EPISODE_INDEX_OUT_OF_RANGE:{GetSeasonEpisodeScrollTarget()} >= ProcessedSeasonData.Count:{episodeListBox.Items.Count}", LogService.LOG_CATEGROY.ERROR); return; }
-            if (GetActorScrollTarget() >= TvEpisodeInfos.Count) { LogService.Log($"ERROR_CURRENT_SEASON_INDEX_OUT_OF_RANGE: {GetActorScrollTarget()} >= simiplfied.Count: {TvEpisodeInfos.Count}", LogService.LOG_CATEGROY.ERROR); return; }
+            if (GetSeasonEpisodeScrollTarget() < 0 || GetSeasonEpisodeScrollTarget() >= GetAllSeasonEpisodes().Count) { LogService.Log($"ERROR_EPISODE_INDEX_OUT_OF_RANGE:{GetSeasonEpisodeScrollTarget()} >= ProcessedSeasonData.Count:{episodeListBox.Items.Count}", LogService.LOG_CATEGROY.ERROR); return; }
+            if (GetActorScrollTarget() < 0 || GetActorScrollTarget() >= TvEpisodeInfos.Count) { LogService.Log($"ERROR_CURRENT_SEASON_INDEX_OUT_OF_RANGE: {GetActorScrollTarget()} >= simiplfied.Count: {TvEpisodeInfos.Count}", LogService.LOG_CATEGROY.ERROR); return; }
 
             var selectedSeasonSimple = TvEpisodeInfos[GetActorScrollTarget()];
             if (selectedSeasonSimple is null) { LogService.Log($"ERROR_SELECTED_SEASON_WAS_NULL", LogService.LOG_CATEGROY.ERROR); return; }
@@ -46,7 +46,7 @@ public sealed partial class JellyfinVideoDetailPage : Page
             var EmbyItem = selectedSeasonSimple.Items[GetSeasonEpisodeScrollTarget()];
             if (EmbyItem is null) { LogService.Log($"ERROR_CURRENT_EPISODE_WAS_NULL", LogService.LOG_CATEGROY.ERROR); return; }
 
-            // The negative case is caught only here, after the earlier indexing with the same
+            // The range is checked again here before indexing the display data with the same
             // value.
             if (GetSeasonEpisodeScrollTarget() < 0 || GetSeasonEpisodeScrollTarget() >= GetAllSeasonEpisodes().Count)
             {
@@ -105,10 +105,9 @@ public sealed partial class JellyfinVideoDetailPage : Page
         }
         else { LogService.Log($"ERROR_UNSUPPORTED_MEDIA_TYPE: {this.currentImageFileInfo.MediaType}", LogService.LOG_CATEGROY.ERROR); return; }
 
-        // Lookup into the open player and the queue uses the series or movie id, not the episode
-        // id, so another episode of the same series still matches the open player and returns
-        // early.
-        var urlnotparsed = this.videoDetailInfo.Id;
+        // Lookup into the open player and the queue uses the episode or movie id, so another
+        // episode of the same series does not match the open player and is played.
+        var urlnotparsed = MediaId;
 
         var player_back2 = App.GetService<MainWindowManager>();
         // Returns true when a player for this item is already open; the page then stops and starts
