@@ -252,9 +252,9 @@ namespace Evtavo.Views
                         this.SetActorLeftEnabled(p.IsCanLeftSwichActorAvatarList, q);
                         this.UpdateActorButtonsVisibility(p.IsShowLeftRightSwichActorAvatarList, q);
                         this.SetActorRightEnabled(p.IsCanRightSwichActorAvatarList, q);
-                        this.SetEpisodeLeftEnabled(p.IsCanRightSwichSeasonEpisodeList, q);
+                        this.SetEpisodeLeftEnabled(p.IsCanLeftSwichSeasonEpisodeList, q);
                         this.UpdateEpisodeButtonsVisibility(p.IsShowLeftRightSwichSeasonEpisodeList, q);
-                        this.SetEpisodeRightEnabled(p.IsCanLeftSwichSeasonEpisodeList, q);
+                        this.SetEpisodeRightEnabled(p.IsCanRightSwichSeasonEpisodeList, q);
                         this.UpdateSeasonText(p.CurrentSeasonText, q);
                         this.SetSeasonToggleEnabled(p.IsDataloadOk, q);
                         this.UpdateTagText(p.VideoScore, q);
