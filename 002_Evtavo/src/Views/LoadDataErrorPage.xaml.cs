@@ -36,7 +36,7 @@ public sealed partial class LoadDataErrorPage : Page
     private async void retryBtn_Click(object sender, RoutedEventArgs e)
     {
         // 已经有命令
-        if (_retryBtnRelayCmd!.CanExecute(null))
+        if (_retryBtnRelayCmd != null && _retryBtnRelayCmd.CanExecute(null))
         {
             // 后退栈, 将这个错误页面删除掉, 不然点击返回会返回这个错误页
             ShellPage? mainPage = (ShellPage?)((Window)App.MainWindow).Content;
