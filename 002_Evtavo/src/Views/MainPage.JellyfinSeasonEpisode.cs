@@ -154,7 +154,7 @@ namespace Evtavo.Views
                 if (_seasonEpisodeGridWidth != value)
                 {
                     _seasonEpisodeGridWidth = value;
-                    _propertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(_seasonEpisodeGridWidth)));
+                    _propertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(SeasonEpisodeGridWidth)));
                     // Height follows width at a 168:94 image ratio plus a fixed 28 for the area
                     // under the image. For example, width 168 gives 94 + 28 = 122, and width 336
                     // gives 188 + 28 = 216. It goes through the height setter, so height notifies
