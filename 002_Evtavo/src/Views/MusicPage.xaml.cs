@@ -163,7 +163,7 @@ public sealed partial class MusicPage : Page, INotifyPropertyChanged
         }
 
         LogService.Log($"GetVideoListPrivate: [{_currentRequestPageIndex}] @({pageIndex}, {pageSize}) with {reason} " 
-                       + $"code=[{videoListResponse?.code}] countOfList=[{videoListResponse?.data?.list.Count}].", 
+                       + $"code=[{videoListResponse?.code}] countOfList=[{videoListResponse?.data?.list?.Count}].", 
             this.GetType().Name);
 
         // The progress ring is hidden before branching so every outcome, including navigating
@@ -530,9 +530,10 @@ public sealed partial class MusicPage : Page, INotifyPropertyChanged
 
                     imageInfoIns.ImageObj.Source = bitmap;
                 });
-                // The awaited result is assigned to the image captured before the await, which is
-                // the card this load was started for.
-                imageCopy.Source = result;
+                // The awaited result is assigned to the image captured before the await only while
+                // its Tag still names this item, so a recycled card keeps its own picture.
+                if (imageCopy.Tag is string tag && tag == imageInfoIns.ImageName)
+                    imageCopy.Source = result;
             }
             catch (Exception)
             {
