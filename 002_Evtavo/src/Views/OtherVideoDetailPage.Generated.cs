@@ -48,7 +48,14 @@ namespace Evtavo.Views
                 // Subscribed before the first load so a refresh requested during loading is not
                 // lost.
                 this.ViewModel.RefreshPageHandler += this.refreshPageHandler;
-                await this.LoadFileInfoAsync(newFileInfo);
+                try
+                {
+                    await this.LoadFileInfoAsync(newFileInfo);
+                }
+                catch (global::System.Exception ex)
+                {
+                    global::Evtavo.Services.LogService.Log("Loading video details failed: " + ex.Message, "OtherVideoDetailPage", "OnNavigatedTo");
+                }
             }
             base.OnNavigatedTo(e);
         }
