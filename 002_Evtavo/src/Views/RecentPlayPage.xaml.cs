@@ -587,9 +587,12 @@ public sealed partial class RecentPlayPage : Page, INotifyPropertyChanged
                 fileInfo.ImageObj.Source = bitmap;
             });
 
-            // The returned bitmap is assigned directly as well, which covers the case where the
-            // callback never fires.
-            imageFile.Source = bitmap;
+            // The returned bitmap is assigned directly as well when the tile still shows this
+            // item, which covers the case where the callback never fires.
+            if (imageFile.Tag != null && (string)imageFile.Tag == fileInfo.ImageName)
+            {
+                imageFile.Source = bitmap;
+            }
             imageFile = null;
         }
         catch (Exception)
