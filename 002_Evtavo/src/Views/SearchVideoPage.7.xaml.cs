@@ -249,16 +249,18 @@ namespace Evtavo.Views
 
                 internal async Task QueryZspaceVideosAsync()
                 {
-                    // The flag stays set while the page loads; a true result marks the end of the
-                    // results, and further pages are not requested after that.
+                    // The flag stays set while the page loads; the loader itself marks the end of
+                    // the results when a page comes back short.
                     Info._bZspaceDataQuerying = true;
-                    if (await Page.LoadZspacePageAsync(Info, Info._ZspaceCurrentPage, Info._ZspacePageSize))
+                    try
                     {
-                        Info._bQueryZspaceDataHaveReachEnd = true;
+                        await Page.LoadZspacePageAsync(Info, Info._ZspaceCurrentPage, Info._ZspacePageSize);
                     }
-                    // This flag is cleared only when the load returns normally, because there is
-                    // no try block here; if the load throws, the flag stays set.
-                    Info._bZspaceDataQuerying = false;
+                    finally
+                    {
+                        // This flag is cleared whether the load returns normally or throws.
+                        Info._bZspaceDataQuerying = false;
+                    }
                 }
             }
 
