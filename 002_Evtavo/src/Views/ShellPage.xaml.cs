@@ -386,11 +386,11 @@ public sealed partial class ShellPage : Page
                     // remaining entry is not enough to enable it.
                     if (ViewModel.NavigationService.Frame.BackStack.Count > 1)
                     {
-                        ViewModel.IsBackEnabled = ViewModel.IsBackButtonVisible = true;
+                        ViewModel.IsBackButtonVisible = ViewModel.IsBackEnabled = true;
                     }
                     else
                     {
-                        ViewModel.IsBackEnabled = ViewModel.IsBackButtonVisible = false;
+                        ViewModel.IsBackButtonVisible = ViewModel.IsBackEnabled = false;
                     }
 
                     ViewModel.SearchQuery = string.Empty;
@@ -400,18 +400,18 @@ public sealed partial class ShellPage : Page
 
                 RefreshBackStacks();
                 // On normal pages, a single entry is enough to enable Back.
-                ViewModel.IsBackEnabled = ViewModel.IsBackButtonVisible = ViewModel.NavigationService.Frame.BackStack.Count > 0;
+                ViewModel.IsBackButtonVisible = ViewModel.IsBackEnabled = ViewModel.NavigationService.Frame.BackStack.Count > 0;
             }
             else
             {
                 RefreshBackStacks();
                 if (ViewModel.NavigationService.Frame.BackStack.Count > 1)
                 {
-                    ViewModel.IsBackEnabled = ViewModel.IsBackButtonVisible = true;
+                    ViewModel.IsBackButtonVisible = ViewModel.IsBackEnabled = true;
                 }
                 else
                 {
-                    ViewModel.IsBackEnabled = ViewModel.IsBackButtonVisible = false;
+                    ViewModel.IsBackButtonVisible = ViewModel.IsBackEnabled = false;
                 }
             }
 
@@ -816,7 +816,7 @@ public sealed partial class ShellPage : Page
 
     private void OnAutoSuggestBoxQuerySubmitted(AutoSuggestBox sender, AutoSuggestBoxQuerySubmittedEventArgs args)
     {
-        string neededQuery = args.QueryText.Trim();
+        string neededQuery = (string.IsNullOrEmpty(args.QueryText) ? sender.Text : args.QueryText)?.Trim();
         if (!string.IsNullOrEmpty(neededQuery))
         {
             // Flags the search results page to reload before navigating. isNavigateNoCheck is
