@@ -339,7 +339,7 @@ public sealed partial class TVSeriesPage : Page, INotifyPropertyChanged
             var itemContainer = args.ItemContainer as GridViewItem;
             Image img = (itemContainer?.ContentTemplateRoot as FilmGridViewItem)?.FindName(MagicKey._5e37644e1ff7b779e071cc0da7a824f5) as Image;
             if (img != null) img.Source = null;
-            if (img.DataContext is Microsoft.UI.Xaml.Controls.Image dctImg1)
+            if (img?.DataContext is Microsoft.UI.Xaml.Controls.Image dctImg1)
             {
                 if (dctImg1 != null && dctImg1.Source == null)
                 {
@@ -401,7 +401,10 @@ public sealed partial class TVSeriesPage : Page, INotifyPropertyChanged
 
                                 imgInfo.ImageObj.Source = img1;
                             });
-                        imgtemp.Source = img1;
+                        if (ReferenceEquals(itemContainer?.Content, imgInfo))
+                        {
+                            imgtemp.Source = img1;
+                        }
                     }
                 }
                 catch (Exception ez)
