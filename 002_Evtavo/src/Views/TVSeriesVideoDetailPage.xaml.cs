@@ -367,15 +367,21 @@ public sealed partial class TVSeriesVideoDetailPage : Page
         // The counter is static, so it is shared by every page instance: only the first concurrent
         // caller loads the details, and later callers return at once without waiting. The
         // decrement runs on both paths, which keeps the counter balanced.
-        if (Interlocked.Increment(ref _tVSeriesPlayListSetCnt) == 1)
+        try
         {
-            this.ViewModel.IsDataloadOk = false;
-            await this.RequestForTmdb_Detail_Async(imageFileInfo.ImageTmdbId);
-            this.ViewModel.IsDataloadOk = true;
+            if (Interlocked.Increment(ref _tVSeriesPlayListSetCnt) == 1)
+            {
+                this.ViewModel.IsDataloadOk = false;
+                await this.RequestForTmdb_Detail_Async(imageFileInfo.ImageTmdbId);
+                this.ViewModel.IsDataloadOk = true;
+            }
         }
-        // This line is outside any finally, so an exception thrown while awaiting the detail
-        // request would leave the counter above zero and block every later load.
-        Interlocked.Decrement(ref _tVSeriesPlayListSetCnt);
+        finally
+        {
+            // The decrement runs in a finally, so an exception thrown while awaiting the detail
+            // request still brings the counter back down.
+            Interlocked.Decrement(ref _tVSeriesPlayListSetCnt);
+        }
     }
 
     // 查询电视剧详情并刷新季、剧集列表等信息
@@ -488,9 +494,9 @@ public sealed partial class TVSeriesVideoDetailPage : Page
             // position; null keeps the current index, and a negative result becomes 0.
             SeasonMenuFlyout_CurrItemIndex = TVSeriesDetail.last_played_season - 1 ?? SeasonMenuFlyout_CurrItemIndex;
             SeasonMenuFlyout_CurrItemIndex = SeasonMenuFlyout_CurrItemIndex >= 0 ? SeasonMenuFlyout_CurrItemIndex : 0;
-            // The button text falls back to the first season while the index may point elsewhere;
-            // it is corrected when a season is selected.
-            ViewModel.CurrentSeasonText = SeasonEpisodeContextMenuItems_SelectedLayout.Count > 0 ?SeasonEpisodeContextMenuItems_SelectedLayout[0].Text: global::Resources.Resources.CommonStrings.EmptyText;
+            // The button text follows the chosen index, and falls back to the first season when
+            // the index lies beyond the list.
+            ViewModel.CurrentSeasonText = SeasonMenuFlyout_CurrItemIndex < SeasonEpisodeContextMenuItems_SelectedLayout.Count ? SeasonEpisodeContextMenuItems_SelectedLayout[SeasonMenuFlyout_CurrItemIndex].Text : SeasonEpisodeContextMenuItems_SelectedLayout.Count > 0 ?SeasonEpisodeContextMenuItems_SelectedLayout[0].Text: global::Resources.Resources.CommonStrings.EmptyText;
         }
     }
 
@@ -1044,11 +1050,10 @@ public sealed partial class TVSeriesVideoDetailPage : Page
     private double PreciseScrollHorizontalOffset(ListBox listBox, int itemIndex)
     {
         double offset = 0d;
-        // Returns 0 for an empty list, a negative index, and also the last item (index >= Count -
-        // 1), so callers never get an offset for the final item; the offset is measured against
+        // Returns 0 for an empty list or an index outside the list; the offset is measured against
         // the first container's position in the window, so it is correct only while both
         // containers are realized.
-        if (listBox.Items.Count == 0 || itemIndex < 0 || itemIndex >= listBox.Items.Count - 1)
+        if (listBox.Items.Count == 0 || itemIndex < 0 || itemIndex >= listBox.Items.Count)
         {
             return offset;
         }
