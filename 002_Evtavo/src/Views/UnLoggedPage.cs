@@ -237,11 +237,13 @@ namespace Evtavo.Views
         }
 
         /// <summary>
-        /// This replaces pngQueryCts without cancelling the previous source.
+        /// This cancels the previous fetch and polling before replacing pngQueryCts.
         /// </summary>
         private void RefreshQRClick(object sender, RoutedEventArgs e)
         {
             SetCurrQRScanState(QRSCANSTATE.EM_QRSCAN_LOADING_STATE);
+            pngQueryCts?.Cancel();
+            stateQueryCts?.Cancel();
             pngQueryCts = new CancellationTokenSource();
             pngQueryTask = Task.Factory.StartNew(Code_Connect_qr, pngQueryCts.Token);
         }
