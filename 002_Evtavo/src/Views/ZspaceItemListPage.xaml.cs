@@ -276,7 +276,7 @@ namespace Evtavo.Views
                 mediaLibraryInfo = cachedMediaLibraryInfo;
             }
 
-            LogService.Log($"分页请求返回({currentLoadID})， 当前分页:{pageindex}，pagesize：{pagesize}， 发起原因:{reason}，items:{mediaLibraryInfo?.Items.Count}，total:{mediaLibraryInfo?.TotalRecordCount}，httpStatusCode:{httpStatusCode?.ToString() ?? "null"}");
+            LogService.Log($"分页请求返回({currentLoadID})， 当前分页:{pageindex}，pagesize：{pagesize}， 发起原因:{reason}，items:{mediaLibraryInfo?.Items?.Count}，total:{mediaLibraryInfo?.TotalRecordCount}，httpStatusCode:{httpStatusCode?.ToString() ?? "null"}");
 
             // Checked after the awaits so that a newer OnGetItemList, which cancels this token, is
             // not overwritten by a stale response.
@@ -610,7 +610,7 @@ namespace Evtavo.Views
                         Microsoft.UI.Xaml.Controls.Image imageToLoad = image;
                         // 使用 ImageThumbnailCache 异步获取缩略图
                         BitmapImage imageSource = await imageFileInfo.GetImageThumbnailAsync(ObjectImgSetCallback);
-                        imageToLoad.Source = imageSource;
+                        ObjectImgSetCallback(imageSource);
                     }
                     catch (Exception)
                     {
