@@ -71,15 +71,15 @@ public sealed partial class ZspaceVideoDetailPage : Page
                 string? seasonId = item.SeasonId ?? item.Id;
 
                 EmbyTVSeriesEpisodeInfo? te = await ZspaceNetDisk.GetTVSeriesEpisodesInfo(credentials, item.SeriesId ?? string.Empty, seasonId);
-                // A failed episode lookup is only logged and the season stays in the list with no
-                // episode list added, so after this point the two lists may no longer line up by
-                // index.
+                // A failed episode lookup is logged and the season is set aside for removal with no
+                // episode list added, so the two lists still line up by index.
                 if (te == null)
                 {
                     LogService.Log($"VideoDetailPage.GetTVShowInfo.ZspaceNetDisk.GetTVSeriesSeasonsInfo得到是空的(特别版时) " +
                         $"credentials:{credentials}, " +
                         $"item.SeriesId:{item.SeriesId}, " +
                         $"seasonId:{item.SeasonId}");
+                    needRemoveItem.Add(item);
                 }
                 else
                 {
