@@ -104,11 +104,18 @@ public sealed partial class ZspaceVideoDetailPage : Page
 
                 if (OwnerPage.seasonMenuItems.Count > 0)
                 {
-                    // The header text comes from the menu item at the current scroll page index,
-                    // so that index must be within seasonMenuItems. Null seasons are skipped when
-                    // items are added, so the two indexes line up only while EpisodeInfoList has
-                    // no null entries.
-                    OwnerPage.ViewModel.CurrentSeasonText = ((MenuFlyoutItem)OwnerPage.seasonMenuItems[OwnerPage.GetScrollPageIndex()]).Text;
+                    // The header text comes from the menu item whose season index matches the
+                    // current scroll page index. Null seasons are skipped when items are added,
+                    // so the menu position is not used as the season index.
+                    int pageIndex = OwnerPage.GetScrollPageIndex();
+                    foreach (object menuEntry in OwnerPage.seasonMenuItems)
+                    {
+                        if (menuEntry is MenuFlyoutItem menuItem && menuItem.CommandParameter is int seasonIndex && seasonIndex == pageIndex)
+                        {
+                            OwnerPage.ViewModel.CurrentSeasonText = menuItem.Text;
+                            break;
+                        }
+                    }
                 }
             }
             else if (OwnerPage.IsCurrentNavigatePage())
