@@ -106,11 +106,11 @@ namespace Evtavo.Helpers
                 var orderedCandidates = candidates.OrderBy(candidate => (int)candidate.MatchLevel);
                 foreach (var current in orderedCandidates)
                 {
-                    // The cache file name is drive_id followed by the subtitle name, so the same
-                    // subtitle name in different drives does not share one cache entry. An empty
-                    // result means the download or conversion failed, and the subtitle is still
-                    // added with an empty local path.
-                    var localPath = await ResolveFileNameAsync(current.DownloadUri.ToString(), playInfo.Base_File_Info.drive_path_info.drive_id + current.FileName);
+                    // The cache file name is the video's file_id followed by the subtitle name, so
+                    // the same subtitle name beside different videos does not share one cache
+                    // entry. An empty result means the download or conversion failed, and the
+                    // subtitle is still added with an empty local path.
+                    var localPath = await ResolveFileNameAsync(current.DownloadUri.ToString(), playInfo.Base_File_Info.drive_path_info.file_id + current.FileName);
                     playInfo.ExternalSubtitles.Add(new PlayRelatedInfo.ExternalSubtitle(current.FileName, current.DownloadUri, localPath, current.MatchLevel));
                     LogService.Log($@"媒体{playInfo.PlayerTitle}匹配到远程外挂字幕文件:{current.FileName},级别:{current.MatchLevel},播放链接:{current.DownloadUri.OriginalString},字幕内容首行:{localPath}");
                 }
@@ -125,7 +125,7 @@ namespace Evtavo.Helpers
                 Directory.CreateDirectory(cacheDirectory);
                 var invalidChars = System.IO.Path.GetInvalidFileNameChars();
                 // Each character that Windows forbids in a file name becomes '_'. For example
-                // "a:b?.srt" becomes "a_b_.srt". This is needed because the drive_id prefix and
+                // "a:b?.srt" becomes "a_b_.srt". This is needed because the file_id prefix and
                 // the remote name are used directly as a path.
                 fileName = new string(fileName.Select(c => Array.IndexOf(invalidChars, c) >= 0 ? '_' : c).ToArray());
                 // The names are joined by plain string concatenation, not Path.Combine, so the
