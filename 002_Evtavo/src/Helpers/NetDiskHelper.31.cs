@@ -160,10 +160,9 @@ namespace Evtavo.Helpers
                     .Log(
                         $"{StringPool.aQn()}{baseAddress}{StringPool.aQO()}{credentials.zspace_user_id}{StringPool.aQo()}{credentials.user_id}{StringPool.aQP()}{credentials.token?.Length}{StringPool.aQp()}{item?.Id}{StringPool.aQQ()}{paramStringReq}");
 
-                // Only a non-refresh call with an item builds a query string. On refresh, or with
-                // no item, the bare library URL from above is sent, and the saved sort rule is
-                // never looked up.
-                if (!refresh && item != null)
+                // Only a call with an item builds a query string. With no item, the bare library
+                // URL from above is sent, and the saved sort rule is never looked up.
+                if (item != null)
                 {
                     string? sortOrder = null;
                     string? orderBy = null;
