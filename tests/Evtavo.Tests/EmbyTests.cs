@@ -153,6 +153,18 @@ public class EmbyTests
     }
 
     [Fact]
+    public void AChangeOfACardReachesItsBindings()
+    {
+        var card = new EmbyMediaImageFileInfo("Film", "", new Emby_credentials { token = "tok" }, new EmbyRecord.Item());
+        var changed = new List<string?>();
+        ((System.ComponentModel.INotifyPropertyChanged)card).PropertyChanged += (_, e) => changed.Add(e.PropertyName);
+
+        card.ItemSizeHeight = 240;
+
+        Assert.Equal(["ItemSizeHeight"], changed);
+    }
+
+    [Fact]
     public async Task AJellyfinDetailIsReusedUntilARefreshIsForced()
     {
         using var server = new LoopbackServer();
