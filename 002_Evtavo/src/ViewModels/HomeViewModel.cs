@@ -210,7 +210,7 @@ public partial class HomeViewModel : ObservableRecipient, INavigationApiCall, IN
                 {
                     // The match is by TmdbId alone, so the first entry with the same id is removed
                     // even if it is a different file.
-                    var existImageFileInfo = this.RecentPlayListSectionViewModel.Images.FirstOrDefault(d => (d as RecentPlayImageFileInfo).ImageTmdbId == message.PlayRelatedInfo?.TmdbId);
+                    var existImageFileInfo = string.IsNullOrEmpty(message.PlayRelatedInfo?.TmdbId) ? null : this.RecentPlayListSectionViewModel.Images.FirstOrDefault(d => (d as RecentPlayImageFileInfo).ImageTmdbId == message.PlayRelatedInfo?.TmdbId);
                     if (existImageFileInfo != null)
                     {
                         this.RecentPlayListSectionViewModel.Images.Remove(existImageFileInfo);
