@@ -108,6 +108,14 @@ public class PlayTests
         Assert.False(service.ShouldActivateDisplayRequest(Windows.Media.Playback.MediaPlaybackState.Paused));
     }
 
+    [Fact]
+    public void SeekTimeShowsABackwardOffsetWithAMinus()
+    {
+        var service = new PlayerElementService(null!);
+        Assert.Equal("00:10 [-00:30]", service.FormatSeekTime(TimeSpan.FromSeconds(10), TimeSpan.FromSeconds(40)));
+        Assert.Equal("10:00 [-01:00:00]", service.FormatSeekTime(TimeSpan.FromMinutes(10), TimeSpan.FromMinutes(70)));
+    }
+
     private static PlayRelatedInfo Info(string fileId, string collectionId) =>
         new(EmMediaType.EmMediaType_TVEPISODE, new NtHelperRecord.Base_File_Info { id = fileId }, null, "title", "tmdb", collectionId, fileId, 1, 1, false);
 
