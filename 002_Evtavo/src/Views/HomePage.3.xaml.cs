@@ -107,7 +107,16 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         {
             if (ViewModel.RecentPlayListSectionViewModel.ImagesDisplay[i] != ViewModel.RecentPlayListSectionViewModel.Images[i])
             {
+                int oldIndex = ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.IndexOf(ViewModel.RecentPlayListSectionViewModel.Images[i]);
+                if (oldIndex > i)
+                {
+                    ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.RemoveAt(oldIndex);
+                }
                 ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.Insert(i, ViewModel.RecentPlayListSectionViewModel.Images[i]);
+                while (ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.Count > _RecentItemOnlyShowNum)
+                {
+                    ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.RemoveAt(ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.Count - 1);
+                }
                 changed = true;
                 break;
             }
@@ -139,7 +148,16 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         {
             if (ViewModel.RecentPlayListSectionViewModel.ImagesDisplay[i] != ViewModel.RecentPlayListSectionViewModel.Images[i])
             {
+                int oldIndex = ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.IndexOf(ViewModel.RecentPlayListSectionViewModel.Images[i]);
+                if (oldIndex > i)
+                {
+                    ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.RemoveAt(oldIndex);
+                }
                 ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.Insert(i, ViewModel.RecentPlayListSectionViewModel.Images[i]);
+                while (ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.Count > _RecentItemOnlyShowNum)
+                {
+                    ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.RemoveAt(ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.Count - 1);
+                }
                 changed = true;
                 break;
             }
@@ -174,7 +192,16 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         {
             if (section.ImagesDisplay[i] != section.Images[i])
             {
+                int oldIndex = section.ImagesDisplay.IndexOf(section.Images[i]);
+                if (oldIndex > i)
+                {
+                    section.ImagesDisplay.RemoveAt(oldIndex);
+                }
                 section.ImagesDisplay.Insert(i, section.Images[i]);
+                while (section.ImagesDisplay.Count > _RecentItemOnlyShowNum)
+                {
+                    section.ImagesDisplay.RemoveAt(section.ImagesDisplay.Count - 1);
+                }
                 changed = true;
                 break;
             }
