@@ -168,7 +168,7 @@ public sealed partial class CustomizePage : Page, INotifyPropertyChanged
             albumsRes = albumsCachedRes;
         }
 
-        LogService.Log($"[Req#{reqId}] RESP: pageIdx={pageIdx}, size={pageSize}, reason={reason}, code=({albumsRes?.code}), count={albumsRes?.data?.list.Count}", nameof(CustomizePage), nameof(PrepareScrollPageRequestAsync));
+        LogService.Log($"[Req#{reqId}] RESP: pageIdx={pageIdx}, size={pageSize}, reason={reason}, code=({albumsRes?.code}), count={albumsRes?.data?.list?.Count}", nameof(CustomizePage), nameof(PrepareScrollPageRequestAsync));
 
         ViewModel.IsShowLoadingProgress = false;
         // A null response on the first page leaves the page for the offline screen. On later pages

@@ -389,7 +389,7 @@ namespace Evtavo.Views
                 LogService.Log("emby获取影片资源失败，使用缓存数据。");
                 result = resultCached.Item1;
             }
-            LogService.Log($"h{nextRequestTokenCached}：Emby获取首页影片资源反射方法，参数值为：{startPage}，{pageSize}，{reason}，返回值为：{result?.Items.Count}，{result?.TotalRecordCount}");
+            LogService.Log($"h{nextRequestTokenCached}：Emby获取首页影片资源反射方法，参数值为：{startPage}，{pageSize}，{reason}，返回值为：{result?.Items?.Count}，{result?.TotalRecordCount}");
             // Checked again after the request, so a reload started meanwhile is not overwritten by
             // this older result.
             if ((cToken?.IsCancellationRequested) == true)

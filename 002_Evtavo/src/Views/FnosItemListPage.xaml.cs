@@ -193,7 +193,7 @@ public sealed partial class FnosItemListPage : Page, INotifyPropertyChanged
             embyList_marked = embyList;
         }
 
-        LogService.Log($"emby trigger emby_request_finished count:{testFlag} accumulate nGetCountInPage:{nGetCountInPage} maxCountNeedOnce: {maxCountNeedOnce} reason:{reason} emby.Count: {embyList_marked?.Items.Count} emby.TotalRecordCount:{embyList_marked?.TotalRecordCount}", LogService.VideosStackLog);
+        LogService.Log($"emby trigger emby_request_finished count:{testFlag} accumulate nGetCountInPage:{nGetCountInPage} maxCountNeedOnce: {maxCountNeedOnce} reason:{reason} emby.Count: {embyList_marked?.Items?.Count} emby.TotalRecordCount:{embyList_marked?.TotalRecordCount}", LogService.VideosStackLog);
 
         // A newer OnGetItemList may have cancelled this request while it was awaiting. Stopping
         // here keeps a stale response from clearing the loading ring or adding items to the new
