@@ -171,7 +171,7 @@ namespace Evtavo.Views
                 {
                     imageObj.Source = null;
                 }
-                Microsoft.UI.Xaml.Controls.Image errorImageObj = imageObj.DataContext as Microsoft.UI.Xaml.Controls.Image;
+                Microsoft.UI.Xaml.Controls.Image errorImageObj = imageObj?.DataContext as Microsoft.UI.Xaml.Controls.Image;
                 if (errorImageObj is not null && errorImageObj != null && errorImageObj.Source is null)
                 {
                     errorImageObj.Source = errorImageObj.Tag is true ? _bpNoPic : _bpErrorImageObj;
