@@ -18,8 +18,8 @@ namespace Evtavo.Views
         /// <summary>
         /// Returns (null, null) when no seasons are found. Otherwise the returned season list and
         /// the episode list stay parallel only in the multi-season case, where each kept season
-        /// adds one entry; a season whose episode fetch fails adds no entry but stays in the season
-        /// list.
+        /// adds one entry; a season whose episode fetch fails adds no entry and is dropped from the
+        /// season list.
         /// </summary>
         public static async Task<(EmbyTVSeriesSeasonInfo info, IList<EmbyTVSeriesEpisodeInfo> infoEps)> GetEmbyTvSeriesRelatedInfo(NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials Host_Emby, string Id)
         {
@@ -78,6 +78,7 @@ namespace Evtavo.Views
                     if (embyTVSeriesEpisodeInfo == null)
                     {
                         LogService.Log($"LoadSeasonsAndEpisodes时, GetTVSeriesEpisodesInfo返回为空panModel:{season.SeriesId}, SeasonId:{season.SeasonId}");
+                        itemsToRemove.Add(season);
                         continue;
                     }
 
