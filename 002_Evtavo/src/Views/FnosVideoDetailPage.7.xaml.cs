@@ -388,7 +388,7 @@ public sealed partial class FnosVideoDetailPage : Page
                 bool startQueue = resumeState != 1 && resumeState != 2 && resumeState != 3 && resumeState != 4;
                 if (!finished && startQueue)
                 {
-                    string mediaId = fnosVideoDetailPage.videoDetailInfo.Id;
+                    string mediaId = MediaId;
                     // When the item is already active in the player, it is only logged. No new
                     // view model or queue is built.
                     if (App.GetService<MainWindowManager>().ActivateItem(mediaId, true))
