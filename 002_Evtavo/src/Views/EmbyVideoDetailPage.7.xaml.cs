@@ -293,13 +293,15 @@ namespace Evtavo.Views
         /// <param name="seasonIndex">季菜单项索引</param>
         private async Task LoadSeasonAsync(int seasonIndex)
         {
-            // Switching happens only for a different, in-range season. The episode index comes
-            // from the menu item's Tag and falls back to 0 when the Tag is not an int.
-            if (seasonIndex != GetPendingActorIndex() && seasonIndex < seasonMenuItems.Count)
+            // Switching happens only for a different season that has a menu item (found by its
+            // CommandParameter, the list index). The episode index comes from the menu item's Tag
+            // and falls back to 0 when the Tag is not an int.
+            var seasonMenuItem = seasonMenuItems.FirstOrDefault(item => item.CommandParameter is int listIndex && listIndex == seasonIndex);
+            if (seasonIndex != GetPendingActorIndex() && seasonMenuItem != null)
             {
-                ViewModel.CurrentSeasonText = ((MenuFlyoutItem)seasonMenuItems[seasonIndex]).Text;
+                ViewModel.CurrentSeasonText = seasonMenuItem.Text;
                 SetPendingActorIndex(seasonIndex);
-                SetPendingSeasonIndex(((FrameworkElement)seasonMenuItems[seasonIndex]).Tag is int episodeIndex ? episodeIndex : 0);
+                SetPendingSeasonIndex(seasonMenuItem.Tag is int episodeIndex ? episodeIndex : 0);
                 await SwitchSeasonEpisodeSelectionAsync(GetPendingActorIndex(), GetPendingSeasonIndex());
             }
 

@@ -778,13 +778,16 @@ public sealed partial class FnosVideoDetailPage : Page
                 TaskAwaiter awaiter = default(TaskAwaiter);
                 if (num != 0)
                 {
-                    // Choosing the season already shown does no switch, but the grids are still
+                    // Choosing the season already shown, or one with no menu item (found by its
+                    // CommandParameter, the list index), does no switch, but the grids are still
                     // resized below.
-                    if (SeasonIndex != fnosVideoDetailPage.GetActorTotalPages())
+                    int seasonIndex = SeasonIndex;
+                    var seasonItem = fnosVideoDetailPage.seasonMenuItems.FirstOrDefault(item => item.CommandParameter is int listIndex && listIndex == seasonIndex);
+                    if (SeasonIndex != fnosVideoDetailPage.GetActorTotalPages() && seasonItem != null)
                     {
-                        fnosVideoDetailPage.ViewModel.CurrentSeasonText = ((MenuFlyoutItem)fnosVideoDetailPage.seasonMenuItems[SeasonIndex]).Text;
+                        fnosVideoDetailPage.ViewModel.CurrentSeasonText = seasonItem.Text;
                         fnosVideoDetailPage.SetActorTotalPages(SeasonIndex);
-                        var obj = ((FrameworkElement)fnosVideoDetailPage.seasonMenuItems[SeasonIndex]).Tag;
+                        var obj = seasonItem.Tag;
                         // A menu item whose Tag is not an int selects episode 0.
                         fnosVideoDetailPage.SetEpisodeTotalPages((!(obj is int tagValue)) ? 0 : tagValue);
                         awaiter = fnosVideoDetailPage.SwitchSeasonEpisodeSelectionAsync(fnosVideoDetailPage.GetActorTotalPages(), fnosVideoDetailPage.GetEpisodeTotalPages()).GetAwaiter();
