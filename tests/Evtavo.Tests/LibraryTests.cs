@@ -90,4 +90,22 @@ public class LibraryBackendTests
         Assert.Equal(("added_time", "false"), (pageQueries[1]["sort_type"], pageQueries[1]["is_ascending"]));
         Assert.Equal(3, other.remoteResult.data.count);
     }
+
+    [Fact]
+    public async Task AnEmbySeasonWhoseEpisodesFailIsLeftOutOfTheSeasonList()
+    {
+        TestEnvironment.UseTestAgentHeader();
+        using var server = new LoopbackServer();
+        server.Reply = (request, _) => request.Url!.AbsolutePath switch
+        {
+            "/Shows/ser1/Seasons" => (200, """{"Items":[{"Id":"sa","Name":"S1","SeriesId":"ser1","IndexNumber":1},{"Id":"sb","Name":"S2","SeriesId":"ser1","IndexNumber":2}]}"""),
+            "/Shows/ser1/Episodes" when request.QueryString["SeasonId"] == "sb" => (200, """{"Items":[{"Id":"e2","IndexNumber":1,"ParentIndexNumber":2}]}"""),
+            _ => (500, ""),
+        };
+
+        var (seasons, episodes) = await Evtavo.Views.EmbyVideoDetailPage.GetEmbyTvSeriesRelatedInfo(server.Emby(), "ser1");
+
+        Assert.Equal("sb", Assert.Single(seasons.Items).Id);
+        Assert.Equal("e2", Assert.Single(Assert.Single(episodes).Items).Id);
+    }
 }
