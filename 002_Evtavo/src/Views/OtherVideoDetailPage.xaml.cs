@@ -34,7 +34,14 @@ public sealed partial class OtherVideoDetailPage : Page
             // The handler reloads the same file and is kept so OnNavigatedFrom detaches exactly it.
             refreshPageHandler = async () => await LoadFileInfoAsync(newFileInfo);
             ViewModel.RefreshPageHandler += refreshPageHandler;
-            await LoadFileInfoAsync(newFileInfo);
+            try
+            {
+                await LoadFileInfoAsync(newFileInfo);
+            }
+            catch (Exception ex)
+            {
+                LogService.Log("Loading video details failed: " + ex.Message);
+            }
         }
         base.OnNavigatedTo(e);
     }
