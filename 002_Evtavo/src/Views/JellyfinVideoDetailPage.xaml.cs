@@ -511,9 +511,8 @@ public sealed partial class JellyfinVideoDetailPage : Page
     private double GetItemOffset(ListBox listBox, int index)
     {
         double offset = 0d;
-        // The last item also returns 0, like an empty list, a negative index or an item past the
-        // end, so callers asking for the final item's offset scroll back to the start.
-        if (listBox.Items.Count == 0 || index < 0 || index >= listBox.Items.Count - 1)
+        // An empty list, a negative index or an item past the end returns 0.
+        if (listBox.Items.Count == 0 || index < 0 || index >= listBox.Items.Count)
         {
             return offset;
         }

@@ -473,15 +473,13 @@ public sealed partial class ZspaceVideoDetailPage : Page
 
     /// <summary>
     /// Measures the item's on-screen X relative to the first item, so the result stays valid
-    /// however far the strip has scrolled. It returns 0 for an empty list, a negative index, the
-    /// last item, or an item with no realized container.
+    /// however far the strip has scrolled. It returns 0 for an empty list, an index outside the
+    /// list, or an item with no realized container.
     /// </summary>
     private double GetItemOffset(ListBox listBox, int index)
     {
         double offset = 0d;
-        // The last index is excluded together with out-of-range ones, so asking for the final item
-        // yields 0.
-        if (listBox.Items.Count == 0 || index < 0 || index >= listBox.Items.Count - 1)
+        if (listBox.Items.Count == 0 || index < 0 || index >= listBox.Items.Count)
         {
             return offset;
         }
