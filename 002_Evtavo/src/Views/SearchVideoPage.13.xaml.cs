@@ -365,13 +365,13 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged
                         imageElement.ImageOpened -= ItemImageOpenedRoutedEventHandler;
                         imageElement.ImageOpened += ItemImageOpenedRoutedEventHandler;
 
-                        // The awaited thumbnail is assigned to whichever item the container holds
-                        // when the await ends.
+                        // The awaited thumbnail goes through the same Tag check as the callback, so
+                        // a container reused for another item while loading keeps that item's image.
                         var bitmap =
                             await fileInfo.GetImageThumbnailAsync(new ImageSetter { ImageInfo = fileInfo }.ApplyImage);
                         // Any exception in this async void handler would otherwise reach the
                         // dispatcher. The catch below replaces it with the placeholder image.
-                        imageElement.Source = bitmap;
+                        new ImageSetter { ImageInfo = fileInfo }.ApplyImage(bitmap);
                     }
                 }
                 catch (Exception)

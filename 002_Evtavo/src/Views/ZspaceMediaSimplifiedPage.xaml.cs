@@ -379,7 +379,7 @@ public sealed partial class ZspaceMediaSimplifiedPage : Page,INotifyPropertyChan
 					itemImage.ImageOpened += ItemImageOpenedRoutedEventHandler;
 					//Current Item object always updated before the image display.Because of the Asynics,  maybe delay a little time, then users will see the init default pictures usually.
 					//The trick is update 'Source' property late, waiting for the BitmapImage object return.
-					itemImage.Source = await imageFileInfo.GetImageThumbnailAsync((BitmapImage bitmapImage) =>
+					BitmapImage thumbnail = await imageFileInfo.GetImageThumbnailAsync((BitmapImage bitmapImage) =>
 					{
 						if (imageFileInfo.ImageObj.Tag != null)//safe check
 						{
@@ -391,6 +391,9 @@ public sealed partial class ZspaceMediaSimplifiedPage : Page,INotifyPropertyChan
 							imageFileInfo.ImageObj.Source = (BitmapImage)bitmapImage;
 						}
 					});
+					// The returned thumbnail is shown only while the container still holds this item.
+					if ((itemImage as FrameworkElement).Tag as string == imageFileInfo.ImageName)
+						itemImage.Source = thumbnail;
 				}
 			}
 			catch (Exception)
