@@ -173,12 +173,11 @@ public sealed partial class ZspaceVideoDetailPage : Page
                     // that cannot go below 0. For example, season 2 gives index 1.
                     int SeasonIndex = Math.Max(imageEntry.NextUpInfo.Items[0].ParentIndexNumber - 1, 0);
                     int EpisoodeIndex = Math.Max(imageEntry.NextUpInfo.Items[0].IndexNumber, 0);
-                    // An index past the loaded list falls back to 0, so the season and episode
-                    // lookups that follow stay in range.
+                    // A season index past the loaded list falls back to 0. The episode number is
+                    // kept: SwitchSeasonEpisodeSelectionAsync matches it against IndexNumber.
                     SetScrollPageIndex(SeasonIndex >= EpisodeInfoList.Count ?
                            0 : SeasonIndex);
-                    SetScrollLastIndex(EpisoodeIndex >= EpisodeInfoList[GetScrollPageIndex()]?.Items.Count ?
-                        0 : EpisoodeIndex);
+                    SetScrollLastIndex(EpisoodeIndex);
                 }
 
                 // The season menu has to exist on the UI thread before the episode selection is
