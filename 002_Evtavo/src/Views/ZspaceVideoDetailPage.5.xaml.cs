@@ -155,12 +155,12 @@ public sealed partial class ZspaceVideoDetailPage : Page
             // The scroll indexes can fall out of step with the episode lists after a season switch
             // or lazy load, so each index is checked against every list it is used with before any
             // lookup.
-            if (GetScrollLastIndex() >= GetLazyEpisodes().Count)
+            if (GetScrollLastIndex() < 0 || GetScrollLastIndex() >= GetLazyEpisodes().Count)
             {
                 LogService.Log(StringPool.GetString2224() + GetScrollLastIndex() + StringPool.GetString2341() + episodeListBox.Items.Count, StringPool.GetString2216());
                 return;
             }
-            if (GetScrollPageIndex() >= EpisodeInfoList.Count)
+            if (GetScrollPageIndex() < 0 || GetScrollPageIndex() >= EpisodeInfoList.Count)
             {
                 LogService.Log(StringPool.GetString2217() + GetScrollPageIndex() + StringPool.GetString2218() + EpisodeInfoList.Count, StringPool.GetString2216());
                 return;
@@ -182,7 +182,7 @@ public sealed partial class ZspaceVideoDetailPage : Page
                 LogService.Log(StringPool.GetString2221(), StringPool.GetString2216());
                 return;
             }
-            // This also rejects a negative index, which the earlier checks do not cover.
+            // The range is checked again here before indexing the display data.
             if (GetScrollLastIndex() < 0 || GetScrollLastIndex() >= GetLazyEpisodes().Count)
             {
                 LogService.Log(StringPool.GetString2222() + GetScrollLastIndex() + StringPool.GetString2223() + GetLazyEpisodes().Count, StringPool.GetString2216());
