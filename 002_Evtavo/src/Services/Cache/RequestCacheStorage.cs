@@ -240,14 +240,15 @@ public sealed class RequestCacheStorage : IAPICacheable
     }
     
     /// <summary>
-    /// Keys up to 100 UTF-8 bytes keep a readable sanitized name; longer ones become a 32-character
-    /// MD5 hex name to stay within path length limits.
+    /// Keys up to 100 UTF-8 bytes with no uppercase characters keep a readable sanitized name; longer
+    /// or mixed-case ones become a 32-character MD5 hex name, which stays within path length limits
+    /// and keeps names distinct on case-insensitive file systems.
     /// </summary>
     private static string BuildSafeFileName(string key)
     {
         var byteCount = Encoding.UTF8.GetByteCount(key);
 
-        if (byteCount <= maxCachedKeyLength)
+        if (byteCount <= maxCachedKeyLength && key == key.ToLowerInvariant())
             return Sanitize(key);
 
         var hashedKey = Md5(key);
