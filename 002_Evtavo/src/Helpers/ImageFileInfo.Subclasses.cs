@@ -44,13 +44,13 @@ namespace Evtavo.Helpers
           JellyfinRelatedInfo jellyfinRelatedInfo = null,
           string sessionTitle = null,
           string sessionSubtitle = null)
-          : base(imageTitle, string.IsNullOrEmpty(imageUri) ? (Uri)null : new Uri(imageUri), tmdbId, ImageFileSrcType.EmJellyfin, baseFileInfo, 0UL)
+          : base(imageTitle, string.IsNullOrEmpty(imageUri) ? null : new Uri(imageUri), tmdbId, ImageFileSrcType.EmJellyfin, baseFileInfo, 0UL)
         {
             this.imageFileType = ImageFileSrcType.EmJellyfin;
             // Progress is a whole percent rounded down, using decimal arithmetic. Example: 1799 s
             // watched of 3600 s total gives floor(49.97) = 49. A zero total gives 0 rather than
-            // dividing by zero. The check casts total_duration to int before comparing.
-            this.VideoPlayProgress = (int)baseFileInfo.total_duration == 0 ? 0 : (int)Math.Floor((Decimal)baseFileInfo.watched_duration * 100M / (Decimal)baseFileInfo.total_duration);
+            // dividing by zero.
+            this.VideoPlayProgress = baseFileInfo.total_duration == 0 ? 0 : (int)Math.Floor(baseFileInfo.watched_duration * 100M / baseFileInfo.total_duration);
             // Both durations are read as seconds, so 90 becomes TimeSpan 00:01:30 before being
             // formatted.
             this.VideoTimeSpan = Humanizer.GetVideoTimeSpanText(TimeSpan.FromSeconds((double)baseFileInfo.watched_duration), TimeSpan.FromSeconds((double)baseFileInfo.total_duration));
@@ -128,7 +128,7 @@ namespace Evtavo.Helpers
           string imageUri,
           NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials credential,
           EmbyRecord.Item item)
-          : base(imageTitle, string.IsNullOrEmpty(imageUri) ? (Uri)null : new Uri(imageUri), "", ImageFileSrcType.EmFnos, new NtHelperRecord.Base_File_Info(), 0UL)
+          : base(imageTitle, string.IsNullOrEmpty(imageUri) ? null : new Uri(imageUri), "", ImageFileSrcType.EmFnos, new NtHelperRecord.Base_File_Info(), 0UL)
         {
             this.imageFileType = ImageFileSrcType.EmFnos;
             this.Credential = credential;
@@ -184,12 +184,12 @@ namespace Evtavo.Helpers
           FnosRelatedInfo fnosRelatedInfo = null,
           string sessionTitle = null,
           string sessionSubtitle = null)
-          : base(imageTitle, string.IsNullOrEmpty(imageUri) ? (Uri)null : new Uri(imageUri), tmdbId, ImageFileSrcType.EmFnos, baseFileInfo, 0UL)
+          : base(imageTitle, string.IsNullOrEmpty(imageUri) ? null : new Uri(imageUri), tmdbId, ImageFileSrcType.EmFnos, baseFileInfo, 0UL)
         {
             this.imageFileType = ImageFileSrcType.EmFnos;
             // Same whole-percent rule as the Jellyfin card. 1799 s watched of 3600 s gives 49, and
             // a zero total gives 0.
-            this.VideoPlayProgress = (int)baseFileInfo.total_duration == 0 ? 0 : (int)Math.Floor((Decimal)baseFileInfo.watched_duration * 100M / (Decimal)baseFileInfo.total_duration);
+            this.VideoPlayProgress = baseFileInfo.total_duration == 0 ? 0 : (int)Math.Floor(baseFileInfo.watched_duration * 100M / baseFileInfo.total_duration);
             this.VideoTimeSpan = Humanizer.GetVideoTimeSpanText(TimeSpan.FromSeconds((double)baseFileInfo.watched_duration), TimeSpan.FromSeconds((double)baseFileInfo.total_duration));
             this.FnosSubtitle = fnosSubtitle;
             // One-decimal rating text. If the related info, the item or the rating is missing, the
@@ -257,7 +257,7 @@ namespace Evtavo.Helpers
           string imageUri,
           NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credential,
           EmbyRecord.Item item)
-          : base(imageTitle, string.IsNullOrEmpty(imageUri) ? (Uri)null : new Uri(imageUri), "", ImageFileSrcType.EmZspace, new NtHelperRecord.Base_File_Info(), 0UL)
+          : base(imageTitle, string.IsNullOrEmpty(imageUri) ? null : new Uri(imageUri), "", ImageFileSrcType.EmZspace, new NtHelperRecord.Base_File_Info(), 0UL)
         {
             this.imageFileType = ImageFileSrcType.EmZspace;
             this.Credential = credential;
@@ -310,12 +310,12 @@ namespace Evtavo.Helpers
           ZspaceRelatedInfo zspaceRelatedInfo = null,
           string sessionTitle = null,
           string sessionSubtitle = null)
-          : base(imageTitle, string.IsNullOrEmpty(imageUri) ? (Uri)null : new Uri(imageUri), tmdbId, ImageFileSrcType.EmZspace, baseFileInfo, 0UL)
+          : base(imageTitle, string.IsNullOrEmpty(imageUri) ? null : new Uri(imageUri), tmdbId, ImageFileSrcType.EmZspace, baseFileInfo, 0UL)
         {
             this.imageFileType = ImageFileSrcType.EmZspace;
             // Same whole-percent rule as the other server cards. 1799 s watched of 3600 s gives
             // 49, and a zero total gives 0.
-            this.VideoPlayProgress = (int)baseFileInfo.total_duration == 0 ? 0 : (int)Math.Floor((Decimal)baseFileInfo.watched_duration * 100M / (Decimal)baseFileInfo.total_duration);
+            this.VideoPlayProgress = baseFileInfo.total_duration == 0 ? 0 : (int)Math.Floor(baseFileInfo.watched_duration * 100M / baseFileInfo.total_duration);
             this.VideoTimeSpan = Humanizer.GetVideoTimeSpanText(TimeSpan.FromSeconds((double)baseFileInfo.watched_duration), TimeSpan.FromSeconds((double)baseFileInfo.total_duration));
             this.ZspaceSubtitle = zspaceSubtitle;
             // One-decimal rating text. If the related info, the item or the rating is missing, the
@@ -394,7 +394,7 @@ namespace Evtavo.Helpers
           string filmTime,
           string filmScore,
           NtHelperRecord.Base_File_Info baseFileInfo)
-          : base(imageTitle, string.IsNullOrEmpty(imageUri) ? (Uri)null : new Uri(imageUri), tmdbId, ImageFileSrcType.EmFilm, baseFileInfo, 0UL)
+          : base(imageTitle, string.IsNullOrEmpty(imageUri) ? null : new Uri(imageUri), tmdbId, ImageFileSrcType.EmFilm, baseFileInfo, 0UL)
         {
             // Release time and score are stored as given, with no parsing or validation.
             this.ImageReleaseTime = filmTime;
@@ -445,7 +445,7 @@ namespace Evtavo.Helpers
           string tmdbId,
           NtHelperRecord.Base_File_Info base_File_Info,
           string mediaId)
-          : base(imageName, string.IsNullOrEmpty(imageUri) ? (Uri)null : new Uri(imageUri), tmdbId, ImageFileSrcType.EmOthers, base_File_Info, 0UL)
+          : base(imageName, string.IsNullOrEmpty(imageUri) ? null : new Uri(imageUri), tmdbId, ImageFileSrcType.EmOthers, base_File_Info, 0UL)
         {
             // A zero duration or size leaves the text null rather than showing "0". Resolution is
             // always formatted, even when it is zero.
@@ -485,7 +485,7 @@ namespace Evtavo.Helpers
           string tmdbid,
           NtHelperRecord.Base_File_Info baseFileInfo,
           NtHelperRecord.Query_AlbumDetailInfo_RES.AlbumInfo albumInfo)
-          : base(imageName, string.IsNullOrEmpty(imageUri) ? (Uri)null : new Uri(imageUri), tmdbId, ImageFileSrcType.EmCategory, baseFileInfo, 0UL)
+          : base(imageName, string.IsNullOrEmpty(imageUri) ? null : new Uri(imageUri), tmdbId, ImageFileSrcType.EmCategory, baseFileInfo, 0UL)
         {
             // These fields are stored as given. The constructor keeps the EmCategory type passed
             // to the base without setting imageFileType again.
