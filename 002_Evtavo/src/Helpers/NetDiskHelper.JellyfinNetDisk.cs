@@ -427,8 +427,7 @@ public partial class NetDiskHelper
         /// <returns></returns>
         public static async Task<List<EmbyRecord.Item>> GetMediaLibraryLatestItemList(NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials credential, string parentId, int? limit, int? startIndex = null, bool bShowAllItem = false)
         {
-            var jellyifyMediaList = await GetItems(credential, parentId, startIndex, limit, bShowAllItem);
-            return jellyifyMediaList;
+            return await GetItems(credential, parentId, startIndex, limit, bShowAllItem);
         }
 
         public static async Task<EmbyRecord.MediaLibraryInfo> GetMediaLibraryList(NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials credential, EmbyRecord.Item item = null, int? startIndex = null, int? limit = null, bool bShowAllItem = false)
@@ -443,8 +442,7 @@ public partial class NetDiskHelper
                 type = EnglishToChinese.Media;
             }
             var mediaSourceType = MapLibraryTypeName(type);
-            var jellyifyMediaList = await GetMediaLibrary(credential, bShowAllItem, item, limit, startIndex);
-            return jellyifyMediaList;
+            return await GetMediaLibrary(credential, bShowAllItem, item, limit, startIndex);
         }
 
         /// <summary>
@@ -456,26 +454,22 @@ public partial class NetDiskHelper
         /// <returns></returns>
         public static async Task<EmbyRecord.EmbyVideoDetailInfo> GetMediaItemDetailInfo(NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials credential, string itemId, bool forceRefresh = false)
         {
-            var detailInfo = await GetItemDetail(credential, itemId, forceRefresh);
-            return detailInfo;
+            return await GetItemDetail(credential, itemId, forceRefresh);
         }
 
         public static async Task<EmbyRecord.EmbyTVSeriesSeasonInfo> GetTVSeriesSeasonsInfo(NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials credential, string seriesId)
         {
-            var seasonInfo = await GetTvSeriesSeasonByTvSeriesId(credential, seriesId);
-            return seasonInfo;
+            return await GetTvSeriesSeasonByTvSeriesId(credential, seriesId);
         }
 
         public static async Task<EmbyRecord.EmbyTVSeriesEpisodeInfo> GetTVSeriesEpisodesInfo(NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials credential, string seriesId, string seasonId)
         {
-            var episodeInfo = await GetTVSeriesEpisodes(credential, seasonId, seriesId);
-            return episodeInfo;
+            return await GetTVSeriesEpisodes(credential, seasonId, seriesId);
         }
 
         public static async Task<EmbyRecord.EmbyTVSeriesNextUpInfo> GetTVSeriesNextUpInfo(NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials credential, string seriesId)
         {
-            var nextUpInfo = await GetTVSeriesNextEpisode(credential, seriesId);
-            return nextUpInfo;
+            return await GetTVSeriesNextEpisode(credential, seriesId);
         }
 
         /// <summary>
