@@ -87,8 +87,8 @@ public partial class NetDiskHelper
             string jsonResponse = string.Empty;
 
             var cts = new CancellationTokenSource();
-            // The first request is cut off after throttleIntervalSeconds.
-            cts.CancelAfter(TimeSpan.FromSeconds(throttleIntervalSeconds));
+            // The first request is cut off after requestTimeoutSeconds.
+            cts.CancelAfter(TimeSpan.FromSeconds(requestTimeoutSeconds));
             var URL= "gTdbbAK3xtMxnnq7kGmNA9NR4vL/dRluiEZUg803gLw=".RTlUx0a5("KDQDCuTwKJA=");
             try
             {
@@ -121,7 +121,7 @@ public partial class NetDiskHelper
             }
             catch (TaskCanceledException orgEx) when (cts.IsCancellationRequested)
             {
-                LogService.Log($"s7jrXu/4JKNwF+zNE089lyNsOLAFIhGQ9ZY1b7c7ILNowY38fT3JzQ8n6/3Q2LGBxkfKMLFM/n8sBByEvARXoc++e2GU7tLVJc4xPzvRYY0=".RTlUx0a5("JyzmCDCecc0=") + throttleIntervalSeconds + "DV7xui0hT756LoAWU5krDYSa1RiND81i6WvEfsQf9ntpVan1e0ZIkzt9NRptQTyfKq1M".RTlUx0a5("0Bx7q+/m8f8=") + orgEx.Message + ", pick_code:" + pick_code + ", url:" + URL, "NUSZtxEDqcq6+Bmo1J3ETxO+l3qeTLgARq2zQagRmSs=",
+                LogService.Log($"s7jrXu/4JKNwF+zNE089lyNsOLAFIhGQ9ZY1b7c7ILNowY38fT3JzQ8n6/3Q2LGBxkfKMLFM/n8sBByEvARXoc++e2GU7tLVJc4xPzvRYY0=".RTlUx0a5("JyzmCDCecc0=") + requestTimeoutSeconds + "DV7xui0hT756LoAWU5krDYSa1RiND81i6WvEfsQf9ntpVan1e0ZIkzt9NRptQTyfKq1M".RTlUx0a5("0Bx7q+/m8f8=") + orgEx.Message + ", pick_code:" + pick_code + ", url:" + URL, "NUSZtxEDqcq6+Bmo1J3ETxO+l3qeTLgARq2zQagRmSs=",
                     "8KE5Uqu97Qi98DB6nM7QhEaYhA5sO/k1YLLZn5uX/Xo=", 7806);
             }
             catch (HttpRequestException httpEx)

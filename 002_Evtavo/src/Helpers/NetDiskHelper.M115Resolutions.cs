@@ -32,7 +32,7 @@ namespace Evtavo.Helpers
                 var timeout = new CancellationTokenSource();
                 // A single token covers both the quality request and the subtitle request, so the
                 // subtitle call only gets whatever time the first call left.
-                timeout.CancelAfter(TimeSpan.FromSeconds(throttleIntervalSeconds));
+                timeout.CancelAfter(TimeSpan.FromSeconds(requestTimeoutSeconds));
                 // 构造带参数的 URL
                 var baseUrl = EvtavoConfiguration.M115_DOWNLOADURL_CHECK_API;
                 var parameters = new Dictionary<string, string>
@@ -49,7 +49,7 @@ namespace Evtavo.Helpers
                 }
                 catch (TaskCanceledException ex) when (timeout.IsCancellationRequested)
                 {
-                    LogService.Log($"请求超时 ({throttleIntervalSeconds}s): {ex.Message} -[Json]-  '{pc}', -[url]-  '{url}");
+                    LogService.Log($"请求超时 ({requestTimeoutSeconds}s): {ex.Message} -[Json]-  '{pc}', -[url]-  '{url}");
                 }
                 catch (HttpRequestException ex)
                 {
@@ -139,7 +139,7 @@ namespace Evtavo.Helpers
                 }
                 catch (TaskCanceledException ex) when (timeout.IsCancellationRequested)
                 {
-                    LogService.Log($"请求超时 ({throttleIntervalSeconds}s): {ex.Message} -[Json]-  '{pc}', -[url]-  '{url}");
+                    LogService.Log($"请求超时 ({requestTimeoutSeconds}s): {ex.Message} -[Json]-  '{pc}', -[url]-  '{url}");
                 }
                 catch (HttpRequestException ex)
                 {
@@ -234,9 +234,9 @@ namespace Evtavo.Helpers
                     }
 
                     LogService.Log($"错误码770004，尝试重新鉴权并刷新缓存，第[{retryCount + 1}次]重试 -[Json]-  '{requestUrl}");
-                    // Back-off grows linearly with the attempt: requestTimeoutMs times 1, then 2,
+                    // Back-off grows linearly with the attempt: requestIntervalMs times 1, then 2,
                     // then 3. For example, 500 ms waits 500, 1000 and 1500 ms.
-                    await Task.Delay(TimeSpan.FromMilliseconds(requestTimeoutMs * (retryCount + 1)));
+                    await Task.Delay(TimeSpan.FromMilliseconds(requestIntervalMs * (retryCount + 1)));
                     retryCount++;
                 }
             }

@@ -127,7 +127,7 @@ namespace Evtavo.Helpers
                     walker.Client = new EvtavoHttpClient();
                     using (walker.Client)
                     {
-                        walker.Client.Timeout = TimeSpan.FromSeconds(throttleIntervalSeconds);
+                        walker.Client.Timeout = TimeSpan.FromSeconds(requestTimeoutSeconds);
                         walker.Client.DefaultRequestHeaders.Add(StringPool.Qv(), StringPool.ajC());
                         walker.Client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(StringPool.adA(), accessToken);
                         var query = new Dictionary<string, string>()
@@ -146,7 +146,7 @@ namespace Evtavo.Helpers
                         // The token cancels after the same interval as the client timeout. The
                         // first catch uses IsCancellationRequested to tell this cancellation apart
                         // from other task cancellations.
-                        cancellationSource.CancelAfter(TimeSpan.FromSeconds(throttleIntervalSeconds));
+                        cancellationSource.CancelAfter(TimeSpan.FromSeconds(requestTimeoutSeconds));
                         try
                         {
                             var response = await walker.Client.GetAsync(requestUrl, cancellationSource.Token);
@@ -154,7 +154,7 @@ namespace Evtavo.Helpers
                         }
                         catch (TaskCanceledException ex) when (cancellationSource.IsCancellationRequested)
                         {
-                            LogService.Log($"{StringPool.acG()}{throttleIntervalSeconds}{StringPool.acg()}{ex.Message}{StringPool.rq()}{requestUrl}",
+                            LogService.Log($"{StringPool.acG()}{requestTimeoutSeconds}{StringPool.acg()}{ex.Message}{StringPool.rq()}{requestUrl}",
                                $"{nameof(ListSubtitleCandidatesAsync)}", $"{typeof(NetDiskClient)}");
                         }
                         catch (HttpRequestException ex)

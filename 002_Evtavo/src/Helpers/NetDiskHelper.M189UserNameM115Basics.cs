@@ -93,7 +93,7 @@ public partial class NetDiskHelper
     private partial class NetDiskClient : NetDiskBase
     {
         private const int fetchPageSize = 2;
-        private const int requestTimeoutMs = 1100;
+        private const int requestIntervalMs = 1100;
         private const int appId = 0;
         private const int maxSearchDepth = 3;
         private const int maxRetryCount = 2;
@@ -141,7 +141,7 @@ public partial class NetDiskHelper
         return isTransient || IsTransientNetworkError(exception.InnerException);
     }
 
-    private static readonly int throttleIntervalSeconds = 10;
+    private static readonly int requestTimeoutSeconds = 10;
     /// <summary>
     /// Static, so all instances share this single-slot lock and the last request time.
     /// </summary>
