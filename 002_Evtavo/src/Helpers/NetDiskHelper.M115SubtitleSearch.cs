@@ -70,7 +70,7 @@ namespace Evtavo.Helpers
                         httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(StringPool.adA(), accessToken);
                         // A short timeout keeps a stalled download from holding up the caller. A
                         // timeout is caught below and ends in an empty result.
-                        httpClient.Timeout = TimeSpan.FromSeconds(10);
+                        httpClient.Timeout = TimeSpan.FromSeconds(requestTimeoutSeconds);
                         var response = await httpClient.SendAsync(requestMessage);
                         response.EnsureSuccessStatusCode();
                         var fileBytes = await response.Content.ReadAsByteArrayAsync();

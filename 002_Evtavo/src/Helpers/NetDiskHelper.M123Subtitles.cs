@@ -36,7 +36,7 @@ namespace Evtavo.Helpers
                     // each post starts at least 1100 ms after the previous one completed. For
                     // example, a call arriving 300 ms after the last response waits 800 ms.
                     TimeSpan interval = DateTimeOffset.Now - lastRequestTime;
-                    TimeSpan gapTime = TimeSpan.FromMilliseconds(1100);
+                    TimeSpan gapTime = TimeSpan.FromMilliseconds(requestIntervalMs);
                     if (interval < gapTime)
                     {
                         await Task.Delay(gapTime - interval);
