@@ -226,12 +226,12 @@ namespace Evtavo.Helpers
             /// 获取继续观看列表
             /// </summary>
             /// <param name="zspaceConfig"></param>
-            /// <param name="key"></param>
-            /// <param name="index"></param>
+            /// <param name="startIndex"></param>
+            /// <param name="limit"></param>
             /// <returns></returns>
-            public static async Task<GetResume_RES?> ReportPlaybackToEmby_GetResume(GetDriveAllTokens_RES.Zspace_credentials zspaceConfig, int? key, int? index)
+            public static async Task<GetResume_RES?> GetResumeListAsync(GetDriveAllTokens_RES.Zspace_credentials zspaceConfig, int? startIndex, int? limit)
             {
-                return await GetResumeAsync(zspaceConfig, key, index);
+                return await GetResumeAsync(zspaceConfig, startIndex, limit);
             }
             /// <summary>
             /// 从继续观看中隐藏

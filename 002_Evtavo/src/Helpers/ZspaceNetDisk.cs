@@ -446,7 +446,7 @@ public partial class NetDiskHelper
         /// </summary>
         public static Task<EmbyRecord.GetResume_RES?> GetResumeItems(NtHelperRecord.GetDriveAllTokens_RES.Zspace_credentials credentials, string userId,
             int? startIndex, int? limit, string? parentId = null, bool includeAudio = false, bool includePhoto = false, bool includeVideo = true)
-            => ReportPlaybackToEmby_GetResume(credentials, startIndex, limit);
+            => GetResumeListAsync(credentials, startIndex, limit);
 
         /// <summary>
         /// The cached, status-giving server request (ValidateDriveWithFlagAndStatusAsync) under
