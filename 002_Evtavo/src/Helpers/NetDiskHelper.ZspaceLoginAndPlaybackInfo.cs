@@ -61,7 +61,7 @@ namespace Evtavo.Helpers
             /// </summary>
             /// <param name="zspaceConfig"></param>
             /// <returns></returns>
-            public static async Task<(string paths, string names, string userid, List<(string Name, string Location, string LinkUrl)> source_paths, string percentage)> GetItemPathPercentageLL(GetDriveAllTokens_RES.Zspace_credentials zspaceConfig, EmbyRecord.Item item)
+            public static async Task<(string paths, string names, string userid, List<(string Name, string Location, string LinkUrl)> source_paths, string percentage)> GetItemPlayUrlAndSubtitles(GetDriveAllTokens_RES.Zspace_credentials zspaceConfig, EmbyRecord.Item item)
             {
                 // All outputs start empty so that an item with no media sources yields empty
                 // strings and an empty list rather than nulls.

@@ -353,7 +353,7 @@ public partial class NetDiskHelper
                 return (false, string.Empty, null);
             }
             var (mediaUrl, playSessionId, mediaSourceId, externalSubtitles, message)
-                = await GetItemPathPercentageLL(MODEL.ZspaceRelatedInfo.Credential, MODEL.ZspaceRelatedInfo.Item);
+                = await GetItemPlayUrlAndSubtitles(MODEL.ZspaceRelatedInfo.Credential, MODEL.ZspaceRelatedInfo.Item);
             // An empty play URL means resolution failed; the resolver's message is passed back to
             // the caller.
             if (string.IsNullOrEmpty(mediaUrl))
