@@ -35,9 +35,9 @@ namespace Evtavo.Helpers
             /// <summary>
             /// 获取网盘授权信息
             /// </summary>
-            public override async Task<(bool, string, MediaViewModel)> CreateMediaViewModelAsync(PlayRelatedInfo playInfo) => await ReqAuthorization_General(playInfo);
+            public override async Task<(bool, string, MediaViewModel)> CreateMediaViewModelAsync(PlayRelatedInfo playInfo) => await ResolvePlayInfoAsync(playInfo);
 
-            public static async Task<(bool s, string error, MediaViewModel mediaVM)> ReqAuthorization_General(PlayRelatedInfo info)
+            public static async Task<(bool s, string error, MediaViewModel mediaVM)> ResolvePlayInfoAsync(PlayRelatedInfo info)
             {
                 // 获取网盘授权信息
                 var drive_info = await GetGuangyaCredentialsAsync(info.Base_File_Info.drive_path_info.drive_user_id);
