@@ -107,29 +107,27 @@ public sealed partial class JellyfinVideoDetailPage : Page
 
         // Lookup into the open player and the queue uses the episode or movie id, so another
         // episode of the same series does not match the open player and is played.
-        var urlnotparsed = MediaId;
-
-        var player_back2 = App.GetService<MainWindowManager>();
+        var mainWindowManager = App.GetService<MainWindowManager>();
         // Returns true when a player for this item is already open; the page then stops and starts
         // no new playback.
-        if (player_back2.ActivateItem(urlnotparsed, true)) { LogService.Log($"WARNING_PLAYER_IS_ALREADY_OPEN:PLAYER_OBJECT: {urlnotparsed}", LogService.LOG_CATEGROY.ERROR); return; }
+        if (mainWindowManager.ActivateItem(MediaId, true)) { LogService.Log($"WARNING_PLAYER_IS_ALREADY_OPEN:PLAYER_OBJECT: {MediaId}", LogService.LOG_CATEGROY.ERROR); return; }
 
         // A queued view model with this id is reused as it stands, skipping the episode lookup and
         // the rebuilt queue.
-        var ViewModel5 = player_back2.FindQueuedItem(urlnotparsed, urlnotparsed);
-        if (ViewModel5 is not null)
+        var mediaViewModel = mainWindowManager.FindQueuedItem(MediaId, MediaId);
+        if (mediaViewModel is not null)
         {
-            LogService.Log($"RECYCLE_PLAYER_VM: {urlnotparsed}", LogService.LOG_CATEGROY.ERROR);
-            await player_back2.ActivateWindowAsync(false);
-            player_back2.PlayMedia(ViewModel5);
+            LogService.Log($"RECYCLE_PLAYER_VM: {MediaId}", LogService.LOG_CATEGROY.ERROR);
+            await mainWindowManager.ActivateWindowAsync(false);
+            mainWindowManager.PlayMedia(mediaViewModel);
             return;
         }
 
         // The queue is cleared before the new view model is built, so an older series' entries
         // never stay around the new playback.
-        player_back2.ClearQueue();
-        await player_back2.ActivateWindowAsync(false);
-        ViewModel5 = await NetDiskHelper.CreateNewMediaViewModel(new PlayRelatedInfo(
+        mainWindowManager.ClearQueue();
+        await mainWindowManager.ActivateWindowAsync(false);
+        mediaViewModel = await NetDiskHelper.CreateNewMediaViewModel(new PlayRelatedInfo(
             this.currentImageFileInfo.MediaType,
             FileInfo,
             currentImageFileInfo.ImageUri,
@@ -150,11 +148,11 @@ public sealed partial class JellyfinVideoDetailPage : Page
             SessionTitle,
             SessionSubtitle));
 
-        if (ViewModel5 is null) { LogService.Log($"ERROR_CANNOT_CREATE_MediaViewModel_FOR_EPISODE", LogService.LOG_CATEGROY.ERROR); return; }
+        if (mediaViewModel is null) { LogService.Log($"ERROR_CANNOT_CREATE_MediaViewModel_FOR_EPISODE", LogService.LOG_CATEGROY.ERROR); return; }
 
         // Playback starts before the queue is filled, because building the queue awaits a
         // user-name lookup for every episode.
-        player_back2.PlayMedia(ViewModel5);
+        mainWindowManager.PlayMedia(mediaViewModel);
 
         if (EmMediaType.EmMediaType_TVEPISODE == this.currentImageFileInfo.MediaType)
         {
@@ -162,7 +160,7 @@ public sealed partial class JellyfinVideoDetailPage : Page
             if (item_credentials == null) { LogService.Log($"ERROR_CURRENT_EMBY_CREDENTIAL_WAS_NULL", LogService.LOG_CATEGROY.ERROR); return; }
             // Pass the view model that is already playing, so the queue holds that same instance
             // in the current episode's slot and not a second copy.
-            await SetJellyfinPlayListQueueToPlayer(item_credentials, ViewModel5, TvEpisodeInfos);
+            await SetJellyfinPlayListQueueToPlayer(item_credentials, mediaViewModel, TvEpisodeInfos);
         }
     }
 
@@ -170,7 +168,7 @@ public sealed partial class JellyfinVideoDetailPage : Page
     /// <summary>
     /// Set new emby PLAYLIST
     /// </summary>
-    internal static async Task SetJellyfinPlayListQueueToPlayer(NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials Credential, MediaViewModel ViewModel6, IList<EmbyTVSeriesEpisodeInfo> Episodes)
+    internal static async Task SetJellyfinPlayListQueueToPlayer(NtHelperRecord.GetDriveAllTokens_RES.Jellyfin_credentials Credential, MediaViewModel sourceViewModel, IList<EmbyTVSeriesEpisodeInfo> Episodes)
     {
         // Counts seasons, not episodes: one season with ten episodes still counts as single.
         bool IsSingleEpisode = Episodes.Count <= 1;
@@ -188,7 +186,7 @@ public sealed partial class JellyfinVideoDetailPage : Page
 
                 // The current episode keeps the view model that is already playing, so the queue
                 // holds that instance in its place instead of a new empty one.
-                if (EmbyItem.Id == ViewModel6.PlayRelatedInfo.MediaId) { Results.Add(ViewModel6); continue; }
+                if (EmbyItem.Id == sourceViewModel.PlayRelatedInfo.MediaId) { Results.Add(sourceViewModel); continue; }
 
                 var Titles = MediaTitleBuilder.BuildEmbyEpisodeTitles(EmbyItem, Episodes.Count);
                 string PlayerTitle = Titles.PlayerTitle;
@@ -214,7 +212,7 @@ public sealed partial class JellyfinVideoDetailPage : Page
                             EmMediaType.EmMediaType_TVEPISODE,
                             FileInfo,
                             string.IsNullOrEmpty(PicUrl) ? null : new Uri(PicUrl), PlayerTitle,
-                            ViewModel6.PlayRelatedInfo.TmdbId,
+                            sourceViewModel.PlayRelatedInfo.TmdbId,
                             EmbyItem.Id,
 
                             EmbyItem.Id,
