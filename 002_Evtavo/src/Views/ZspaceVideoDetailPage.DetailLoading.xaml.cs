@@ -347,7 +347,7 @@ public sealed partial class ZspaceVideoDetailPage : Page
     {
         var context = new CoverImageContext
         {
-            ViewModel10 = viewModel,
+            ViewModel = viewModel,
             ImageKey = coverKey,
             Labels = headers
         };

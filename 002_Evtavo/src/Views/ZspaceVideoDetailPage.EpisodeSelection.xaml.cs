@@ -192,7 +192,7 @@ public sealed partial class ZspaceVideoDetailPage : Page
 
     private sealed class CoverImageContext
     {
-        public ZspaceVideoDetailViewModel ViewModel10;
+        public ZspaceVideoDetailViewModel ViewModel;
         public string ImageKey;
         public IReadOnlyDictionary<string, string> Labels;
         public string BackgroundImage;
@@ -206,13 +206,13 @@ public sealed partial class ZspaceVideoDetailPage : Page
         {
             if (!string.IsNullOrEmpty(ImageKey))
             {
-                ZspaceVideoDetailPage.LoadEpisodeListAsync(ImageKey, string.Empty, Labels, ViewModel10);
+                ZspaceVideoDetailPage.LoadEpisodeListAsync(ImageKey, string.Empty, Labels, ViewModel);
             }
         }
 
         internal void AssignVideoBackground()
         {
-            ViewModel10.VideoBgImage = BackgroundImage;
+            ViewModel.VideoBgImage = BackgroundImage;
         }
     }
 
@@ -223,7 +223,7 @@ public sealed partial class ZspaceVideoDetailPage : Page
 
         internal void ApplyVideoBackgroundImage()
         {
-            Owner.ViewModel10.VideoBgImage = Image;
+            Owner.ViewModel.VideoBgImage = Image;
         }
     }
 
