@@ -63,8 +63,7 @@ public sealed partial class FnosVideoDetailPage : Page
                         {
                             // Suspends on state 0. The awaiter is kept in a field so the next
                             // MoveNext can read its result.
-                            int num2 = (num = 0);
-                            State = num2;
+                            State = num = 0;
                             Awaiter = awaiter;
                             Builder.AwaitUnsafeOnCompleted(ref awaiter, ref this);
                             return;
@@ -75,8 +74,7 @@ public sealed partial class FnosVideoDetailPage : Page
                 {
                     awaiter = Awaiter;
                     Awaiter = default(TaskAwaiter<bool>);
-                    int num3 = (num = -1);
-                    State = num3;
+                    State = num = -1;
                 }
                 if (loadStarted)
                 {
@@ -133,7 +131,7 @@ public sealed partial class FnosVideoDetailPage : Page
 
         private NtHelperRecord.Base_File_Info BaseFileInfo;
 
-        private MediaViewModel ViewModel3;
+        private MediaViewModel PlayViewModel;
 
         private EmbyRecord.Item EmbyItem;
 
@@ -281,8 +279,7 @@ public sealed partial class FnosVideoDetailPage : Page
                                 awaiter = NetDiskHelper.FnosNetDisk.GetMediaItemDetailInfo(fnosVideoDetailPage.imageFileInfo.FnosRelatedInfo.Credential, SeasonEpisode.id, false).GetAwaiter();
                                 if (!awaiter.IsCompleted)
                                 {
-                                    int num2 = (num = 0);
-                                    State = num2;
+                                    State = num = 0;
                                     EpisodeDetailAwaiter = awaiter;
                                     Builder.AwaitUnsafeOnCompleted(ref awaiter, ref this);
                                     return;
@@ -320,8 +317,7 @@ public sealed partial class FnosVideoDetailPage : Page
                         {
                             awaiter = EpisodeDetailAwaiter;
                             EpisodeDetailAwaiter = default(TaskAwaiter<EmbyRecord.EmbyVideoDetailInfo>);
-                            int num3 = (num = -1);
-                            State = num3;
+                            State = num = -1;
                             hasEpisodeDetail = true;
                         }
                         break;
@@ -331,16 +327,14 @@ public sealed partial class FnosVideoDetailPage : Page
                         {
                             voidAwaiter = VoidAwaiter;
                             VoidAwaiter = default(TaskAwaiter);
-                            int num4 = (num = -1);
-                            State = num4;
+                            State = num = -1;
                         }
                         break;
                     case 3:
                         {
                             viewModelAwaiter = ViewModelAwaiter;
                             ViewModelAwaiter = default(TaskAwaiter<MediaViewModel>);
-                            int num5 = (num = -1);
-                            State = num5;
+                            State = num = -1;
                         }
                         break;
                 }
@@ -399,15 +393,14 @@ public sealed partial class FnosVideoDetailPage : Page
                     {
                         // An item already queued is played from the queue instead of creating a
                         // second view model.
-                        ViewModel3 = App.GetService<MainWindowManager>().FindQueuedItem(mediaId, mediaId);
-                        if (ViewModel3 != null)
+                        PlayViewModel = App.GetService<MainWindowManager>().FindQueuedItem(mediaId, mediaId);
+                        if (PlayViewModel != null)
                         {
                             LogService.Log(StringPool.wB() + mediaId + StringPool.VY(), StringPool.VQ(), StringPool.NM(), 709);
                             voidAwaiter = App.GetService<MainWindowManager>().ActivateWindowAsync(false).GetAwaiter();
                             if (!voidAwaiter.IsCompleted)
                             {
-                                int num2 = (num = 1);
-                                State = num2;
+                                State = num = 1;
                                 VoidAwaiter = voidAwaiter;
                                 Builder.AwaitUnsafeOnCompleted(ref voidAwaiter, ref this);
                                 return;
@@ -422,8 +415,7 @@ public sealed partial class FnosVideoDetailPage : Page
                             voidAwaiter = App.GetService<MainWindowManager>().ActivateWindowAsync(false).GetAwaiter();
                             if (!voidAwaiter.IsCompleted)
                             {
-                                int num2 = (num = 2);
-                                State = num2;
+                                State = num = 2;
                                 VoidAwaiter = voidAwaiter;
                                 Builder.AwaitUnsafeOnCompleted(ref voidAwaiter, ref this);
                                 return;
@@ -436,7 +428,7 @@ public sealed partial class FnosVideoDetailPage : Page
                 if (playFoundItem)
                 {
                     voidAwaiter.GetResult();
-                    App.GetService<MainWindowManager>().PlayMedia(ViewModel3);
+                    App.GetService<MainWindowManager>().PlayMedia(PlayViewModel);
                 }
                 bool viewModelCreated = resumeState == 3;
                 if (createViewModel)
@@ -445,8 +437,7 @@ public sealed partial class FnosVideoDetailPage : Page
                     viewModelAwaiter = NetDiskHelper.CreateNewMediaViewModel(new PlayRelatedInfo(fnosVideoDetailPage.imageFileInfo.MediaType, BaseFileInfo, fnosVideoDetailPage.imageFileInfo.ImageUri, PlayerTitle, fnosVideoDetailPage.imageFileInfo.ImageTmdbId, fnosVideoDetailPage.videoDetailInfo.Id, MediaId, SeasonIndex, EpisodeIndex, IsSingleEpisode, null, null, RelatedInfo, null, SessionTitle, SessionSubtitle)).GetAwaiter();
                     if (!viewModelAwaiter.IsCompleted)
                     {
-                        int num2 = (num = 3);
-                        State = num2;
+                        State = num = 3;
                         ViewModelAwaiter = viewModelAwaiter;
                         Builder.AwaitUnsafeOnCompleted(ref viewModelAwaiter, ref this);
                         return;
@@ -456,16 +447,15 @@ public sealed partial class FnosVideoDetailPage : Page
                 bool playlistQueued = resumeState == 4;
                 if (viewModelCreated)
                 {
-                    MediaViewModel mediaViewModel = viewModelAwaiter.GetResult();
-                    ViewModel3 = mediaViewModel;
+                    PlayViewModel = viewModelAwaiter.GetResult();
                     // A failed creation is only logged. Nothing plays and no queue is set.
-                    if (ViewModel3 == null)
+                    if (PlayViewModel == null)
                     {
                         LogService.Log(StringPool.Vy(), StringPool.VQ(), StringPool.NM(), 741);
                     }
                     else
                     {
-                        App.GetService<MainWindowManager>().PlayMedia(ViewModel3);
+                        App.GetService<MainWindowManager>().PlayMedia(PlayViewModel);
                         // Only episodes queue the rest of the series. A film plays alone.
                         if (EmMediaType.EmMediaType_TVEPISODE == fnosVideoDetailPage.imageFileInfo.MediaType)
                         {
@@ -476,11 +466,10 @@ public sealed partial class FnosVideoDetailPage : Page
                             }
                             else
                             {
-                                voidAwaiter = SetFnosPlayListQueueToPlayer(fnos_credentials, ViewModel3, fnosVideoDetailPage.SeasonEpisodeInfos).GetAwaiter();
+                                voidAwaiter = SetFnosPlayListQueueToPlayer(fnos_credentials, PlayViewModel, fnosVideoDetailPage.SeasonEpisodeInfos).GetAwaiter();
                                 if (!voidAwaiter.IsCompleted)
                                 {
-                                    int num2 = (num = 4);
-                                    State = num2;
+                                    State = num = 4;
                                     VoidAwaiter = voidAwaiter;
                                     Builder.AwaitUnsafeOnCompleted(ref voidAwaiter, ref this);
                                     return;
@@ -506,7 +495,7 @@ public sealed partial class FnosVideoDetailPage : Page
                 MediaId = null;
                 RelatedInfo = null;
                 BaseFileInfo = null;
-                ViewModel3 = null;
+                PlayViewModel = null;
                 Builder.SetException(exception);
                 return;
             }
@@ -517,7 +506,7 @@ public sealed partial class FnosVideoDetailPage : Page
             MediaId = null;
             RelatedInfo = null;
             BaseFileInfo = null;
-            ViewModel3 = null;
+            PlayViewModel = null;
             Builder.SetResult();
         }
 
@@ -552,8 +541,7 @@ public sealed partial class FnosVideoDetailPage : Page
                     awaiter = fnosVideoDetailPage.LoadVideoDetailAsync().GetAwaiter();
                     if (!awaiter.IsCompleted)
                     {
-                        int num2 = (num = 0);
-                        State = num2;
+                        State = num = 0;
                         Awaiter = awaiter;
                         Builder.AwaitUnsafeOnCompleted(ref awaiter, ref this);
                         return;
@@ -563,8 +551,7 @@ public sealed partial class FnosVideoDetailPage : Page
                 {
                     awaiter = Awaiter;
                     Awaiter = default(TaskAwaiter);
-                    int num3 = (num = -1);
-                    State = num3;
+                    State = num = -1;
                 }
                 awaiter.GetResult();
             }
@@ -662,8 +649,7 @@ public sealed partial class FnosVideoDetailPage : Page
                             {
                                 awaiter = UserNameAwaiter;
                                 UserNameAwaiter = default(TaskAwaiter<string>);
-                                int num2 = (num = -1);
-                                State = num2;
+                                State = num = -1;
                                 resuming = false;
                             }
                             else
@@ -697,8 +683,7 @@ public sealed partial class FnosVideoDetailPage : Page
                                 awaiter = NetDiskHelper.GetNetDiskUserName(StringPool.SW(), Credentials.user_id).GetAwaiter();
                                 if (!awaiter.IsCompleted)
                                 {
-                                    int num2 = (num = 0);
-                                    State = num2;
+                                    State = num = 0;
                                     UserNameAwaiter = awaiter;
                                     Builder.AwaitUnsafeOnCompleted(ref awaiter, ref this);
                                     return;
@@ -793,8 +778,7 @@ public sealed partial class FnosVideoDetailPage : Page
                         awaiter = fnosVideoDetailPage.SwitchSeasonEpisodeSelectionAsync(fnosVideoDetailPage.GetActorTotalPages(), fnosVideoDetailPage.GetEpisodeTotalPages()).GetAwaiter();
                         if (!awaiter.IsCompleted)
                         {
-                            int num2 = (num = 0);
-                            State = num2;
+                            State = num = 0;
                             Awaiter = awaiter;
                             Builder.AwaitUnsafeOnCompleted(ref awaiter, ref this);
                             return;
@@ -806,8 +790,7 @@ public sealed partial class FnosVideoDetailPage : Page
                 {
                     awaiter = Awaiter;
                     Awaiter = default(TaskAwaiter);
-                    int num4 = (num = -1);
-                    State = num4;
+                    State = num = -1;
                     switched = true;
                 }
                 if (switched)
