@@ -11,7 +11,7 @@ using static Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
 namespace Evtavo.Views;
 
 /// <summary>
-/// The entry points of the page's asynchronous steps, whose bodies (.4, .7) are written out as
+/// The entry points of the page's asynchronous steps, whose bodies (EpisodeSelection, StateMachines) are written out as
 /// state machines: each one starts its state machine as an async method would.
 /// </summary>
 public sealed partial class FnosVideoDetailPage
