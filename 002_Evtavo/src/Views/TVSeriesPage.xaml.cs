@@ -209,24 +209,24 @@ public sealed partial class TVSeriesPage : Page, INotifyPropertyChanged
             return false;
         }
 
-        IList<Albums_RES.AlbumInfo> searchtemp = searchList?.data?.list;
-        if (searchtemp?.Count > 0)
+        IList<Albums_RES.AlbumInfo> albums = searchList?.data?.list;
+        if (albums?.Count > 0)
         {
-            foreach (var t1 in searchtemp)
+            foreach (var album in albums)
             {
                 // Type 2 becomes a film item and type 3 a series item; the click handler opens a
                 // different detail page for each, and other types are logged and skipped.
-                if (t1.type == 2)
+                if (album.type == 2)
                 {
-                    Images.Add(new FilmImageFileInfo(t1.title, t1.background_image, t1.tmdb_id, t1.subtitle, t1.vote, new Base_File_Info()));
+                    Images.Add(new FilmImageFileInfo(album.title, album.background_image, album.tmdb_id, album.subtitle, album.vote, new Base_File_Info()));
                 }
-                else if (t1.type == 3)
+                else if (album.type == 3)
                 {
-                    Images.Add(new TVSeriesImageFileInfo(t1.title, t1.background_image, t1.tmdb_id, t1.subtitle, t1.vote, new Base_File_Info()));
+                    Images.Add(new TVSeriesImageFileInfo(album.title, album.background_image, album.tmdb_id, album.subtitle, album.vote, new Base_File_Info()));
                 }
                 else
                 {
-                    LogService.Log(MagicKey.AlbumsForFilmsTypeErrors + $":[{t1}]", MagicKey.E823F01ADDCFBCECB9832C7ADC3A66A6, MagicKey.XT, 
+                    LogService.Log(MagicKey.AlbumsForFilmsTypeErrors + $":[{album}]", MagicKey.E823F01ADDCFBCECB9832C7ADC3A66A6, MagicKey.XT, 
                         178);
                 }
             }
@@ -262,11 +262,11 @@ public sealed partial class TVSeriesPage : Page, INotifyPropertyChanged
     BitmapImage imgblank;
     public void ItemImageExceptionRoutedEventHandler(object sender, ExceptionRoutedEventArgs e)
     {
-        if (sender is Image img && img.DataContext is Image dctImg1)
+        if (sender is Image img && img.DataContext is Image contextImage)
         {
-            if (dctImg1 != null && dctImg1.Source == null)
+            if (contextImage != null && contextImage.Source == null)
             {
-                dctImg1.Source = imgblank;
+                contextImage.Source = imgblank;
             }
         }
     }
@@ -275,11 +275,11 @@ public sealed partial class TVSeriesPage : Page, INotifyPropertyChanged
     {
         if (sender is Image img)
         {
-            if (img.DataContext is Image dctImg1)
+            if (img.DataContext is Image contextImage)
             {
-                if (dctImg1 != null)
+                if (contextImage != null)
                 {
-                    dctImg1.Source = null;
+                    contextImage.Source = null;
                 }
             }
             // Clearing the tag after load makes later thumbnail callbacks for this image stop at
@@ -339,11 +339,11 @@ public sealed partial class TVSeriesPage : Page, INotifyPropertyChanged
             var itemContainer = args.ItemContainer as GridViewItem;
             Image img = (itemContainer?.ContentTemplateRoot as FilmGridViewItem)?.FindName(MagicKey._5e37644e1ff7b779e071cc0da7a824f5) as Image;
             if (img != null) img.Source = null;
-            if (img?.DataContext is Microsoft.UI.Xaml.Controls.Image dctImg1)
+            if (img?.DataContext is Microsoft.UI.Xaml.Controls.Image contextImage)
             {
-                if (dctImg1 != null && dctImg1.Source == null)
+                if (contextImage != null && contextImage.Source == null)
                 {
-                    dctImg1.Source = imgblank;
+                    contextImage.Source = imgblank;
                 }
             }
         }
@@ -377,11 +377,11 @@ public sealed partial class TVSeriesPage : Page, INotifyPropertyChanged
 
                         imgInfo.ImageObj = imgtemp;
 
-                        if (imgtemp.DataContext is Microsoft.UI.Xaml.Controls.Image dctImg1)
+                        if (imgtemp.DataContext is Microsoft.UI.Xaml.Controls.Image contextImage)
                         {
-                            if (dctImg1 != null && dctImg1.Source == null)
+                            if (contextImage != null && contextImage.Source == null)
                             {
-                                dctImg1.Source = imgblank;
+                                contextImage.Source = imgblank;
                             }
                         }
                         // Remove before add keeps exactly one subscription when containers are
@@ -390,8 +390,8 @@ public sealed partial class TVSeriesPage : Page, INotifyPropertyChanged
                         imgtemp.ImageFailed += ItemImageExceptionRoutedEventHandler;
                         imgtemp.ImageOpened -= ItemImageOpenedRoutedEventHandler;
                         imgtemp.ImageOpened += ItemImageOpenedRoutedEventHandler;
-                        BitmapImage img1 = await imgInfo.GetImageThumbnailAsync(
-                            (img1) =>
+                        BitmapImage thumbnail = await imgInfo.GetImageThumbnailAsync(
+                            (thumbnail) =>
                             {
                                 if (imgInfo.ImageObj.Tag == null
                                     || (string)imgInfo.ImageObj.Tag != imgInfo.ImageName)
@@ -399,11 +399,11 @@ public sealed partial class TVSeriesPage : Page, INotifyPropertyChanged
                                     return;
                                 }
 
-                                imgInfo.ImageObj.Source = img1;
+                                imgInfo.ImageObj.Source = thumbnail;
                             });
                         if (ReferenceEquals(itemContainer?.Content, imgInfo))
                         {
-                            imgtemp.Source = img1;
+                            imgtemp.Source = thumbnail;
                         }
                     }
                 }
@@ -422,14 +422,14 @@ public sealed partial class TVSeriesPage : Page, INotifyPropertyChanged
 
     private void ItemsView_ItemClick(object sender, ItemClickEventArgs e)
     {
-        if (e.ClickedItem is TVSeriesImageFileInfo t1)
+        if (e.ClickedItem is TVSeriesImageFileInfo tvSeries)
         {
-            ShellPage.ShellNavigateToPage(this, typeof(TVSeriesVideoDetailViewModel).FullName, t1, true);
+            ShellPage.ShellNavigateToPage(this, typeof(TVSeriesVideoDetailViewModel).FullName, tvSeries, true);
         }
-        else if (e.ClickedItem is FilmImageFileInfo f1)
+        else if (e.ClickedItem is FilmImageFileInfo film)
         {
             ShellPage.ShellNavigateToPage(
-                this, typeof(FilmVideoDetailViewModel).FullName, f1, true);
+                this, typeof(FilmVideoDetailViewModel).FullName, film, true);
         }
     }
 
