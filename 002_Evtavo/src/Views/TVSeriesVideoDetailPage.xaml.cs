@@ -464,12 +464,12 @@ public sealed partial class TVSeriesVideoDetailPage : Page
             // Only season names that contain a season/episode marker, with a number found between
             // "第" and the marker, are rewritten through the localized format; any other name is
             // shown unchanged.
-            var matchString1 = Regex.Match(TVSeriesDetail.seasons[i].short_name, pattern: @"^\S*[\u5b63|集]");
-            var matchString2 = Regex.Match(TVSeriesDetail.seasons[i].short_name, pattern: @"(?<=第)\s*\d*\s*(?=[\u5b63|集])");
+            var seasonSuffixMatch = Regex.Match(TVSeriesDetail.seasons[i].short_name, pattern: @"^\S*[\u5b63|集]");
+            var seasonNumberMatch = Regex.Match(TVSeriesDetail.seasons[i].short_name, pattern: @"(?<=第)\s*\d*\s*(?=[\u5b63|集])");
 
             ToggleMenuFlyoutItem _item = new()
             {
-                Text = matchString1.Success && matchString2.Success? string.Format(global::Resources.Resources.CommonStrings.SelectTVSeriesSeasonText, matchString2.Groups[matchString2.Name].Value) : TVSeriesDetail.seasons[i].short_name,
+                Text = seasonSuffixMatch.Success && seasonNumberMatch.Success? string.Format(global::Resources.Resources.CommonStrings.SelectTVSeriesSeasonText, seasonNumberMatch.Groups[seasonNumberMatch.Name].Value) : TVSeriesDetail.seasons[i].short_name,
                 Tag = TVSeriesDetail.seasons[i].last_played_episode ?? 0,
                 Command = this.SetSeasonContextMenuItemSelectCommand,
                 CommandParameter = i,
@@ -480,7 +480,7 @@ public sealed partial class TVSeriesVideoDetailPage : Page
             SeasonEpisodeContextMenuItems_SelectedLayout.Add(_item);
 
             // 匹配上次播放的季
-            if (!found && matchString2.Success && TVSeriesDetail.last_played_season.ToString() == matchString2.Value.ToString())
+            if (!found && seasonNumberMatch.Success && TVSeriesDetail.last_played_season.ToString() == seasonNumberMatch.Value.ToString())
             {
                 SeasonMenuFlyout_CurrItemIndex = i;
                 ViewModel.CurrentSeasonText = SeasonEpisodeContextMenuItems_SelectedLayout[SeasonMenuFlyout_CurrItemIndex].Text;
