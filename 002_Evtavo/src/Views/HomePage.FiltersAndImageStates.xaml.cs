@@ -418,11 +418,11 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
 
         public Task<Dictionary<string, List<string>>> EmbyConfigTask;
 
-        public Task<Dictionary<string, List<string>>> PendingEmbyConfigs;
-
         public Task<Dictionary<string, List<string>>> JellyfinConfigTask;
 
-        public Task<Dictionary<string, List<string>>> PendingJellyfinConfigs;
+        public Task<Dictionary<string, List<string>>> FnosConfigTask;
+
+        public Task<Dictionary<string, List<string>>> ZspaceConfigTask;
 
         public global::System.Action<int> ItemCountChanged;
 

@@ -23,7 +23,7 @@ namespace Evtavo.Views;
 
 public sealed partial class HomePage : Page, INotifyPropertyChanged
 {
-    private async Task UpdateFnosMediaListSectionAsync(Query_AlbumsList_RES.AlbumInfo p_fnosRecentItemInfo, int albumIndex, PlaceholderSectionViewModel placeholderSection, bool bFnosVideoTranscoding, Task<Dictionary<string, List<string>>> record_in_fnos_cache)
+    private async Task UpdateFnosMediaListSectionAsync(Query_AlbumsList_RES.AlbumInfo p_fnosRecentItemInfo, int albumIndex, PlaceholderSectionViewModel placeholderSection, bool bFnosVideoTranscoding, Task<Dictionary<string, List<string>>> fnosConfigTask)
     {
         // Yielding first makes the caller get a Task back at once, so the credential lookup and
         // the rest never run synchronously inside the caller's loop over shortcuts.
@@ -175,7 +175,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
 
         // Waiting on all three means the Result reads below never block. If any of the tasks
         // faults, this await throws and the section stays with no title or cards.
-        await Task.WhenAll(t_userName, record_in_fnos_cache, t_itemDetailInfo);
+        await Task.WhenAll(t_userName, fnosConfigTask, t_itemDetailInfo);
         string userName = t_userName.Result;
         string title = ViewModel._bMultipleFnosAccount ? $"{p_fnosRecentItemInfo.album_name}@{userName}" : p_fnosRecentItemInfo.album_name;
         UIDispatcher.TryEnqueue(() =>
@@ -189,7 +189,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
             LogService.Log($"Can't get Jellyfin User {credential.user_id} Video Detail Info by item_id {item_id}", StaticLogs.UpdateFnosMediaListSection, StaticLogs.LogSystemName, lineNumber: 1244);
             return;
         }
-        var t_fnosCache = record_in_fnos_cache.Result;
+        var t_fnosCache = fnosConfigTask.Result;
         // The item is skipped only when it has a Guid and that Guid is recorded under this user's
         // id. The section that already replaced the placeholder is removed again.
         if (!String.IsNullOrEmpty(t_videoDetailInfo.Guid) && t_fnosCache.ContainsKey(credential.user_id) && t_fnosCache[credential.user_id].Contains(t_videoDetailInfo.Guid))

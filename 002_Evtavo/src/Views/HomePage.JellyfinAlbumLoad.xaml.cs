@@ -185,7 +185,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
             var detailTask = NetDiskHelper.JellyfinNetDisk.GetMediaItemDetailInfo(credentials, itemId, Owner.Owner.IsLoading);
 
             // The .Result reads below are made only after this wait has finished.
-            await Task.WhenAll(userNameTask, Owner.Owner.PendingEmbyConfigs, detailTask);
+            await Task.WhenAll(userNameTask, Owner.Owner.JellyfinConfigTask, detailTask);
 
             var accountUserName = userNameTask.Result;
             var itemTitle = Owner.Owner.Owner.ViewModel._bMultipleJellyfinAccount ? AlbumInfo.album_name + global::Resources.Resources.sTAncA + accountUserName : AlbumInfo.album_name;
@@ -204,7 +204,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                 return;
             }
 
-            var playedGuids = Owner.Owner.PendingEmbyConfigs.Result;
+            var playedGuids = Owner.Owner.JellyfinConfigTask.Result;
             // The section is removed only when the library has a Guid and that Guid is listed
             // among this user's played entries. An empty Guid or a user with no entry keeps the
             // section.

@@ -67,12 +67,12 @@ namespace Evtavo.Views
             // In cached mode each of these four tasks is already completed with an empty
             // dictionary, so nothing runs in the background. Online, each loader runs on the
             // thread pool. The Emby loader goes to EmbyConfigTask, the Jellyfin loader to
-            // PendingEmbyConfigs, the Fnos loader to JellyfinConfigTask and the Zspace loader to
-            // PendingJellyfinConfigs.
+            // JellyfinConfigTask, the Fnos loader to FnosConfigTask and the Zspace loader to
+            // ZspaceConfigTask.
             loaders.EmbyConfigTask = (bCachedMode ? Task.FromResult<Dictionary<string, List<string>>>(new Dictionary<string, List<string>>()) : Task.Run<Dictionary<string, List<string>>>(new Func<Task<Dictionary<string, List<string>>>>(loaders.LoadEmbyConfigs)));
-            loaders.PendingEmbyConfigs = (bCachedMode ? Task.FromResult<Dictionary<string, List<string>>>(new Dictionary<string, List<string>>()) : Task.Run<Dictionary<string, List<string>>>(new Func<Task<Dictionary<string, List<string>>>>(loaders.LoadJellyfinConfigs)));
-            loaders.JellyfinConfigTask = (bCachedMode ? Task.FromResult<Dictionary<string, List<string>>>(new Dictionary<string, List<string>>()) : Task.Run<Dictionary<string, List<string>>>(new Func<Task<Dictionary<string, List<string>>>>(loaders.LoadFnosConfigs)));
-            loaders.PendingJellyfinConfigs = (bCachedMode ? Task.FromResult<Dictionary<string, List<string>>>(new Dictionary<string, List<string>>()) : Task.Run<Dictionary<string, List<string>>>(new Func<Task<Dictionary<string, List<string>>>>(loaders.LoadZspaceConfigs)));
+            loaders.JellyfinConfigTask = (bCachedMode ? Task.FromResult<Dictionary<string, List<string>>>(new Dictionary<string, List<string>>()) : Task.Run<Dictionary<string, List<string>>>(new Func<Task<Dictionary<string, List<string>>>>(loaders.LoadJellyfinConfigs)));
+            loaders.FnosConfigTask = (bCachedMode ? Task.FromResult<Dictionary<string, List<string>>>(new Dictionary<string, List<string>>()) : Task.Run<Dictionary<string, List<string>>>(new Func<Task<Dictionary<string, List<string>>>>(loaders.LoadFnosConfigs)));
+            loaders.ZspaceConfigTask = (bCachedMode ? Task.FromResult<Dictionary<string, List<string>>>(new Dictionary<string, List<string>>()) : Task.Run<Dictionary<string, List<string>>>(new Func<Task<Dictionary<string, List<string>>>>(loaders.LoadZspaceConfigs)));
             // Cancels the token given to background section loads started by the previous call,
             // then creates a fresh source for this call. This happens before any early return, so
             // an earlier load is cancelled even when this one fails.

@@ -16,7 +16,7 @@ namespace Evtavo.Views;
 
 public sealed partial class HomePage : Page, INotifyPropertyChanged
 {
-    public async Task FillZspaceLatestSectionAsync(Query_AlbumsList_RES.AlbumInfo homeSectionInfo, int sectionIndex, HomeSectionViewModel placeholder, bool isLoading, Task<Dictionary<string, List<string>>> pendingJellyfinConfigs)
+    public async Task FillZspaceLatestSectionAsync(Query_AlbumsList_RES.AlbumInfo homeSectionInfo, int sectionIndex, HomeSectionViewModel placeholder, bool isLoading, Task<Dictionary<string, List<string>>> zspaceConfigTask)
     {
         // Yielding first returns control to the caller at once, so several sections can start
         // filling at the same time instead of one after another.
@@ -152,7 +152,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
 
         // All three lookups must finish before the duplicate check below. After this, the
         // `.Result` reads below do not block.
-        await Task.WhenAll(tsk, pendingJellyfinConfigs, embyVideoDetailInfo);
+        await Task.WhenAll(tsk, zspaceConfigTask, embyVideoDetailInfo);
 
         var userName = tsk.Result;
         var title = ViewModel._bMultipleZspaceAccount ? homeSectionInfo.album_name + Lang.Common_From + userName : homeSectionInfo.album_name;
@@ -168,7 +168,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
             return;
         }
 
-        var streamVideos = pendingJellyfinConfigs.Result;
+        var streamVideos = zspaceConfigTask.Result;
         // The section is dropped when this account's list of media Guids already contains the
         // library's Guid. Both the Guid and the account key must be present for the check to
         // apply.

@@ -49,7 +49,7 @@ public sealed partial class HomePage
 
     private sealed partial class AlbumPlaceholderLoader
     {
-        internal Task LoadAsync() => Page.Owner.Owner.UpdateFnosMediaListSectionAsync(Album, Index, PlaceholderSection, Page.Owner.IsLoading, Page.Owner.JellyfinConfigTask);
+        internal Task LoadAsync() => Page.Owner.Owner.UpdateFnosMediaListSectionAsync(Album, Index, PlaceholderSection, Page.Owner.IsLoading, Page.Owner.FnosConfigTask);
     }
 
     private sealed class ZspaceSectionLoader
@@ -59,6 +59,6 @@ public sealed partial class HomePage
         public int Index;
         public AlbumNavigationContext Owner;
 
-        internal Task LoadZspaceSectionAsync() => Owner.Owner.Owner.FillZspaceLatestSectionAsync(Album, Index, Placeholder, Owner.Owner.IsLoading, Owner.Owner.PendingJellyfinConfigs);
+        internal Task LoadZspaceSectionAsync() => Owner.Owner.Owner.FillZspaceLatestSectionAsync(Album, Index, Placeholder, Owner.Owner.IsLoading, Owner.Owner.ZspaceConfigTask);
     }
 }
