@@ -33,31 +33,31 @@ namespace Evtavo.Views
             this.ViewModel.IsDataLoadError = false;
             // The four credential fetches start here without awaiting, so they run alongside each
             // other and alongside the album-list request below.
-            var task = NetDiskHelper.GetEmbyCredentialsAsync();
-            var task2 = NetDiskHelper.GetJellyfinCredentialsAsync();
-            var task3 = NetDiskHelper.GetFnosCredentialsAsync();
-            var task4 = NetDiskHelper.GetZspaceCredentialsAsync();
+            var embyCredentialsTask = NetDiskHelper.GetEmbyCredentialsAsync();
+            var jellyfinCredentialsTask = NetDiskHelper.GetJellyfinCredentialsAsync();
+            var fnosCredentialsTask = NetDiskHelper.GetFnosCredentialsAsync();
+            var zspaceCredentialsTask = NetDiskHelper.GetZspaceCredentialsAsync();
             global::Evtavo.Helpers.NtHelperRecord.Query_AlbumsList_RES query_AlbumsList_RES;
             if (bCachedMode)
             {
                 // Cached mode still waits for all credential lists, because the album sections
                 // built below read them through loaders.
-                await Task.WhenAll(new Task[] { task, task2, task3, task4 });
+                await Task.WhenAll(new Task[] { embyCredentialsTask, jellyfinCredentialsTask, fnosCredentialsTask, zspaceCredentialsTask });
                 query_AlbumsList_RES = NtHelper.Query_AlbumsListFromCache();
             }
             else
             {
                 // Query_AlbumsListCached returns a pair; only Item2 is used as the album list, and
                 // a null there is handled below like a failed request.
-                var task5 = NtHelper.Query_AlbumsListCached();
-                await Task.WhenAll(new Task[] { task, task2, task3, task4, task5 });
-                // Task.WhenAll has already completed task5, so reading Result here does not block.
-                query_AlbumsList_RES = task5.Result.Item2;
+                var albumsListTask = NtHelper.Query_AlbumsListCached();
+                await Task.WhenAll(new Task[] { embyCredentialsTask, jellyfinCredentialsTask, fnosCredentialsTask, zspaceCredentialsTask, albumsListTask });
+                // Task.WhenAll has already completed albumsListTask, so reading Result here does not block.
+                query_AlbumsList_RES = albumsListTask.Result.Item2;
             }
-            loaders.EmbyCredentialList = task.Result;
-            loaders.JellyfinCredentialList = task2.Result;
-            loaders.FnosCredentialList = task3.Result;
-            loaders.ZspaceCredentialList = task4.Result;
+            loaders.EmbyCredentialList = embyCredentialsTask.Result;
+            loaders.JellyfinCredentialList = jellyfinCredentialsTask.Result;
+            loaders.FnosCredentialList = fnosCredentialsTask.Result;
+            loaders.ZspaceCredentialList = zspaceCredentialsTask.Result;
             // The null-conditional comparison yields false for a null list, so a missing list
             // counts as a single account. Two or more credentials set the flag.
             this.ViewModel._bMultipleEmbyAccount = loaders.EmbyCredentialList?.Count > 1;
@@ -167,11 +167,11 @@ namespace Evtavo.Views
                 else
                 {
                     ValueTuple<global::Evtavo.Helpers.NtHelperRecord.Query_AlbumDetailInfo_RES, global::Evtavo.Helpers.NtHelperRecord.Query_AlbumDetailInfo_RES> valueTuple = await NtHelper.Query_AlbumDetailInfoCached(list);
-                    global::Evtavo.Helpers.NtHelperRecord.Query_AlbumDetailInfo_RES item2 = valueTuple.Item1;
-                    global::Evtavo.Helpers.NtHelperRecord.Query_AlbumDetailInfo_RES item3 = valueTuple.Item2;
+                    global::Evtavo.Helpers.NtHelperRecord.Query_AlbumDetailInfo_RES cacheResult = valueTuple.Item1;
+                    global::Evtavo.Helpers.NtHelperRecord.Query_AlbumDetailInfo_RES remoteResult = valueTuple.Item2;
                     // Prefers Item2 when it succeeded, otherwise Item1 when it succeeded. If
                     // neither succeeded, Item2 is kept so the failure check below logs it.
-                    query_AlbumDetailInfo_RES = ((item3 != null && item3.code == 0) ? item3 : ((item2 != null && item2.code == 0) ? item2 : item3));
+                    query_AlbumDetailInfo_RES = ((remoteResult != null && remoteResult.code == 0) ? remoteResult : ((cacheResult != null && cacheResult.code == 0) ? cacheResult : remoteResult));
                 }
                 // A failed page is only logged and skipped. Later pages are still requested, so
                 // the home page can show some sections while others are missing.
@@ -181,11 +181,11 @@ namespace Evtavo.Views
                 }
                 else
                 {
-                    foreach (global::Evtavo.Helpers.NtHelperRecord.Query_AlbumDetailInfo_RES.General_albums general_ium in query_AlbumDetailInfo_RES.data.general_albums)
+                    foreach (global::Evtavo.Helpers.NtHelperRecord.Query_AlbumDetailInfo_RES.General_albums generalAlbum in query_AlbumDetailInfo_RES.data.general_albums)
                     {
                         AlbumNavigationContext album = new AlbumNavigationContext();
                         album.Owner = loaders;
-                        album.AlbumDetail = general_ium;
+                        album.AlbumDetail = generalAlbum;
                         album.SectionKey = album.AlbumDetail.album_type;
                         album.AlbumId = album.AlbumDetail.album_id;
                         // Sections are added to SectionPanelList in the order the server returns
