@@ -168,7 +168,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         }
     }
 
-    private sealed class RecentPlayCounter
+    private sealed class ZspaceRecentPlayCount
     {
         public int PlayCount;
         public HomeDataContext Target;

@@ -284,8 +284,8 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         public AlbumNavigationContext Page;
         public Action<int> RefreshAction;
         public Action<int> RemoveAction;
-        public Action<int> SelectAction;
-        public Action<int> ReloadAction;
+        public Action<int> FnosCountAction;
+        public Action<int> ZspaceCountAction;
 
         /// <summary>
         /// Each Queue method copies the index into a fresh state object before posting it, so a
@@ -307,17 +307,17 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
             UIDispatcher.TryEnqueue(DispatcherQueuePriority.Normal, new DispatcherQueueHandler(update.AddRecentPlayCount));
         }
 
-        internal void QueueSelectAt(int index)
+        internal void QueueFnosRecentPlayCount(int index)
         {
-            var counter = new RecentPlayCounter2();
+            var counter = new FnosRecentPlayCount();
             counter.Context = this;
             counter.PlayCount = index;
-            UIDispatcher.TryEnqueue(DispatcherQueuePriority.Normal, new DispatcherQueueHandler(counter.AddRecentPlay));
+            UIDispatcher.TryEnqueue(DispatcherQueuePriority.Normal, new DispatcherQueueHandler(counter.AddRecentPlayCount));
         }
 
-        internal void QueueReloadAt(int index)
+        internal void QueueZspaceRecentPlayCount(int index)
         {
-            var counter = new RecentPlayCounter();
+            var counter = new ZspaceRecentPlayCount();
             counter.Target = this;
             counter.PlayCount = index;
             UIDispatcher.TryEnqueue(DispatcherQueuePriority.Normal, new DispatcherQueueHandler(counter.AddRecentPlayCount));

@@ -26,7 +26,7 @@ public sealed partial class HomePage : global::Microsoft.UI.Xaml.Controls.Page, 
             {
                 // The select action is created once and cached on the owner through ??=, so later
                 // loads reuse the same delegate.
-                await RecentPlayViewModel.QueryFnosRecentPlayData(FnosQuery, Owner.RecentPlayList.Images, Owner.Page.Owner.Owner.secondaryRecentItemHandler, Owner.SelectAction ??= Owner.QueueSelectAt);
+                await RecentPlayViewModel.QueryFnosRecentPlayData(FnosQuery, Owner.RecentPlayList.Images, Owner.Page.Owner.Owner.secondaryRecentItemHandler, Owner.FnosCountAction ??= Owner.QueueFnosRecentPlayCount);
             }
             catch (OperationCanceledException)
             {
@@ -40,12 +40,12 @@ public sealed partial class HomePage : global::Microsoft.UI.Xaml.Controls.Page, 
         }
     }
 
-    private sealed class RecentPlayCounter2
+    private sealed class FnosRecentPlayCount
     {
         public int PlayCount;
         public HomeDataContext Context;
 
-        internal void AddRecentPlay()
+        internal void AddRecentPlayCount()
         {
             Context.RecentPlayList.AddRecentPlayCount(PlayCount);
         }
@@ -65,7 +65,7 @@ public sealed partial class HomePage : global::Microsoft.UI.Xaml.Controls.Page, 
             {
                 // The reload action is cached with ??= so every load passes the same delegate
                 // instance.
-                await RecentPlayViewModel.QueryZspaceRecentPlayData(RecentPlayInfo, Context.RecentPlayList.Images, Context.Page.Owner.Owner.secondaryRecentItemAsyncHandler, Context.ReloadAction ??= Context.QueueReloadAt);
+                await RecentPlayViewModel.QueryZspaceRecentPlayData(RecentPlayInfo, Context.RecentPlayList.Images, Context.Page.Owner.Owner.secondaryRecentItemAsyncHandler, Context.ZspaceCountAction ??= Context.QueueZspaceRecentPlayCount);
             }
             catch (OperationCanceledException)
             {
@@ -220,7 +220,7 @@ public sealed partial class HomePage : global::Microsoft.UI.Xaml.Controls.Page, 
         }
     }
 
-    private sealed class FnosImageLoader2
+    private sealed class FnosImageLoader
     {
         public HomePage Page;
         public BitmapImage Placeholder;
@@ -304,7 +304,7 @@ public sealed partial class HomePage : global::Microsoft.UI.Xaml.Controls.Page, 
         }
     }
 
-    private sealed class JellyfinImageLoader2
+    private sealed class JellyfinImageLoader
     {
         public HomePage Page;
         public BitmapImage Placeholder;
