@@ -72,7 +72,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
 					// afterwards on this thread, and an empty URL leaves the card without an
 					// image.
 					UIDispatcher.TryEnqueue(new DispatcherQueueHandler(imageContext.AddImage));
-					string embyPicUrl = NetDiskHelper.EmbyNetDisk.GetEmbyPicUrl(imageContext.Parent.Context.Credentials, item, EmbyRecord.ImageType.Primary, 342u, null);
+					string embyPicUrl = NetDiskHelper.EmbyNetDisk.GetEmbyPicUrl(imageContext.Parent.Context.Credentials, item, EmbyRecord.ImageType.Primary, NetDiskHelper.EmbyNetDisk.ImageCategoryMaxWidth, null);
 					if (!string.IsNullOrEmpty(embyPicUrl))
 					{
 						imageContext.ImageInfo.ImageUri = new Uri(embyPicUrl);
@@ -147,7 +147,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
 				// own id.
 				imageContext.ImageInfo = new EmbyImageFileInfo(name, string.Empty, fileInfo, item.SeriesId ?? item.Id, NetDiskHelper.EmbyNetDisk.ToEmMediaType(item.Type), embySubTitle, name, itemUserName, relatedInfo, null, null);
 				UIDispatcher.TryEnqueue(new DispatcherQueueHandler(imageContext.AddImage));
-				string embyPicUrl = NetDiskHelper.EmbyNetDisk.GetEmbyPicUrl(imageContext.Parent.Context.Credentials, item, EmbyRecord.ImageType.Primary, 342u, null);
+				string embyPicUrl = NetDiskHelper.EmbyNetDisk.GetEmbyPicUrl(imageContext.Parent.Context.Credentials, item, EmbyRecord.ImageType.Primary, NetDiskHelper.EmbyNetDisk.ImageCoverMaxWidth, null);
 				if (!string.IsNullOrEmpty(embyPicUrl))
 				{
 					imageContext.ImageInfo.ImageUri = new Uri(embyPicUrl);

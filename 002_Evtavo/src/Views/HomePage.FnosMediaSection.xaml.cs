@@ -118,7 +118,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
 
                 });
 
-                var url = FnosNetDisk.GetFnosPicUrl(credential, mediaItem, ImageType.Primary, 342);
+                var url = FnosNetDisk.GetFnosPicUrl(credential, mediaItem, ImageType.Primary, FnosNetDisk.ImageCategoryMaxWidth);
                 if (!String.IsNullOrEmpty(url))
                 {
                     // The URI is assigned after the Add has been queued. When the URL is null or
@@ -236,7 +236,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                 t_sectionViewModel.Images.Add(image);
             });
 
-            var url = FnosNetDisk.GetFnosPicUrl(credential, ltem, ImageType.Primary, 342);
+            var url = FnosNetDisk.GetFnosPicUrl(credential, ltem, ImageType.Primary, FnosNetDisk.ImageCoverMaxWidth);
             if (!String.IsNullOrEmpty(url))
             {
                 image.ImageUri = new Uri(url);

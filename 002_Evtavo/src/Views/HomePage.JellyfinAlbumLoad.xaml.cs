@@ -124,7 +124,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                         mediaSection.Images.Add(mediaImage);
                     });
 
-                    var picUrl = NetDiskHelper.JellyfinNetDisk.GetJellyfinPicUrl(credentials, item, Helpers.EmbyRecord.ImageType.Primary, 342);
+                    var picUrl = NetDiskHelper.JellyfinNetDisk.GetJellyfinPicUrl(credentials, item, Helpers.EmbyRecord.ImageType.Primary, NetDiskHelper.JellyfinNetDisk.ImageCategoryMaxWidth);
                     if (!string.IsNullOrEmpty(picUrl))
                     {
                         mediaImage.ImageUri = new Uri(picUrl);
@@ -259,7 +259,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                     itemSection.Images.Add(imageInfo);
                 });
 
-                var picUrl = NetDiskHelper.JellyfinNetDisk.GetJellyfinPicUrl(credentials, item, Helpers.EmbyRecord.ImageType.Primary, 342);
+                var picUrl = NetDiskHelper.JellyfinNetDisk.GetJellyfinPicUrl(credentials, item, Helpers.EmbyRecord.ImageType.Primary, NetDiskHelper.JellyfinNetDisk.ImageCoverMaxWidth);
                 if (!string.IsNullOrEmpty(picUrl))
                 {
                     imageInfo.ImageUri = new Uri(picUrl);

@@ -100,7 +100,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                     viewModel.Images.Add(imageFileInfo);
                 });
 
-                var uri = NetDiskHelper.ZspaceNetDisk.GetZspacePicUrl(userToken, item, ImageType.Primary, 342u, null);
+                var uri = NetDiskHelper.ZspaceNetDisk.GetZspacePicUrl(userToken, item, ImageType.Primary, NetDiskHelper.ZspaceNetDisk.ImageCategoryMaxWidth, null);
                 if (!string.IsNullOrEmpty(uri)) imageFileInfo.ImageUri = new Uri(uri);
             }
 
@@ -225,7 +225,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                 viewModel2.Images.Add(imageFileInfo);
             });
 
-            var uri = NetDiskHelper.ZspaceNetDisk.GetZspacePicUrl(userToken, item, ImageType.Primary, 342u, null);
+            var uri = NetDiskHelper.ZspaceNetDisk.GetZspacePicUrl(userToken, item, ImageType.Primary, NetDiskHelper.ZspaceNetDisk.ImageCoverMaxWidth, null);
             if (!string.IsNullOrEmpty(uri)) imageFileInfo.ImageUri = new Uri(uri);
         }
 

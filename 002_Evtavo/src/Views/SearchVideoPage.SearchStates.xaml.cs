@@ -282,7 +282,7 @@ namespace Evtavo.Views
                 {
                     foreach (Item item in SearchInfo?.Items ?? Enumerable.Empty<Item>())
                     {
-                        string picUrl = EmbyNetDisk.GetEmbyPicUrl(Credentials, item, ImageType.Primary, 342u, null);
+                        string picUrl = EmbyNetDisk.GetEmbyPicUrl(Credentials, item, ImageType.Primary, EmbyNetDisk.ImageCoverMaxWidth, null);
                         if (string.IsNullOrEmpty(picUrl))
                         {
                             // If the server gives no poster URL, the local placeholder image is

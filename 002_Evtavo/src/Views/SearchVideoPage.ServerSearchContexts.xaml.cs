@@ -27,7 +27,7 @@ namespace Evtavo.Views
             {
                 foreach (var item in SearchInfo?.Items ?? Enumerable.Empty<Item>())
                 {
-                    var thumbnailImgUrl = JellyfinNetDisk.GetJellyfinPicUrl(Credentials, item, ImageType.Primary, 342, null);
+                    var thumbnailImgUrl = JellyfinNetDisk.GetJellyfinPicUrl(Credentials, item, ImageType.Primary, JellyfinNetDisk.ImageCoverMaxWidth, null);
                     if (string.IsNullOrEmpty(thumbnailImgUrl))
                     {
                         // A missing poster URL falls back to the page's placeholder image, so
@@ -145,7 +145,7 @@ namespace Evtavo.Views
             {
                 foreach (var item in EmbySearchInfo?.Items ?? Enumerable.Empty<Item>())
                 {
-                    var thumbnailImgUrl = FnosNetDisk.GetFnosPicUrl(FnosCredentials, item, ImageType.Primary, 342, null);
+                    var thumbnailImgUrl = FnosNetDisk.GetFnosPicUrl(FnosCredentials, item, ImageType.Primary, FnosNetDisk.ImageCoverMaxWidth, null);
                     if (string.IsNullOrEmpty(thumbnailImgUrl))
                     {
                         thumbnailImgUrl = Page.mediaPlaceholderImage.UriSource.ToString();
@@ -249,7 +249,7 @@ namespace Evtavo.Views
             {
                 foreach (var item in EmbySearchInfo?.Items ?? Enumerable.Empty<Item>())
                 {
-                    var thumbnailImgUrl = ZspaceNetDisk.GetZspacePicUrl(ZspaceCredentials, item, ImageType.Primary, 342, null);
+                    var thumbnailImgUrl = ZspaceNetDisk.GetZspacePicUrl(ZspaceCredentials, item, ImageType.Primary, ZspaceNetDisk.ImageCoverMaxWidth, null);
                     if (string.IsNullOrEmpty(thumbnailImgUrl))
                     {
                         thumbnailImgUrl = Page.mediaPlaceholderImage.UriSource.ToString();
