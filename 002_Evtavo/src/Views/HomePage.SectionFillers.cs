@@ -34,7 +34,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
 
         // The user name lookup starts here so it runs alongside the placeholder swap. It is
         // awaited only when the title is built.
-        var tsk = NetDiskHelper.GetNetDiskUserName(DriveType.Zspace, userToken.user_id);
+        var userNameTask = NetDiskHelper.GetNetDiskUserName(DriveType.Zspace, userToken.user_id);
         var itemId = homeSectionInfo.item_id;
 
         // 如果为Home自动获取最新影片则构建ViewModel后直接退出
@@ -43,40 +43,40 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
             // The placeholder swap must happen on the UI thread. This source carries the new view
             // model back to this thread, or is cancelled if the placeholder is no longer in the
             // list.
-            TaskCompletionSource<ZspaceMediaListSectionViewModel> tsc = new();
+            TaskCompletionSource<ZspaceMediaListSectionViewModel> mediaSectionSource = new();
             _ = UIDispatcher.TryEnqueue(() =>
             {
                 var index = ViewModel.SectionPanelList.IndexOf(placeholder);
 
                 if (index < 0)
                 {
-                    tsc.SetCanceled();
+                    mediaSectionSource.SetCanceled();
                     return;
                 }
 
                 // 空的槽位 占位
                 ZspaceMediaListSectionViewModel zspaceMediaListSectionViewModel = new(homeSectionInfo.album_name, userToken, sectionIndex);
                 ViewModel.SectionPanelList[index] = zspaceMediaListSectionViewModel;
-                tsc.SetResult(zspaceMediaListSectionViewModel);
+                mediaSectionSource.SetResult(zspaceMediaListSectionViewModel);
             });
 
-            ZspaceMediaListSectionViewModel? viewModel;
+            ZspaceMediaListSectionViewModel? mediaSection;
             try
             {
-                viewModel = await tsc.Task;
+                mediaSection = await mediaSectionSource.Task;
             }
             catch (TaskCanceledException) //The operation was canceled.
             {
                 return;
             }
 
-            var mediaUserName = await tsk;
+            var mediaUserName = await userNameTask;
             // The account name is added to the title only when there are several accounts of this
             // kind. A single account keeps the plain album name.
             var mediaTitle = ViewModel._bMultipleZspaceAccount ? homeSectionInfo.album_name + Lang.Common_From + mediaUserName : homeSectionInfo.album_name;
             _ = UIDispatcher.TryEnqueue(() =>
             {
-                viewModel.Title = mediaTitle;
+                mediaSection.Title = mediaTitle;
             });
 
             var libraryList = await NetDiskHelper.ZspaceNetDisk.GetMediaLibraryList(userToken, null, null, null, isLoading);
@@ -97,7 +97,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                 var imageFileInfo = new ZspaceMediaImageFileInfo(item.Name, string.Empty, userToken, item);
                 _ = UIDispatcher.TryEnqueue(() =>
                 {
-                    viewModel.Images.Add(imageFileInfo);
+                    mediaSection.Images.Add(imageFileInfo);
                 });
 
                 var uri = NetDiskHelper.ZspaceNetDisk.GetZspacePicUrl(userToken, item, ImageType.Primary, NetDiskHelper.ZspaceNetDisk.ImageCategoryMaxWidth, null);
@@ -110,7 +110,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                 // since this fill began.
                 if (!refreshCancellation.Token.IsCancellationRequested)
                 {
-                    viewModel.ForceRefreshCardWidth(this.ActualWidth);
+                    mediaSection.ForceRefreshCardWidth(this.ActualWidth);
                 }
             });
 
@@ -120,27 +120,27 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
 
         // Same hand-off as the latest-items branch: replace the placeholder on the UI thread, or
         // give up if it has gone.
-        TaskCompletionSource<ZspaceItemListSectionViewModel> tsc2 = new();
+        TaskCompletionSource<ZspaceItemListSectionViewModel> itemSectionSource = new();
         _ = UIDispatcher.TryEnqueue(() =>
         {
             var index = ViewModel.SectionPanelList.IndexOf(placeholder);
 
             if (index < 0)
             {
-                tsc2.SetCanceled();
+                itemSectionSource.SetCanceled();
                 return;
             }
 
             // 空的槽位 占位
             ZspaceItemListSectionViewModel zspaceFolderListSectionViewModel = new(homeSectionInfo.album_name, userToken, itemId, sectionIndex);
             ViewModel.SectionPanelList[index] = zspaceFolderListSectionViewModel;
-            tsc2.SetResult(zspaceFolderListSectionViewModel);
+            itemSectionSource.SetResult(zspaceFolderListSectionViewModel);
         });
 
-        ZspaceItemListSectionViewModel viewModel2;
+        ZspaceItemListSectionViewModel itemSection;
         try
         {
-            viewModel2 = await tsc2.Task;
+            itemSection = await itemSectionSource.Task;
         }
         catch (TaskCanceledException) //The operation was canceled.
         {
@@ -148,60 +148,60 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         }
 
 
-        var embyVideoDetailInfo = NetDiskHelper.ZspaceNetDisk.GetMediaItemDetailInfo(userToken, itemId, isLoading);
+        var itemDetailTask = NetDiskHelper.ZspaceNetDisk.GetMediaItemDetailInfo(userToken, itemId, isLoading);
 
         // All three lookups must finish before the duplicate check below. After this, the
         // `.Result` reads below do not block.
-        await Task.WhenAll(tsk, zspaceConfigTask, embyVideoDetailInfo);
+        await Task.WhenAll(userNameTask, zspaceConfigTask, itemDetailTask);
 
-        var userName = tsk.Result;
+        var userName = userNameTask.Result;
         var title = ViewModel._bMultipleZspaceAccount ? homeSectionInfo.album_name + Lang.Common_From + userName : homeSectionInfo.album_name;
         _ = UIDispatcher.TryEnqueue(() =>
         {
-            viewModel2.Title = title;
+            itemSection.Title = title;
         });
 
-        var model = embyVideoDetailInfo.Result;
+        var model = itemDetailTask.Result;
         if (model == null)
         {
             LogService.Log(Lang.Common_UserId + userToken.user_id + ", " + Lang.Zspace_ItemId + itemId + " returns null");
             return;
         }
 
-        var streamVideos = zspaceConfigTask.Result;
+        var excludes = zspaceConfigTask.Result;
         // The section is dropped when this account's list of media Guids already contains the
         // library's Guid. Both the Guid and the account key must be present for the check to
         // apply.
-        if (!string.IsNullOrEmpty(model.Guid) && streamVideos.ContainsKey(userToken.user_id) && streamVideos[userToken.user_id].Contains(model.Guid))
+        if (!string.IsNullOrEmpty(model.Guid) && excludes.ContainsKey(userToken.user_id) && excludes[userToken.user_id].Contains(model.Guid))
         {
             // Multiple Lists shouldn't contain the same Media Guid
             _ = UIDispatcher.TryEnqueue(() =>
             {
-                ViewModel.SectionPanelList.Remove(viewModel2);
+                ViewModel.SectionPanelList.Remove(itemSection);
             });
             return;
         }
 
         // At most 30 latest items are requested for one section.
         const int QueryLimit = 30;
-        var req = await NetDiskHelper.ZspaceNetDisk.GetMediaLibraryLatestItemList(userToken, itemId, QueryLimit, null, isLoading);
-        if (req == null)
+        var latestItems = await NetDiskHelper.ZspaceNetDisk.GetMediaLibraryLatestItemList(userToken, itemId, QueryLimit, null, isLoading);
+        if (latestItems == null)
         {
             LogService.Log(Lang.Common_UserId + userToken.user_id + ", " + Lang.Zspace_MediaLibraryId + itemId + " latest data is null");
             return;
         }
 
-        foreach (var item in req)
+        foreach (var item in latestItems)
         {
             // Directory entries are skipped, so the row shows only playable items.
             if (item.Type == ZspaceResources.DirectoryType) continue;
-            string? thumbList = NetDiskHelper.EmbyNetDisk.GetEmbySubTitle(item);
+            string? subTitle = NetDiskHelper.EmbyNetDisk.GetEmbySubTitle(item);
 
             // This fills the watched and total durations on the record, which the card uses for
             // its progress.
             NetDiskHelper.EmbyNetDisk.GetEmbyVideoDuration(item, out var playedDuration, out var totalDuration);
 
-            var oldInfo = new Base_File_Info()
+            var fileInfo = new Base_File_Info()
             {
                 drive_path_info = new Drive_Path_Info()
                 {
@@ -218,11 +218,11 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
             // is used.
             string imageId = item.SeriesId ?? item.Id;
 
-            var imageFileInfo = new ZspaceImageFileInfo(item.Name, string.Empty, oldInfo, imageId, NetDiskHelper.EmbyNetDisk.ToEmMediaType(item.Type), thumbList, item.Name, userName,
+            var imageFileInfo = new ZspaceImageFileInfo(item.Name, string.Empty, fileInfo, imageId, NetDiskHelper.EmbyNetDisk.ToEmMediaType(item.Type), subTitle, item.Name, userName,
                                                         new ZspaceRelatedInfo(userToken, item, userName, global::Resources.StringPool.GetString5(), global::Resources.StringPool.GetString5()));
             _ = UIDispatcher.TryEnqueue(() =>
             {
-                viewModel2.Images.Add(imageFileInfo);
+                itemSection.Images.Add(imageFileInfo);
             });
 
             var uri = NetDiskHelper.ZspaceNetDisk.GetZspacePicUrl(userToken, item, ImageType.Primary, NetDiskHelper.ZspaceNetDisk.ImageCoverMaxWidth, null);
@@ -233,7 +233,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         {
             if (!refreshCancellation.Token.IsCancellationRequested)
             {
-                viewModel2.ForceRefreshCardWidth(this.ActualWidth);
+                itemSection.ForceRefreshCardWidth(this.ActualWidth);
             }
         });
     }
