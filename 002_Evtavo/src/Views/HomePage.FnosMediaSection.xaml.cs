@@ -23,7 +23,7 @@ namespace Evtavo.Views;
 
 public sealed partial class HomePage : Page, INotifyPropertyChanged
 {
-    private async Task UpdateFnosMediaListSectionAsync(Query_AlbumsList_RES.AlbumInfo p_fnosRecentItemInfo, int albumIndex, PlaceholderSectionViewModel placeholderSection, bool bFnosVideoTranscoding, Task<Dictionary<string, List<string>>> fnosConfigTask)
+    private async Task UpdateFnosMediaListSectionAsync(Query_AlbumsList_RES.AlbumInfo p_fnosRecentItemInfo, int albumIndex, PlaceholderSectionViewModel placeholderSection, bool isLoading, Task<Dictionary<string, List<string>>> fnosConfigTask)
     {
         // Yielding first makes the caller get a Task back at once, so the credential lookup and
         // the rest never run synchronously inside the caller's loop over shortcuts.
@@ -94,11 +94,9 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                 sectionViewModel.Title = t_title;
             });
 
-            var t_mediaInfo = FnosNetDisk.GetMediaLibraryList(
+            var mediaInfo = await FnosNetDisk.GetMediaLibraryList(
                 credential: credential
             );
-
-            var mediaInfo = await t_mediaInfo;
             // On failure the section stays in the list with its title but no cards.
             if (mediaInfo?.Items == null)
             {
@@ -189,10 +187,10 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
             LogService.Log($"Can't get Jellyfin User {credential.user_id} Video Detail Info by item_id {item_id}", StaticLogs.UpdateFnosMediaListSection, StaticLogs.LogSystemName, lineNumber: 1244);
             return;
         }
-        var t_fnosCache = fnosConfigTask.Result;
+        var excludes = fnosConfigTask.Result;
         // The item is skipped only when it has a Guid and that Guid is recorded under this user's
         // id. The section that already replaced the placeholder is removed again.
-        if (!String.IsNullOrEmpty(t_videoDetailInfo.Guid) && t_fnosCache.ContainsKey(credential.user_id) && t_fnosCache[credential.user_id].Contains(t_videoDetailInfo.Guid))
+        if (!String.IsNullOrEmpty(t_videoDetailInfo.Guid) && excludes.ContainsKey(credential.user_id) && excludes[credential.user_id].Contains(t_videoDetailInfo.Guid))
         {
             UIDispatcher.TryEnqueue(() =>
             {
@@ -213,30 +211,29 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         {
             // Music albums get no card in this section.
             if (item.Type == EmbyVideoType.MusicAlbum) continue;
-            Item ltem = item;
 
-            string subTitle = EmbyNetDisk.GetEmbySubTitle(ltem);
-            EmbyNetDisk.GetEmbyVideoDuration(in ltem, out uint watchedDuration, out uint totalDuration);
+            string subTitle = EmbyNetDisk.GetEmbySubTitle(item);
+            EmbyNetDisk.GetEmbyVideoDuration(in item, out uint watchedDuration, out uint totalDuration);
             Base_File_Info baseFileInfo = new Base_File_Info()
             {
                 drive_path_info = new Drive_Path_Info { drive_type = DriveType.Fnos },
                 watched_duration = watchedDuration,
                 total_duration = totalDuration,
-                id = ltem.Id
+                id = item.Id
             };
-            string displayTitle = ltem.Name;
-            FnosRelatedInfo relatedInfo = new FnosRelatedInfo(credential, ltem, userName);
+            string displayTitle = item.Name;
+            FnosRelatedInfo relatedInfo = new FnosRelatedInfo(credential, item, userName);
 
             // Episodes carry their SeriesId, so their card points at the series. Other items fall
             // back to their own Id.
-            var image = new FnosImageFileInfo(displayTitle, string.Empty, baseFileInfo, ltem.SeriesId ?? ltem.Id, EmbyNetDisk.ToEmMediaType(ltem.Type), subTitle, displayTitle, fnosUserName: userName, fnosRelatedInfo: relatedInfo);
+            var image = new FnosImageFileInfo(displayTitle, string.Empty, baseFileInfo, item.SeriesId ?? item.Id, EmbyNetDisk.ToEmMediaType(item.Type), subTitle, displayTitle, fnosUserName: userName, fnosRelatedInfo: relatedInfo);
 
             UIDispatcher.TryEnqueue(() =>
             {
                 t_sectionViewModel.Images.Add(image);
             });
 
-            var url = FnosNetDisk.GetFnosPicUrl(credential, ltem, ImageType.Primary, FnosNetDisk.ImageCoverMaxWidth);
+            var url = FnosNetDisk.GetFnosPicUrl(credential, item, ImageType.Primary, FnosNetDisk.ImageCoverMaxWidth);
             if (!String.IsNullOrEmpty(url))
             {
                 image.ImageUri = new Uri(url);
