@@ -415,7 +415,7 @@ public sealed partial class SearchVideoPage
     private void OnZspaceScrollBarVisibilityChanged(DependencyObject sender, DependencyProperty dp)
     {
         if (sender is ScrollViewer { Tag: SearchZspaceRelatedInfo info })
-            info._SearchZspaceScrollViewerVerticalScrollBarVisibilityMonitorTimer.Debounce(new ViewChangedHandlerC { Page = this, Target = sender, Visibility = (Visibility)sender.GetValue(dp) }.Execute, TimeSpan.FromMilliseconds(500));
+            info._SearchZspaceScrollViewerVerticalScrollBarVisibilityMonitorTimer.Debounce(new ZspaceVisibilityState { Page = this, Target = sender, Visibility = (Visibility)sender.GetValue(dp) }.Execute, TimeSpan.FromMilliseconds(500));
     }
 
     /// <summary>

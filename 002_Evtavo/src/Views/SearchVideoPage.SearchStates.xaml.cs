@@ -141,7 +141,7 @@ namespace Evtavo.Views
                 }
             }
 
-            private sealed class ViewChangedHandlerC
+            private sealed class ZspaceVisibilityState
             {
                 public SearchVideoPage Page;
                 public DependencyObject Target;
