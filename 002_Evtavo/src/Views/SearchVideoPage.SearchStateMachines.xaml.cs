@@ -343,7 +343,7 @@ public sealed partial class SearchVideoPage : global::Microsoft.UI.Xaml.Controls
                     // see that a fetch is running.
                     page.isMediaLoadStarted = true;
                     int[] mediaTypes = new int[2] { 2, 3 };
-                    searchAwaiter = page.ComputeRowSpansAsync(mediaTypes, Offset, Limit).GetAwaiter();
+                    searchAwaiter = page.SearchVideosByMediaTypeAsync(mediaTypes, Offset, Limit).GetAwaiter();
                     if (!searchAwaiter.IsCompleted)
                     {
                         state = 0;
@@ -497,7 +497,7 @@ public sealed partial class SearchVideoPage : global::Microsoft.UI.Xaml.Controls
                 {
                     page.isOthersLoadStarted = true;
                     int[] mediaTypes = new int[1] { 1 };
-                    searchAwaiter = page.ComputeRowSpansAsync(mediaTypes, Offset, Limit).GetAwaiter();
+                    searchAwaiter = page.SearchVideosByMediaTypeAsync(mediaTypes, Offset, Limit).GetAwaiter();
                     if (!searchAwaiter.IsCompleted)
                     {
                         state = 0;

@@ -35,7 +35,7 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged {
         /// ends the loop. Items are appended in result order, and because of the awaits the page
         /// collections can grow while other UI work runs.
         /// </summary>
-        internal async void RunVideoSearchAsync() {
+        internal async void AddSearchResultsAsync() {
             // A missing result, data block or list counts as an empty list, so only
             // UpdateSelectedSource runs.
             foreach (var video in this.SearchResult?.data?.list ?? Enumerable.Empty<SearchVideoInfo>()) {
@@ -278,13 +278,13 @@ public sealed partial class SearchVideoPage : Page, INotifyPropertyChanged {
     /// Searches the backend library for one page of the given media types and queues the hits onto
     /// the page's lists. Returns whether the search succeeded and the total number of hits.
     /// </summary>
-    private async Task<(bool, int)> ComputeRowSpansAsync(int[] mediaTypes, int page, int pageSize) {
+    private async Task<(bool, int)> SearchVideosByMediaTypeAsync(int[] mediaTypes, int page, int pageSize) {
         var result = await NtHelper.Query_SearchVideo(this.keyword, page, pageSize, mediaTypes);
         if (result?.code != 0 || result.data is null) {
             return (false, 0);
         }
 
-        UIDispatcher.TryEnqueue(DispatcherQueuePriority.Normal, new ItemProcessing { SearchResult = result, Page = this }.RunVideoSearchAsync);
+        UIDispatcher.TryEnqueue(DispatcherQueuePriority.Normal, new ItemProcessing { SearchResult = result, Page = this }.AddSearchResultsAsync);
         return (true, result.data.total_count);
     }
 
