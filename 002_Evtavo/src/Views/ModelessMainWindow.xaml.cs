@@ -149,7 +149,6 @@ namespace Evtavo.Views
         private void Window_Closed(object sender, WindowEventArgs args)
         {
             // 在出现Closed后用Hide隐藏
-            // https://github.com/microsoft/microsoft-ui-xaml/issues/8480
             this.Hide();
             // Cancels the close, so the same window object can be shown again later.
             args.Handled = true;
