@@ -98,17 +98,17 @@ namespace Evtavo.Views
                 {
                     // Match by file id, not by reference, because the clicked object may not be
                     // the instance that ImagesDisplay holds.
-                    var temp = ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.FirstOrDefault(x => x.Base_File_Info?.id == clickedItem.Base_File_Info?.id);
+                    var matchedItem = ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.FirstOrDefault(x => x.Base_File_Info?.id == clickedItem.Base_File_Info?.id);
                     // This indexes Images[0] without a count check, so it assumes Images is
                     // non-empty whenever a match was found in ImagesDisplay.
-                    if ((temp != null)&&(ViewModel.RecentPlayListSectionViewModel.Images[0]!= temp))
+                    if ((matchedItem != null)&&(ViewModel.RecentPlayListSectionViewModel.Images[0]!= matchedItem))
                     {
                         //从原位置删除
-                        ViewModel.RecentPlayListSectionViewModel.Images.Remove(temp);
-                        ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.Remove(temp);
+                        ViewModel.RecentPlayListSectionViewModel.Images.Remove(matchedItem);
+                        ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.Remove(matchedItem);
                         //移动到第一个
-                        ViewModel.RecentPlayListSectionViewModel.Images.Insert(0, temp);
-                        ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.Insert(0, temp);
+                        ViewModel.RecentPlayListSectionViewModel.Images.Insert(0, matchedItem);
+                        ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.Insert(0, matchedItem);
                     }
                 }
             }

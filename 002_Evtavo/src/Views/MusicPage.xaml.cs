@@ -338,17 +338,17 @@ public sealed partial class MusicPage : Page, INotifyPropertyChanged
     {
         // Series cards open the series detail page and film cards open the film detail page. Any
         // other item does nothing.
-        var item = e.ClickedItem as TVSeriesImageFileInfo;
-        if (item != null)
+        var seriesItem = e.ClickedItem as TVSeriesImageFileInfo;
+        if (seriesItem != null)
         {
-            ShellPage.ShellNavigateToPage(this, typeof(TVSeriesVideoDetailViewModel).FullName, item, true);
+            ShellPage.ShellNavigateToPage(this, typeof(TVSeriesVideoDetailViewModel).FullName, seriesItem, true);
         }
         else
         {
-            var item2 = e.ClickedItem as FilmImageFileInfo;
-            if (item2 != null)
+            var filmItem = e.ClickedItem as FilmImageFileInfo;
+            if (filmItem != null)
             {
-                ShellPage.ShellNavigateToPage(this, typeof(FilmVideoDetailViewModel).FullName, item2, true);
+                ShellPage.ShellNavigateToPage(this, typeof(FilmVideoDetailViewModel).FullName, filmItem, true);
             }
         }
     }
