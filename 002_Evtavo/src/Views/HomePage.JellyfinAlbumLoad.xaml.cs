@@ -124,7 +124,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                         mediaSection.Images.Add(mediaImage);
                     });
 
-                    var picUrl = NetDiskHelper.JellyfinNetDisk.GetJellyfinPicUrl(credentials, item, Helpers.EmbyRecord.ImageType.Primary, 342);
+                    var picUrl = NetDiskHelper.JellyfinNetDisk.GetJellyfinPicUrl(credentials, item, Helpers.EmbyRecord.ImageType.Primary, NetDiskHelper.JellyfinNetDisk.ImageCategoryMaxWidth);
                     if (!string.IsNullOrEmpty(picUrl))
                     {
                         mediaImage.ImageUri = new Uri(picUrl);
@@ -185,7 +185,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
             var detailTask = NetDiskHelper.JellyfinNetDisk.GetMediaItemDetailInfo(credentials, itemId, Owner.Owner.IsLoading);
 
             // The .Result reads below are made only after this wait has finished.
-            await Task.WhenAll(userNameTask, Owner.Owner.PendingEmbyConfigs, detailTask);
+            await Task.WhenAll(userNameTask, Owner.Owner.JellyfinConfigTask, detailTask);
 
             var accountUserName = userNameTask.Result;
             var itemTitle = Owner.Owner.Owner.ViewModel._bMultipleJellyfinAccount ? AlbumInfo.album_name + global::Resources.Resources.sTAncA + accountUserName : AlbumInfo.album_name;
@@ -204,7 +204,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                 return;
             }
 
-            var playedGuids = Owner.Owner.PendingEmbyConfigs.Result;
+            var playedGuids = Owner.Owner.JellyfinConfigTask.Result;
             // The section is removed only when the library has a Guid and that Guid is listed
             // among this user's played entries. An empty Guid or a user with no entry keeps the
             // section.
@@ -259,7 +259,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                     itemSection.Images.Add(imageInfo);
                 });
 
-                var picUrl = NetDiskHelper.JellyfinNetDisk.GetJellyfinPicUrl(credentials, item, Helpers.EmbyRecord.ImageType.Primary, 342);
+                var picUrl = NetDiskHelper.JellyfinNetDisk.GetJellyfinPicUrl(credentials, item, Helpers.EmbyRecord.ImageType.Primary, NetDiskHelper.JellyfinNetDisk.ImageCoverMaxWidth);
                 if (!string.IsNullOrEmpty(picUrl))
                 {
                     imageInfo.ImageUri = new Uri(picUrl);
@@ -284,8 +284,8 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         public AlbumNavigationContext Page;
         public Action<int> RefreshAction;
         public Action<int> RemoveAction;
-        public Action<int> SelectAction;
-        public Action<int> ReloadAction;
+        public Action<int> FnosCountAction;
+        public Action<int> ZspaceCountAction;
 
         /// <summary>
         /// Each Queue method copies the index into a fresh state object before posting it, so a
@@ -307,17 +307,17 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
             UIDispatcher.TryEnqueue(DispatcherQueuePriority.Normal, new DispatcherQueueHandler(update.AddRecentPlayCount));
         }
 
-        internal void QueueSelectAt(int index)
+        internal void QueueFnosRecentPlayCount(int index)
         {
-            var counter = new RecentPlayCounter2();
+            var counter = new FnosRecentPlayCount();
             counter.Context = this;
             counter.PlayCount = index;
-            UIDispatcher.TryEnqueue(DispatcherQueuePriority.Normal, new DispatcherQueueHandler(counter.AddRecentPlay));
+            UIDispatcher.TryEnqueue(DispatcherQueuePriority.Normal, new DispatcherQueueHandler(counter.AddRecentPlayCount));
         }
 
-        internal void QueueReloadAt(int index)
+        internal void QueueZspaceRecentPlayCount(int index)
         {
-            var counter = new RecentPlayCounter();
+            var counter = new ZspaceRecentPlayCount();
             counter.Target = this;
             counter.PlayCount = index;
             UIDispatcher.TryEnqueue(DispatcherQueuePriority.Normal, new DispatcherQueueHandler(counter.AddRecentPlayCount));
