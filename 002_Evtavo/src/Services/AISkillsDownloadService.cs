@@ -34,7 +34,7 @@ namespace Evtavo.Services
 
                 if (info.min_app_version > 0)
                 {
-                    var appVersion = XamlBindings.AppInfo.dbu();
+                    var appVersion = XamlBindings.AppInfo.GetVersionCode();
                     if (appVersion < info.min_app_version)
                     {
                         LogService.Log(

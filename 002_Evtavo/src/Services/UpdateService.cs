@@ -27,7 +27,7 @@ public class UpdateService
             return await Task.FromResult(false);
         }
 
-        var cur = XamlBindings.AppInfo.dbu();
+        var cur = XamlBindings.AppInfo.GetVersionCode();
         LogService.Log($"{Tags.Current}{cur}{Tags.Data}{_Record.data.current_version}", Tags.UpgradeHelper, Tags.DataManager, 44);
         // An equal or newer local version needs no update.
         if (cur >= _Record.data.current_version)

@@ -40,7 +40,7 @@ internal static class AppInfo
     /// The inner version number that the update service compares, in the backend's form: the four
     /// parts of the version as digits, so 1.0.0.0 gives 1000.
     /// </summary>
-    public static int dbu()
+    public static int GetVersionCode()
     {
         GetVersion(out var version);
         return version.Major * 1000 + version.Minor * 100 + version.Build * 10 + version.Revision;
