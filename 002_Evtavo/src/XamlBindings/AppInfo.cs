@@ -32,8 +32,6 @@ internal static class AppInfo
 
     public static string AppVersionToString(out Version version) => GetVersion(out version);
 
-    public static string B(out Version version) => GetVersion(out version);
-
     public static string GetVersionDescription(out Version version) => $"{AppName} - {GetVersion(out version)}";
 
     /// <summary>

@@ -13,7 +13,7 @@ internal static class ClientTagBuilder
     public static string Build(string token)
     {
         // Only the returned version string is used; the out value is discarded.
-        var version = AppInfo.B(out Version _);
+        var version = AppInfo.GetVersion(out Version _);
 
         var deviceId = NtHelper.GetDeviceId();
 

@@ -12,7 +12,7 @@ internal static class NamedClientTag
     /// </summary>
     public static string Build(string token, string sessionId)
     {
-        var version = AppInfo.B(out Version _);
+        var version = AppInfo.GetVersion(out Version _);
 
         var deviceId = NtHelper.GetDeviceId();
 
