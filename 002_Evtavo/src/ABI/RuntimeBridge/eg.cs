@@ -155,8 +155,8 @@ namespace ABI.RuntimeBridge
         /// Returns null for a null object so callers can pass the result straight to GetAbi, which
         /// maps null back to a zero pointer.
         /// </summary>
-        public static global::WinRT.IObjectReference CreateMarshaler(global::RuntimeBridge.RuntimeClass obj) => obj is not null ? global::WinRT.MarshalInspectable<global::RuntimeBridge.RuntimeClass>.CreateMarshaler<global::WinRT.Interop.IUnknownVftbl>(obj, new global::System.Guid(global::Evtavo.Converters.Extra.GuidCatalog.b()), true) : null;
-        public static global::WinRT.ObjectReferenceValue CreateMarshaler2(global::RuntimeBridge.RuntimeClass obj) => global::WinRT.MarshalInspectable<object>.CreateMarshaler2(obj, new global::System.Guid(global::Evtavo.Converters.Extra.GuidCatalog.b()), true);
+        public static global::WinRT.IObjectReference CreateMarshaler(global::RuntimeBridge.RuntimeClass obj) => obj is not null ? global::WinRT.MarshalInspectable<global::RuntimeBridge.RuntimeClass>.CreateMarshaler<global::WinRT.Interop.IUnknownVftbl>(obj, new global::System.Guid(global::Evtavo.Converters.Extra.GuidCatalog.GetRuntimeClassIid()), true) : null;
+        public static global::WinRT.ObjectReferenceValue CreateMarshaler2(global::RuntimeBridge.RuntimeClass obj) => global::WinRT.MarshalInspectable<object>.CreateMarshaler2(obj, new global::System.Guid(global::Evtavo.Converters.Extra.GuidCatalog.GetRuntimeClassIid()), true);
         public static nint GetAbi(global::WinRT.IObjectReference value) => value is not null ? global::WinRT.MarshalInterfaceHelper<object>.GetAbi(value) : default;
         public static global::RuntimeBridge.RuntimeClass FromAbi(nint thisPtr) => (global::RuntimeBridge.RuntimeClass)global::RuntimeBridge.RuntimeClass.FromAbi(thisPtr);
         /// <summary>

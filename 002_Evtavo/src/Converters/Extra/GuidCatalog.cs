@@ -9,5 +9,5 @@ internal static class GuidCatalog
     /// <summary>
     /// The default interface of RuntimeBridge.RuntimeClass.
     /// </summary>
-    public static string b() => typeof(global::RuntimeBridge.IRuntimeClass).GUID.ToString();
+    public static string GetRuntimeClassIid() => typeof(global::RuntimeBridge.IRuntimeClass).GUID.ToString();
 }
