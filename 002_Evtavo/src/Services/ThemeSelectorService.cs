@@ -45,7 +45,7 @@ public class ThemeSelectorService : IThemeSelectorService
         if (App.MainWindow.Content is FrameworkElement mainFrameworkElement)
         {
             mainFrameworkElement.RequestedTheme = Theme;
-            global::App.Callbacks.ColorSchemeRefresher.A(Theme);
+            global::App.Callbacks.ColorSchemeRefresher.UpdateSystemCaptionButtonColors(Theme);
         }
         
         // The guide window may not be open. Only when it exists with element content does it get

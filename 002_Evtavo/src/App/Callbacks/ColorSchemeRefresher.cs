@@ -12,12 +12,10 @@ namespace App.Callbacks;
 internal static class ColorSchemeRefresher
 {
     /// <summary>Colours the main window's caption buttons for <paramref name="theme"/>.</summary>
-    public static void A(ElementTheme theme) => SettingsPage.UpdateTitleBar(global::Evtavo.App.MainWindow, theme);
-
-    public static void UpdateSystemCaptionButtonColors(ElementTheme theme) => A(theme);
+    public static void UpdateSystemCaptionButtonColors(ElementTheme theme) => SettingsPage.UpdateTitleBar(global::Evtavo.App.MainWindow, theme);
 
     /// <summary>
     /// The system colours changed; applied again so a theme that follows the system is redrawn.
     /// </summary>
-    public static void Refresh() => A(global::Evtavo.App.GetService<IThemeSelectorService>().Theme);
+    public static void Refresh() => UpdateSystemCaptionButtonColors(global::Evtavo.App.GetService<IThemeSelectorService>().Theme);
 }
