@@ -11,10 +11,10 @@ namespace Evtavo;
 /// </summary>
 public class GlobalSetting {
     // 静态实例
-    private static GlobalSetting cg;
+    private static GlobalSetting _instance;
 
     // 用于线程安全的锁对象
-    private static readonly object cH = new object();
+    private static readonly object _instanceLock = new object();
 
     // 私有构造函数
     private GlobalSetting() {
@@ -103,11 +103,11 @@ public class GlobalSetting {
     public static GlobalSetting Instance {
         // Lazy creation under a lock, so concurrent first calls still produce a single instance.
         get {
-            lock (cH) {
-                if (cg == null) {
-                    cg = new GlobalSetting();
+            lock (_instanceLock) {
+                if (_instance == null) {
+                    _instance = new GlobalSetting();
                 }
-                return cg;
+                return _instance;
             }
         }
     }
