@@ -275,7 +275,7 @@ namespace Evtavo.Views
                     // 创建播放相关信息
                     var playRelatedInfo = new PlayRelatedInfo(EmMediaType.EmMediaType_TVEPISODE, fileInfo, string.IsNullOrEmpty(imageUrl) ? null : new Uri(imageUrl), playerTitle, sourceViewModel.PlayRelatedInfo.TmdbId, currentItem.Id, currentItem.Id, currentItem.ParentIndexNumber, currentItem.IndexNumber, isSingleEpisode, embyInfo, null, null, null, titles.SessionTitle, titles.SessionSubtitle);
 
-                    matchedViewModels.Add(MainWindowManager.CreateEmptyMediaViewModel2(playRelatedInfo));
+                    matchedViewModels.Add(MainWindowManager.CreateEmptyMediaViewModel(playRelatedInfo));
                 }
             }
 

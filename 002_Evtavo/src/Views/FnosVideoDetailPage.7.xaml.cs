@@ -708,7 +708,7 @@ public sealed partial class FnosVideoDetailPage : Page
                             // The pooled string fills both trailing text fields.
                             FnosRelatedInfo fnosRelatedInfo = new FnosRelatedInfo(Credentials, Item, result, StringPool.GetString5(), StringPool.GetString5());
                             PlayRelatedInfo playRelatedInfo = new PlayRelatedInfo(EmMediaType.EmMediaType_TVEPISODE, FileInfo, string.IsNullOrEmpty(ImageUrl) ? null : new Uri(ImageUrl), PlayerTitle, CurrentViewModel.PlayRelatedInfo.TmdbId, Item.Id, Item.Id, Item.ParentIndexNumber, Item.IndexNumber, IsSingleEpisode, null, null, fnosRelatedInfo, null, Titles.SessionTitle, Titles.SessionSubtitle);
-                            ViewModels.Add(MainWindowManager.CreateEmptyMediaViewModel2(playRelatedInfo));
+                            ViewModels.Add(MainWindowManager.CreateEmptyMediaViewModel(playRelatedInfo));
                             // Cleared per item, so no value leaks into the next item.
                             Titles = default(MediaTitles);
                             PlayerTitle = null;

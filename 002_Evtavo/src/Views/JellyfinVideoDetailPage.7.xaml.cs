@@ -227,7 +227,7 @@ public sealed partial class JellyfinVideoDetailPage : Page
                             Titles.SessionTitle,
                             Titles.SessionSubtitle);
 
-                var episodeMediaViewModel = MainWindowManager.CreateEmptyMediaViewModel2(playRelatedInfo);
+                var episodeMediaViewModel = MainWindowManager.CreateEmptyMediaViewModel(playRelatedInfo);
                 Results.Add(episodeMediaViewModel);
             }
         }

@@ -987,7 +987,7 @@ public sealed partial class TVSeriesVideoDetailPage : Page
                                                                  sessionTitle: mediaTitles.SessionTitle,
                                                                  sessionSubtitle: mediaTitles.SessionSubtitle);
 
-                        totalTVMedia.Add(MainWindowManager.CreateEmptyMediaViewModel2(playRelatedInfo));
+                        totalTVMedia.Add(MainWindowManager.CreateEmptyMediaViewModel(playRelatedInfo));
                     }
                 }
             }

@@ -121,7 +121,7 @@ public sealed partial class ZspaceVideoDetailPage : Page
                     embyTVSeriesEpisodeInfo.ParentIndexNumber, embyTVSeriesEpisodeInfo.IndexNumber, isSingleEpisode, null, null, null,
                     itemZspaceRelatedInfo, itemTitles.SessionTitle, itemTitles.SessionSubtitle);
 
-                MediaViewModel itemMediaViewModel = MainWindowManager.CreateEmptyMediaViewModel2(itemPlayRelatedInfo);
+                MediaViewModel itemMediaViewModel = MainWindowManager.CreateEmptyMediaViewModel(itemPlayRelatedInfo);
                 mediaItemViewModelList.Add(itemMediaViewModel);
             }
         }

@@ -220,7 +220,7 @@ internal class MainWindowManager
        return App.GetService<MediaViewModelFactory>().CreateNewMediaViewModel(uri, playRelatedInfo);
     }
 
-    public static MediaViewModel CreateEmptyMediaViewModel2(PlayRelatedInfo playRelatedInfo)
+    public static MediaViewModel CreateEmptyMediaViewModel(PlayRelatedInfo playRelatedInfo)
     {
        return App.GetService<MediaViewModelFactory>().CreateEmptyMediaViewModel(playRelatedInfo);
     }
