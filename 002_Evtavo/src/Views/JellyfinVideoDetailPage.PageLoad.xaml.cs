@@ -225,7 +225,7 @@ public sealed partial class JellyfinVideoDetailPage : Page
                             Titles.SessionTitle,
                             Titles.SessionSubtitle);
 
-                var episodeMediaViewModel = MainWindowManager.CreateEmptyMediaViewModel2(playRelatedInfo);
+                var episodeMediaViewModel = MainWindowManager.CreateEmptyMediaViewModel(playRelatedInfo);
                 Results.Add(episodeMediaViewModel);
             }
         }
