@@ -2,7 +2,7 @@ using System.Net.Http;
 
 namespace Evtavo.Helpers;
 
-// The guest-account lookup of JellyfinNetDisk.GetNetDiskUserNameAsync (NetDiskHelper.14.cs).
+// The guest-account lookup of JellyfinNetDisk.GetNetDiskUserNameAsync (NetDiskHelper.EmbySessionsJellyfinBasics.cs).
 // Its address and query names are hidden strings like those of Resources.StringPool: these
 // accessors stand in for the absent pool and, like StringPool, return empty strings.
 internal static class apk9
