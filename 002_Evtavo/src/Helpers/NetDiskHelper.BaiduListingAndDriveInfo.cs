@@ -71,19 +71,19 @@ namespace Evtavo.Helpers
             /// <summary>
             /// 获取网盘用户信息，授权过期时刷新授权后重试
             /// </summary>
-            private static async Task<GetBaiduUserDriveInfo_RES?> FetchUserDriveInfoCachedAsync(string surl)
+            private static async Task<GetBaiduUserDriveInfo_RES?> FetchUserDriveInfoWithRefreshAsync(string driveUserId)
             {
                 // Every failure, including timeouts and refresh failure, is logged and returned as
                 // null rather than thrown to the caller.
                 try
                 {
-                    var credentials = await NetDiskHelper.GetBaiduCredentialsAsync(surl);
+                    var credentials = await NetDiskHelper.GetBaiduCredentialsAsync(driveUserId);
                     if (credentials == null)
                     {
-                        Services.LogService.Log($"阿里盘授权失败，请检查授权状态 - 无法获取授权" + surl, "NetDiskHelper.TryGetShareInfoAsync");
+                        Services.LogService.Log($"阿里盘授权失败，请检查授权状态 - 无法获取授权" + driveUserId, "NetDiskHelper.TryGetShareInfoAsync");
                         return null;
                     }
-                    var response = await FetchUserDriveInfoRetryAsync(credentials.token);
+                    var response = await RequestUserDriveInfoAsync(credentials.token);
 
                     //token过期
                     if (response?.errno == -6)
@@ -91,17 +91,17 @@ namespace Evtavo.Helpers
                         var refreshToken = await NetDiskHelper.GetBaiduAccessTokenAsync(credentials);
                         if (string.IsNullOrEmpty(refreshToken))
                         {
-                            Services.LogService.Log($"阿里盘授权失败，请检查授权状态 - 刷新授权失败" + surl, "NetDiskHelper.TryGetShareInfoAsync");
+                            Services.LogService.Log($"阿里盘授权失败，请检查授权状态 - 刷新授权失败" + driveUserId, "NetDiskHelper.TryGetShareInfoAsync");
                             return null;
                         }
-                        response = await FetchUserDriveInfoRetryAsync(refreshToken);
+                        response = await RequestUserDriveInfoAsync(refreshToken);
                     }
 
                     // This check also returns null when the response itself is null, since a null
                     // errno is not equal to 0.
                     if (response?.errno != 0)
                     {
-                        Services.LogService.Log($"阿里盘授权失败，请检查授权状态 - {surl} - 错误码：{response?.errno}，错误信息：{response?.errmsg}", "NetDiskHelper.TryGetShareInfoAsync");
+                        Services.LogService.Log($"阿里盘授权失败，请检查授权状态 - {driveUserId} - 错误码：{response?.errno}，错误信息：{response?.errmsg}", "NetDiskHelper.TryGetShareInfoAsync");
                         return null;
                     }
 
@@ -109,17 +109,17 @@ namespace Evtavo.Helpers
                 }
                 catch (HttpRequestException ex)
                 {
-                    Services.LogService.Log("获取网盘用户信息请求失败：" + surl + "，" + ex.Message, "NetDiskHelper.TryGetShareInfoAsync");
+                    Services.LogService.Log("获取网盘用户信息请求失败：" + driveUserId + "，" + ex.Message, "NetDiskHelper.TryGetShareInfoAsync");
                     return null;
                 }
                 catch (TaskCanceledException ex)
                 {
-                    Services.LogService.Log("获取网盘用户信息请求超时：" + surl + "，" + ex.Message, "NetDiskHelper.TryGetShareInfoAsync");
+                    Services.LogService.Log("获取网盘用户信息请求超时：" + driveUserId + "，" + ex.Message, "NetDiskHelper.TryGetShareInfoAsync");
                     return null;
                 }
                 catch (Exception ex)
                 {
-                    Services.LogService.Log("获取网盘用户信息异常：" + surl + "，" + ex.Message, "NetDiskHelper.TryGetShareInfoAsync");
+                    Services.LogService.Log("获取网盘用户信息异常：" + driveUserId + "，" + ex.Message, "NetDiskHelper.TryGetShareInfoAsync");
                     return null;
                 }
             }
@@ -127,25 +127,25 @@ namespace Evtavo.Helpers
             /// <summary>
             /// 获取网盘用户信息，结果在有效期内缓存
             /// </summary>
-            /// <param name="surl">缓存键</param>
+            /// <param name="driveUserId">缓存键</param>
             /// <returns>用户信息</returns>
-            private static async Task<GetBaiduUserDriveInfo_RES?> FetchUserDriveInfoAsync(string surl)
+            private static async Task<GetBaiduUserDriveInfo_RES?> FetchUserDriveInfoAsync(string driveUserId)
             {
                 // A hit is served only while the stored expiry is still in the future; once it
                 // passes, the entry is fetched again and overwritten.
-                if (UserDriveInfoCache.TryGetValue(surl, out var existingFile) && DateTime.UtcNow < existingFile.Item2)
+                if (UserDriveInfoCache.TryGetValue(driveUserId, out var cachedInfo) && DateTime.UtcNow < cachedInfo.Item2)
                 {
-                    return existingFile.Item1;
+                    return cachedInfo.Item1;
                 }
 
-                var  newFile = await FetchUserDriveInfoCachedAsync(surl);
+                var driveInfo = await FetchUserDriveInfoWithRefreshAsync(driveUserId);
                 // 缓存解析结果
-                if (newFile != null)
+                if (driveInfo != null)
                 {
-                    UserDriveInfoCache[surl] = (newFile, DateTime.UtcNow + CacheDuration);
+                    UserDriveInfoCache[driveUserId] = (driveInfo, DateTime.UtcNow + CacheDuration);
                 }
 
-                return newFile;
+                return driveInfo;
             }
 
             /// <summary>Drive info per drive user, kept until the time beside it.</summary>

@@ -133,7 +133,7 @@ namespace Evtavo.Helpers
             /// <summary>
             /// Returns null when the response body is null or empty.
             /// </summary>
-            private static async Task<GetBaiduUserDriveInfo_RES> FetchUserDriveInfoRetryAsync(string accessToken)
+            private static async Task<GetBaiduUserDriveInfo_RES> RequestUserDriveInfoAsync(string accessToken)
             {
                 try
                 {
@@ -145,8 +145,8 @@ namespace Evtavo.Helpers
 
                     ntApiUrl.Query = ntQueryParams.ToString();
 
-                    var result = new HttpClientHelper();
-                    var jsonString = result.Get(ntApiUrl.ToString(), null);
+                    var client = new HttpClientHelper();
+                    var jsonString = client.Get(ntApiUrl.ToString(), null);
                     // The result of Json.ToObjectAsync is returned without being awaited.
                     return string.IsNullOrEmpty(jsonString) ? null : Json.ToObjectAsync<GetBaiduUserDriveInfo_RES>(jsonString);
 
