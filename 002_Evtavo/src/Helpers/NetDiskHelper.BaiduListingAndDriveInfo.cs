@@ -157,12 +157,12 @@ namespace Evtavo.Helpers
             /// One quality request: the level's name, the stream type asked for, the ad token of a
             /// retry and the user agent sent.
             /// </summary>
-            public partial record BaiduTokenSet(string Primary, string Secondary, string Tertiary, string Quaternary)
+            public partial record BaiduTokenSet(string LevelName, string StreamType, string AdToken, string UserAgent)
             {
-                public string GetPrimary() => Primary;
-                public string GetSecondary() => Secondary;
-                public string GetTertiary() => Tertiary;
-                public string GetQuaternary() => Quaternary;
+                public string GetLevelName() => LevelName;
+                public string GetStreamType() => StreamType;
+                public string GetAdToken() => AdToken;
+                public string GetUserAgent() => UserAgent;
             }
 
             /// <summary>The text after the start marker, up to the end marker or the line's end, without separators.</summary>

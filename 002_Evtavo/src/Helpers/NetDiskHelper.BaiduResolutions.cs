@@ -106,23 +106,23 @@ public partial class NetDiskHelper {
         private async Task<(bool, ResolutionsInfo)> ResolveResolutionAsync(NtHelperRecord.GetDriveAllTokens_RES.Baidu_credentials credentials, BaiduTokenSet tokenSet, PlayRelatedInfo playInfo, int retryCount) {
             var title = playInfo?.PlayerTitle;
             var fileId = playInfo?.Base_File_Info?.drive_path_info?.file_id;
-            Evtavo.Services.LogService.Log($"{StringPool.GetString3857()}{title}{StringPool.GetString3858()}{fileId}{StringPool.GetString3859()}{tokenSet.GetSecondary()}{StringPool.GetString3860()}{retryCount}",
+            Evtavo.Services.LogService.Log($"{StringPool.GetString3857()}{title}{StringPool.GetString3858()}{fileId}{StringPool.GetString3859()}{tokenSet.GetStreamType()}{StringPool.GetString3860()}{retryCount}",
                 StringPool.GetString3861(), StringPool.GetString1905(), 336);
             var baseUrl = StringPool.GetString3829();
             Dictionary<string, string> query = new() {
                 [StringPool.GetString3290()] = StringPool.GetString3862(), [StringPool.GetString3800()] = credentials.token,
                 [StringPool.GetString3291()] = playInfo?.Base_File_Info?.drive_path_info?.file_path,
-                [StringPool.GetString3141()] = tokenSet.GetSecondary()
+                [StringPool.GetString3141()] = tokenSet.GetStreamType()
             };
 
-            // The tertiary parameter is sent only when set; it is empty on the first call and
+            // The ad token parameter is sent only when set; it is empty on the first call and
             // filled from adToken on a 133 retry.
-            if (!string.IsNullOrEmpty(tokenSet.GetTertiary())) { query.Add(StringPool.GetString3863(), tokenSet.GetTertiary()); }
+            if (!string.IsNullOrEmpty(tokenSet.GetAdToken())) { query.Add(StringPool.GetString3863(), tokenSet.GetAdToken()); }
 
             var pairs = from kvp in query
                 select $"{kvp.Key}={HttpUtility.UrlEncode(kvp.Value)}";
             var url = baseUrl + StringPool.GetString1665() + string.Join(StringPool.GetString1666(), pairs);
-            Dictionary<string, string> headers = new() { { StringPool.GetString1707(), tokenSet.GetQuaternary() } };
+            Dictionary<string, string> headers = new() { { StringPool.GetString1707(), tokenSet.GetUserAgent() } };
             var response = await HttpClientHelper.WebHttpGetAsync(url, headers, 15);
             // A body that starts with this prefix is taken as a playlist and cached to disk;
             // anything else falls through to JSON error parsing.
@@ -136,13 +136,13 @@ public partial class NetDiskHelper {
                     (playInfo?.PlayerTitle ?? string.Empty).Split(Path.GetInvalidFileNameChars()));
                 // The folder path is concatenated directly rather than combined, so the separator
                 // comes from the folder resource string.
-                var filePath = folder + $"{safeTitle}{StringPool.GetString2074()}{fileId}{StringPool.GetString2074()}{tokenSet.GetPrimary()}{StringPool.GetString3866()}";
-                // An existing file with the same title, file id and primary token is overwritten.
+                var filePath = folder + $"{safeTitle}{StringPool.GetString2074()}{fileId}{StringPool.GetString2074()}{tokenSet.GetLevelName()}{StringPool.GetString3866()}";
+                // An existing file with the same title, file id and level name is overwritten.
                 File.WriteAllText(filePath, response);
-                Evtavo.Services.LogService.Log($"{StringPool.GetString3867()}{title}{StringPool.GetString3858()}{fileId}{StringPool.GetString3859()}{tokenSet.GetSecondary()}{StringPool.GetString3860()}{retryCount}",
+                Evtavo.Services.LogService.Log($"{StringPool.GetString3867()}{title}{StringPool.GetString3858()}{fileId}{StringPool.GetString3859()}{tokenSet.GetStreamType()}{StringPool.GetString3860()}{retryCount}",
                     StringPool.GetString3861(), StringPool.GetString1905(), 371);
                 // The cached file path is returned in place of the playlist text.
-                return (true, new ResolutionsInfo(tokenSet.GetPrimary(), filePath, null));
+                return (true, new ResolutionsInfo(tokenSet.GetLevelName(), filePath, null));
             }
 
             try {
@@ -158,7 +158,7 @@ public partial class NetDiskHelper {
                     if (retryCount-- > 0) {
                         await Task.Delay(result.ltime * 1000);
                         return await ResolveResolutionAsync(credentials,
-                            new BaiduTokenSet(tokenSet.GetPrimary(), tokenSet.GetSecondary(), result.adToken, tokenSet.GetQuaternary()), playInfo, retryCount);
+                            new BaiduTokenSet(tokenSet.GetLevelName(), tokenSet.GetStreamType(), result.adToken, tokenSet.GetUserAgent()), playInfo, retryCount);
                     }
 
                     Evtavo.Services.LogService.Log($"{StringPool.GetString3869()}{title}{StringPool.GetString3870()}{fileId}{StringPool.GetString3871()}{response}",
@@ -178,7 +178,7 @@ public partial class NetDiskHelper {
                     StringPool.GetString3861(), StringPool.GetString1905(), 415);
             }
 
-            Evtavo.Services.LogService.Log($"{StringPool.GetString3875()}{title}{StringPool.GetString3858()}{fileId}{StringPool.GetString3859()}{tokenSet.GetSecondary()}{StringPool.GetString3860()}{retryCount}",
+            Evtavo.Services.LogService.Log($"{StringPool.GetString3875()}{title}{StringPool.GetString3858()}{fileId}{StringPool.GetString3859()}{tokenSet.GetStreamType()}{StringPool.GetString3860()}{retryCount}",
                 StringPool.GetString3861(), StringPool.GetString1905(), 419);
             return (false, null);
         }
