@@ -110,7 +110,7 @@ namespace Evtavo.Helpers
                     // the same subtitle name beside different videos does not share one cache
                     // entry. An empty result means the download or conversion failed, and the
                     // subtitle is still added with an empty local path.
-                    var localPath = await ResolveFileNameAsync(current.DownloadUri.ToString(), playInfo.Base_File_Info.drive_path_info.file_id + current.FileName);
+                    var localPath = await DownloadSubtitleAsync(current.DownloadUri.ToString(), playInfo.Base_File_Info.drive_path_info.file_id + current.FileName);
                     playInfo.ExternalSubtitles.Add(new PlayRelatedInfo.ExternalSubtitle(current.FileName, current.DownloadUri, localPath, current.MatchLevel));
                     LogService.Log($@"媒体{playInfo.PlayerTitle}匹配到远程外挂字幕文件:{current.FileName},级别:{current.MatchLevel},播放链接:{current.DownloadUri.OriginalString},字幕内容首行:{localPath}");
                 }
@@ -118,7 +118,7 @@ namespace Evtavo.Helpers
                 return (true, string.Empty, mediaViewModel);
             }
 
-            private static async Task<string> ResolveFileNameAsync(string sourceUrl, string fileName)
+            private static async Task<string> DownloadSubtitleAsync(string sourceUrl, string fileName)
             {
                 var localAppData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
                 var cacheDirectory = System.IO.Path.Combine(localAppData, CoreAppConfig.aBR);

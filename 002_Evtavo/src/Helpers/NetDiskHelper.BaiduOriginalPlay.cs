@@ -160,7 +160,7 @@ namespace Evtavo.Helpers
                 {
                     // The cache file name is the drive file id followed by the subtitle file name.
                     // This keeps same-named subtitles of different videos apart.
-                    var subtitlePath = await ResolvePathAsync(item.DownloadUri.ToString(), playInfo.Base_File_Info.drive_path_info.file_id + item.FileName);
+                    var subtitlePath = await DownloadSubtitleAsync(item.DownloadUri.ToString(), playInfo.Base_File_Info.drive_path_info.file_id + item.FileName);
                     playInfo.ExternalSubtitles.Add(new PlayRelatedInfo.ExternalSubtitle(item.FileName, item.DownloadUri, subtitlePath, item.Level));
                     LogService.Log($"{StringPool.GetString3817()}{playInfo.PlayerTitle}{StringPool.GetString3818()}{item.FileName}{StringPool.GetString3819()}{item.Level}{StringPool.GetString1853()}{item.DownloadUri.OriginalString}{StringPool.GetString3820()}{subtitlePath}", StringPool.GetString3016(), StringPool.GetString1905(), 300);
                 }
@@ -198,7 +198,7 @@ namespace Evtavo.Helpers
                 return (true, string.Empty, model);
             }
 
-            public static async Task<string> ResolvePathAsync(string url, string fileName)
+            public static async Task<string> DownloadSubtitleAsync(string url, string fileName)
             {
                 var localAppData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
                 var filePath = Path.Combine(localAppData, StringPool.GetString3821());

@@ -19,7 +19,7 @@ public partial class NetDiskHelper
 {
 	public partial class JellyfinNetDisk : NetDiskBase
 	{
-		public static async Task<string> ResolveTextAsync(string fileName, string url)
+		public static async Task<string> DownloadSubtitleAsync(string fileName, string url)
 		{
 			string localAppData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
 			string downloadPath = Path.Combine(localAppData, StringPool.anx());

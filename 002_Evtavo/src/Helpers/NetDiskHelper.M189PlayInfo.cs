@@ -198,7 +198,7 @@ public partial class NetDiskHelper
             {
                 // The cache name is the video's file_id followed directly by the label, so each
                 // video gets its own subtitle files.
-                var id = await ResolveFileLinkAsync(subtitle.FileUri.ToString(),
+                var id = await DownloadSubtitleAsync(subtitle.FileUri.ToString(),
                     info.Base_File_Info.drive_path_info.file_id + subtitle.Label);
                 info.ExternalSubtitles.Add(new PlayRelatedInfo.ExternalSubtitle(subtitle.Label,
                     subtitle.FileUri, id, subtitle.Level));
@@ -213,7 +213,7 @@ public partial class NetDiskHelper
             return (true, string.Empty, MainWindowManager.CreateMediaViewModel(playUrl, info));
         }
 
-        private static async Task<string> ResolveFileLinkAsync(string downloadUrl, string autoSubPath)
+        private static async Task<string> DownloadSubtitleAsync(string downloadUrl, string autoSubPath)
         {
             var appDataPath =
                 Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
@@ -234,7 +234,7 @@ public partial class NetDiskHelper
             if (!StaysUnderPrefix(subFolder, saveFile) || !StaysUnderPrefix(subFolder + SecretStr.Txt, subPath))
             {
                 LogService.Log("GetFileId invalid subtitle path, url: " + downloadUrl + ",path:" + videoSubPath +
-                               ",return empty path", source: nameof(ResolveFileLinkAsync), lineNumber: 7640);
+                               ",return empty path", source: nameof(DownloadSubtitleAsync), lineNumber: 7640);
                 return string.Empty;
             }
 
@@ -287,11 +287,11 @@ public partial class NetDiskHelper
             {
                 LogService.Log("GetFileId download fail, url: " + downloadUrl + ",path:" + subPath +
                                ",threadId:" + Thread.CurrentThread.ManagedThreadId + ",message:" + ex.Message,
-                    source: nameof(ResolveFileLinkAsync), lineNumber: 7668);
+                    source: nameof(DownloadSubtitleAsync), lineNumber: 7668);
             }
 
             LogService.Log("GetFileId download fail, url: " + downloadUrl + ",path:" + subPath +
-                           ",return empty path", source: nameof(ResolveFileLinkAsync), lineNumber: 7670);
+                           ",return empty path", source: nameof(DownloadSubtitleAsync), lineNumber: 7670);
             return string.Empty;
         }
 

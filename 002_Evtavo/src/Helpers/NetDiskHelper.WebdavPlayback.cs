@@ -56,7 +56,7 @@ namespace Evtavo.Helpers
                     {
                         // The cache file name is file_id plus the subtitle name, so the same
                         // subtitle for the same drive file reuses one cache entry across plays.
-                        string 弹幕本地路径 = await FetchSubtitleUrlAsync(item.Url.OriginalString, playInfo.Base_File_Info.drive_path_info.file_id + item.Name, playInfo.Base_File_Info.drive_path_info.drive_user_id);
+                        string 弹幕本地路径 = await DownloadSubtitleAsync(item.Url.OriginalString, playInfo.Base_File_Info.drive_path_info.file_id + item.Name, playInfo.Base_File_Info.drive_path_info.drive_user_id);
                         playInfo.ExternalSubtitles.Add(new PlayRelatedInfo.ExternalSubtitle(item.Name, item.Url, 弹幕本地路径, item.Level));
                         var message1 = $"弹幕信息：{playInfo.PlayerTitle} : {item.Name}-匹配级别:{item.Level}-{item.Url.OriginalString}-{弹幕本地路径}";
                         LogService.Log(message1, FEH_ErrorCode.GetFileHttpUrl, FEH_CurrentFilePath.GetCurrentFilePath(), 1727);
@@ -192,7 +192,7 @@ namespace Evtavo.Helpers
             /// <param name="fileName">缓存文件名</param>
             /// <param name="account">网盘账号ID</param>
             /// <returns>本地路径，失败返回空字符串</returns>
-            private async static Task<string> FetchSubtitleUrlAsync(string url, string fileName, string account)
+            private async static Task<string> DownloadSubtitleAsync(string url, string fileName, string account)
             {
                 var appDataPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
                 var cacheDir = Path.Combine(appDataPath, FEH_NetDiskConfig.SubtitleCacheFolder);
