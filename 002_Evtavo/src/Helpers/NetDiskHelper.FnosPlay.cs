@@ -99,21 +99,21 @@ public partial class NetDiskHelper
                     continue;
                 }
 
-                var downSub =
+                var subtitleLocalPath =
                     await DownloadCachedFileAsync(subtitle.lang_code, subtitle.subtitle_url,
                         PlayRelatedInfo
                             .FnosRelatedInfo
                             .Credential);
-                if (string.IsNullOrEmpty(downSub))
+                if (string.IsNullOrEmpty(subtitleLocalPath))
                     LogService.Log($"FNOS下载字幕失败-放弃字幕下载：{subtitle.ext_name} {subtitle.lang_code} {subtitle.subtitle_url}");
                 else
                 {
                     // The subtitle is stored with both its remote URI and the local path returned
                     // by the download.
                     PlayRelatedInfo.ExternalSubtitles.Add(
-                        new PlayRelatedInfo.ExternalSubtitle(subtitle.ext_name, subtitleUri, downSub));
+                        new PlayRelatedInfo.ExternalSubtitle(subtitle.ext_name, subtitleUri, subtitleLocalPath));
                     LogService.Log(
-                        $"{PlayRelatedInfo.PlayerTitle}添加外部字幕信息，字幕类型：{subtitle.lang_code}，字幕链接：{subtitle.subtitle_url}，字幕保存路径：{downSub}");
+                        $"{PlayRelatedInfo.PlayerTitle}添加外部字幕信息，字幕类型：{subtitle.lang_code}，字幕链接：{subtitle.subtitle_url}，字幕保存路径：{subtitleLocalPath}");
                     subtitleUri = null;
                 }
             }

@@ -119,9 +119,9 @@ namespace Evtavo.Helpers
                     // The cache key joins the parent file id and the subtitle id, so subtitles of
                     // different videos do not share a cached file. An empty result is still added
                     // as a subtitle entry.
-                    var subDefaultLs = await DownloadSubtitleAsync(item.token, info.Base_File_Info.drive_path_info.file_id + item.itemFileId);
-                    info.ExternalSubtitles.Add(new PlayRelatedInfo.ExternalSubtitle(item.itemFileId, new Uri(item.token), subDefaultLs));
-                    LogService.Log($"{StringPool.GetString3989()}{info.PlayerTitle}{StringPool.GetString3990()}{item.itemFileId}{StringPool.GetString1853()}{item.token}{StringPool.GetString3820()}{subDefaultLs}", StringPool.GetString3016(), StringPool.GetString1905(), 2623);
+                    var subtitleLocalPath = await DownloadSubtitleAsync(item.token, info.Base_File_Info.drive_path_info.file_id + item.itemFileId);
+                    info.ExternalSubtitles.Add(new PlayRelatedInfo.ExternalSubtitle(item.itemFileId, new Uri(item.token), subtitleLocalPath));
+                    LogService.Log($"{StringPool.GetString3989()}{info.PlayerTitle}{StringPool.GetString3990()}{item.itemFileId}{StringPool.GetString1853()}{item.token}{StringPool.GetString3820()}{subtitleLocalPath}", StringPool.GetString3016(), StringPool.GetString1905(), 2623);
                 }
 
                 // The first link is the default source. Any further links are offered as extra

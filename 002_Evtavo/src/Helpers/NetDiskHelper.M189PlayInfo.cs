@@ -198,16 +198,16 @@ public partial class NetDiskHelper
             {
                 // The cache name is the video's file_id followed directly by the label, so each
                 // video gets its own subtitle files.
-                var id = await DownloadSubtitleAsync(subtitle.FileUri.ToString(),
+                var subtitleLocalPath = await DownloadSubtitleAsync(subtitle.FileUri.ToString(),
                     info.Base_File_Info.drive_path_info.file_id + subtitle.Label);
                 info.ExternalSubtitles.Add(new PlayRelatedInfo.ExternalSubtitle(subtitle.Label,
-                    subtitle.FileUri, id, subtitle.Level));
+                    subtitle.FileUri, subtitleLocalPath, subtitle.Level));
 
                 LogService.Log(
                     "GetNetDiskMediaInfo  netdisk video, mediaTitle = " + info.PlayerTitle +
                     ", add subtitle, path: " + subtitle.Label +
                     ", matchLevel: " + subtitle.Level + ", url:" + subtitle.FileUri.OriginalString +
-                    " ,id = " + id, source: nameof(GetNetDiskMediaInfo), lineNumber: 7215);
+                    " ,id = " + subtitleLocalPath, source: nameof(GetNetDiskMediaInfo), lineNumber: 7215);
             }
 
             return (true, string.Empty, MainWindowManager.CreateMediaViewModel(playUrl, info));

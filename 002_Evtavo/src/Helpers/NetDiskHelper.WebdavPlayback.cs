@@ -46,19 +46,19 @@ namespace Evtavo.Helpers
 
                 LogService.Log(FEH_ErrorCode.GetLinkSuccess_Prefix + hostUrl.OriginalString, FEH_ErrorCode.GetFileHttpUrl, FEH_CurrentFilePath.GetCurrentFilePath(), 1717);
 
-                List<SubtitleCandidate> useableDanmuSourceList;
+                List<SubtitleCandidate> subtitleCandidates;
                 try
                 {
-                    useableDanmuSourceList = await SearchSubtitlesAsync(playInfo.Base_File_Info.drive_path_info.drive_user_id, playInfo.Base_File_Info.drive_path_info.file_path, playInfo);
+                    subtitleCandidates = await SearchSubtitlesAsync(playInfo.Base_File_Info.drive_path_info.drive_user_id, playInfo.Base_File_Info.drive_path_info.file_path, playInfo);
                     // Candidates are processed in ascending numeric Level order, so
                     // ExternalSubtitles keeps that ranking for the player.
-                    foreach (var item in useableDanmuSourceList.OrderBy(x => (int)x.Level))
+                    foreach (var item in subtitleCandidates.OrderBy(x => (int)x.Level))
                     {
                         // The cache file name is file_id plus the subtitle name, so the same
                         // subtitle for the same drive file reuses one cache entry across plays.
-                        string 弹幕本地路径 = await DownloadSubtitleAsync(item.Url.OriginalString, playInfo.Base_File_Info.drive_path_info.file_id + item.Name, playInfo.Base_File_Info.drive_path_info.drive_user_id);
-                        playInfo.ExternalSubtitles.Add(new PlayRelatedInfo.ExternalSubtitle(item.Name, item.Url, 弹幕本地路径, item.Level));
-                        var message1 = $"弹幕信息：{playInfo.PlayerTitle} : {item.Name}-匹配级别:{item.Level}-{item.Url.OriginalString}-{弹幕本地路径}";
+                        string subtitleLocalPath = await DownloadSubtitleAsync(item.Url.OriginalString, playInfo.Base_File_Info.drive_path_info.file_id + item.Name, playInfo.Base_File_Info.drive_path_info.drive_user_id);
+                        playInfo.ExternalSubtitles.Add(new PlayRelatedInfo.ExternalSubtitle(item.Name, item.Url, subtitleLocalPath, item.Level));
+                        var message1 = $"弹幕信息：{playInfo.PlayerTitle} : {item.Name}-匹配级别:{item.Level}-{item.Url.OriginalString}-{subtitleLocalPath}";
                         LogService.Log(message1, FEH_ErrorCode.GetFileHttpUrl, FEH_CurrentFilePath.GetCurrentFilePath(), 1727);
                     }
                 }
