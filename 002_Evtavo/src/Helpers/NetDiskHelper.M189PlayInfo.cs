@@ -213,7 +213,7 @@ public partial class NetDiskHelper
             return (true, string.Empty, MainWindowManager.CreateMediaViewModel(playUrl, info));
         }
 
-        private static async Task<string> DownloadSubtitleAsync(string downloadUrl, string autoSubPath)
+        private static async Task<string> DownloadSubtitleAsync(string downloadUrl, string cacheFileName)
         {
             var appDataPath =
                 Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
@@ -222,18 +222,17 @@ public partial class NetDiskHelper
             var subFolder = Path.Combine(appDataPath, SecretStr.M3u8CachePath);
             Directory.CreateDirectory(subFolder);
 
-            var videoSubPath = autoSubPath;
             // This is plain string concatenation, not Path.Combine, so the label may contain
             // separators or "..". The checks below keep both resulting paths inside their cache
             // prefixes.
-            var saveFile = subFolder + videoSubPath;
+            var saveFile = subFolder + cacheFileName;
 
-            var subPath = subFolder + SecretStr.Txt + videoSubPath;
+            var subPath = subFolder + SecretStr.Txt + cacheFileName;
             // If either path would leave its prefix, the method returns an empty string and
             // downloads nothing.
             if (!StaysUnderPrefix(subFolder, saveFile) || !StaysUnderPrefix(subFolder + SecretStr.Txt, subPath))
             {
-                LogService.Log("GetFileId invalid subtitle path, url: " + downloadUrl + ",path:" + videoSubPath +
+                LogService.Log("GetFileId invalid subtitle path, url: " + downloadUrl + ",path:" + cacheFileName +
                                ",return empty path", source: nameof(DownloadSubtitleAsync), lineNumber: 7640);
                 return string.Empty;
             }
