@@ -32,7 +32,7 @@ namespace Evtavo.Helpers
             private async static Task<(bool isSuccess, string message, MediaViewModel mediaViewModel)> LoadPlayContentAsync(PlayRelatedInfo playInfo)
             {
                 //获取网盘文件 Http URL
-                var (hostUrl, message) = await ResolveSubtitleUrlAsync(playInfo.Base_File_Info.drive_path_info.drive_user_id, playInfo.Base_File_Info.drive_path_info.file_path);
+                var (hostUrl, message) = await ResolveFileUrlAsync(playInfo.Base_File_Info.drive_path_info.drive_user_id, playInfo.Base_File_Info.drive_path_info.file_path);
                 if (hostUrl is null)
                 {
                     DataReportHelper.SendPlayFailEvent(
@@ -75,7 +75,7 @@ namespace Evtavo.Helpers
                 mediaViewModel.SetOptions(hostUrl.Host.Contains(FEH_NetDiskConfig.ExifToolEndpointSuffix) ? FEH_NetDiskConfig.NetDiskPlayerOption : FEH_NetDiskConfig.NetDiskPlayerOption2);
                 // The refresher re-resolves the source URL from the drive user and path, so the
                 // player can get a fresh address when the current one stops working.
-                mediaViewModel.UrlRefresher = () => GetSourceFileUrlAsync(playInfo.Base_File_Info.drive_path_info.drive_user_id, playInfo.Base_File_Info.drive_path_info.file_path);
+                mediaViewModel.UrlRefresher = () => GetSourceFileUrl(playInfo.Base_File_Info.drive_path_info.drive_user_id, playInfo.Base_File_Info.drive_path_info.file_path);
                 return (true, string.Empty, mediaViewModel);
             }
 

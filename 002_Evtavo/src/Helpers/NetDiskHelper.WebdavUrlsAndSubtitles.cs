@@ -64,7 +64,7 @@ internal static async Task<(string, string)> ResolveCredentialsAsync(string driv
     return (userName, password);
 }
 
-internal static async Task<string> GetAccessTokenAsync(string driveUserId)
+internal static async Task<string> BuildBaseUrlAsync(string driveUserId)
 {
     GetDriveAllTokens_RES.Webdav_credentials webdav = await GetWebdavCredentialsAsync(driveUserId);
     if (webdav == null)
@@ -86,7 +86,7 @@ internal static async Task<string> GetAccessTokenAsync(string driveUserId)
     return $"{webdav.scheme}{StringPool.aJM()}{userInfo}{StringPool.alt()}{host}";
 }
 
-internal static async Task<(Uri, string)> ResolveSubtitleUrlAsync(string driveUserId, string path)
+internal static async Task<(Uri, string)> ResolveFileUrlAsync(string driveUserId, string path)
 {
     GetDriveAllTokens_RES.Webdav_credentials webdav = await GetWebdavCredentialsAsync(driveUserId);
     if (webdav == null)
@@ -94,7 +94,7 @@ internal static async Task<(Uri, string)> ResolveSubtitleUrlAsync(string driveUs
         LogService.Log(StringPool.alr(), StringPool.alU(), StringPool.Sq(), 1859);
         return (null, string.Empty);
     }
-    string baseUrl = await GetAccessTokenAsync(driveUserId);
+    string baseUrl = await BuildBaseUrlAsync(driveUserId);
     string fullPath = path;
     if (!string.IsNullOrEmpty(webdav.path))
     {
@@ -185,7 +185,7 @@ private static async Task<List<SubtitleCandidate>> SearchSubtitlesAsync(string d
     string folder = slash >= 0 ? filePath.Substring(0, slash) : string.Empty;
     string videoName = System.IO.Path.GetFileNameWithoutExtension(filePath);
     string root = string.IsNullOrEmpty(webdav.path) ? string.Empty : webdav.path.TrimEnd('/');
-    string folderUrl = await GetAccessTokenAsync(driveUserId) + UrlEncoder.EncodePath(root + folder + "/");
+    string folderUrl = await BuildBaseUrlAsync(driveUserId) + UrlEncoder.EncodePath(root + folder + "/");
     try
     {
         var (userName, password) = await ResolveCredentialsAsync(driveUserId);
@@ -204,7 +204,7 @@ private static async Task<List<SubtitleCandidate>> SearchSubtitlesAsync(string d
             var level = GradeSubtitleName(name, videoName);
             if (level == null)
                 continue;
-            var (url, _) = await ResolveSubtitleUrlAsync(driveUserId, folder + "/" + name);
+            var (url, _) = await ResolveFileUrlAsync(driveUserId, folder + "/" + name);
             if (url == null)
                 continue;
             candidates.Add(new SubtitleCandidate { Name = name, Url = url, Level = level.Value });
@@ -219,8 +219,8 @@ private static async Task<List<SubtitleCandidate>> SearchSubtitlesAsync(string d
 }
 
 /// <summary>A fresh address of the file, for the player when the current one stops working.</summary>
-private static string GetSourceFileUrlAsync(string driveUserId, string path)
-    => ResolveSubtitleUrlAsync(driveUserId, path).GetAwaiter().GetResult().Item1?.OriginalString;
+private static string GetSourceFileUrl(string driveUserId, string path)
+    => ResolveFileUrlAsync(driveUserId, path).GetAwaiter().GetResult().Item1?.OriginalString;
 
 private static string MaskUserInfo(string url)
 {
