@@ -79,17 +79,17 @@ public partial class NetDiskHelper
 			// ExternalSubtitles in that order.
 			foreach (SubtitleFileEntry candidate in candidates.OrderBy(entry => (int)entry.MatchLevel))
 			{
-				// The cache copy is attempted even when BaseName does not parse as a URI below. In
+				// The cache copy is attempted even when FullPath does not parse as a URI below. In
 				// that case the subtitle is only logged and not added.
-				string cachedPath = await ResolveServerAddress(candidate.BaseName, candidate.FileName);
-				if (!Uri.TryCreate(candidate.BaseName, UriKind.Absolute, out Uri subtitleUri))
+				string cachedPath = await CacheSubtitleFileAsync(candidate.FullPath, candidate.FileName);
+				if (!Uri.TryCreate(candidate.FullPath, UriKind.Absolute, out Uri subtitleUri))
 				{
-					LogService.Log(string.Concat(StringPool.alz(), candidate.BaseName), StringPool.aDA(), StringPool.Sq(), 2283);
+					LogService.Log(string.Concat(StringPool.alz(), candidate.FullPath), StringPool.aDA(), StringPool.Sq(), 2283);
 				}
 				else
 				{
 					playRelatedInfo.ExternalSubtitles.Add(new PlayRelatedInfo.ExternalSubtitle(candidate.FileName, subtitleUri, cachedPath, candidate.MatchLevel));
-					LogService.Log($"{StringPool.aMj()}{playRelatedInfo.PlayerTitle}{StringPool.akL()}{candidate.FileName}{StringPool.akl()}{candidate.MatchLevel}{StringPool.rq()}{candidate.BaseName}{StringPool.akM()}{cachedPath}", StringPool.aDA(), StringPool.Sq(), 2287);
+					LogService.Log($"{StringPool.aMj()}{playRelatedInfo.PlayerTitle}{StringPool.akL()}{candidate.FileName}{StringPool.akl()}{candidate.MatchLevel}{StringPool.rq()}{candidate.FullPath}{StringPool.akM()}{cachedPath}", StringPool.aDA(), StringPool.Sq(), 2287);
 				}
 			}
 
@@ -103,7 +103,7 @@ public partial class NetDiskHelper
 		/// Copies one subtitle file into a local cache folder, converted to UTF-8, and returns the
 		/// cached path. Returns an empty string when no usable copy could be made.
 		/// </summary>
-		private static async Task<string> ResolveServerAddress(string sourcePath, string fileName)
+		private static async Task<string> CacheSubtitleFileAsync(string sourcePath, string fileName)
 		{
 			string localAppData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
 			string cacheDirectory = Path.Combine(localAppData, StringPool.aMl());
@@ -215,7 +215,7 @@ public partial class NetDiskHelper
 						{
 							matchLevel = PlayRelatedInfo.ExternalSubtitle.MatchLevel.Other;
 						}
-						subtitles.Add(new SubtitleFileEntry { FileName = fileName, BaseName = file, MatchLevel = matchLevel });
+						subtitles.Add(new SubtitleFileEntry { FileName = fileName, FullPath = file, MatchLevel = matchLevel });
 					}
 				}
 			}
@@ -232,7 +232,7 @@ public partial class NetDiskHelper
 		private class SubtitleFileEntry
 		{
 			public string FileName;
-			public string BaseName;
+			public string FullPath;
 			public PlayRelatedInfo.ExternalSubtitle.MatchLevel MatchLevel;
 		}
 
