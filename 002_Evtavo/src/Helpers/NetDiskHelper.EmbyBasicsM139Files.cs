@@ -8,7 +8,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using static Evtavo.Helpers.EmbyRecord;
 using static Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
-using xx = Resources.StringPool;
+using StringPool = Resources.StringPool;
 using System.Text;
 using static Evtavo.Helpers.NtHelperRecord;
 
@@ -39,7 +39,7 @@ public partial class NetDiskHelper
         /// 网盘显示名称
         /// </summary>
         /// <returns></returns>
-        public override string GetNetDiskShowName() => xx.QR();
+        public override string GetNetDiskShowName() => StringPool.QR();
 
         /// <summary>
         /// ，这用于 DataReportService 之用 .
@@ -47,7 +47,7 @@ public partial class NetDiskHelper
         /// <returns></returns>
         public override string GetVideoOriginalPlatformForDataReport()
         {
-            return xx.SV();
+            return StringPool.SV();
         }
 
         public override void SetMediaViewModelOptions(MediaViewModel model)
@@ -57,25 +57,25 @@ public partial class NetDiskHelper
                 // Both branches choose options by whether the host or string contains the same
                 // marker. A Uri is checked on its host only, while a plain string is searched as a
                 // whole.
-                model.SetOptions(uri.Host.Contains(xx.ahS())
-                                ? xx.aiR()
-                                              : xx.oX() + baseUrl);
+                model.SetOptions(uri.Host.Contains(StringPool.ahS())
+                                ? StringPool.aiR()
+                                              : StringPool.oX() + baseUrl);
                 return;
             }
             if (model.Source is string strUri)
             {
-                model.SetOptions(strUri.Contains(xx.ahS())
-                                ? xx.aiR()
-                               : xx.oX() + baseUrl);
+                model.SetOptions(strUri.Contains(StringPool.ahS())
+                                ? StringPool.aiR()
+                               : StringPool.oX() + baseUrl);
             }
         }
 
         private static string ResolveProviderName(string contentType)
         {
-            if (xx.aiz() == contentType) return xx.uw();
-            if (xx.aJA() == contentType) return xx.VO();
-            if (xx.aJa() == contentType) return xx.Rd();
-            return xx.aJB();
+            if (StringPool.aiz() == contentType) return StringPool.uw();
+            if (StringPool.aJA() == contentType) return StringPool.VO();
+            if (StringPool.aJa() == contentType) return StringPool.Rd();
+            return StringPool.aJB();
         }
 
     }
@@ -88,12 +88,12 @@ public partial class NetDiskHelper
             var downloadInfo = await NtHelper.Query_M139DownloadInfo(queryParams, fileId);
             if (downloadInfo is null)
             {
-                LogService.Log(xx.aMy() + fileId, xx.aMZ(), xx.Sq(), 2694);
+                LogService.Log(StringPool.aMy() + fileId, StringPool.aMZ(), StringPool.Sq(), 2694);
                 return null;
             }
             else if (downloadInfo.Value.Item1 != 0)
             {
-                LogService.Log($"{xx.aMz()}{downloadInfo}", xx.aMZ(), xx.Sq(), 2699);
+                LogService.Log($"{StringPool.aMz()}{downloadInfo}", StringPool.aMZ(), StringPool.Sq(), 2699);
                 // A non-zero status is passed back with empty lists so the caller can tell a
                 // service error from a null result, which means the query itself failed.
                 return (downloadInfo.Value.Item1, new List<string>(), new List<(string, string)>());
@@ -101,7 +101,7 @@ public partial class NetDiskHelper
             var fileInfo = await NtHelper.Query_M139DiskFileContentInfo(queryParams, fileId);
             if (fileInfo is null)
             {
-                LogService.Log(xx.amA() + fileId, xx.aMZ(), xx.Sq(), 2707);
+                LogService.Log(StringPool.amA() + fileId, StringPool.aMZ(), StringPool.Sq(), 2707);
                 return null;
             }
             var (_, directoryPath, filePath, parentId) = fileInfo.Value;
@@ -109,7 +109,7 @@ public partial class NetDiskHelper
             // status is zero.
             if (fileInfo.Value.Item1 != 0)
             {
-                LogService.Log($"{xx.ama()}{fileId}{xx.amB()}{fileInfo.Value}", xx.aMZ(), xx.Sq(), 2713);
+                LogService.Log($"{StringPool.ama()}{fileId}{StringPool.amB()}{fileInfo.Value}", StringPool.aMZ(), StringPool.Sq(), 2713);
                 return (fileInfo.Value.Item1, new List<string>(), new List<(string, string)>());
             }
             List<string> subtitleNames;
@@ -118,7 +118,7 @@ public partial class NetDiskHelper
             // An empty listing is only logged; playback continues with the main link alone.
             if (subtitleNames.Count is 0)
             {
-                LogService.Log(xx.amb() + directoryPath, xx.aMZ(), xx.Sq(), 2723);
+                LogService.Log(StringPool.amb() + directoryPath, StringPool.aMZ(), StringPool.Sq(), 2723);
             }
             // The main file's download link always goes to index 0, so callers can treat the first
             // entry as the video and the rest as names found in the directory listing.
@@ -130,7 +130,7 @@ public partial class NetDiskHelper
             var files = await ParseFileListAsync(queryParams, parentId, 2);
             if (files is null)
             {
-                LogService.Log(xx.amC() + parentId, xx.aMZ(), xx.Sq(), 2737);
+                LogService.Log(StringPool.amC() + parentId, StringPool.aMZ(), StringPool.Sq(), 2737);
                 // A failed folder listing still counts as success: the video can play without
                 // external subtitles.
                 return (0, subtitleNames, new List<(string, string)>());
@@ -142,7 +142,7 @@ public partial class NetDiskHelper
             {
                 // Only files whose lowercased extension is in this set are considered; comparing
                 // in lowercase lets upper-case extensions match too.
-                if (!new string[] { xx.RB(), xx.Ra(), xx.Rb() }.Contains(ext.ToLower())) continue; // 必须是字幕类型的后缀名
+                if (!new string[] { StringPool.RB(), StringPool.Ra(), StringPool.Rb() }.Contains(ext.ToLower())) continue; // 必须是字幕类型的后缀名
                 var name = Path.GetFileNameWithoutExtension(driveFileName);
                 PlayRelatedInfo.ExternalSubtitle.MatchLevel matchLvl;
                 // Matching ignores case and compares names without extensions. For the video
@@ -169,11 +169,11 @@ public partial class NetDiskHelper
                 var subtFileInfo = await NtHelper.Query_M139DownloadInfo(queryParams, subt.Key);
                 if (subtFileInfo is null)
                 {
-                    LogService.Log(xx.amc() + subt.Key, xx.aMZ(), xx.Sq(), 2789);
+                    LogService.Log(StringPool.amc() + subt.Key, StringPool.aMZ(), StringPool.Sq(), 2789);
                 }
                 else if (subtFileInfo.Value.Item1 != 0)
                 {
-                    LogService.Log($"{xx.amD()}{subt.Key}{xx.amd()}{subtFileInfo.Value}", xx.aMZ(), xx.Sq(), 2794);
+                    LogService.Log($"{StringPool.amD()}{subt.Key}{StringPool.amd()}{subtFileInfo.Value}", StringPool.aMZ(), StringPool.Sq(), 2794);
                 }
                 else
                 {
@@ -187,7 +187,7 @@ public partial class NetDiskHelper
         {
             // This default is returned when no credential matches userId or when the token lookup
             // yields no m139 credentials.
-            var userName = xx.GetString5();
+            var userName = StringPool.GetString5();
             var tokensInfo = await GetDriveTokensAsync();
             foreach (var credential in tokensInfo?.data?.m139_credentials ?? Enumerable.Empty<GetDriveAllTokens_RES.M139_credentials>())
             {
@@ -230,20 +230,20 @@ public partial class NetDiskHelper
             }
             catch (System.Net.Http.HttpRequestException e)
             {
-                var errorMsg = $"{xx.amE()}{url}{xx.ame()}{e.StatusCode}{xx.amF()}{e.Message}";
-                LogService.Log(errorMsg, xx.amf(), xx.Sq(), 2932);
+                var errorMsg = $"{StringPool.amE()}{url}{StringPool.ame()}{e.StatusCode}{StringPool.amF()}{e.Message}";
+                LogService.Log(errorMsg, StringPool.amf(), StringPool.Sq(), 2932);
                 return list;
             }
             catch (System.Threading.Tasks.TaskCanceledException e)
             {
-                var errorMsg = xx.amG() + url + xx.amF() + e.Message;
-                LogService.Log(errorMsg, xx.amf(), xx.Sq(), 2937);
+                var errorMsg = StringPool.amG() + url + StringPool.amF() + e.Message;
+                LogService.Log(errorMsg, StringPool.amf(), StringPool.Sq(), 2937);
                 return list;
             }
             if (string.IsNullOrEmpty(result))
             {
-                var errorMsg = xx.amg() + url;
-                LogService.Log(errorMsg, xx.amf(), xx.Sq(), 2942);
+                var errorMsg = StringPool.amg() + url;
+                LogService.Log(errorMsg, StringPool.amf(), StringPool.Sq(), 2942);
                 return list;
             }
             // The listing is trusted only when the URL holds SharedKey. Everything from the first
@@ -251,15 +251,15 @@ public partial class NetDiskHelper
             // appended to.
             if (!url.Contains(SharedKey))
             {
-                var errorMsg = xx.amH() + SharedKey + xx.rq() + url;
-                LogService.Log(errorMsg, xx.amf(), xx.Sq(), 2948);
+                var errorMsg = StringPool.amH() + SharedKey + StringPool.rq() + url;
+                LogService.Log(errorMsg, StringPool.amf(), StringPool.Sq(), 2948);
                 return list;
             }
             var idy = url.IndexOf(SharedKey, StringComparison.Ordinal);
             if (idy < 0)
             {
-                var errorMsg = xx.amH() + SharedKey + xx.rq() + url;
-                LogService.Log(errorMsg, xx.amf(), xx.Sq(), 2954);
+                var errorMsg = StringPool.amH() + SharedKey + StringPool.rq() + url;
+                LogService.Log(errorMsg, StringPool.amf(), StringPool.Sq(), 2954);
                 return list;
             }
             url = url.Substring(0, idy);
@@ -268,7 +268,7 @@ public partial class NetDiskHelper
             {
                 // A marker line means the next line holds an entry name. The bounds check stops a
                 // marker on the final line from reading past the end.
-                if (itemNameStrList[i].StartsWith(xx.amh()) && (i + 1) < itemNameStrList.Count)
+                if (itemNameStrList[i].StartsWith(StringPool.amh()) && (i + 1) < itemNameStrList.Count)
                 {
                     string nextItemName = url + itemNameStrList[i + 1];
                     list.Add(nextItemName);
