@@ -255,14 +255,14 @@ public partial class NetDiskHelper
                 LogService.Log(errorMsg, StringPool.amf(), StringPool.Sq(), 2948);
                 return list;
             }
-            var idy = url.IndexOf(SharedKey, StringComparison.Ordinal);
-            if (idy < 0)
+            var keyIndex = url.IndexOf(SharedKey, StringComparison.Ordinal);
+            if (keyIndex < 0)
             {
                 var errorMsg = StringPool.amH() + SharedKey + StringPool.rq() + url;
                 LogService.Log(errorMsg, StringPool.amf(), StringPool.Sq(), 2954);
                 return list;
             }
-            url = url.Substring(0, idy);
+            url = url.Substring(0, keyIndex);
             var itemNameStrList = result.Split('\n').ToList();
             for (int i = 0; i < itemNameStrList.Count; i++)
             {

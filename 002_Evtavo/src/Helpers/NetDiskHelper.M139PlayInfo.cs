@@ -130,7 +130,7 @@ namespace Evtavo.Helpers
 
                 LogService.Log(string.Concat(StringPool.GetString3991(), curSelMediaUriStr), StringPool.GetString3016(), StringPool.GetString1905(), 2627);
 
-                var curSelMediaUri = MainWindowManager.CreateMediaViewModel(curSelMediaUriStr, info);
+                var mediaViewModel = MainWindowManager.CreateMediaViewModel(curSelMediaUriStr, info);
                 if (resultList.Count > 1)
                 {
                     var list = new List<ResolutionsInfo>();
@@ -167,20 +167,20 @@ namespace Evtavo.Helpers
 
                         list.Add(new ResolutionsInfo(resolutionDisplay, new Uri(rUriStr), (Uri)null));
                     }
-                    curSelMediaUri.ResolutionsList = list;
+                    mediaViewModel.ResolutionsList = list;
                     // The chosen resolution may be null. In that case the source stays on the
                     // default link.
-                    var (resolutionID, res) = await ChooseResolutionAsync(curSelMediaUri.PlayRelatedInfo, curSelMediaUri.ResolutionsList);
-                    curSelMediaUri.CurrentResolutionIndex = resolutionID;
-                    curSelMediaUri.CurSelectResolution = res;
+                    var (resolutionID, res) = await ChooseResolutionAsync(mediaViewModel.PlayRelatedInfo, mediaViewModel.ResolutionsList);
+                    mediaViewModel.CurrentResolutionIndex = resolutionID;
+                    mediaViewModel.CurSelectResolution = res;
                     if (res != null)
                     {
-                        curSelMediaUri.SetSource(res.mediaUri);
+                        mediaViewModel.SetSource(res.mediaUri);
                     }
 
                 }
 
-                return (true, string.Empty, curSelMediaUri);
+                return (true, string.Empty, mediaViewModel);
             }
 
             //中国移动--HttpContent
@@ -226,9 +226,9 @@ namespace Evtavo.Helpers
                     // are fetched one after another before playback starts.
                     client.Timeout = TimeSpan.FromSeconds(10);
 
-                    var ss = await client.SendAsync(request);
-                    ss.EnsureSuccessStatusCode();
-                    var srtBytes = await ss.Content.ReadAsByteArrayAsync();
+                    var response = await client.SendAsync(request);
+                    response.EnsureSuccessStatusCode();
+                    var srtBytes = await response.Content.ReadAsByteArrayAsync();
                     // The raw bytes go to a separate file first, because the charset conversion
                     // reads that file and writes the final path.
                     await File.WriteAllBytesAsync(folderPath, srtBytes);
