@@ -68,9 +68,9 @@ namespace Evtavo.Helpers
             /// 获取Emby季节信息
             /// </summary>
             /// <param name="Credentials">Emby凭据</param>
-            /// <param name="SeasonId">剧集ID</param>
+            /// <param name="SeriesId">剧集ID</param>
             /// <returns>季节信息，失败时为null</returns>
-            public static async Task<EmbyTVSeriesSeasonInfo> GetEmbyTVSeriesSeasonInfoAsync(GetDriveAllTokens_RES.Emby_credentials Credentials, string SeasonId)
+            public static async Task<EmbyTVSeriesSeasonInfo> GetEmbyTVSeriesSeasonInfoAsync(GetDriveAllTokens_RES.Emby_credentials Credentials, string SeriesId)
             {
 
                 Dictionary<string, string> param = new Dictionary<string, string>
@@ -83,7 +83,7 @@ namespace Evtavo.Helpers
                 var queryString = string.Join("&", param.Select(kv => $"{kv.Key}={kv.Value}"));
 
                 /*接口*/
-                var _apiUrl = $"{serverUrl}/Shows/{SeasonId}/Seasons?{queryString}";
+                var _apiUrl = $"{serverUrl}/Shows/{SeriesId}/Seasons?{queryString}";
                 /*接口 - 结束*/
 
                 var (success, responseData) = await NetDiskHelper.ValidateDriveAsync(_apiUrl, $"Emby {Credentials.token}", () => CreateHttpClient(Credentials).GetAsync(_apiUrl));
@@ -148,10 +148,10 @@ namespace Evtavo.Helpers
             /// 获取Emby剧集信息
             /// </summary>
             /// <param name="Credentials">Emby凭据</param>
-            /// <param name="ItemId">季ID，为空时不限定季</param>
-            /// <param name="Endpoint">剧集ID</param>
+            /// <param name="SeasonId">季ID，为空时不限定季</param>
+            /// <param name="SeriesId">剧集ID</param>
             /// <returns>剧集信息，失败时为null</returns>
-            public static async Task<EmbyTVSeriesEpisodeInfo> GetEmbyTVSeriesEpisodeInfoAsync(GetDriveAllTokens_RES.Emby_credentials Credentials, string ItemId, string Endpoint)
+            public static async Task<EmbyTVSeriesEpisodeInfo> GetEmbyTVSeriesEpisodeInfoAsync(GetDriveAllTokens_RES.Emby_credentials Credentials, string SeasonId, string SeriesId)
             {
 
                 Dictionary<string, string> param = new Dictionary<string, string>
@@ -160,14 +160,14 @@ namespace Evtavo.Helpers
                     { Emby.Emby180.USER_ID, Credentials.emby_user_id },
                 };
 
-                if (!string.IsNullOrEmpty(ItemId)) param[Emby.Emby180.SEASON_ID] = ItemId;
+                if (!string.IsNullOrEmpty(SeasonId)) param[Emby.Emby180.SEASON_ID] = SeasonId;
 
                 string serverUrl = EmbyNetDisk.BuildBaseUrl(Credentials) ?? "";
 
                 var queryString = string.Join("&", param.Select(kv => $"{kv.Key}={kv.Value}"));
 
                 /*接口*/
-                var _apiUrl = $"{serverUrl}/Shows/{Endpoint}/Episodes?{queryString}";
+                var _apiUrl = $"{serverUrl}/Shows/{SeriesId}/Episodes?{queryString}";
                 /*接口 - 结束*/
 
                 var (success, responseData) = await NetDiskHelper.ValidateDriveAsync(_apiUrl, $"Emby {Credentials.token}", () => CreateHttpClient(Credentials).GetAsync(_apiUrl));
