@@ -77,7 +77,7 @@ namespace Evtavo.Helpers
                     // The user name is fetched again on every pass, so each candidate probed costs
                     // an extra request before the probe itself.
                     var userName = await NetDiskHelper.GetNetDiskUserName("Default", emby_credentials.user_id);
-                    (url, Item3) = await EmbyNetDisk.StreamUrl(emby_credentials, VideoLink, userName);
+                    (url, Item3) = await EmbyNetDisk.ResolveStreamUrlAsync(emby_credentials, VideoLink, userName);
                     LogService.Log("链接试探测试：" + VideoLink + "试探值：" + url, "EmbyFullLinkAndSubtitlesAsync", "NetDiskHelper.cs", 4249);
                     // If every candidate yields an empty url, the loop ends and an empty url is
                     // returned; callers must treat that as "nothing playable".

@@ -194,7 +194,7 @@ namespace Evtavo.Helpers
             /// <param name="Url">原始视频URL，可能为重定向URL</param>
             /// <param name="Reason">需要认证时附加在提示信息之前的说明</param>
             /// <returns>元组：第一个值为最终直链URL（有重定向时）或原始URL（无重定向时），失败时为空；第二个值为失败原因</returns>
-            public static async Task<(string, string)> StreamUrl(GetDriveAllTokens_RES.Emby_credentials Credentials, string Url, string Reason)
+            public static async Task<(string, string)> ResolveStreamUrlAsync(GetDriveAllTokens_RES.Emby_credentials Credentials, string Url, string Reason)
             {
                 string redirectUrl = string.Empty;
 
