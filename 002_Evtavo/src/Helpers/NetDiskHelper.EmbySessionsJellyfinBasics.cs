@@ -23,11 +23,11 @@ namespace Evtavo.Helpers
             public static async Task<(string, string, string)> GetPlayUrlPartsAsync(NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials emby_credentials, EmbyRecord.MediaSource mediaSource, EmbyRecord.Item item)
             {
                 // Stays empty unless playback info came back without a NotAllowed error.
-                string VideoUrl = string.Empty;
+                string directStreamUrl = string.Empty;
 
-                string StreamUrl = EmbyFullLink(emby_credentials, mediaSource, item);
+                string fullStreamUrl = EmbyFullLink(emby_credentials, mediaSource, item);
                 
-                string VideoUrl2 = string.Empty;
+                string hlsUrl = string.Empty;
 
 
                 // A null result is only logged, not returned on; the full stream link built above
@@ -44,41 +44,41 @@ namespace Evtavo.Helpers
                 }
                 else
                 {
-                    VideoUrl = PickDirectStreamUrl(emby_credentials, PlaybackInfo);
+                    directStreamUrl = PickDirectStreamUrl(emby_credentials, PlaybackInfo);
 
                     if (!string.IsNullOrEmpty(PlaybackInfo.PlaySessionId))
                     {
                         // The HLS link needs the server's PlaySessionId, so it is only built when
                         // one was returned.
-                        VideoUrl2 = EmbyLink_Hls(emby_credentials, mediaSource, PlaybackInfo.PlaySessionId, item);
+                        hlsUrl = EmbyLink_Hls(emby_credentials, mediaSource, PlaybackInfo.PlaySessionId, item);
                     }
                 }
-                LogService.Log($"直链确保Hevc可用支持的字幕上载链接:{VideoUrl}\n本地字幕挂载链接:{StreamUrl}\n非HEVC的网络源:{VideoUrl2}", "EmbyFullLinkAndSubtitlesAsync", "NetDiskHelper.cs", 4235);
+                LogService.Log($"直链确保Hevc可用支持的字幕上载链接:{directStreamUrl}\n本地字幕挂载链接:{fullStreamUrl}\n非HEVC的网络源:{hlsUrl}", "EmbyFullLinkAndSubtitlesAsync", "NetDiskHelper.cs", 4235);
 
-                string url = string.Empty, Item3 = string.Empty;
+                string url = string.Empty, message = string.Empty;
                 // Candidates are tried in this order: the direct stream picked from playback info,
                 // the full stream link, then the HLS link. The first one that
                 // BuildPlaybackUrlAsync turns into a non-empty url wins, so reordering changes
                 // which link plays.
-                List<string> Temps = new List<string>()
+                List<string> candidateUrls = new List<string>()
                 {
-                    VideoUrl ,
-                    StreamUrl ,
-                    VideoUrl2
+                    directStreamUrl ,
+                    fullStreamUrl ,
+                    hlsUrl
                 };
                 //验证哪个地址是可用，并且返回
-                foreach (var VideoLink in Temps)
+                foreach (var candidateUrl in candidateUrls)
                 {
                     // The direct and HLS entries stay empty when playback info is missing, and the
                     // HLS entry also stays empty without a PlaySessionId, so they are skipped
                     // rather than probed.
-                    if (string.IsNullOrEmpty(VideoLink))
+                    if (string.IsNullOrEmpty(candidateUrl))
                         continue;
                     // The user name is fetched again on every pass, so each candidate probed costs
                     // an extra request before the probe itself.
                     var userName = await NetDiskHelper.GetNetDiskUserName("Default", emby_credentials.user_id);
-                    (url, Item3) = await EmbyNetDisk.ResolveStreamUrlAsync(emby_credentials, VideoLink, userName);
-                    LogService.Log("链接试探测试：" + VideoLink + "试探值：" + url, "EmbyFullLinkAndSubtitlesAsync", "NetDiskHelper.cs", 4249);
+                    (url, message) = await EmbyNetDisk.ResolveStreamUrlAsync(emby_credentials, candidateUrl, userName);
+                    LogService.Log("链接试探测试：" + candidateUrl + "试探值：" + url, "EmbyFullLinkAndSubtitlesAsync", "NetDiskHelper.cs", 4249);
                     // If every candidate yields an empty url, the loop ends and an empty url is
                     // returned; callers must treat that as "nothing playable".
                     if (!string.IsNullOrEmpty(url))
@@ -89,7 +89,7 @@ namespace Evtavo.Helpers
                 // PlaybackInfo can be null here when the lookup failed; the session id then falls
                 // back to StringPool.GetString5(), and the third element is whatever the last
                 // probe returned.
-                return (url, PlaybackInfo?.PlaySessionId ?? StringPool.GetString5(), Item3);
+                return (url, PlaybackInfo?.PlaySessionId ?? StringPool.GetString5(), message);
             }
 
             /// <summary>
