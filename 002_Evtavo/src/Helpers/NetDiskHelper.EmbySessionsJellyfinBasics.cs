@@ -97,9 +97,7 @@ namespace Evtavo.Helpers
             /// </summary>
             public static async Task<EmbyRecord.GetResume_RES?> LoadResumeVideos(NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials emby_credentials, int? LimitNumber, int? startIndex)
             {
-                // Despite the name, these entries are sent as URL query parameters, not HTTP
-                // headers.
-                Dictionary<string, string> headers = new()
+                Dictionary<string, string> query = new()
                 {
                     [StringPool.TokenParamName()] = emby_credentials.token,
                     [StringPool.ResumeQueryKeyA()] = StringPool.ResumeQueryValueA(),
@@ -110,15 +108,15 @@ namespace Evtavo.Helpers
                 // 添加查询参数（如果需要分页）
                 if (LimitNumber.HasValue)
                 {
-                    headers[StringPool.LimitQueryKey()] = LimitNumber.Value.ToString();
+                    query[StringPool.LimitQueryKey()] = LimitNumber.Value.ToString();
                 }
                 if (startIndex.HasValue)
                 {
-                    headers[StringPool.StartIndexQueryKey()] = startIndex.Value.ToString();
+                    query[StringPool.StartIndexQueryKey()] = startIndex.Value.ToString();
                 }
 
                 // Values are escaped with Uri.EscapeDataString; keys are inserted as they are.
-                var queryParams = headers.Select(kvp => $"{kvp.Key}={Uri.EscapeDataString(kvp.Value)}");
+                var queryParams = query.Select(kvp => $"{kvp.Key}={Uri.EscapeDataString(kvp.Value)}");
                 string _url = BuildBaseUrl(emby_credentials) + StringPool.UsersPathSegment() + emby_credentials.emby_user_id + StringPool.ResumePathSuffix() + StringPool.QueryPrefix() + string.Join(StringPool.QuerySeparator(), queryParams);
                 var (success, response) = await ValidateDriveAsync(
                     _url,
@@ -152,14 +150,14 @@ namespace Evtavo.Helpers
             public static async Task<EmbyRecord.GetHideFromResume_RES?> LoadHideFromResume(NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials emby_credentials, string itemId)
             {
                 // 构建请求 URL 和请求头
-                Dictionary<string, string> headers = new()
+                Dictionary<string, string> query = new()
                 {
                     [StringPool.HideQueryKey()] = StringPool.GetString41(),
                     [StringPool.TokenParamName()] = emby_credentials.token,
                     [StringPool.CommonQueryKey()] = StringPool.GetString168()
                 };
                 // The token goes in the query string, as in the resume request.
-                var queryParams = headers.Select(kvp => $"{kvp.Key}={Uri.EscapeDataString(kvp.Value)}");
+                var queryParams = query.Select(kvp => $"{kvp.Key}={Uri.EscapeDataString(kvp.Value)}");
                 string _path = $"{BuildBaseUrl(emby_credentials)}{StringPool.UsersPathSegment()}{emby_credentials.emby_user_id}{StringPool.ItemsPathSegment()}{itemId}{StringPool.HideFromResumePathSuffix()}";
                 string _url = _path + StringPool.QueryPrefix() + string.Join(StringPool.QuerySeparator(), queryParams);
                 var (success, response) = await ValidateDriveAsync(
@@ -191,7 +189,7 @@ namespace Evtavo.Helpers
             /// </summary>
             public static async Task<EmbyRecord.SearchEmbyInfo?> EmbyResumeSearchMediaInfoAsync(NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials emby_credentials, int LimitNumber, int StartIndex, string search_words)
             {
-                Dictionary<string, string> headers = new()
+                Dictionary<string, string> query = new()
                 {
                     [StringPool.LimitQueryKey()] = LimitNumber.ToString(),
                     [StringPool.StartIndexQueryKey()] = StartIndex.ToString(),
@@ -203,7 +201,7 @@ namespace Evtavo.Helpers
                 // If BuildBaseUrl returns null, StringPool.GetString5() is used so the url is
                 // still built.
                 string baseUrl = BuildBaseUrl(emby_credentials) ?? StringPool.GetString5();
-                var _queryParams = headers.Select(kvp => $"{kvp.Key}={Uri.EscapeDataString(kvp.Value)}");
+                var _queryParams = query.Select(kvp => $"{kvp.Key}={Uri.EscapeDataString(kvp.Value)}");
                 // No QueryPrefix is added here, so SearchPathSegment must end with the separator
                 // that starts the query string.
                 string _url = $"{baseUrl}{StringPool.UsersPathSegment()}{emby_credentials.emby_user_id}{StringPool.SearchPathSegment()}{string.Join(StringPool.QuerySeparator(), _queryParams)}";
@@ -234,12 +232,12 @@ namespace Evtavo.Helpers
             public static async Task EmbySessionPlayingAsync(NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials emby_credentials, string PlaySessionId, BigInteger positionTicks, BigInteger RunTimeTicks, string MediaSourceId, string ItemId)
             {
                 string _url = BuildBaseUrl(emby_credentials) + StringPool.PlayingPath();
-                var headers = new Dictionary<string, string>
+                var query = new Dictionary<string, string>
                     {
                         [StringPool.TokenParamName()] = emby_credentials.token
                     };
 
-                var _queryParams = headers.Select(kvp => $"{kvp.Key}={Uri.EscapeDataString(kvp.Value)}");
+                var _queryParams = query.Select(kvp => $"{kvp.Key}={Uri.EscapeDataString(kvp.Value)}");
                 string _urlWithAuth = _url + StringPool.QueryPrefix() + string.Join(StringPool.QuerySeparator(), _queryParams);
                 // A stored session id on the credentials takes precedence over the one passed in;
                 // the parameter is only used when the stored one is null or empty.
