@@ -341,14 +341,14 @@ namespace Evtavo.Helpers
                     { (ImportEmbyCommand.a(0xBFF07898u, 0xC3FC, 0x5E49, 0x8FD8, 0xA68DE3FE1170)), "isGuest" }
                 };
                 // ConfigureAwait(false) means the rest of this method may run off the UI thread.
-                string x = await JellyFin.GetAsync(DownloadTaskMonitorService.vT(0x3B680A2Bu, 0x675C, 0x5545, 0xAA8D, 0xE709BFA65951) + MediaItemHelper.URLAppendQueryParams(dictionary)).ConfigureAwait(false);
+                string response = await JellyFin.GetAsync(DownloadTaskMonitorService.vT(0x3B680A2Bu, 0x675C, 0x5545, 0xAA8D, 0xE709BFA65951) + MediaItemHelper.URLAppendQueryParams(dictionary)).ConfigureAwait(false);
                 // An empty response returns null even though the signature declares a non-nullable
                 // string.
-                if (!string.IsNullOrEmpty(x))
+                if (!string.IsNullOrEmpty(response))
                 {
                     // The null-forgiving operator only hides the warning; if deserialization
                     // yields null, reading user_name throws.
-                    return Json.ToObjectAsync<JellyfinRecord.GetGuest_RES>(x)!.user_name;
+                    return Json.ToObjectAsync<JellyfinRecord.GetGuest_RES>(response)!.user_name;
                 }
                 return null;
             }
