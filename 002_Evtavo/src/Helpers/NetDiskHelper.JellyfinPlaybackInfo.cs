@@ -146,110 +146,108 @@ public partial class NetDiskHelper
 
 		public static async Task<string> BuildStreamUrlAsync(Jellyfin_credentials credentials, EmbyRecord.MediaSource mediaSource, EmbyRecord.Item item)
 		{
-			EmbyRecord.GetPlaybackInfo_RES val = await FetchPlaybackInfo(credentials, mediaSource, item);
-			if (val == null)
+			EmbyRecord.GetPlaybackInfo_RES playbackInfo = await FetchPlaybackInfo(credentials, mediaSource, item);
+			if (playbackInfo == null)
 			{
 				LogService.Log(StringPool.anZ(), StringPool.aJu(), StringPool.Sq(), 5069);
 				return string.Empty;
 			}
-			string text = string.Empty;
-			foreach (EmbyRecord.MediaSource source in val.MediaSources)
+			string streamUrl = string.Empty;
+			foreach (EmbyRecord.MediaSource source in playbackInfo.MediaSources)
 			{
 				// The origin direct-stream URL takes precedence over DirectStreamUrl; the first
 				// source giving either one wins.
-				text = (string.IsNullOrEmpty(source.xOriginDirectStreamUrl) ? source.DirectStreamUrl : source.xOriginDirectStreamUrl);
-				if (!string.IsNullOrEmpty(text))
+				streamUrl = (string.IsNullOrEmpty(source.xOriginDirectStreamUrl) ? source.DirectStreamUrl : source.xOriginDirectStreamUrl);
+				if (!string.IsNullOrEmpty(streamUrl))
 				{
 					break;
 				}
 			}
 			// When no source offers a direct-stream path, a remote playback path is used as is,
 			// without prefixing the server base URL.
-			if (string.IsNullOrEmpty(text))
+			if (string.IsNullOrEmpty(streamUrl))
 			{
-				string text2 = GetRemotePlaybackPath(val);
-				if (!string.IsNullOrEmpty(text2))
+				string remotePath = GetRemotePlaybackPath(playbackInfo);
+				if (!string.IsNullOrEmpty(remotePath))
 				{
-					LogService.Log(StringPool.aJU() + text2, StringPool.aJu(), StringPool.Sq(), 5089);
-					return text2;
+					LogService.Log(StringPool.aJU() + remotePath, StringPool.aJu(), StringPool.Sq(), 5089);
+					return remotePath;
 				}
-				LogService.Log(StringPool.aJV() + Json.StringifyAsync(val), StringPool.aJu(), StringPool.Sq(), 5092);
+				LogService.Log(StringPool.aJV() + Json.StringifyAsync(playbackInfo), StringPool.aJu(), StringPool.Sq(), 5092);
 				return string.Empty;
 			}
 			// A relative direct-stream path is joined onto the server base URL.
-			return CombinePath(BuildBaseUrl(credentials), text);
+			return CombinePath(BuildBaseUrl(credentials), streamUrl);
 		}
 
 		public static async Task<EmbyRecord.GetPlaybackInfo_RES> FetchPlaybackInfo(Jellyfin_credentials credentials, EmbyRecord.MediaSource mediaSource, EmbyRecord.Item item)
 		{
 			// One bitrate cap (50,000,000) is sent both as a query parameter and in every bitrate
 			// field of the device profile, so the values stay consistent.
-			uint num = 50000000u;
-			Dictionary<string, string> dictionary = new Dictionary<string, string>();
+			uint maxBitrate = 50000000u;
+			Dictionary<string, string> query = new Dictionary<string, string>();
 			// Prefers the Jellyfin-specific user id and falls back to the generic user id when it
 			// is empty.
-			dictionary[StringPool.amq()] = (string.IsNullOrEmpty(credentials.jellyfin_user_id) ? credentials.user_id : credentials.jellyfin_user_id);
-			dictionary[StringPool.amR()] = num.ToString();
-			dictionary[StringPool.aJJ()] = mediaSource.Id ?? string.Empty;
-			dictionary[StringPool.VI()] = credentials.token;
-			IEnumerable<string> strings = dictionary.Select((KeyValuePair<string, string> m) => m.Key + StringPool.aJo() + m.Value);
+			query[StringPool.amq()] = (string.IsNullOrEmpty(credentials.jellyfin_user_id) ? credentials.user_id : credentials.jellyfin_user_id);
+			query[StringPool.amR()] = maxBitrate.ToString();
+			query[StringPool.aJJ()] = mediaSource.Id ?? string.Empty;
+			query[StringPool.VI()] = credentials.token;
+			IEnumerable<string> queryPairs = query.Select((KeyValuePair<string, string> m) => m.Key + StringPool.aJo() + m.Value);
 			// Uses the media source's own item id when present, otherwise the parent item's id.
-			string text = string.IsNullOrEmpty(mediaSource.ItemId) ? item.Id : mediaSource.ItemId;
-			string text2 = BuildBaseUrl(credentials) + StringPool.aJG() + text + StringPool.amr();
-			string text3 = text2;
-			string text4 = text3 + StringPool.Qa() + string.Join(StringPool.QB(), strings);
-			EmbyRecord.PlaybackInfo_RES playbackInfo_RES = new EmbyRecord.PlaybackInfo_RES();
-			playbackInfo_RES.MaxStreamingBitrate = num;
+			string itemId = string.IsNullOrEmpty(mediaSource.ItemId) ? item.Id : mediaSource.ItemId;
+			string playbackInfoUrl = BuildBaseUrl(credentials) + StringPool.aJG() + itemId + StringPool.amr();
+			string requestUrl = playbackInfoUrl + StringPool.Qa() + string.Join(StringPool.QB(), queryPairs);
+			EmbyRecord.PlaybackInfo_RES request = new EmbyRecord.PlaybackInfo_RES();
+			request.MaxStreamingBitrate = maxBitrate;
 			// Transcoding is disabled and a single direct-play profile is declared, asking the
 			// server for a direct stream.
-			playbackInfo_RES.EnableTranscoding = false;
+			request.EnableTranscoding = false;
 			EmbyRecord.PlaybackInfo_RES.DeviceProfileInfo deviceProfileInfo = new EmbyRecord.PlaybackInfo_RES.DeviceProfileInfo();
-			deviceProfileInfo.MaxStreamingBitrate = num;
-			deviceProfileInfo.MaxStaticBitrate = num;
-			deviceProfileInfo.MusicStreamingTranscodingBitrate = num;
+			deviceProfileInfo.MaxStreamingBitrate = maxBitrate;
+			deviceProfileInfo.MaxStaticBitrate = maxBitrate;
+			deviceProfileInfo.MusicStreamingTranscodingBitrate = maxBitrate;
 			deviceProfileInfo.DirectPlayProfiles = new List<EmbyRecord.PlaybackInfo_RES.DirectPlayProfiles>();
 			EmbyRecord.PlaybackInfo_RES.DirectPlayProfiles profile = new EmbyRecord.PlaybackInfo_RES.DirectPlayProfiles();
 			profile.Container = StringPool.amS();
 			profile.Type = StringPool.Wz();
 			profile.VideoCodec = StringPool.ams();
 			profile.AudioCodec = StringPool.amT();
-			((List<EmbyRecord.PlaybackInfo_RES.DirectPlayProfiles>)deviceProfileInfo.DirectPlayProfiles).Add(profile);
-			playbackInfo_RES.DeviceProfile = deviceProfileInfo;
-			EmbyRecord.PlaybackInfo_RES val = playbackInfo_RES;
-			string text5 = JsonConvert.SerializeObject(val);
-			string text6 = ClientTagBuilder.Build(credentials.jellyfin_user_id);
-			string text7 = $"{StringPool.amt()}{credentials.token}{StringPool.amU()}{text6}{StringPool.amu()}{text5}";
-			(var flag, var text9) = await ValidateDriveAsync(text4, text7, delegate
+			deviceProfileInfo.DirectPlayProfiles.Add(profile);
+			request.DeviceProfile = deviceProfileInfo;
+			string requestBody = JsonConvert.SerializeObject(request);
+			string clientTag = ClientTagBuilder.Build(credentials.jellyfin_user_id);
+			string requestDescription = $"{StringPool.amt()}{credentials.token}{StringPool.amU()}{clientTag}{StringPool.amu()}{requestBody}";
+			(var success, var response) = await ValidateDriveAsync(requestUrl, requestDescription, delegate
 			{
-				EvtavoHttpClient cms5 = new EvtavoHttpClient();
-				cms5.DefaultRequestHeaders.Clear();
-				cms5.DefaultRequestHeaders.Add(StringPool.Qv(), StringPool.QW());
-				cms5.DefaultRequestHeaders.Add(StringPool.Qw(), StringPool.QX());
-				cms5.DefaultRequestHeaders.Add(StringPool.Qx(), StringPool.QY());
-				cms5.DefaultRequestHeaders.Add(StringPool.Qy(), StringPool.QZ());
-				cms5.DefaultRequestHeaders.Add(StringPool.Qz(), StringPool.qA());
-				cms5.DefaultRequestHeaders.Add(StringPool.qa(), StringPool.qB());
-				cms5.DefaultRequestHeaders.Add(StringPool.qc(), StringPool.qD());
-				cms5.DefaultRequestHeaders.Add(StringPool.qd(), StringPool.qE());
-				cms5.Timeout = TimeSpan.FromSeconds(10.0);
-				return cms5.SendAsync(new HttpRequestMessage(HttpMethod.Post, text4)
+				EvtavoHttpClient client = new EvtavoHttpClient();
+				client.DefaultRequestHeaders.Clear();
+				client.DefaultRequestHeaders.Add(StringPool.Qv(), StringPool.QW());
+				client.DefaultRequestHeaders.Add(StringPool.Qw(), StringPool.QX());
+				client.DefaultRequestHeaders.Add(StringPool.Qx(), StringPool.QY());
+				client.DefaultRequestHeaders.Add(StringPool.Qy(), StringPool.QZ());
+				client.DefaultRequestHeaders.Add(StringPool.Qz(), StringPool.qA());
+				client.DefaultRequestHeaders.Add(StringPool.qa(), StringPool.qB());
+				client.DefaultRequestHeaders.Add(StringPool.qc(), StringPool.qD());
+				client.DefaultRequestHeaders.Add(StringPool.qd(), StringPool.qE());
+				client.Timeout = TimeSpan.FromSeconds(10.0);
+				return client.SendAsync(new HttpRequestMessage(HttpMethod.Post, requestUrl)
 				{
-					Content = new StringContent(text5, Encoding.UTF8, "application/json")
+					Content = new StringContent(requestBody, Encoding.UTF8, "application/json")
 				});
 			});
 			// A failed validation or an empty body both yield null; callers must handle null.
-			if (!flag || string.IsNullOrEmpty(text9))
+			if (!success || string.IsNullOrEmpty(response))
 			{
-				LogService.Log(StringPool.anz() + text3 + StringPool.amu() + text5, StringPool.aOA(), StringPool.Sq(), 4889);
+				LogService.Log(StringPool.anz() + playbackInfoUrl + StringPool.amu() + requestBody, StringPool.aOA(), StringPool.Sq(), 4889);
 				return null;
 			}
-			EmbyRecord.GetPlaybackInfo_RES returnInfo = Json.ToObjectAsync<EmbyRecord.GetPlaybackInfo_RES>(text9);
+			EmbyRecord.GetPlaybackInfo_RES returnInfo = Json.ToObjectAsync<EmbyRecord.GetPlaybackInfo_RES>(response);
 			if (returnInfo == null)
 			{
-				LogService.Log($"{StringPool.aOa()}{text3}{StringPool.amu()}{text5}{StringPool.amw()}{text9}", StringPool.aOA(), StringPool.Sq(), 4896);
+				LogService.Log($"{StringPool.aOa()}{playbackInfoUrl}{StringPool.amu()}{requestBody}{StringPool.amw()}{response}", StringPool.aOA(), StringPool.Sq(), 4896);
 				return null;
 			}
-			LogService.Log(StringPool.aOB() + text9, StringPool.aOA(), StringPool.Sq(), 4900);
+			LogService.Log(StringPool.aOB() + response, StringPool.aOA(), StringPool.Sq(), 4900);
 			return returnInfo;
 		}
 
