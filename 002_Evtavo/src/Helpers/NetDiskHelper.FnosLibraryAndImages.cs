@@ -659,7 +659,7 @@ namespace Evtavo.Helpers
                 using var client = CreateHttpClient(credential);
 
                 // 构建Schmdels请求
-                var schemdelUrl = BuildBaseUrl(credential);
+                var url = BuildBaseUrl(credential);
 
                 client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.aJz(), credential.token);
                 client.DefaultRequestHeaders.Add(StringPool.Hb(), StringPool.GetString9());
@@ -667,7 +667,7 @@ namespace Evtavo.Helpers
                 client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.Hd(), StringPool.qp());
                 client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.HC(), $"{StringPool.he()}{credential.token}");
 
-                var response = await client.SafeGetAsync(schemdelUrl);
+                var response = await client.SafeGetAsync(url);
                 // The request has already been sent at this point; when only cached data is wanted
                 // its result is thrown away and null is returned.
                 if (cacheOnly)
@@ -784,7 +784,7 @@ namespace Evtavo.Helpers
                 }
                 else
                 {
-                    LogService.Log(StringPool.aJJ() + itemId + StringPool.aJM() + schemdelUrl + StringPool.HU() + response.error.Name + StringPool.HU() + response.error.Message, StringPool.aJw(), StringPool.Sq());
+                    LogService.Log(StringPool.aJJ() + itemId + StringPool.aJM() + url + StringPool.HU() + response.error.Name + StringPool.HU() + response.error.Message, StringPool.aJw(), StringPool.Sq());
                     return null;
                 }
             }
@@ -805,7 +805,7 @@ namespace Evtavo.Helpers
                     seasonId = seriesId.Split(StringPool.aJJ())[^1].Split(StringPool.aJK())[^1];
                 }
 
-                var rootReocord = new Dictionary<string, string>
+                var lookupKeys = new Dictionary<string, string>
                 {
                     {StringPool.aJP(),childrenId},
                     { StringPool.aJx(),childrenId!},
@@ -828,29 +828,29 @@ namespace Evtavo.Helpers
                 // slots, is sent once.
                 var requestBody = new
                 {
-                    keys = rootReocord.Select(x => x.Value).Distinct(),
+                    keys = lookupKeys.Select(x => x.Value).Distinct(),
                     type = "SeriesGuid"
                 };
                 var bodyContent = new StringContent(Json.StringifyAsync(requestBody), System.Text.Encoding.UTF8, StringPool.qJ());
 
-                var response1 = await client.PostAsync(urlTv, bodyContent);
-                if (response1.IsSuccessStatusCode)
+                var response = await client.PostAsync(urlTv, bodyContent);
+                if (response.IsSuccessStatusCode)
                 {
                     // 处理响应内容
-                    var jsonResult = await response1.Content.ReadAsStringAsync();
+                    var jsonResult = await response.Content.ReadAsStringAsync();
                     var mediasResult = Json.ToObjectAsync<FnosPlayContentsRes>(jsonResult);
                     if (mediasResult == null)
                     {
-                        LogService.Log(StringPool.aiG() + urlTv + StringPool.HU() + StringPool.Hb() + response1.Headers.ToString() + jsonResult, StringPool.aJw(),StringPool.Sq());
+                        LogService.Log(StringPool.aiG() + urlTv + StringPool.HU() + StringPool.Hb() + response.Headers.ToString() + jsonResult, StringPool.aJw(),StringPool.Sq());
                         return null;
                     }
                     // Only the first episode entry is used; First() throws when the list is empty.
-                    var silterRecorder = mediasResult!.episodeInfo!.Select(x => x.episodeSeasonInfo).First();
-                    var filterRecorder = silterRecorder!.videos;
+                    var episodeSeason = mediasResult!.episodeInfo!.Select(x => x.episodeSeasonInfo).First();
+                    var videos = episodeSeason!.videos;
                     #region CreateSeasonInfo
                     // The loop returns on its first pass, so the result holds at most one episode,
                     // built from the first video. An empty video list falls through to null.
-                    foreach (var ep in filterRecorder)
+                    foreach (var ep in videos)
                     {
                         rootId = ep.guid;
                         var mediaStreams = GetExternalMediaStreams(ep.mediaInfo!);
@@ -872,19 +872,19 @@ namespace Evtavo.Helpers
                                  ExternalUrls = [],
                                  Path = rootId,
                                  Container = StringPool.aJj(),
-                                 Overview = silterRecorder.epInfo!.overview,
-                                 IndexNumber = silterRecorder.epInfo.index,
+                                 Overview = episodeSeason.epInfo!.overview,
+                                 IndexNumber = episodeSeason.epInfo.index,
                                  ProviderIds = ep.crew?.actors?.ToDictionary(tag => tag.courtesyName ?? tag.name, tag => tag.name) ?? new Dictionary<string, string>(),
                                  Video3DFormat = StringPool.HU(),
                                  ImageTags = new ImageTags()
                                  {
-                                     Primary = ep.covers ?? silterRecorder.poster,
+                                     Primary = ep.covers ?? episodeSeason.poster,
                                      Backdrop = StringPool.HU(),
                                      Logo = StringPool.HU(),
                                  },
                                  BackdropImageTags = GetBackdropUrl(),
-                                 ParentBackdropItemId = GetServerUrl2(),
-                                 ParentBackdropImageTags = [silterRecorder.poster!],
+                                 ParentBackdropItemId = GetParentBackdropUrl(),
+                                 ParentBackdropImageTags = [episodeSeason.poster!],
                                  MediaStreams = mediaStreams,
                                  PlayAccess = ep.credential_id,
                                  ProductionYear = ep.year,
@@ -905,12 +905,12 @@ namespace Evtavo.Helpers
                     #endregion
                     // The parent backdrop is the first snapshot path of the first video, prefixed
                     // with the server.
-                    string GetServerUrl2() => $"{credential.server}{(filterRecorder!.Select(x => x.mediaInfo).ToList())![0]!.snaps!.group!.First().path}";
-                    List<string> GetBackdropUrl() => [credential.server + silterRecorder.epInfo!.icon];
+                    string GetParentBackdropUrl() => $"{credential.server}{(videos!.Select(x => x.mediaInfo).ToList())![0]!.snaps!.group!.First().path}";
+                    List<string> GetBackdropUrl() => [credential.server + episodeSeason.epInfo!.icon];
                 }
                 else
                 {
-                    LogService.Log(StringPool.aJQ() + response1.ToString(), StringPool.aJw(), StringPool.Sq());
+                    LogService.Log(StringPool.aJQ() + response.ToString(), StringPool.aJw(), StringPool.Sq());
                 }
                 return null;
             }
@@ -921,7 +921,7 @@ namespace Evtavo.Helpers
             public static async Task<EmbyTVSeriesEpisodeInfo?> GetTVSeriesEpisodesInfo(NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials credential, string seriesId, string seasonId)
             {
                 var childrenId = seriesId.StartsWith(StringPool.aJm()) ? seriesId.Split("_")[^1] : seriesId.Split(StringPool.aJK())[^1].Split(StringPool.aJJ())[0];
-                var rootReocord = new Dictionary<string, string>
+                var lookupKeys = new Dictionary<string, string>
                 {
                     {StringPool.aJx(),childrenId},
                     {StringPool.aJP(),childrenId},
@@ -929,11 +929,11 @@ namespace Evtavo.Helpers
                 };
                 // 创建HTTP客户端并设置请求头
                 using var client = CreateHttpClient(credential);
-                var urlSchmdels = BuildBaseUrl(credential);
+                var url = BuildBaseUrl(credential);
 
                 var requestBody = new
                 {
-                    keys = rootReocord.Select(x => x.Value).Distinct(),
+                    keys = lookupKeys.Select(x => x.Value).Distinct(),
                     type = StringPool.aJO()
                 };
                 var bodyContent = new StringContent(Json.StringifyAsync(requestBody), System.Text.Encoding.UTF8, StringPool.qJ());
@@ -944,19 +944,19 @@ namespace Evtavo.Helpers
                 client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.Hd(), StringPool.qp());
                 client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.HC(), $"{StringPool.he()}{credential.token}");
 
-                var responseGetMediaPlayInfos = await client.PostAsync(urlSchmdels, bodyContent);
-                if (responseGetMediaPlayInfos.IsSuccessStatusCode)
+                var response = await client.PostAsync(url, bodyContent);
+                if (response.IsSuccessStatusCode)
                 {
                     // 处理响应内容
-                    var jsonResult = await responseGetMediaPlayInfos.Content.ReadAsStringAsync();
+                    var jsonResult = await response.Content.ReadAsStringAsync();
                     var mediasResult = Json.ToObjectAsync<FnosPlayContentsRes>(jsonResult);
                     if (mediasResult == null)
                     {
-                        LogService.Log(StringPool.aiG() + urlSchmdels + StringPool.HU() + StringPool.Hb() + responseGetMediaPlayInfos.Headers.ToString() + jsonResult, StringPool.aJw(), StringPool.Sq());
+                        LogService.Log(StringPool.aiG() + url + StringPool.HU() + StringPool.Hb() + response.Headers.ToString() + jsonResult, StringPool.aJw(), StringPool.Sq());
                         return null;
                     }
-                    CurrentSeasonInfo? silterRecorder = null;
-                    List<Tailer> filterRecorder = [];
+                    CurrentSeasonInfo? currentSeason = null;
+                    List<Tailer> tailers = [];
                     // For marker-prefixed ids the child id doubles as the season id, and that
                     // makes the season filter below apply.
                     if (seriesId.StartsWith(StringPool.aJm()))
@@ -966,13 +966,13 @@ namespace Evtavo.Helpers
                     if (string.IsNullOrEmpty(seasonId))
                     {
                         // With no season id, the first season is used; an empty list throws.
-                        silterRecorder = mediasResult!.seasonInfo![0];
-                        filterRecorder = silterRecorder!.tailers!;
+                        currentSeason = mediasResult!.seasonInfo![0];
+                        tailers = currentSeason!.tailers!;
                     }
                     else
                     {
-                        silterRecorder = mediasResult!.seasonInfo!.Where(x => x.apiKey == rootReocord[StringPool.aJx()]).Select(x => x.tailers!.First()).First().currentSeasonInfo;
-                        filterRecorder = silterRecorder!.tailers!;
+                        currentSeason = mediasResult!.seasonInfo!.Where(x => x.apiKey == lookupKeys[StringPool.aJx()]).Select(x => x.tailers!.First()).First().currentSeasonInfo;
+                        tailers = currentSeason!.tailers!;
                     }
                     #region CreateSeasonInfo
 
@@ -980,11 +980,11 @@ namespace Evtavo.Helpers
                     // the other key. The two keys hold the same child id, so the repeat matches
                     // the same season. A miss there leaves null, and the next line dereferences
                     // it.
-                    var currentTailer = filterRecorder.Where(x => x.guid == childrenId).FirstOrDefault();
+                    var currentTailer = tailers.Where(x => x.guid == childrenId).FirstOrDefault();
                     if (currentTailer is null)
                     {
-                        rootReocord[StringPool.aJx()] = rootReocord[StringPool.aJP()];
-                        currentTailer=  mediasResult!.seasonInfo!.Where(x => x.apiKey == rootReocord[StringPool.aJx()]).Select(x => x.tailers!.First()).First().currentSeasonInfo.tailers.Where(x => x.guid == childrenId).FirstOrDefault()!;
+                        lookupKeys[StringPool.aJx()] = lookupKeys[StringPool.aJP()];
+                        currentTailer=  mediasResult!.seasonInfo!.Where(x => x.apiKey == lookupKeys[StringPool.aJx()]).Select(x => x.tailers!.First()).First().currentSeasonInfo.tailers.Where(x => x.guid == childrenId).FirstOrDefault()!;
                     }
                     var mediaPath = GetPathInMediaSources(currentTailer.mediaInfo!);
                     var mediaStreams = GetExternalMediaStreams(currentTailer.mediaInfo!);
@@ -996,7 +996,7 @@ namespace Evtavo.Helpers
                             ServerId=seasonId,
                             Id=string.IsNullOrEmpty(mediaPath)?seasonId + StringPool.aJK() + currentTailer.guid :currentTailer.guid,
                             Etag=seasonId + StringPool.aJK() + currentTailer.guid,
-                            DateCreated= silterRecorder.epInfo!.createdDate,
+                            DateCreated= currentSeason.epInfo!.createdDate,
                             CanDelete=true,
                             CanDownload=true,
                             ChannelId=null,
@@ -1005,8 +1005,8 @@ namespace Evtavo.Helpers
                             ExternalUrls=[],
                             Path=string.IsNullOrEmpty(mediaPath)?currentTailer.mediaInfo!.attachment!.path!:mediaPath,
                             Container=System.IO.Path.GetExtension(mediaPath),
-                            Overview= silterRecorder.epInfo.overview,
-                            IndexNumber= silterRecorder.epInfo.index,
+                            Overview= currentSeason.epInfo.overview,
+                            IndexNumber= currentSeason.epInfo.index,
                             ProviderIds= currentTailer.crew?.actors?.ToDictionary(tag => tag.courtesyName ?? tag.name, tag => tag.name) ?? new Dictionary<string, string>(),
                             ImageTags=new ImageTags()
                             {
@@ -1025,7 +1025,7 @@ namespace Evtavo.Helpers
                             IsFolder=false,
                             Size =currentTailer.file_size,
                             Type= MapCollectionType(currentTailer.type),
-                            SeriesId=rootReocord[StringPool.aJx()],
+                            SeriesId=lookupKeys[StringPool.aJx()],
                             UserData= new UserData
                             {
                                 PlaybackPositionTicks = currentTailer.watched?.tsMs??0,
@@ -1039,7 +1039,7 @@ namespace Evtavo.Helpers
                 }
                 else
                 {
-                    LogService.Log(StringPool.aJQ() + responseGetMediaPlayInfos.ToString(), StringPool.aJw(), StringPool.Sq());
+                    LogService.Log(StringPool.aJQ() + response.ToString(), StringPool.aJw(), StringPool.Sq());
                 }
                 return null;
             }
