@@ -215,7 +215,7 @@ namespace Evtavo.Helpers
                 // A session id stored in the credentials always wins; the play_session_id argument
                 // is used only when that stored id is null or empty.
                 var sessionId = !string.IsNullOrEmpty(credentials.fnos_session_id) ? credentials.fnos_session_id : play_session_id;
-                var playback_Info_req_json_text = new EmbyRecord.PlaybackProgressInfo()
+                var progressInfo = new EmbyRecord.PlaybackProgressInfo()
                 {
                     PositionTicks = position_ticks,
                     RunTimeTicks = run_time_ticks,
@@ -227,11 +227,11 @@ namespace Evtavo.Helpers
 
                 // The body is serialized once and reused for both the request and the debug text,
                 // so both show the same payload.
-                var post_string = JsonConvert.SerializeObject(playback_Info_req_json_text);
+                var post_string = JsonConvert.SerializeObject(progressInfo);
                 var debugUrl = StringPool.aos() + uid + StringPool.amu() + post_string;
                 // The result is not checked and nothing is returned; the report is fire-and-forget
                 // from the caller's point of view apart from awaiting it.
-                var result = await NetDiskHelper.ValidateDriveAsync(url, debugUrl, () =>
+                await NetDiskHelper.ValidateDriveAsync(url, debugUrl, () =>
                 {
                     var httpReq = new HttpRequestMessage(HttpMethod.Post, url);
                     // The body is trimmed of a leading byte-order mark and zero-width spaces
@@ -264,7 +264,7 @@ namespace Evtavo.Helpers
                 // Same rule as at the start report: the credential's session id takes precedence
                 // over the caller's play_session_id.
                 var sessionId = !string.IsNullOrEmpty(credentials.fnos_session_id) ? credentials.fnos_session_id : play_session_id;
-                var playback_Info_req_json_text = new EmbyRecord.PlaybackProgressInfo()
+                var progressInfo = new EmbyRecord.PlaybackProgressInfo()
                 {
                     PositionTicks = position_ticks,
                     RunTimeTicks = run_time_ticks,
@@ -273,13 +273,13 @@ namespace Evtavo.Helpers
                     ItemId = item_id,
                     EventName = StringPool.ans()
                 };
-                var post_string = JsonConvert.SerializeObject(playback_Info_req_json_text);
+                var post_string = JsonConvert.SerializeObject(progressInfo);
                 // The uid is built here and then reused for both the request header and the debug
                 // text.
                 var uid = ClientTagBuilder.Build(credentials.fnos_user_id);
                 string debugUrl = StringPool.amt() + credentials.token + StringPool.amU() + uid + StringPool.amz() + AppInfo.A() + StringPool.amu() + post_string;
                 // As with the start report, the outcome of this call is ignored.
-                var result = await NetDiskHelper.ValidateDriveAsync(url, debugUrl, () =>
+                await NetDiskHelper.ValidateDriveAsync(url, debugUrl, () =>
                 {
                     var httpReq = new HttpRequestMessage(HttpMethod.Post, url);
                     var content = new StringContent(post_string, Encoding.UTF8, "application/json");
