@@ -94,7 +94,7 @@ namespace Evtavo.Helpers
                 return info;
             }
 
-            public async Task<MediaLibraryInfo?> GetLabraryChildItemsAsync(
+            public async Task<MediaLibraryInfo?> GetLibraryChildItemsAsync(
                 GetDriveAllTokens_RES.Fnos_credentials user,
                 bool ByPath = false,
                 Item? item = null,
