@@ -23,19 +23,19 @@ namespace Evtavo.Helpers
                 Jellyfin_credentials cred, MediaSource mediaSource, Item selectedItem
             )
             {
-                var requestUrlStr = "";
+                var directStreamUrl = "";
                 var streamsUrl = JellyfinNetDisk.BuildPlayUrl(cred, mediaSource, selectedItem);
                 var playPostUrl = "";
 
-                var getPlaybackInfo_RES = await JellyfinNetDisk.FetchPlaybackInfo(cred, mediaSource, selectedItem);
+                var playbackInfo = await JellyfinNetDisk.FetchPlaybackInfo(cred, mediaSource, selectedItem);
 
-                if (getPlaybackInfo_RES == null)
+                if (playbackInfo == null)
                 {
                     LogService.Log("Jellyfin GetPlaybackInfo 返回 null, ckeCreds ：" + cred?.user_id);
                     return (string.Empty, string.Empty, string.Empty);
                 }
 
-                if (getPlaybackInfo_RES.ErrorCode == "NotAllowed")
+                if (playbackInfo.ErrorCode == "NotAllowed")
                 {
                     LogService.Log("Jellyfin GetPlaybackInfo 权限不足");
 
@@ -45,22 +45,22 @@ namespace Evtavo.Helpers
                     );
                 }
 
-                requestUrlStr = JellyfinNetDisk.ResolveDirectStreamUrl(cred, getPlaybackInfo_RES);
+                directStreamUrl = JellyfinNetDisk.ResolveDirectStreamUrl(cred, playbackInfo);
 
-                if (!string.IsNullOrEmpty(getPlaybackInfo_RES.PlaySessionId))
+                if (!string.IsNullOrEmpty(playbackInfo.PlaySessionId))
                 {
                     playPostUrl = JellyfinNetDisk.BuildSubtitleUrl(
-                        cred, mediaSource, getPlaybackInfo_RES.PlaySessionId, selectedItem);
+                        cred, mediaSource, playbackInfo.PlaySessionId, selectedItem);
                 }
 
                 LogService.Log(
-                    $"Jellyfin GetAuthPlaySessionId requestUrlStr [{requestUrlStr}], streamsUrl [{streamsUrl}], playPostUrl [{playPostUrl}]",
+                    $"Jellyfin GetAuthPlaySessionId requestUrlStr [{directStreamUrl}], streamsUrl [{streamsUrl}], playPostUrl [{playPostUrl}]",
                     "GetAuthPlaySessionId");
 
-                string data = string.Empty;
-                string authUrl = string.Empty;
+                string playUrl = string.Empty;
+                string errorMessage = string.Empty;
 
-                List<string> urls = new List<string> { requestUrlStr, streamsUrl, playPostUrl };
+                List<string> urls = new List<string> { directStreamUrl, streamsUrl, playPostUrl };
                 foreach (var url in urls)
                 {
                     if (string.IsNullOrEmpty(url)) continue;
@@ -68,16 +68,16 @@ namespace Evtavo.Helpers
                     // 获取 userName
                     var userName = await NetDiskHelper.GetNetDiskUserName(NetDiskType.Jellyfin, cred.user_id);
 
-                    (data, authUrl) = await JellyfinNetDisk.ResolveUrlWithCredential(url, userName, cred);
-                    LogService.Log($"Jellyfin login request [{url}] back [{data}]");
+                    (playUrl, errorMessage) = await JellyfinNetDisk.ResolveUrlWithCredential(url, userName, cred);
+                    LogService.Log($"Jellyfin login request [{url}] back [{playUrl}]");
 
-                    if (!string.IsNullOrEmpty(data))
+                    if (!string.IsNullOrEmpty(playUrl))
                     {
                         break;
                     }
                 }
 
-                return (data, getPlaybackInfo_RES?.PlaySessionId ?? string.Empty, authUrl);
+                return (playUrl, playbackInfo?.PlaySessionId ?? string.Empty, errorMessage);
             }
 
             private static async Task<(string, string)> ResolveUrlWithCredential(
@@ -167,19 +167,19 @@ namespace Evtavo.Helpers
 
             public static async Task<GetResume_RES?> GetResume(Jellyfin_credentials cred, int? limit = null, int? mediaType = null)
             {
-                var str = JellyfinNetDisk.BuildBaseUrl(cred) + "Users/" + cred.jellyfin_user_id + "/Items/Resume?api_key=" + cred.token;
+                var requestUrl = JellyfinNetDisk.BuildBaseUrl(cred) + "Users/" + cred.jellyfin_user_id + "/Items/Resume?api_key=" + cred.token;
                 if (limit != null)
                 {
-                    str += "&limit=" + limit;
+                    requestUrl += "&limit=" + limit;
                 }
                 if (mediaType != null)
                 {
-                    str += "&MediaTypes=Video%2CAudio";
+                    requestUrl += "&MediaTypes=Video%2CAudio";
                 }
-                str += "&Recursive=true";
-                str += "&ImageTypeLimit=1";
-                str += "&fields=BasicSyncInfo";
-                str += "&" + GetFieldsUrlString();
+                requestUrl += "&Recursive=true";
+                requestUrl += "&ImageTypeLimit=1";
+                requestUrl += "&fields=BasicSyncInfo";
+                requestUrl += "&" + GetFieldsUrlString();
 
                 string authorizationHeader = "Emby Client=" + "\"" + CommonHelper.GetLang("Jellyfin.client") + "\"" +
                                              ", Device=" + "\"" + GetDeviceInfo.GetSystemInfo().DeviceName + "\"" +
@@ -188,18 +188,18 @@ namespace Evtavo.Helpers
                                              ", Token=" + "\"" + cred.token + "\"";
 
 
-                (await JellyfinNetDisk.HttpRequest(str, authorizationHeader: authorizationHeader))
+                (await JellyfinNetDisk.HttpRequest(requestUrl, authorizationHeader: authorizationHeader))
                     .Deconstruct(out var isOk, out var body);
                 if (!isOk || string.IsNullOrEmpty(body))
                 {
-                    LogService.Log($"Jellyfin 获取继续观看请求失败 [{str}]");
+                    LogService.Log($"Jellyfin 获取继续观看请求失败 [{requestUrl}]");
                     return default;
                 }
 
                 var info = Json.ToObjectAsync<GetResume_RES>(body);
                 if (info == null)
                 {
-                    LogService.Log($"Jellyfin 解析继续观看数据失败 [{str}] [{body}]");
+                    LogService.Log($"Jellyfin 解析继续观看数据失败 [{requestUrl}] [{body}]");
                     return default;
                 }
 
