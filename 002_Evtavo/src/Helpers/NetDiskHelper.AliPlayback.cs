@@ -15,6 +15,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
+using Evtavo.Constants;
 
 namespace Evtavo.Helpers
 {
@@ -155,7 +156,7 @@ namespace Evtavo.Helpers
                     httpClient.DefaultRequestHeaders.Add(EnvironmentHost.aWI, EnvironmentHost.aXw);
                     // With a 10-second limit per subtitle, and downloads done one after another by
                     // the caller, N subtitles can delay playback by up to N × 10 seconds.
-                    httpClient.Timeout = TimeSpan.FromSeconds(10);
+                    httpClient.Timeout = TimeSpan.FromSeconds(EvtavoConst.DownloadTimeoutSeconds);
                     HttpResponseMessage response = await httpClient.SendAsync(request);
                     response.EnsureSuccessStatusCode();
                     var content = await response.Content.ReadAsByteArrayAsync();

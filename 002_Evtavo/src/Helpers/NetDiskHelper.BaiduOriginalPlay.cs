@@ -13,6 +13,7 @@ using Evtavo.Services;
 using Evtavo.ViewModels;
 using static Evtavo.Helpers.NtHelperRecord;
 using Resources;
+using Evtavo.Constants;
 
 
 namespace Evtavo.Helpers
@@ -236,7 +237,7 @@ namespace Evtavo.Helpers
                     client.DefaultRequestHeaders.Add(StringPool.GetString1723(), StringPool.GetString1724());
 
                     // 设置超时时间（例如：10秒）
-                    client.Timeout = TimeSpan.FromSeconds(10);
+                    client.Timeout = TimeSpan.FromSeconds(EvtavoConst.DownloadTimeoutSeconds);
 
                     var response = await client.SendAsync(requestMessage);
                     response.EnsureSuccessStatusCode();

@@ -12,6 +12,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using static Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
+using Evtavo.Constants;
 
 namespace Evtavo.Helpers;
 
@@ -54,7 +55,7 @@ public partial class NetDiskHelper
 					client.DefaultRequestHeaders.Add(StringPool.qa(), StringPool.qB());
 					client.DefaultRequestHeaders.Add(StringPool.qc(), StringPool.qD());
 					client.DefaultRequestHeaders.Add(StringPool.qd(), StringPool.qE());
-					client.Timeout = TimeSpan.FromSeconds(10.0);
+					client.Timeout = TimeSpan.FromSeconds(EvtavoConst.DownloadTimeoutSeconds);
 					HttpResponseMessage response = await client.SendAsync(request);
 					response.EnsureSuccessStatusCode();
 					byte[] bytes = await response.Content.ReadAsByteArrayAsync();

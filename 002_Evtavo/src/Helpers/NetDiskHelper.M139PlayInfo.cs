@@ -11,6 +11,7 @@ using Evtavo.Services;
 using Evtavo.ViewModels;
 using Newtonsoft.Json.Linq;
 using Resources;
+using Evtavo.Constants;
 
 namespace Evtavo.Helpers
 {
@@ -224,7 +225,7 @@ namespace Evtavo.Helpers
                     client.DefaultRequestHeaders.Add(StringPool.GetString1723(), StringPool.GetString1724());
                     // The ten-second timeout bounds the wait for each subtitle, since subtitles
                     // are fetched one after another before playback starts.
-                    client.Timeout = TimeSpan.FromSeconds(10);
+                    client.Timeout = TimeSpan.FromSeconds(EvtavoConst.DownloadTimeoutSeconds);
 
                     var response = await client.SendAsync(request);
                     response.EnsureSuccessStatusCode();

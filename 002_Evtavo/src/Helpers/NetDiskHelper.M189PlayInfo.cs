@@ -11,6 +11,7 @@ using Evtavo.ViewModels;
 using Microsoft.Windows.AppNotifications;
 using Newtonsoft.Json;
 using Path = System.IO.Path;
+using Evtavo.Constants;
 
 namespace Evtavo.Helpers;
 
@@ -263,7 +264,7 @@ public partial class NetDiskHelper
                 client.DefaultRequestHeaders.Add(SecretStr.ExtraHeader, SecretStr.ExtraHeader_Value);
                 // Each download gets its own client with a fixed header set and a 10-second limit,
                 // so one slow subtitle delays playback by 10 seconds at most.
-                client.Timeout = TimeSpan.FromSeconds(10);
+                client.Timeout = TimeSpan.FromSeconds(EvtavoConst.DownloadTimeoutSeconds);
 
                 var response = await client.SendAsync(request);
                 response.EnsureSuccessStatusCode();

@@ -14,6 +14,7 @@ using Evtavo.Core.Helpers;
 using Evtavo.Core.Services;
 using Evtavo.Services;
 using Evtavo.ViewModels;
+using Evtavo.Constants;
 
 namespace Evtavo.Helpers
 {
@@ -223,7 +224,7 @@ namespace Evtavo.Helpers
                     client.DefaultRequestHeaders.Add(FEH_NetDiskConfig.WebdavHeaderName6, FEH_NetDiskConfig.WebdavHeaderValue6);
                     client.DefaultRequestHeaders.Add(FEH_NetDiskConfig.WebdavHeaderName7, FEH_NetDiskConfig.WebdavHeaderValue7);
                     client.DefaultRequestHeaders.Add(FEH_NetDiskConfig.WebdavHeaderName8, FEH_NetDiskConfig.WebdavHeaderValue8);
-                    client.Timeout = TimeSpan.FromSeconds(10d);
+                    client.Timeout = TimeSpan.FromSeconds(EvtavoConst.DownloadTimeoutSeconds);
 
                     using var request = new HttpRequestMessage(HttpMethod.Get, url);
                     var response = await client.SendAsync(request);
