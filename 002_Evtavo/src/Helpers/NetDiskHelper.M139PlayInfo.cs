@@ -11,6 +11,7 @@ using Evtavo.Services;
 using Evtavo.ViewModels;
 using Newtonsoft.Json.Linq;
 using Resources;
+using Evtavo.Constants;
 
 namespace Evtavo.Helpers
 {
@@ -119,9 +120,9 @@ namespace Evtavo.Helpers
                     // The cache key joins the parent file id and the subtitle id, so subtitles of
                     // different videos do not share a cached file. An empty result is still added
                     // as a subtitle entry.
-                    var subDefaultLs = await RunAsync(item.token, info.Base_File_Info.drive_path_info.file_id + item.itemFileId);
-                    info.ExternalSubtitles.Add(new PlayRelatedInfo.ExternalSubtitle(item.itemFileId, new Uri(item.token), subDefaultLs));
-                    LogService.Log($"{StringPool.GetString3989()}{info.PlayerTitle}{StringPool.GetString3990()}{item.itemFileId}{StringPool.GetString1853()}{item.token}{StringPool.GetString3820()}{subDefaultLs}", StringPool.GetString3016(), StringPool.GetString1905(), 2623);
+                    var subtitleLocalPath = await DownloadSubtitleAsync(item.token, info.Base_File_Info.drive_path_info.file_id + item.itemFileId);
+                    info.ExternalSubtitles.Add(new PlayRelatedInfo.ExternalSubtitle(item.itemFileId, new Uri(item.token), subtitleLocalPath));
+                    LogService.Log($"{StringPool.GetString3989()}{info.PlayerTitle}{StringPool.GetString3990()}{item.itemFileId}{StringPool.GetString1853()}{item.token}{StringPool.GetString3820()}{subtitleLocalPath}", StringPool.GetString3016(), StringPool.GetString1905(), 2623);
                 }
 
                 // The first link is the default source. Any further links are offered as extra
@@ -130,7 +131,7 @@ namespace Evtavo.Helpers
 
                 LogService.Log(string.Concat(StringPool.GetString3991(), curSelMediaUriStr), StringPool.GetString3016(), StringPool.GetString1905(), 2627);
 
-                var curSelMediaUri = MainWindowManager.CreateMediaViewModel(curSelMediaUriStr, info);
+                var mediaViewModel = MainWindowManager.CreateMediaViewModel(curSelMediaUriStr, info);
                 if (resultList.Count > 1)
                 {
                     var list = new List<ResolutionsInfo>();
@@ -167,24 +168,24 @@ namespace Evtavo.Helpers
 
                         list.Add(new ResolutionsInfo(resolutionDisplay, new Uri(rUriStr), (Uri)null));
                     }
-                    curSelMediaUri.ResolutionsList = list;
+                    mediaViewModel.ResolutionsList = list;
                     // The chosen resolution may be null. In that case the source stays on the
                     // default link.
-                    var (resolutionID, res) = await ChooseResolutionAsync(curSelMediaUri.PlayRelatedInfo, curSelMediaUri.ResolutionsList);
-                    curSelMediaUri.CurrentResolutionIndex = resolutionID;
-                    curSelMediaUri.CurSelectResolution = res;
+                    var (resolutionID, res) = await ChooseResolutionAsync(mediaViewModel.PlayRelatedInfo, mediaViewModel.ResolutionsList);
+                    mediaViewModel.CurrentResolutionIndex = resolutionID;
+                    mediaViewModel.CurSelectResolution = res;
                     if (res != null)
                     {
-                        curSelMediaUri.SetSource(res.mediaUri);
+                        mediaViewModel.SetSource(res.mediaUri);
                     }
 
                 }
 
-                return (true, string.Empty, curSelMediaUri);
+                return (true, string.Empty, mediaViewModel);
             }
 
             //中国移动--HttpContent
-            private static async Task<string> RunAsync(string url, string vodVideoTitle)
+            private static async Task<string> DownloadSubtitleAsync(string url, string vodVideoTitle)
             {
                 var baseFolder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
                 var folderPath = System.IO.Path.Combine(baseFolder, StringPool.GetString3994());
@@ -224,11 +225,11 @@ namespace Evtavo.Helpers
                     client.DefaultRequestHeaders.Add(StringPool.GetString1723(), StringPool.GetString1724());
                     // The ten-second timeout bounds the wait for each subtitle, since subtitles
                     // are fetched one after another before playback starts.
-                    client.Timeout = TimeSpan.FromSeconds(10);
+                    client.Timeout = TimeSpan.FromSeconds(EvtavoConst.DownloadTimeoutSeconds);
 
-                    var ss = await client.SendAsync(request);
-                    ss.EnsureSuccessStatusCode();
-                    var srtBytes = await ss.Content.ReadAsByteArrayAsync();
+                    var response = await client.SendAsync(request);
+                    response.EnsureSuccessStatusCode();
+                    var srtBytes = await response.Content.ReadAsByteArrayAsync();
                     // The raw bytes go to a separate file first, because the charset conversion
                     // reads that file and writes the final path.
                     await File.WriteAllBytesAsync(folderPath, srtBytes);

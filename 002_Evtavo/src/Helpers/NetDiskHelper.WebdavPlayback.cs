@@ -14,6 +14,7 @@ using Evtavo.Core.Helpers;
 using Evtavo.Core.Services;
 using Evtavo.Services;
 using Evtavo.ViewModels;
+using Evtavo.Constants;
 
 namespace Evtavo.Helpers
 {
@@ -32,7 +33,7 @@ namespace Evtavo.Helpers
             private async static Task<(bool isSuccess, string message, MediaViewModel mediaViewModel)> LoadPlayContentAsync(PlayRelatedInfo playInfo)
             {
                 //获取网盘文件 Http URL
-                var (hostUrl, message) = await ResolveSubtitleUrlAsync(playInfo.Base_File_Info.drive_path_info.drive_user_id, playInfo.Base_File_Info.drive_path_info.file_path);
+                var (hostUrl, message) = await ResolveFileUrlAsync(playInfo.Base_File_Info.drive_path_info.drive_user_id, playInfo.Base_File_Info.drive_path_info.file_path);
                 if (hostUrl is null)
                 {
                     DataReportHelper.SendPlayFailEvent(
@@ -46,19 +47,19 @@ namespace Evtavo.Helpers
 
                 LogService.Log(FEH_ErrorCode.GetLinkSuccess_Prefix + hostUrl.OriginalString, FEH_ErrorCode.GetFileHttpUrl, FEH_CurrentFilePath.GetCurrentFilePath(), 1717);
 
-                List<SubtitleCandidate> useableDanmuSourceList;
+                List<SubtitleCandidate> subtitleCandidates;
                 try
                 {
-                    useableDanmuSourceList = await SearchSubtitlesAsync(playInfo.Base_File_Info.drive_path_info.drive_user_id, playInfo.Base_File_Info.drive_path_info.file_path, playInfo);
+                    subtitleCandidates = await SearchSubtitlesAsync(playInfo.Base_File_Info.drive_path_info.drive_user_id, playInfo.Base_File_Info.drive_path_info.file_path, playInfo);
                     // Candidates are processed in ascending numeric Level order, so
                     // ExternalSubtitles keeps that ranking for the player.
-                    foreach (var item in useableDanmuSourceList.OrderBy(x => (int)x.Level))
+                    foreach (var item in subtitleCandidates.OrderBy(x => (int)x.Level))
                     {
                         // The cache file name is file_id plus the subtitle name, so the same
                         // subtitle for the same drive file reuses one cache entry across plays.
-                        string 弹幕本地路径 = await FetchSubtitleUrlAsync(item.Url.OriginalString, playInfo.Base_File_Info.drive_path_info.file_id + item.Name, playInfo.Base_File_Info.drive_path_info.drive_user_id);
-                        playInfo.ExternalSubtitles.Add(new PlayRelatedInfo.ExternalSubtitle(item.Name, item.Url, 弹幕本地路径, item.Level));
-                        var message1 = $"弹幕信息：{playInfo.PlayerTitle} : {item.Name}-匹配级别:{item.Level}-{item.Url.OriginalString}-{弹幕本地路径}";
+                        string subtitleLocalPath = await DownloadSubtitleAsync(item.Url.OriginalString, playInfo.Base_File_Info.drive_path_info.file_id + item.Name, playInfo.Base_File_Info.drive_path_info.drive_user_id);
+                        playInfo.ExternalSubtitles.Add(new PlayRelatedInfo.ExternalSubtitle(item.Name, item.Url, subtitleLocalPath, item.Level));
+                        var message1 = $"弹幕信息：{playInfo.PlayerTitle} : {item.Name}-匹配级别:{item.Level}-{item.Url.OriginalString}-{subtitleLocalPath}";
                         LogService.Log(message1, FEH_ErrorCode.GetFileHttpUrl, FEH_CurrentFilePath.GetCurrentFilePath(), 1727);
                     }
                 }
@@ -75,7 +76,7 @@ namespace Evtavo.Helpers
                 mediaViewModel.SetOptions(hostUrl.Host.Contains(FEH_NetDiskConfig.ExifToolEndpointSuffix) ? FEH_NetDiskConfig.NetDiskPlayerOption : FEH_NetDiskConfig.NetDiskPlayerOption2);
                 // The refresher re-resolves the source URL from the drive user and path, so the
                 // player can get a fresh address when the current one stops working.
-                mediaViewModel.UrlRefresher = () => GetSourceFileUrlAsync(playInfo.Base_File_Info.drive_path_info.drive_user_id, playInfo.Base_File_Info.drive_path_info.file_path);
+                mediaViewModel.UrlRefresher = () => GetSourceFileUrl(playInfo.Base_File_Info.drive_path_info.drive_user_id, playInfo.Base_File_Info.drive_path_info.file_path);
                 return (true, string.Empty, mediaViewModel);
             }
 
@@ -192,7 +193,7 @@ namespace Evtavo.Helpers
             /// <param name="fileName">缓存文件名</param>
             /// <param name="account">网盘账号ID</param>
             /// <returns>本地路径，失败返回空字符串</returns>
-            private async static Task<string> FetchSubtitleUrlAsync(string url, string fileName, string account)
+            private async static Task<string> DownloadSubtitleAsync(string url, string fileName, string account)
             {
                 var appDataPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
                 var cacheDir = Path.Combine(appDataPath, FEH_NetDiskConfig.SubtitleCacheFolder);
@@ -223,7 +224,7 @@ namespace Evtavo.Helpers
                     client.DefaultRequestHeaders.Add(FEH_NetDiskConfig.WebdavHeaderName6, FEH_NetDiskConfig.WebdavHeaderValue6);
                     client.DefaultRequestHeaders.Add(FEH_NetDiskConfig.WebdavHeaderName7, FEH_NetDiskConfig.WebdavHeaderValue7);
                     client.DefaultRequestHeaders.Add(FEH_NetDiskConfig.WebdavHeaderName8, FEH_NetDiskConfig.WebdavHeaderValue8);
-                    client.Timeout = TimeSpan.FromSeconds(10d);
+                    client.Timeout = TimeSpan.FromSeconds(EvtavoConst.DownloadTimeoutSeconds);
 
                     using var request = new HttpRequestMessage(HttpMethod.Get, url);
                     var response = await client.SendAsync(request);

@@ -23,11 +23,11 @@ namespace Evtavo.Helpers
             public static async Task<(string, string, string)> GetPlayUrlPartsAsync(NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials emby_credentials, EmbyRecord.MediaSource mediaSource, EmbyRecord.Item item)
             {
                 // Stays empty unless playback info came back without a NotAllowed error.
-                string VideoUrl = string.Empty;
+                string directStreamUrl = string.Empty;
 
-                string StreamUrl = EmbyFullLink(emby_credentials, mediaSource, item);
+                string fullStreamUrl = EmbyFullLink(emby_credentials, mediaSource, item);
                 
-                string VideoUrl2 = string.Empty;
+                string hlsUrl = string.Empty;
 
 
                 // A null result is only logged, not returned on; the full stream link built above
@@ -44,41 +44,41 @@ namespace Evtavo.Helpers
                 }
                 else
                 {
-                    VideoUrl = PickDirectStreamUrl(emby_credentials, PlaybackInfo);
+                    directStreamUrl = PickDirectStreamUrl(emby_credentials, PlaybackInfo);
 
                     if (!string.IsNullOrEmpty(PlaybackInfo.PlaySessionId))
                     {
                         // The HLS link needs the server's PlaySessionId, so it is only built when
                         // one was returned.
-                        VideoUrl2 = EmbyLink_Hls(emby_credentials, mediaSource, PlaybackInfo.PlaySessionId, item);
+                        hlsUrl = EmbyLink_Hls(emby_credentials, mediaSource, PlaybackInfo.PlaySessionId, item);
                     }
                 }
-                LogService.Log($"直链确保Hevc可用支持的字幕上载链接:{VideoUrl}\n本地字幕挂载链接:{StreamUrl}\n非HEVC的网络源:{VideoUrl2}", "EmbyFullLinkAndSubtitlesAsync", "NetDiskHelper.cs", 4235);
+                LogService.Log($"直链确保Hevc可用支持的字幕上载链接:{directStreamUrl}\n本地字幕挂载链接:{fullStreamUrl}\n非HEVC的网络源:{hlsUrl}", "EmbyFullLinkAndSubtitlesAsync", "NetDiskHelper.cs", 4235);
 
-                string url = string.Empty, Item3 = string.Empty;
+                string url = string.Empty, message = string.Empty;
                 // Candidates are tried in this order: the direct stream picked from playback info,
                 // the full stream link, then the HLS link. The first one that
                 // BuildPlaybackUrlAsync turns into a non-empty url wins, so reordering changes
                 // which link plays.
-                List<string> Temps = new List<string>()
+                List<string> candidateUrls = new List<string>()
                 {
-                    VideoUrl ,
-                    StreamUrl ,
-                    VideoUrl2
+                    directStreamUrl ,
+                    fullStreamUrl ,
+                    hlsUrl
                 };
                 //验证哪个地址是可用，并且返回
-                foreach (var VideoLink in Temps)
+                foreach (var candidateUrl in candidateUrls)
                 {
                     // The direct and HLS entries stay empty when playback info is missing, and the
                     // HLS entry also stays empty without a PlaySessionId, so they are skipped
                     // rather than probed.
-                    if (string.IsNullOrEmpty(VideoLink))
+                    if (string.IsNullOrEmpty(candidateUrl))
                         continue;
                     // The user name is fetched again on every pass, so each candidate probed costs
                     // an extra request before the probe itself.
                     var userName = await NetDiskHelper.GetNetDiskUserName("Default", emby_credentials.user_id);
-                    (url, Item3) = await EmbyNetDisk.StreamUrl(emby_credentials, VideoLink, userName);
-                    LogService.Log("链接试探测试：" + VideoLink + "试探值：" + url, "EmbyFullLinkAndSubtitlesAsync", "NetDiskHelper.cs", 4249);
+                    (url, message) = await EmbyNetDisk.ResolveStreamUrlAsync(emby_credentials, candidateUrl, userName);
+                    LogService.Log("链接试探测试：" + candidateUrl + "试探值：" + url, "EmbyFullLinkAndSubtitlesAsync", "NetDiskHelper.cs", 4249);
                     // If every candidate yields an empty url, the loop ends and an empty url is
                     // returned; callers must treat that as "nothing playable".
                     if (!string.IsNullOrEmpty(url))
@@ -89,7 +89,7 @@ namespace Evtavo.Helpers
                 // PlaybackInfo can be null here when the lookup failed; the session id then falls
                 // back to StringPool.GetString5(), and the third element is whatever the last
                 // probe returned.
-                return (url, PlaybackInfo?.PlaySessionId ?? StringPool.GetString5(), Item3);
+                return (url, PlaybackInfo?.PlaySessionId ?? StringPool.GetString5(), message);
             }
 
             /// <summary>
@@ -97,9 +97,7 @@ namespace Evtavo.Helpers
             /// </summary>
             public static async Task<EmbyRecord.GetResume_RES?> LoadResumeVideos(NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials emby_credentials, int? LimitNumber, int? startIndex)
             {
-                // Despite the name, these entries are sent as URL query parameters, not HTTP
-                // headers.
-                Dictionary<string, string> headers = new()
+                Dictionary<string, string> query = new()
                 {
                     [StringPool.TokenParamName()] = emby_credentials.token,
                     [StringPool.ResumeQueryKeyA()] = StringPool.ResumeQueryValueA(),
@@ -110,15 +108,15 @@ namespace Evtavo.Helpers
                 // 添加查询参数（如果需要分页）
                 if (LimitNumber.HasValue)
                 {
-                    headers[StringPool.LimitQueryKey()] = LimitNumber.Value.ToString();
+                    query[StringPool.LimitQueryKey()] = LimitNumber.Value.ToString();
                 }
                 if (startIndex.HasValue)
                 {
-                    headers[StringPool.StartIndexQueryKey()] = startIndex.Value.ToString();
+                    query[StringPool.StartIndexQueryKey()] = startIndex.Value.ToString();
                 }
 
                 // Values are escaped with Uri.EscapeDataString; keys are inserted as they are.
-                var queryParams = headers.Select(kvp => $"{kvp.Key}={Uri.EscapeDataString(kvp.Value)}");
+                var queryParams = query.Select(kvp => $"{kvp.Key}={Uri.EscapeDataString(kvp.Value)}");
                 string _url = BuildBaseUrl(emby_credentials) + StringPool.UsersPathSegment() + emby_credentials.emby_user_id + StringPool.ResumePathSuffix() + StringPool.QueryPrefix() + string.Join(StringPool.QuerySeparator(), queryParams);
                 var (success, response) = await ValidateDriveAsync(
                     _url,
@@ -152,14 +150,14 @@ namespace Evtavo.Helpers
             public static async Task<EmbyRecord.GetHideFromResume_RES?> LoadHideFromResume(NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials emby_credentials, string itemId)
             {
                 // 构建请求 URL 和请求头
-                Dictionary<string, string> headers = new()
+                Dictionary<string, string> query = new()
                 {
                     [StringPool.HideQueryKey()] = StringPool.GetString41(),
                     [StringPool.TokenParamName()] = emby_credentials.token,
                     [StringPool.CommonQueryKey()] = StringPool.GetString168()
                 };
                 // The token goes in the query string, as in the resume request.
-                var queryParams = headers.Select(kvp => $"{kvp.Key}={Uri.EscapeDataString(kvp.Value)}");
+                var queryParams = query.Select(kvp => $"{kvp.Key}={Uri.EscapeDataString(kvp.Value)}");
                 string _path = $"{BuildBaseUrl(emby_credentials)}{StringPool.UsersPathSegment()}{emby_credentials.emby_user_id}{StringPool.ItemsPathSegment()}{itemId}{StringPool.HideFromResumePathSuffix()}";
                 string _url = _path + StringPool.QueryPrefix() + string.Join(StringPool.QuerySeparator(), queryParams);
                 var (success, response) = await ValidateDriveAsync(
@@ -191,7 +189,7 @@ namespace Evtavo.Helpers
             /// </summary>
             public static async Task<EmbyRecord.SearchEmbyInfo?> EmbyResumeSearchMediaInfoAsync(NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials emby_credentials, int LimitNumber, int StartIndex, string search_words)
             {
-                Dictionary<string, string> headers = new()
+                Dictionary<string, string> query = new()
                 {
                     [StringPool.LimitQueryKey()] = LimitNumber.ToString(),
                     [StringPool.StartIndexQueryKey()] = StartIndex.ToString(),
@@ -203,7 +201,7 @@ namespace Evtavo.Helpers
                 // If BuildBaseUrl returns null, StringPool.GetString5() is used so the url is
                 // still built.
                 string baseUrl = BuildBaseUrl(emby_credentials) ?? StringPool.GetString5();
-                var _queryParams = headers.Select(kvp => $"{kvp.Key}={Uri.EscapeDataString(kvp.Value)}");
+                var _queryParams = query.Select(kvp => $"{kvp.Key}={Uri.EscapeDataString(kvp.Value)}");
                 // No QueryPrefix is added here, so SearchPathSegment must end with the separator
                 // that starts the query string.
                 string _url = $"{baseUrl}{StringPool.UsersPathSegment()}{emby_credentials.emby_user_id}{StringPool.SearchPathSegment()}{string.Join(StringPool.QuerySeparator(), _queryParams)}";
@@ -234,12 +232,12 @@ namespace Evtavo.Helpers
             public static async Task EmbySessionPlayingAsync(NtHelperRecord.GetDriveAllTokens_RES.Emby_credentials emby_credentials, string PlaySessionId, BigInteger positionTicks, BigInteger RunTimeTicks, string MediaSourceId, string ItemId)
             {
                 string _url = BuildBaseUrl(emby_credentials) + StringPool.PlayingPath();
-                var headers = new Dictionary<string, string>
+                var query = new Dictionary<string, string>
                     {
                         [StringPool.TokenParamName()] = emby_credentials.token
                     };
 
-                var _queryParams = headers.Select(kvp => $"{kvp.Key}={Uri.EscapeDataString(kvp.Value)}");
+                var _queryParams = query.Select(kvp => $"{kvp.Key}={Uri.EscapeDataString(kvp.Value)}");
                 string _urlWithAuth = _url + StringPool.QueryPrefix() + string.Join(StringPool.QuerySeparator(), _queryParams);
                 // A stored session id on the credentials takes precedence over the one passed in;
                 // the parameter is only used when the stored one is null or empty.
@@ -343,14 +341,14 @@ namespace Evtavo.Helpers
                     { (ImportEmbyCommand.a(0xBFF07898u, 0xC3FC, 0x5E49, 0x8FD8, 0xA68DE3FE1170)), "isGuest" }
                 };
                 // ConfigureAwait(false) means the rest of this method may run off the UI thread.
-                string x = await JellyFin.GetAsync(DownloadTaskMonitorService.vT(0x3B680A2Bu, 0x675C, 0x5545, 0xAA8D, 0xE709BFA65951) + MediaItemHelper.URLAppendQueryParams(dictionary)).ConfigureAwait(false);
+                string response = await JellyFin.GetAsync(DownloadTaskMonitorService.vT(0x3B680A2Bu, 0x675C, 0x5545, 0xAA8D, 0xE709BFA65951) + MediaItemHelper.URLAppendQueryParams(dictionary)).ConfigureAwait(false);
                 // An empty response returns null even though the signature declares a non-nullable
                 // string.
-                if (!string.IsNullOrEmpty(x))
+                if (!string.IsNullOrEmpty(response))
                 {
                     // The null-forgiving operator only hides the warning; if deserialization
                     // yields null, reading user_name throws.
-                    return Json.ToObjectAsync<JellyfinRecord.GetGuest_RES>(x)!.user_name;
+                    return Json.ToObjectAsync<JellyfinRecord.GetGuest_RES>(response)!.user_name;
                 }
                 return null;
             }

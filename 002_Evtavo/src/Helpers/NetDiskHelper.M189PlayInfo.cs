@@ -11,6 +11,7 @@ using Evtavo.ViewModels;
 using Microsoft.Windows.AppNotifications;
 using Newtonsoft.Json;
 using Path = System.IO.Path;
+using Evtavo.Constants;
 
 namespace Evtavo.Helpers;
 
@@ -198,22 +199,22 @@ public partial class NetDiskHelper
             {
                 // The cache name is the video's file_id followed directly by the label, so each
                 // video gets its own subtitle files.
-                var id = await ResolveFileLinkAsync(subtitle.FileUri.ToString(),
+                var subtitleLocalPath = await DownloadSubtitleAsync(subtitle.FileUri.ToString(),
                     info.Base_File_Info.drive_path_info.file_id + subtitle.Label);
                 info.ExternalSubtitles.Add(new PlayRelatedInfo.ExternalSubtitle(subtitle.Label,
-                    subtitle.FileUri, id, subtitle.Level));
+                    subtitle.FileUri, subtitleLocalPath, subtitle.Level));
 
                 LogService.Log(
                     "GetNetDiskMediaInfo  netdisk video, mediaTitle = " + info.PlayerTitle +
                     ", add subtitle, path: " + subtitle.Label +
                     ", matchLevel: " + subtitle.Level + ", url:" + subtitle.FileUri.OriginalString +
-                    " ,id = " + id, source: nameof(GetNetDiskMediaInfo), lineNumber: 7215);
+                    " ,id = " + subtitleLocalPath, source: nameof(GetNetDiskMediaInfo), lineNumber: 7215);
             }
 
             return (true, string.Empty, MainWindowManager.CreateMediaViewModel(playUrl, info));
         }
 
-        private static async Task<string> ResolveFileLinkAsync(string downloadUrl, string autoSubPath)
+        private static async Task<string> DownloadSubtitleAsync(string downloadUrl, string cacheFileName)
         {
             var appDataPath =
                 Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
@@ -222,19 +223,18 @@ public partial class NetDiskHelper
             var subFolder = Path.Combine(appDataPath, SecretStr.M3u8CachePath);
             Directory.CreateDirectory(subFolder);
 
-            var videoSubPath = autoSubPath;
             // This is plain string concatenation, not Path.Combine, so the label may contain
             // separators or "..". The checks below keep both resulting paths inside their cache
             // prefixes.
-            var saveFile = subFolder + videoSubPath;
+            var saveFile = subFolder + cacheFileName;
 
-            var subPath = subFolder + SecretStr.Txt + videoSubPath;
+            var subPath = subFolder + SecretStr.Txt + cacheFileName;
             // If either path would leave its prefix, the method returns an empty string and
             // downloads nothing.
             if (!StaysUnderPrefix(subFolder, saveFile) || !StaysUnderPrefix(subFolder + SecretStr.Txt, subPath))
             {
-                LogService.Log("GetFileId invalid subtitle path, url: " + downloadUrl + ",path:" + videoSubPath +
-                               ",return empty path", source: nameof(ResolveFileLinkAsync), lineNumber: 7640);
+                LogService.Log("GetFileId invalid subtitle path, url: " + downloadUrl + ",path:" + cacheFileName +
+                               ",return empty path", source: nameof(DownloadSubtitleAsync), lineNumber: 7640);
                 return string.Empty;
             }
 
@@ -264,7 +264,7 @@ public partial class NetDiskHelper
                 client.DefaultRequestHeaders.Add(SecretStr.ExtraHeader, SecretStr.ExtraHeader_Value);
                 // Each download gets its own client with a fixed header set and a 10-second limit,
                 // so one slow subtitle delays playback by 10 seconds at most.
-                client.Timeout = TimeSpan.FromSeconds(10);
+                client.Timeout = TimeSpan.FromSeconds(EvtavoConst.DownloadTimeoutSeconds);
 
                 var response = await client.SendAsync(request);
                 response.EnsureSuccessStatusCode();
@@ -287,11 +287,11 @@ public partial class NetDiskHelper
             {
                 LogService.Log("GetFileId download fail, url: " + downloadUrl + ",path:" + subPath +
                                ",threadId:" + Thread.CurrentThread.ManagedThreadId + ",message:" + ex.Message,
-                    source: nameof(ResolveFileLinkAsync), lineNumber: 7668);
+                    source: nameof(DownloadSubtitleAsync), lineNumber: 7668);
             }
 
             LogService.Log("GetFileId download fail, url: " + downloadUrl + ",path:" + subPath +
-                           ",return empty path", source: nameof(ResolveFileLinkAsync), lineNumber: 7670);
+                           ",return empty path", source: nameof(DownloadSubtitleAsync), lineNumber: 7670);
             return string.Empty;
         }
 

@@ -15,6 +15,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
+using Evtavo.Constants;
 
 namespace Evtavo.Helpers
 {
@@ -110,7 +111,7 @@ namespace Evtavo.Helpers
                     // the same subtitle name beside different videos does not share one cache
                     // entry. An empty result means the download or conversion failed, and the
                     // subtitle is still added with an empty local path.
-                    var localPath = await ResolveFileNameAsync(current.DownloadUri.ToString(), playInfo.Base_File_Info.drive_path_info.file_id + current.FileName);
+                    var localPath = await DownloadSubtitleAsync(current.DownloadUri.ToString(), playInfo.Base_File_Info.drive_path_info.file_id + current.FileName);
                     playInfo.ExternalSubtitles.Add(new PlayRelatedInfo.ExternalSubtitle(current.FileName, current.DownloadUri, localPath, current.MatchLevel));
                     LogService.Log($@"媒体{playInfo.PlayerTitle}匹配到远程外挂字幕文件:{current.FileName},级别:{current.MatchLevel},播放链接:{current.DownloadUri.OriginalString},字幕内容首行:{localPath}");
                 }
@@ -118,7 +119,7 @@ namespace Evtavo.Helpers
                 return (true, string.Empty, mediaViewModel);
             }
 
-            private static async Task<string> ResolveFileNameAsync(string sourceUrl, string fileName)
+            private static async Task<string> DownloadSubtitleAsync(string sourceUrl, string fileName)
             {
                 var localAppData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
                 var cacheDirectory = System.IO.Path.Combine(localAppData, CoreAppConfig.aBR);
@@ -155,7 +156,7 @@ namespace Evtavo.Helpers
                     httpClient.DefaultRequestHeaders.Add(EnvironmentHost.aWI, EnvironmentHost.aXw);
                     // With a 10-second limit per subtitle, and downloads done one after another by
                     // the caller, N subtitles can delay playback by up to N × 10 seconds.
-                    httpClient.Timeout = TimeSpan.FromSeconds(10);
+                    httpClient.Timeout = TimeSpan.FromSeconds(EvtavoConst.DownloadTimeoutSeconds);
                     HttpResponseMessage response = await httpClient.SendAsync(request);
                     response.EnsureSuccessStatusCode();
                     var content = await response.Content.ReadAsByteArrayAsync();
