@@ -5,7 +5,7 @@ namespace Evtavo.Helpers;
 
 /// <summary>
 /// The calls that pages, view models and the bridge make on the Emby client, joined to the
-/// requests of NetDiskHelper.13/.14, NetDiskHelper_Emby and NetDiskHelper.EmbyNetDisk, and the
+/// requests of NetDiskHelper.EmbyUserAndSeries/.EmbySessionsJellyfinBasics, NetDiskHelper_Emby and NetDiskHelper.EmbyNetDisk, and the
 /// address builders those requests use.
 /// </summary>
 public partial class NetDiskHelper

@@ -10,7 +10,7 @@ namespace Evtavo.Helpers;
 
 /// <summary>
 /// The calls that pages, view models, the player and the bridge make on the fnOS client, joined
-/// to the requests of NetDiskHelper.17-20, FnosNetDisk(.2) and NetDiskHelper.FnosNetDisk, and the
+/// to the requests of NetDiskHelper.Fnos* pieces, FnosNetDisk(.PlayUrls) and NetDiskHelper.FnosNetDisk, and the
 /// small helpers and file-local names those requests use.
 /// </summary>
 public partial class NetDiskHelper
@@ -159,7 +159,7 @@ public partial class NetDiskHelper
         private const string FnosTypeValueMovie = "";
         private const string FnosTypeValueSeriesFolder = "";
         private const string FnosMusicVideoOrderByValue = "";
-        // NetDiskHelper.17 names the two special libraries, series and movie, by these types.
+        // NetDiskHelper.FnosLibraryAndImages names the two special libraries, series and movie, by these types.
         private const string FnosMediaTypeMovie = "movie";
         private const string FnosMediaTypeTV = "series";
         private const string FnosMediaTypeMusicVideo = "";

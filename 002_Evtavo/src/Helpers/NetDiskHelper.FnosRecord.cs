@@ -3,7 +3,7 @@ using static Evtavo.Helpers.EmbyRecord;
 namespace Evtavo.Helpers;
 
 /// <summary>
-/// The replies of the fnOS server as NetDiskHelper.17 reads them, before it maps them onto the
+/// The replies of the fnOS server as NetDiskHelper.FnosLibraryAndImages reads them, before it maps them onto the
 /// Emby-style records. Each property name is the JSON key it binds to.
 /// </summary>
 public partial class NetDiskHelper

@@ -5,7 +5,7 @@ using static Evtavo.Helpers.NtHelperRecord.GetDriveAllTokens_RES;
 namespace Evtavo.Helpers;
 
 /// <summary>
-/// The pieces that the Jellyfin client (NetDiskHelper.15/.16, NetDiskHelper.JellyfinNetDisk(.2))
+/// The pieces that the Jellyfin client (NetDiskHelper.JellyfinPlaybackInfo/.JellyfinPlayUrlAndSeries, NetDiskHelper.JellyfinNetDisk(.Library))
 /// calls and that were missing: the request contexts the answer validator sends, the plain
 /// requests, the season list, and the session values it reads.
 /// </summary>
