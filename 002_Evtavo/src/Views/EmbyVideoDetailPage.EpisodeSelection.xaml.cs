@@ -34,11 +34,11 @@ public sealed partial class EmbyVideoDetailPage : Page
             currentEpisode = selectedItem;
 
             // EP开始位置
-            SetPendingSeasonIndex(selectedItem.episodeStartIndex);
+            SetCurrentEpisodeIndex(selectedItem.episodeStartIndex);
 
             //更新UI数据
-            Item item = EpisodeInfoList[GetPendingActorIndex()]?.Items[GetPendingSeasonIndex()];
-            // Nothing is refreshed when the list has no item at the pending indexes.
+            Item item = EpisodeInfoList[GetCurrentSeasonIndex()]?.Items[GetCurrentEpisodeIndex()];
+            // Nothing is refreshed when the list has no item at the current season and episode indexes.
             if (item != null)
             {
                 await UpdateSelectionEpisodeInfo(item);
@@ -214,7 +214,7 @@ public sealed partial class EmbyVideoDetailPage : Page
                 {
                     foreach (var menuItem in Page.seasonMenuItems)
                     {
-                        if (menuItem is MenuFlyoutItem flyoutItem && flyoutItem.CommandParameter is int listIndex && listIndex == Page.GetPendingActorIndex())
+                        if (menuItem is MenuFlyoutItem flyoutItem && flyoutItem.CommandParameter is int listIndex && listIndex == Page.GetCurrentSeasonIndex())
                         {
                             Page.ViewModel.CurrentSeasonText = flyoutItem.Text;
                             break;

@@ -107,18 +107,18 @@ public sealed partial class EmbyVideoDetailPage
                 }
                 this.seasonInfo = seasons;
                 this.EpisodeInfoList = episodes;
-                this.SetPendingActorIndex(0);
-                this.SetPendingSeasonIndex(0);
+                this.SetCurrentSeasonIndex(0);
+                this.SetCurrentEpisodeIndex(0);
                 var nextUp = await NetDiskHelper.EmbyNetDisk.GetEmbyTVSeriesNextUpInfoAsync(credential, detail.Id);
                 if (nextUp?.Items?.Count > 0)
                 {
                     // The next-up episode's season number counts from 1; its episode number is the target.
                     var season = Math.Max(nextUp.Items[0].ParentIndexNumber - 1, 0);
-                    this.SetPendingActorIndex(season < episodes.Count ? season : 0);
-                    this.SetPendingSeasonIndex(Math.Max(nextUp.Items[0].IndexNumber, 0));
+                    this.SetCurrentSeasonIndex(season < episodes.Count ? season : 0);
+                    this.SetCurrentEpisodeIndex(Math.Max(nextUp.Items[0].IndexNumber, 0));
                 }
                 new ImageCacheEntry { Page = this, SeasonInfo = nextUp }.BuildSeasonMenu();
-                await this.SwitchSeasonEpisodeSelectionAsync(this.GetPendingActorIndex(), this.GetPendingSeasonIndex());
+                await this.SwitchSeasonEpisodeSelectionAsync(this.GetCurrentSeasonIndex(), this.GetCurrentEpisodeIndex());
             }
             else
             {

@@ -56,24 +56,24 @@ namespace Evtavo.Views
                 // The actor index picks the season and the season index picks the episode within
                 // it. Each is checked against its list before use, and any failure logs and
                 // returns before playback starts.
-                if (GetPendingActorIndex() >= EpisodeInfoList.Count)
+                if (GetCurrentSeasonIndex() >= EpisodeInfoList.Count)
                 {
-                    LogService.Log($"{LogTexts.INDEX_OUT_OF_RANGE_ERROR}{GetPendingActorIndex()}{LogTexts.SEASON_LIST_LENGTH_CHECK}{EpisodeInfoList.Count}", LogTexts.METHOD_LOAD_DATA_ASYNC);
+                    LogService.Log($"{LogTexts.INDEX_OUT_OF_RANGE_ERROR}{GetCurrentSeasonIndex()}{LogTexts.SEASON_LIST_LENGTH_CHECK}{EpisodeInfoList.Count}", LogTexts.METHOD_LOAD_DATA_ASYNC);
                     return;
                 }
-                var CurrentSeason = EpisodeInfoList[GetPendingActorIndex()];
+                var CurrentSeason = EpisodeInfoList[GetCurrentSeasonIndex()];
                 if (CurrentSeason == null)
                 {
                     LogService.Log(LogTexts.CURRENT_SEASON_NULL_ERROR, LogTexts.METHOD_LOAD_DATA_ASYNC);
                     return;
                 }
-                if (GetPendingSeasonIndex() >= CurrentSeason.Items.Count)
+                if (GetCurrentEpisodeIndex() >= CurrentSeason.Items.Count)
                 {
-                    LogService.Log($"{LogTexts.INDEX_OUT_OF_RANGE_ERROR}{GetPendingSeasonIndex()}{LogTexts.EPISODE_LIST_LENGTH_CHECK}{CurrentSeason.Items.Count}", LogTexts.METHOD_LOAD_DATA_ASYNC);
+                    LogService.Log($"{LogTexts.INDEX_OUT_OF_RANGE_ERROR}{GetCurrentEpisodeIndex()}{LogTexts.EPISODE_LIST_LENGTH_CHECK}{CurrentSeason.Items.Count}", LogTexts.METHOD_LOAD_DATA_ASYNC);
                     return;
                 }
 
-                var embyItem = CurrentSeason.Items[GetPendingSeasonIndex()];
+                var embyItem = CurrentSeason.Items[GetCurrentEpisodeIndex()];
                 if (embyItem == null)
                 {
                     LogService.Log(LogTexts.EMBY_SELECTED_EPISODE_NULL_ERROR, LogTexts.METHOD_LOAD_DATA_ASYNC);
@@ -81,17 +81,17 @@ namespace Evtavo.Views
                 }
 
                 // 检查剧集列表中的索引是否有效
-                if (GetPendingSeasonIndex() < 0 || GetPendingSeasonIndex() >= GetLazySeasonEpisodes().Count)
+                if (GetCurrentEpisodeIndex() < 0 || GetCurrentEpisodeIndex() >= GetLazySeasonEpisodes().Count)
                 {
-                    LogService.Log($"{LogTexts.INDEX_OUT_OF_RANGE_ERROR}{GetPendingSeasonIndex()}{LogTexts.EPISODE_LIST_COUNT_CHECK}{GetLazySeasonEpisodes().Count}", LogTexts.METHOD_LOAD_DATA_ASYNC);
+                    LogService.Log($"{LogTexts.INDEX_OUT_OF_RANGE_ERROR}{GetCurrentEpisodeIndex()}{LogTexts.EPISODE_LIST_COUNT_CHECK}{GetLazySeasonEpisodes().Count}", LogTexts.METHOD_LOAD_DATA_ASYNC);
                     return;
                 }
 
                 // 从KeyValuePair中获取Value
-                var episodeInfo = GetLazySeasonEpisodes()[GetPendingSeasonIndex()].Value;
+                var episodeInfo = GetLazySeasonEpisodes()[GetCurrentEpisodeIndex()].Value;
                 if (episodeInfo == null)
                 {
-                    LogService.Log($"{LogTexts.EPISODES_LIST_VALUE_NULL}{GetPendingSeasonIndex()}{LogTexts.EPISODES_LIST_VALUE_NULL_SEPARATOR}{GetPendingSeasonIndex()}{LogTexts.SELECTED_EPISODE_NULL_CHECK}", LogTexts.METHOD_LOAD_DATA_ASYNC);
+                    LogService.Log($"{LogTexts.EPISODES_LIST_VALUE_NULL}{GetCurrentEpisodeIndex()}{LogTexts.EPISODES_LIST_VALUE_NULL_SEPARATOR}{GetCurrentEpisodeIndex()}{LogTexts.SELECTED_EPISODE_NULL_CHECK}", LogTexts.METHOD_LOAD_DATA_ASYNC);
                     return;
                 }
 
@@ -297,12 +297,12 @@ namespace Evtavo.Views
             // CommandParameter, the list index). The episode index comes from the menu item's Tag
             // and falls back to 0 when the Tag is not an int.
             var seasonMenuItem = seasonMenuItems.FirstOrDefault(item => item.CommandParameter is int listIndex && listIndex == seasonIndex);
-            if (seasonIndex != GetPendingActorIndex() && seasonMenuItem != null)
+            if (seasonIndex != GetCurrentSeasonIndex() && seasonMenuItem != null)
             {
                 ViewModel.CurrentSeasonText = seasonMenuItem.Text;
-                SetPendingActorIndex(seasonIndex);
-                SetPendingSeasonIndex(seasonMenuItem.Tag is int episodeIndex ? episodeIndex : 0);
-                await SwitchSeasonEpisodeSelectionAsync(GetPendingActorIndex(), GetPendingSeasonIndex());
+                SetCurrentSeasonIndex(seasonIndex);
+                SetCurrentEpisodeIndex(seasonMenuItem.Tag is int episodeIndex ? episodeIndex : 0);
+                await SwitchSeasonEpisodeSelectionAsync(GetCurrentSeasonIndex(), GetCurrentEpisodeIndex());
             }
 
             // The layouts are recomputed even when the season did not change. An ArgumentException

@@ -92,7 +92,7 @@ namespace Evtavo.Views
             GetSeasonEpisodes().Clear();
             SetSeasonIndex(0);
             currentEpisode = null;
-            SetPendingSeasonIndex(0);
+            SetCurrentEpisodeIndex(0);
 
             int position = 0;
             foreach (Evtavo.Helpers.EmbyRecord.Item episode in episodeInfo.Items)
@@ -115,7 +115,7 @@ namespace Evtavo.Views
                 // search loop below takes the first one.
                 if (episode.IndexNumber == targetIndexNumber)
                 {
-                    SetPendingSeasonIndex(position);
+                    SetCurrentEpisodeIndex(position);
                 }
                 // startIndex is the episode's zero-based position in the season, and position
                 // counts up once per episode.
@@ -166,7 +166,7 @@ namespace Evtavo.Views
                 // selects position 7.
                 selectedIndex = foundIndex >= 0 ? foundIndex : Math.Clamp(targetIndexNumber, 0, GetLazySeasonEpisodes().Count - 1);
             }
-            SetPendingSeasonIndex(selectedIndex);
+            SetCurrentEpisodeIndex(selectedIndex);
             SetSeasonIndex(selectedIndex);
 
             if (GetLazySeasonEpisodes().Count > 0)
@@ -183,10 +183,10 @@ namespace Evtavo.Views
             ViewModel.EpisodeTotalShow = $"{StringPool.GetEpisodeTotalPrefix()}{episodeInfo.Items.Count}{StringPool.GetEpisodeTotalSeparator()}{episodeInfo.TotalRecordCount}{StringPool.GetEpisodeTotalSuffix()}";
             DataContext = this;
 
-            // Guards the index into episodeInfo.Items: an out-of-range pending index falls back to
-            // the first episode.
-            SetPendingSeasonIndex(GetPendingSeasonIndex() >= episodeInfo.Items.Count ? 0 : GetPendingSeasonIndex());
-            await UpdateSelectionEpisodeInfo(episodeInfo.Items[GetPendingSeasonIndex()]);
+            // Guards the index into episodeInfo.Items: an out-of-range current episode index falls
+            // back to the first episode.
+            SetCurrentEpisodeIndex(GetCurrentEpisodeIndex() >= episodeInfo.Items.Count ? 0 : GetCurrentEpisodeIndex());
+            await UpdateSelectionEpisodeInfo(episodeInfo.Items[GetCurrentEpisodeIndex()]);
             detailScrollViewer.UpdateLayout();
         }
 

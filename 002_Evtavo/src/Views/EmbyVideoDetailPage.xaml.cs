@@ -74,9 +74,9 @@ public sealed partial class EmbyVideoDetailPage : Page
 
     private readonly DispatcherQueueTimer seasonScrollTimer;
 
-    private int pendingActorIndex;
+    private int currentSeasonIndex;
 
-    private int pendingSeasonIndex;
+    private int currentEpisodeIndex;
 
     private EmbySeasonEpisodeInfo? currentEpisode;
 
@@ -136,13 +136,13 @@ public sealed partial class EmbyVideoDetailPage : Page
 
     private int GetSeasonCount() => this.seasonCount;
 
-    private int GetPendingActorIndex() => this.pendingActorIndex;
+    private int GetCurrentSeasonIndex() => this.currentSeasonIndex;
 
-    private void SetPendingActorIndex(int value) => this.pendingActorIndex = value;
+    private void SetCurrentSeasonIndex(int value) => this.currentSeasonIndex = value;
 
-    private int GetPendingSeasonIndex() => this.pendingSeasonIndex;
+    private int GetCurrentEpisodeIndex() => this.currentEpisodeIndex;
 
-    private void SetPendingSeasonIndex(int value) => this.pendingSeasonIndex = value;
+    private void SetCurrentEpisodeIndex(int value) => this.currentEpisodeIndex = value;
 
     public EmbyVideoDetailPage()
     {
