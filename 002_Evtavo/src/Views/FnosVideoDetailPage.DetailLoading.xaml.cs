@@ -107,8 +107,8 @@ namespace Evtavo.Views
 
                     // Both selections start at 0 so that a missing or empty next-up result still
                     // opens the first episode of the first season.
-                    SetActorTotalPages(0);
-                    SetEpisodeTotalPages(0);
+                    SetCurrentSeasonIndex(0);
+                    SetCurrentEpisodeIndex(0);
 
                     Evtavo.Helpers.EmbyRecord.EmbyTVSeriesNextUpInfo? nextUpResult = await NetDiskHelper.FnosNetDisk.GetNextUp(fnosImageFileInfo.FnosRelatedInfo.Credential, videoDetail.Id);
                     EmbyTVSeriesNextUpInfo? nextUpInfo = nextUpResult;
@@ -121,17 +121,17 @@ namespace Evtavo.Views
                         var EpisodeIndexNumber = Math.Max(nextUpInfo.Items[0].IndexNumber, 0);
                         // An out-of-range season falls back to the first season rather than
                         // throwing when SeasonEpisodeInfos is indexed on the next line.
-                        SetActorTotalPages(EpisodeSeasonIndexNumber < SeasonEpisodeInfos.Count ? EpisodeSeasonIndexNumber : 0);
+                        SetCurrentSeasonIndex(EpisodeSeasonIndexNumber < SeasonEpisodeInfos.Count ? EpisodeSeasonIndexNumber : 0);
                         // An episode index at or past the season's episode count falls back to 0.
                         // With 10 episodes, index 10 becomes 0 and index 9 is kept.
-                        SetEpisodeTotalPages(SeasonEpisodeInfos[GetActorTotalPages()]?.Items.Count is int episodeCount && EpisodeIndexNumber >= episodeCount ? 0 : EpisodeIndexNumber);
+                        SetCurrentEpisodeIndex(SeasonEpisodeInfos[GetCurrentSeasonIndex()]?.Items.Count is int episodeCount && EpisodeIndexNumber >= episodeCount ? 0 : EpisodeIndexNumber);
                     }
 
                     // The season menu is built on the UI dispatcher before the season and episode
                     // selection is switched below.
                     await UIDispatcher.EnqueueAsync(new EpisodeNextUpContext { Page = this, NextUpInfo = nextUpInfo }.BuildSeasonMenu);
 
-                    await SwitchSeasonEpisodeSelectionAsync(GetActorTotalPages(), GetEpisodeTotalPages());
+                    await SwitchSeasonEpisodeSelectionAsync(GetCurrentSeasonIndex(), GetCurrentEpisodeIndex());
                 }
                 else if (global::Resources.StringPool.VO() == videoDetail.Type || global::Resources.StringPool.Wz() == videoDetail.Type)
                 {

@@ -65,8 +65,8 @@ public sealed partial class FnosVideoDetailPage : Page
                 if (Page.seasonMenuItems.Count > 0)
                 {
                     // The current season label is read from the menu entry whose CommandParameter
-                    // equals GetActorTotalPages(); if no entry matches, the label is left as it is.
-                    int currentSeasonIndex = Page.GetActorTotalPages();
+                    // equals GetCurrentSeasonIndex(); if no entry matches, the label is left as it is.
+                    int currentSeasonIndex = Page.GetCurrentSeasonIndex();
                     foreach (var entry in Page.seasonMenuItems)
                     {
                         if (entry is MenuFlyoutItem seasonItem && seasonItem.CommandParameter is int seasonIndex && seasonIndex == currentSeasonIndex)
@@ -468,10 +468,10 @@ public sealed partial class FnosVideoDetailPage : Page
                         page.currentSeason = episode;
                         // The episode's start index becomes the current episode position and is
                         // used in the lookup below together with the current season position.
-                        page.SetEpisodeTotalPages(episode.episodeStartIndex);
+                        page.SetCurrentEpisodeIndex(episode.episodeStartIndex);
                         // A null season entry gives a null item and the detail update is skipped;
                         // an index past the season's items still throws.
-                        Item item = page.SeasonEpisodeInfos[page.GetActorTotalPages()]?.Items[page.GetEpisodeTotalPages()];
+                        Item item = page.SeasonEpisodeInfos[page.GetCurrentSeasonIndex()]?.Items[page.GetCurrentEpisodeIndex()];
                         if (item != null)
                         {
                             awaiter = page.UpdateSelectionEpisodeInfo(item).GetAwaiter();

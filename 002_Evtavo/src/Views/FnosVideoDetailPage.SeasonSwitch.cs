@@ -111,7 +111,7 @@ namespace Evtavo.Views
                 }
                 playIndex = foundIndex >= 0 ? foundIndex : Math.Clamp(episodeIndex, 0, GetLazyEpisodes().Count - 1);
             }
-            SetEpisodeTotalPages(playIndex);
+            SetCurrentEpisodeIndex(playIndex);
             SetEpisodeIndex(playIndex);
             OnEpisodeGridSizeChanged(this, null);
             if (GetLazyEpisodes().Count > 0)
@@ -124,8 +124,8 @@ namespace Evtavo.Views
             }
             ViewModel.EpisodeTotalShow = $"{StringPool.vI()}{eTVEpisodeInfo.Items.Count}{StringPool.vi()}{eTVEpisodeInfo.TotalRecordCount}{StringPool.vJ()}";
             DataContext = this;
-            SetEpisodeTotalPages(GetEpisodeTotalPages() >= eTVEpisodeInfo.Items.Count ? 0 : GetEpisodeTotalPages());
-            await UpdateSelectionEpisodeInfo(eTVEpisodeInfo.Items[GetEpisodeTotalPages()]);
+            SetCurrentEpisodeIndex(GetCurrentEpisodeIndex() >= eTVEpisodeInfo.Items.Count ? 0 : GetCurrentEpisodeIndex());
+            await UpdateSelectionEpisodeInfo(eTVEpisodeInfo.Items[GetCurrentEpisodeIndex()]);
             rootScrollViewer.UpdateLayout();
         }
 

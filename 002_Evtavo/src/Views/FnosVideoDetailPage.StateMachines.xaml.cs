@@ -186,52 +186,52 @@ public sealed partial class FnosVideoDetailPage : Page
                                 // Each guard below logs and stops before indexing, so a stale
                                 // selection ends the play request instead of throwing. For
                                 // example, a value of 5 against 5 lazy episodes stops here.
-                                if (fnosVideoDetailPage.GetEpisodeTotalPages() >= fnosVideoDetailPage.GetLazyEpisodes().Count)
+                                if (fnosVideoDetailPage.GetCurrentEpisodeIndex() >= fnosVideoDetailPage.GetLazyEpisodes().Count)
                                 {
                                     defaultInterpolatedStringHandler = new DefaultInterpolatedStringHandler(56, 2);
                                     defaultInterpolatedStringHandler.AppendLiteral(StringPool.VU());
-                                    defaultInterpolatedStringHandler.AppendFormatted(fnosVideoDetailPage.GetEpisodeTotalPages());
+                                    defaultInterpolatedStringHandler.AppendFormatted(fnosVideoDetailPage.GetCurrentEpisodeIndex());
                                     defaultInterpolatedStringHandler.AppendLiteral(StringPool.wa());
                                     defaultInterpolatedStringHandler.AppendFormatted(((ItemsControl)fnosVideoDetailPage.episodeListBox).Items.Count);
                                     LogService.Log(defaultInterpolatedStringHandler.ToStringAndClear(), StringPool.VQ(), StringPool.NM(), 604);
                                     finished = true;
                                     break;
                                 }
-                                // The value from GetActorTotalPages selects the season. It must be
+                                // The value from GetCurrentSeasonIndex selects the season. It must be
                                 // below the number of loaded seasons.
-                                if (fnosVideoDetailPage.GetActorTotalPages() >= fnosVideoDetailPage.SeasonEpisodeInfos.Count)
+                                if (fnosVideoDetailPage.GetCurrentSeasonIndex() >= fnosVideoDetailPage.SeasonEpisodeInfos.Count)
                                 {
                                     defaultInterpolatedStringHandler = new DefaultInterpolatedStringHandler(68, 2);
                                     defaultInterpolatedStringHandler.AppendLiteral(StringPool.Vq());
-                                    defaultInterpolatedStringHandler.AppendFormatted(fnosVideoDetailPage.GetActorTotalPages());
+                                    defaultInterpolatedStringHandler.AppendFormatted(fnosVideoDetailPage.GetCurrentSeasonIndex());
                                     defaultInterpolatedStringHandler.AppendLiteral(StringPool.VR());
                                     defaultInterpolatedStringHandler.AppendFormatted(fnosVideoDetailPage.SeasonEpisodeInfos.Count);
                                     LogService.Log(defaultInterpolatedStringHandler.ToStringAndClear(), StringPool.VQ(), StringPool.NM(), 610);
                                     finished = true;
                                     break;
                                 }
-                                EmbyRecord.EmbyTVSeriesEpisodeInfo seasonInfo = fnosVideoDetailPage.SeasonEpisodeInfos[fnosVideoDetailPage.GetActorTotalPages()];
+                                EmbyRecord.EmbyTVSeriesEpisodeInfo seasonInfo = fnosVideoDetailPage.SeasonEpisodeInfos[fnosVideoDetailPage.GetCurrentSeasonIndex()];
                                 if (seasonInfo == null)
                                 {
                                     LogService.Log(StringPool.Vr(), StringPool.VQ(), StringPool.NM(), 616);
                                     finished = true;
                                     break;
                                 }
-                                // The same value from GetEpisodeTotalPages indexes both the
+                                // The same value from GetCurrentEpisodeIndex indexes both the
                                 // season's Items and the lazy episode list, so it is checked
                                 // against both.
-                                if (fnosVideoDetailPage.GetEpisodeTotalPages() >= seasonInfo.Items.Count)
+                                if (fnosVideoDetailPage.GetCurrentEpisodeIndex() >= seasonInfo.Items.Count)
                                 {
                                     defaultInterpolatedStringHandler = new DefaultInterpolatedStringHandler(66, 2);
                                     defaultInterpolatedStringHandler.AppendLiteral(StringPool.Vq());
-                                    defaultInterpolatedStringHandler.AppendFormatted(fnosVideoDetailPage.GetEpisodeTotalPages());
+                                    defaultInterpolatedStringHandler.AppendFormatted(fnosVideoDetailPage.GetCurrentEpisodeIndex());
                                     defaultInterpolatedStringHandler.AppendLiteral(StringPool.VS());
                                     defaultInterpolatedStringHandler.AppendFormatted(seasonInfo.Items.Count);
                                     LogService.Log(defaultInterpolatedStringHandler.ToStringAndClear(), StringPool.VQ(), StringPool.NM(), 621);
                                     finished = true;
                                     break;
                                 }
-                                EmbyItem = seasonInfo.Items[fnosVideoDetailPage.GetEpisodeTotalPages()];
+                                EmbyItem = seasonInfo.Items[fnosVideoDetailPage.GetCurrentEpisodeIndex()];
                                 if (EmbyItem == null)
                                 {
                                     LogService.Log(StringPool.Vs(), StringPool.VQ(), StringPool.NM(), 627);
@@ -240,25 +240,25 @@ public sealed partial class FnosVideoDetailPage : Page
                                 }
                                 // Unlike the checks above, this one also rejects a negative value
                                 // before the lazy list is indexed.
-                                if (fnosVideoDetailPage.GetEpisodeTotalPages() < 0 || fnosVideoDetailPage.GetEpisodeTotalPages() >= fnosVideoDetailPage.GetLazyEpisodes().Count)
+                                if (fnosVideoDetailPage.GetCurrentEpisodeIndex() < 0 || fnosVideoDetailPage.GetCurrentEpisodeIndex() >= fnosVideoDetailPage.GetLazyEpisodes().Count)
                                 {
                                     defaultInterpolatedStringHandler = new DefaultInterpolatedStringHandler(61, 2);
                                     defaultInterpolatedStringHandler.AppendLiteral(StringPool.VT());
-                                    defaultInterpolatedStringHandler.AppendFormatted(fnosVideoDetailPage.GetEpisodeTotalPages());
+                                    defaultInterpolatedStringHandler.AppendFormatted(fnosVideoDetailPage.GetCurrentEpisodeIndex());
                                     defaultInterpolatedStringHandler.AppendLiteral(StringPool.Vt());
                                     defaultInterpolatedStringHandler.AppendFormatted(fnosVideoDetailPage.GetLazyEpisodes().Count);
                                     LogService.Log(defaultInterpolatedStringHandler.ToStringAndClear(), StringPool.VQ(), StringPool.NM(), 633);
                                     finished = true;
                                     break;
                                 }
-                                SeasonEpisode = fnosVideoDetailPage.GetLazyEpisodes()[fnosVideoDetailPage.GetEpisodeTotalPages()].Value;
+                                SeasonEpisode = fnosVideoDetailPage.GetLazyEpisodes()[fnosVideoDetailPage.GetCurrentEpisodeIndex()].Value;
                                 if (SeasonEpisode == null)
                                 {
                                     defaultInterpolatedStringHandler = new DefaultInterpolatedStringHandler(59, 2);
                                     defaultInterpolatedStringHandler.AppendLiteral(StringPool.VU());
-                                    defaultInterpolatedStringHandler.AppendFormatted(fnosVideoDetailPage.GetEpisodeTotalPages());
+                                    defaultInterpolatedStringHandler.AppendFormatted(fnosVideoDetailPage.GetCurrentEpisodeIndex());
                                     defaultInterpolatedStringHandler.AppendLiteral(StringPool.Vu());
-                                    defaultInterpolatedStringHandler.AppendFormatted(fnosVideoDetailPage.GetEpisodeTotalPages());
+                                    defaultInterpolatedStringHandler.AppendFormatted(fnosVideoDetailPage.GetCurrentEpisodeIndex());
                                     defaultInterpolatedStringHandler.AppendLiteral(StringPool.VV());
                                     LogService.Log(defaultInterpolatedStringHandler.ToStringAndClear(), StringPool.VQ(), StringPool.NM(), 639);
                                     finished = true;
@@ -768,14 +768,14 @@ public sealed partial class FnosVideoDetailPage : Page
                     // resized below.
                     int seasonIndex = SeasonIndex;
                     var seasonItem = fnosVideoDetailPage.seasonMenuItems.FirstOrDefault(item => item.CommandParameter is int listIndex && listIndex == seasonIndex);
-                    if (SeasonIndex != fnosVideoDetailPage.GetActorTotalPages() && seasonItem != null)
+                    if (SeasonIndex != fnosVideoDetailPage.GetCurrentSeasonIndex() && seasonItem != null)
                     {
                         fnosVideoDetailPage.ViewModel.CurrentSeasonText = seasonItem.Text;
-                        fnosVideoDetailPage.SetActorTotalPages(SeasonIndex);
+                        fnosVideoDetailPage.SetCurrentSeasonIndex(SeasonIndex);
                         var obj = seasonItem.Tag;
                         // A menu item whose Tag is not an int selects episode 0.
-                        fnosVideoDetailPage.SetEpisodeTotalPages((!(obj is int tagValue)) ? 0 : tagValue);
-                        awaiter = fnosVideoDetailPage.SwitchSeasonEpisodeSelectionAsync(fnosVideoDetailPage.GetActorTotalPages(), fnosVideoDetailPage.GetEpisodeTotalPages()).GetAwaiter();
+                        fnosVideoDetailPage.SetCurrentEpisodeIndex((!(obj is int tagValue)) ? 0 : tagValue);
+                        awaiter = fnosVideoDetailPage.SwitchSeasonEpisodeSelectionAsync(fnosVideoDetailPage.GetCurrentSeasonIndex(), fnosVideoDetailPage.GetCurrentEpisodeIndex()).GetAwaiter();
                         if (!awaiter.IsCompleted)
                         {
                             State = num = 0;

@@ -86,7 +86,7 @@ public sealed partial class FnosVideoDetailPage : Page
     private int actorPageSize;
     // 演职人员总数
     private int actorCount;
-    private int actorTotalPages;
+    private int currentSeasonIndex;
 
     // 使用简单的计时器实现防抖
     private readonly DispatcherQueueTimer actorResizeTimer;
@@ -108,7 +108,7 @@ public sealed partial class FnosVideoDetailPage : Page
     private int episodePageSize;
     // 季集总数
     private int episodeCount;
-    private int episodeTotalPages;
+    private int currentEpisodeIndex;
 
     // 所有集对象化结果集合
     private readonly IList<System.Lazy<FnosSeasonEpisodeInfo>> lazyEpisodeItems = new List<System.Lazy<FnosSeasonEpisodeInfo>>();
@@ -181,13 +181,13 @@ public sealed partial class FnosVideoDetailPage : Page
 
     private int GetEpisodeCount() => episodeCount;
 
-    private int GetActorTotalPages() => actorTotalPages;
+    private int GetCurrentSeasonIndex() => currentSeasonIndex;
 
-    private void SetActorTotalPages(int value) => actorTotalPages = value;
+    private void SetCurrentSeasonIndex(int value) => currentSeasonIndex = value;
 
-    private int GetEpisodeTotalPages() => episodeTotalPages;
+    private int GetCurrentEpisodeIndex() => currentEpisodeIndex;
 
-    private void SetEpisodeTotalPages(int value) => episodeTotalPages = value;
+    private void SetCurrentEpisodeIndex(int value) => currentEpisodeIndex = value;
 
     #endregion
 
