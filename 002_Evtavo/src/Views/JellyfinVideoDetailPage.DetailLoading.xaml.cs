@@ -193,8 +193,8 @@ public sealed partial class JellyfinVideoDetailPage : Page
                 TvEpisodeInfos = episodeInfos;
 
                 // 清空
-                SetActorScrollTarget(0);
-                SetSeasonEpisodeScrollTarget(0);
+                SetCurrentSeasonIndex(0);
+                SetCurrentEpisodeIndex(0);
 
                 // 恢复进度
                 // 获取自剧集进度详情
@@ -212,16 +212,16 @@ public sealed partial class JellyfinVideoDetailPage : Page
 
                     // A season index past the end of TvEpisodeInfos falls back to the first
                     // season. A null item list falls back to episode 0.
-                    SetActorScrollTarget((curParentIndex >= TvEpisodeInfos.Count) ? 0 : curParentIndex);
-                    var curVals = TvEpisodeInfos[GetActorScrollTarget()]?.Items;
-                    SetSeasonEpisodeScrollTarget((curVals == null) ? 0 : curIndex);
+                    SetCurrentSeasonIndex((curParentIndex >= TvEpisodeInfos.Count) ? 0 : curParentIndex);
+                    var curVals = TvEpisodeInfos[GetCurrentSeasonIndex()]?.Items;
+                    SetCurrentEpisodeIndex((curVals == null) ? 0 : curIndex);
                 }
 
                 // 刷新集选择
                 await UIDispatcher.EnqueueAsync(() => BuildSeasonMenu(tvSeriesNextUpInfo), DispatcherQueuePriority.Normal);
                 // Runs after the season menu is built on the UI thread, so the selection targets
                 // menu entries that already exist.
-                await this.SwitchSeasonEpisodeSelectionAsync(GetActorScrollTarget(), GetSeasonEpisodeScrollTarget());
+                await this.SwitchSeasonEpisodeSelectionAsync(GetCurrentSeasonIndex(), GetCurrentEpisodeIndex());
             }
             else if (Category.Value.Movie == videoDetailInfo.Type)
             {

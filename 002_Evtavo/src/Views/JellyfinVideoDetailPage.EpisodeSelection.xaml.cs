@@ -31,10 +31,10 @@ public sealed partial class JellyfinVideoDetailPage : Page
         episodeInfo.IsSelectedItem = true;
         currentSeasonEpisode = episodeInfo;
 
-        SetSeasonEpisodeScrollTarget((episodeInfo.episodeStartIndex));
-        // The season index comes from the actor scroll target and the episode index from the
-        // season episode target set just above; both must be valid for TvEpisodeInfos.
-        Item? item = TvEpisodeInfos[GetActorScrollTarget()]?.Items[GetSeasonEpisodeScrollTarget()];
+        SetCurrentEpisodeIndex((episodeInfo.episodeStartIndex));
+        // The season index is the current one and the episode index the one set just above; both
+        // must be valid for TvEpisodeInfos.
+        Item? item = TvEpisodeInfos[GetCurrentSeasonIndex()]?.Items[GetCurrentEpisodeIndex()];
         if (item != null)
         {
             await UpdateSelectionEpisodeInfo(item);
@@ -100,7 +100,7 @@ public sealed partial class JellyfinVideoDetailPage : Page
             {
                 // Clamped so a stored index beyond the built entries still picks the last menu
                 // item.
-                int selectedIndex = Math.Min(GetActorScrollTarget(), seasonMenuItems.Count - 1);
+                int selectedIndex = Math.Min(GetCurrentSeasonIndex(), seasonMenuItems.Count - 1);
                 ViewModel.CurrentSeasonText = seasonMenuItems[selectedIndex].Text;
             }
         }

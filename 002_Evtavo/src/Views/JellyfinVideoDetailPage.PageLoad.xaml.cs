@@ -33,29 +33,29 @@ public sealed partial class JellyfinVideoDetailPage : Page
 
         if (EmMediaType.EmMediaType_TVEPISODE == this.currentImageFileInfo.MediaType)
         {
-            // The two scroll targets act as the season index and the episode index; each is
-            // checked against its list before indexing, and any failure only logs and returns
+            // The current season index and the current episode index are each checked against
+            // their list before indexing, and any failure only logs and returns
             // without playing.
-            if (GetSeasonEpisodeScrollTarget() < 0 || GetSeasonEpisodeScrollTarget() >= GetAllSeasonEpisodes().Count) { LogService.Log($"ERROR_EPISODE_INDEX_OUT_OF_RANGE:{GetSeasonEpisodeScrollTarget()} >= ProcessedSeasonData.Count:{episodeListBox.Items.Count}", LogService.LOG_CATEGROY.ERROR); return; }
-            if (GetActorScrollTarget() < 0 || GetActorScrollTarget() >= TvEpisodeInfos.Count) { LogService.Log($"ERROR_CURRENT_SEASON_INDEX_OUT_OF_RANGE: {GetActorScrollTarget()} >= simiplfied.Count: {TvEpisodeInfos.Count}", LogService.LOG_CATEGROY.ERROR); return; }
+            if (GetCurrentEpisodeIndex() < 0 || GetCurrentEpisodeIndex() >= GetAllSeasonEpisodes().Count) { LogService.Log($"ERROR_EPISODE_INDEX_OUT_OF_RANGE:{GetCurrentEpisodeIndex()} >= ProcessedSeasonData.Count:{episodeListBox.Items.Count}", LogService.LOG_CATEGROY.ERROR); return; }
+            if (GetCurrentSeasonIndex() < 0 || GetCurrentSeasonIndex() >= TvEpisodeInfos.Count) { LogService.Log($"ERROR_CURRENT_SEASON_INDEX_OUT_OF_RANGE: {GetCurrentSeasonIndex()} >= simiplfied.Count: {TvEpisodeInfos.Count}", LogService.LOG_CATEGROY.ERROR); return; }
 
-            var selectedSeasonSimple = TvEpisodeInfos[GetActorScrollTarget()];
+            var selectedSeasonSimple = TvEpisodeInfos[GetCurrentSeasonIndex()];
             if (selectedSeasonSimple is null) { LogService.Log($"ERROR_SELECTED_SEASON_WAS_NULL", LogService.LOG_CATEGROY.ERROR); return; }
-            if (GetSeasonEpisodeScrollTarget() >= selectedSeasonSimple.Items.Count) { LogService.Log($"ERROR_EPISODE_INDEX_OUT_OF_RANGE_IN_SELECTED_SEASON: {GetSeasonEpisodeScrollTarget()} >= SelectedSeasonSimple.Episodes.Count: {selectedSeasonSimple.Items.Count}", LogService.LOG_CATEGROY.ERROR); return; }
+            if (GetCurrentEpisodeIndex() >= selectedSeasonSimple.Items.Count) { LogService.Log($"ERROR_EPISODE_INDEX_OUT_OF_RANGE_IN_SELECTED_SEASON: {GetCurrentEpisodeIndex()} >= SelectedSeasonSimple.Episodes.Count: {selectedSeasonSimple.Items.Count}", LogService.LOG_CATEGROY.ERROR); return; }
 
-            var EmbyItem = selectedSeasonSimple.Items[GetSeasonEpisodeScrollTarget()];
+            var EmbyItem = selectedSeasonSimple.Items[GetCurrentEpisodeIndex()];
             if (EmbyItem is null) { LogService.Log($"ERROR_CURRENT_EPISODE_WAS_NULL", LogService.LOG_CATEGROY.ERROR); return; }
 
             // The range is checked again here before indexing the display data with the same
             // value.
-            if (GetSeasonEpisodeScrollTarget() < 0 || GetSeasonEpisodeScrollTarget() >= GetAllSeasonEpisodes().Count)
+            if (GetCurrentEpisodeIndex() < 0 || GetCurrentEpisodeIndex() >= GetAllSeasonEpisodes().Count)
             {
-                LogService.Log($"ERROR_EPISODE_INDEX_OUT_OF_RANGE_IN_DISPLAY: {GetSeasonEpisodeScrollTarget()} >= ProcessedSeasonDisplayData.Count: {this.GetAllSeasonEpisodes().Count}", LogService.LOG_CATEGROY.ERROR);
+                LogService.Log($"ERROR_EPISODE_INDEX_OUT_OF_RANGE_IN_DISPLAY: {GetCurrentEpisodeIndex()} >= ProcessedSeasonDisplayData.Count: {this.GetAllSeasonEpisodes().Count}", LogService.LOG_CATEGROY.ERROR);
                 return;
             }
 
-            var EpisodeInfo = GetAllSeasonEpisodes()[GetSeasonEpisodeScrollTarget()].Value;
-            if (EpisodeInfo is null) { LogService.Log($"ERROR_CURRENT_EPISODE_WAS_NULL in ProcessedSeasonDisplayData[{GetSeasonEpisodeScrollTarget()}], u can try to enable MediaTitleFull at first page to fix the problem", LogService.LOG_CATEGROY.ERROR); return; }
+            var EpisodeInfo = GetAllSeasonEpisodes()[GetCurrentEpisodeIndex()].Value;
+            if (EpisodeInfo is null) { LogService.Log($"ERROR_CURRENT_EPISODE_WAS_NULL in ProcessedSeasonDisplayData[{GetCurrentEpisodeIndex()}], u can try to enable MediaTitleFull at first page to fix the problem", LogService.LOG_CATEGROY.ERROR); return; }
 
             SeasonIndex = EpisodeInfo.seasonIndex;
             EpisodeIndex = EpisodeInfo.episodeIndex;
@@ -247,7 +247,7 @@ public sealed partial class JellyfinVideoDetailPage : Page
     {
         // Choosing the season already shown skips the state update and only refreshes the layout
         // below.
-        if (SeasonIndex != GetActorScrollTarget())
+        if (SeasonIndex != GetCurrentSeasonIndex())
         {
             var currentSeason = (MenuFlyoutItem)seasonMenuItems[SeasonIndex];
 
@@ -255,19 +255,19 @@ public sealed partial class JellyfinVideoDetailPage : Page
             string selectedText = currentSeason.Text;
 
             ViewModel.CurrentSeasonText = selectedText;
-            SetActorScrollTarget(SeasonIndex);
+            SetCurrentSeasonIndex(SeasonIndex);
 
             int seasonNumber = 0;
 
-            // A menu item whose Tag is not an Int32 resets the episode target to 0.
+            // A menu item whose Tag is not an Int32 resets the episode index to 0.
             if (currentSeason.Tag is Int32 result)
             {
                 seasonNumber = result;
             }
 
-            SetSeasonEpisodeScrollTarget(seasonNumber);
+            SetCurrentEpisodeIndex(seasonNumber);
 
-            await SwitchSeasonEpisodeSelectionAsync(GetActorScrollTarget(), GetSeasonEpisodeScrollTarget());
+            await SwitchSeasonEpisodeSelectionAsync(GetCurrentSeasonIndex(), GetCurrentEpisodeIndex());
         }
 
         // The size-changed handlers are called by hand with a null event argument to redo the

@@ -206,7 +206,7 @@ public sealed partial class JellyfinVideoDetailPage : Page
             // episodes lands on position 2.
             jumpIndex = foundIndex >= 0 ? foundIndex : Math.Clamp(VMRealCurrVideoIndex, 0, GetAllSeasonEpisodes().Count - 1);
         }
-        SetSeasonEpisodeScrollTarget(jumpIndex);
+        SetCurrentEpisodeIndex(jumpIndex);
 
         SetSeasonEpisodeStartIndex(jumpIndex);
         // Recomputes the visible window after the start index is set, so the offset read below is
@@ -228,12 +228,12 @@ public sealed partial class JellyfinVideoDetailPage : Page
 
         ((FrameworkElement)this).DataContext = this;
 
-        // The all-episodes list is built one entry per item, so a target past Items.Count restarts
-        // at 0.
-        SetSeasonEpisodeScrollTarget(GetSeasonEpisodeScrollTarget() >= videoList.Items.Count ? 0 : GetSeasonEpisodeScrollTarget());
+        // The all-episodes list is built one entry per item, so an episode index past Items.Count
+        // restarts at 0.
+        SetCurrentEpisodeIndex(GetCurrentEpisodeIndex() >= videoList.Items.Count ? 0 : GetCurrentEpisodeIndex());
 
         // Items is known to be non-empty from the check above, so index 0 is always valid here.
-        await UpdateSelectionEpisodeInfo(videoList.Items[GetSeasonEpisodeScrollTarget()]);
+        await UpdateSelectionEpisodeInfo(videoList.Items[GetCurrentEpisodeIndex()]);
 
         mainScrollViewer.UpdateLayout();
     }

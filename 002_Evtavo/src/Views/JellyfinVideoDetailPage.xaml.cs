@@ -50,7 +50,7 @@ public sealed partial class JellyfinVideoDetailPage : Page
     private int actorPageSize = 0;   // 每页显示的演员数量
     private int actorItemCount = 0;   // 演员总数
     private readonly DispatcherQueueTimer actorDebounceTimer;  // 演员列表大小变化防抖计时器
-    private int actorScrollTarget;
+    private int currentSeasonIndex;
     private readonly int actorItemGap = 16;        // 演员头像网格的间距
     private readonly int actorItemMinWidth = 76;   // 演员头像最小宽度
     private readonly int actorItemMaxWidth = 99;   // 演员头像最大宽度
@@ -65,7 +65,7 @@ public sealed partial class JellyfinVideoDetailPage : Page
     private int seasonEpisodePageSize = 0;   // 每页显示的剧集数量
     private int seasonEpisodeCount = 0;   // 剧集总数
     private readonly DispatcherQueueTimer episodeDebounceTimer;  // 剧集列表大小变化防抖计时器
-    private int seasonEpisodeScrollTarget;
+    private int currentEpisodeIndex;
     private readonly int seasonEpisodeItemGap = 16;        // 剧集列表的间距
     private readonly int seasonEpisodeItemMinWidth = 168;  // 剧集项最小宽度
     private readonly int seasonEpisodeItemMaxWidth = 230;  // 剧集项最大宽度
@@ -122,13 +122,13 @@ public sealed partial class JellyfinVideoDetailPage : Page
 
     private int GetSeasonEpisodeCount() => seasonEpisodeCount;
 
-    private int GetActorScrollTarget() => actorScrollTarget;
+    private int GetCurrentSeasonIndex() => currentSeasonIndex;
 
-    private void SetActorScrollTarget(int value) => actorScrollTarget = value;
+    private void SetCurrentSeasonIndex(int value) => currentSeasonIndex = value;
 
-    private int GetSeasonEpisodeScrollTarget() => seasonEpisodeScrollTarget;
+    private int GetCurrentEpisodeIndex() => currentEpisodeIndex;
 
-    private void SetSeasonEpisodeScrollTarget(int value) => seasonEpisodeScrollTarget = value;
+    private void SetCurrentEpisodeIndex(int value) => currentEpisodeIndex = value;
     
     /// <summary>构造函数</summary>
     public JellyfinVideoDetailPage()
