@@ -157,10 +157,10 @@ public sealed partial class ZspaceVideoDetailPage : Page
                 actors = (fist_episodes is not null && fist_episodes.Count > 0) ?
                             fist_episodes : videoDetailInfo.People;
 
-                // The scroll position is reset first, so a series with no next-up item opens on
-                // the first season and first episode.
-                SetScrollPageIndex(0);
-                SetScrollLastIndex(0);
+                // The current season and episode indexes are reset first, so a series with no
+                // next-up item opens on the first season and first episode.
+                SetCurrentSeasonIndex(0);
+                SetCurrentEpisodeIndex(0);
 
                 imageEntry.NextUpInfo = await NetDiskHelper.ZspaceNetDisk.GetTVSeriesNextUpInfo(
                         ImageFile.ZspaceRelatedInfo.Credential,
@@ -175,15 +175,15 @@ public sealed partial class ZspaceVideoDetailPage : Page
                     int EpisoodeIndex = Math.Max(imageEntry.NextUpInfo.Items[0].IndexNumber, 0);
                     // A season index past the loaded list falls back to 0. The episode number is
                     // kept: SwitchSeasonEpisodeSelectionAsync matches it against IndexNumber.
-                    SetScrollPageIndex(SeasonIndex >= EpisodeInfoList.Count ?
+                    SetCurrentSeasonIndex(SeasonIndex >= EpisodeInfoList.Count ?
                            0 : SeasonIndex);
-                    SetScrollLastIndex(EpisoodeIndex);
+                    SetCurrentEpisodeIndex(EpisoodeIndex);
                 }
 
                 // The season menu has to exist on the UI thread before the episode selection is
                 // switched to it.
                 await UIDispatcher.EnqueueAsync(imageEntry.BuildSeasonMenu);
-                await SwitchSeasonEpisodeSelectionAsync(GetScrollPageIndex(), GetScrollLastIndex());
+                await SwitchSeasonEpisodeSelectionAsync(GetCurrentSeasonIndex(), GetCurrentEpisodeIndex());
             }
             else if ((StringPool.VO()==  videoDetail.Type)
                 || (StringPool.Wz()==  videoDetail.Type))

@@ -49,12 +49,12 @@ public sealed partial class ZspaceVideoDetailPage : Page
 
         selectedEpisode.IsSelectedItem = true;
         currentEpisode = selectedEpisode;
-        // The scroll index is set before the lookup below, because GetScrollLastIndex() reads back
-        // the value stored here.
-        SetScrollLastIndex(selectedEpisode.episodeStartIndex);
+        // The current episode index is set before the lookup below, because
+        // GetCurrentEpisodeIndex() reads back the value stored here.
+        SetCurrentEpisodeIndex(selectedEpisode.episodeStartIndex);
         // The null-conditional covers a null season entry, but an index outside either list still
         // throws.
-        Item? item = EpisodeInfoList[GetScrollPageIndex()]?.Items[GetScrollLastIndex()];
+        Item? item = EpisodeInfoList[GetCurrentSeasonIndex()]?.Items[GetCurrentEpisodeIndex()];
         if (item == null)
         {
             return;
@@ -105,12 +105,12 @@ public sealed partial class ZspaceVideoDetailPage : Page
                 if (OwnerPage.seasonMenuItems.Count > 0)
                 {
                     // The header text comes from the menu item whose season index matches the
-                    // current scroll page index. Null seasons are skipped when items are added,
+                    // current season index. Null seasons are skipped when items are added,
                     // so the menu position is not used as the season index.
-                    int pageIndex = OwnerPage.GetScrollPageIndex();
+                    int currentSeasonIndex = OwnerPage.GetCurrentSeasonIndex();
                     foreach (object menuEntry in OwnerPage.seasonMenuItems)
                     {
-                        if (menuEntry is MenuFlyoutItem menuItem && menuItem.CommandParameter is int seasonIndex && seasonIndex == pageIndex)
+                        if (menuEntry is MenuFlyoutItem menuItem && menuItem.CommandParameter is int seasonIndex && seasonIndex == currentSeasonIndex)
                         {
                             OwnerPage.ViewModel.CurrentSeasonText = menuItem.Text;
                             break;

@@ -152,46 +152,46 @@ public sealed partial class ZspaceVideoDetailPage : Page
 
         if (EmMediaType.EmMediaType_TVEPISODE == imageFileInfo.MediaType)
         {
-            // The scroll indexes can fall out of step with the episode lists after a season switch
-            // or lazy load, so each index is checked against every list it is used with before any
-            // lookup.
-            if (GetScrollLastIndex() < 0 || GetScrollLastIndex() >= GetLazyEpisodes().Count)
+            // The current season and episode indexes can fall out of step with the episode lists
+            // after a season switch or lazy load, so each index is checked against every list it is
+            // used with before any lookup.
+            if (GetCurrentEpisodeIndex() < 0 || GetCurrentEpisodeIndex() >= GetLazyEpisodes().Count)
             {
-                LogService.Log(StringPool.GetString2224() + GetScrollLastIndex() + StringPool.GetString2341() + episodeListBox.Items.Count, StringPool.GetString2216());
+                LogService.Log(StringPool.GetString2224() + GetCurrentEpisodeIndex() + StringPool.GetString2341() + episodeListBox.Items.Count, StringPool.GetString2216());
                 return;
             }
-            if (GetScrollPageIndex() < 0 || GetScrollPageIndex() >= EpisodeInfoList.Count)
+            if (GetCurrentSeasonIndex() < 0 || GetCurrentSeasonIndex() >= EpisodeInfoList.Count)
             {
-                LogService.Log(StringPool.GetString2217() + GetScrollPageIndex() + StringPool.GetString2218() + EpisodeInfoList.Count, StringPool.GetString2216());
+                LogService.Log(StringPool.GetString2217() + GetCurrentSeasonIndex() + StringPool.GetString2218() + EpisodeInfoList.Count, StringPool.GetString2216());
                 return;
             }
-            var targetEpisode = EpisodeInfoList[GetScrollPageIndex()];
+            var targetEpisode = EpisodeInfoList[GetCurrentSeasonIndex()];
             if (targetEpisode == null)
             {
                 LogService.Log(StringPool.GetString2219(), StringPool.GetString2216());
                 return;
             }
-            if (GetScrollLastIndex() >= targetEpisode.Items.Count)
+            if (GetCurrentEpisodeIndex() >= targetEpisode.Items.Count)
             {
-                LogService.Log(StringPool.GetString2217() + GetScrollLastIndex() + StringPool.GetString2220() + targetEpisode.Items.Count, StringPool.GetString2216());
+                LogService.Log(StringPool.GetString2217() + GetCurrentEpisodeIndex() + StringPool.GetString2220() + targetEpisode.Items.Count, StringPool.GetString2216());
                 return;
             }
-            var episodeItem = targetEpisode.Items[GetScrollLastIndex()];
+            var episodeItem = targetEpisode.Items[GetCurrentEpisodeIndex()];
             if (episodeItem == null)
             {
                 LogService.Log(StringPool.GetString2221(), StringPool.GetString2216());
                 return;
             }
             // The range is checked again here before indexing the display data.
-            if (GetScrollLastIndex() < 0 || GetScrollLastIndex() >= GetLazyEpisodes().Count)
+            if (GetCurrentEpisodeIndex() < 0 || GetCurrentEpisodeIndex() >= GetLazyEpisodes().Count)
             {
-                LogService.Log(StringPool.GetString2222() + GetScrollLastIndex() + StringPool.GetString2223() + GetLazyEpisodes().Count, StringPool.GetString2216());
+                LogService.Log(StringPool.GetString2222() + GetCurrentEpisodeIndex() + StringPool.GetString2223() + GetLazyEpisodes().Count, StringPool.GetString2216());
                 return;
             }
-            var episodeValue = GetLazyEpisodes()[GetScrollLastIndex()].Value;
+            var episodeValue = GetLazyEpisodes()[GetCurrentEpisodeIndex()].Value;
             if (episodeValue == null)
             {
-                LogService.Log(StringPool.GetString2224() + GetScrollLastIndex() + StringPool.GetString2225() + GetScrollLastIndex() + StringPool.GetString2226(), StringPool.GetString2216());
+                LogService.Log(StringPool.GetString2224() + GetCurrentEpisodeIndex() + StringPool.GetString2225() + GetCurrentEpisodeIndex() + StringPool.GetString2226(), StringPool.GetString2216());
                 return;
             }
             seasonIndex = episodeValue.seasonIndex;
@@ -342,11 +342,11 @@ public sealed partial class ZspaceVideoDetailPage : Page
     {
         // Reselecting the current season skips the switch but still recalculates the grid sizes
         // below.
-        if (selectedSeasonIndex != GetScrollPageIndex())
+        if (selectedSeasonIndex != GetCurrentSeasonIndex())
         {
             ViewModel.CurrentSeasonText = ((MenuFlyoutItem)seasonMenuItems[selectedSeasonIndex]).Text;
 
-            SetScrollPageIndex(selectedSeasonIndex);
+            SetCurrentSeasonIndex(selectedSeasonIndex);
 
             int seasonNumber = 0;
             // A menu item without an int tag resets the episode index to 0.
@@ -354,9 +354,9 @@ public sealed partial class ZspaceVideoDetailPage : Page
             {
                 seasonNumber = selectedSeasonIndexTag;
             }
-            SetScrollLastIndex(seasonNumber);
+            SetCurrentEpisodeIndex(seasonNumber);
 
-            await SwitchSeasonEpisodeSelectionAsync(GetScrollPageIndex(), GetScrollLastIndex());
+            await SwitchSeasonEpisodeSelectionAsync(GetCurrentSeasonIndex(), GetCurrentEpisodeIndex());
         }
 
         try

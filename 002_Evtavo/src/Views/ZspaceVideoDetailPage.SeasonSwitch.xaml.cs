@@ -145,7 +145,7 @@ public sealed partial class ZspaceVideoDetailPage : Page
             // last.
             selectedIndex = foundIndex >= 0 ? foundIndex : Math.Clamp(episodeIndex, 0, GetLazyEpisodes().Count - 1);
         }
-        SetScrollLastIndex(selectedIndex);
+        SetCurrentEpisodeIndex(selectedIndex);
         SetSeasonPageIndex(selectedIndex);
         OnEpisodeGridSizeChanged(this, null);
         if (GetLazyEpisodes().Count > 0)
@@ -160,10 +160,10 @@ public sealed partial class ZspaceVideoDetailPage : Page
         }
         ViewModel.EpisodeTotalShow = $"{StringPool.vI()}{episodeInfo.Items.Count}{StringPool.vi()}{episodeInfo.TotalRecordCount}{StringPool.vJ()}";
         DataContext = this;
-        // The scroll index is reset to 0 when it points past this season's items, so the indexing
-        // below stays in range.
-        SetScrollLastIndex(GetScrollLastIndex() >= episodeInfo.Items.Count ? 0 : GetScrollLastIndex());
-        await UpdateSelectionEpisodeInfo(episodeInfo.Items[GetScrollLastIndex()]);
+        // The current episode index is reset to 0 when it points past this season's items, so the
+        // indexing below stays in range.
+        SetCurrentEpisodeIndex(GetCurrentEpisodeIndex() >= episodeInfo.Items.Count ? 0 : GetCurrentEpisodeIndex());
+        await UpdateSelectionEpisodeInfo(episodeInfo.Items[GetCurrentEpisodeIndex()]);
         pageScrollViewer.UpdateLayout();
     }
 

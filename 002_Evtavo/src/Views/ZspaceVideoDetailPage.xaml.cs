@@ -56,8 +56,8 @@ public sealed partial class ZspaceVideoDetailPage : Page
     private int seasonPageSize;
     private int seasonLastIndex;
     private double seasonItemWidth;
-    private int scrollPageIndex;
-    private int scrollLastIndex;
+    private int currentSeasonIndex;
+    private int currentEpisodeIndex;
     private IList<EmbyTVSeriesEpisodeInfo> episodeInfos = new List<EmbyTVSeriesEpisodeInfo>();
     private readonly DispatcherQueueTimer actorResizeTimer;
     private readonly DispatcherQueueTimer episodeResizeTimer;
@@ -171,24 +171,24 @@ public sealed partial class ZspaceVideoDetailPage : Page
         return seasonLastIndex;
     }
 
-    private int GetScrollPageIndex()
+    private int GetCurrentSeasonIndex()
     {
-        return scrollPageIndex;
+        return currentSeasonIndex;
     }
 
-    private void SetScrollPageIndex(int value)
+    private void SetCurrentSeasonIndex(int value)
     {
-        scrollPageIndex = value;
+        currentSeasonIndex = value;
     }
 
-    private int GetScrollLastIndex()
+    private int GetCurrentEpisodeIndex()
     {
-        return scrollLastIndex;
+        return currentEpisodeIndex;
     }
 
-    private void SetScrollLastIndex(int value)
+    private void SetCurrentEpisodeIndex(int value)
     {
-        scrollLastIndex = value;
+        currentEpisodeIndex = value;
     }
 
     private void OnActorScrollManipulationDelta(object sender, ManipulationDeltaRoutedEventArgs e)
