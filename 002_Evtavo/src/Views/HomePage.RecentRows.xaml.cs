@@ -39,6 +39,24 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         ViewModel.RecentPlayListSectionViewModel.ForceRefreshCardWidth(this.ActualWidth);
     }
     /// <summary>
+    /// Inserts section.Images[i] at i in ImagesDisplay. An older copy of the item further down is
+    /// removed, and the list is trimmed back to _RecentItemOnlyShowNum.
+    /// </summary>
+    private void InsertRecentImage(RecentPlayListSectionViewModel section, int i)
+    {
+        int oldIndex = section.ImagesDisplay.IndexOf(section.Images[i]);
+        if (oldIndex > i)
+        {
+            section.ImagesDisplay.RemoveAt(oldIndex);
+        }
+        section.ImagesDisplay.Insert(i, section.Images[i]);
+        while (section.ImagesDisplay.Count > _RecentItemOnlyShowNum)
+        {
+            section.ImagesDisplay.RemoveAt(section.ImagesDisplay.Count - 1);
+        }
+    }
+
+    /// <summary>
     /// Brings ImagesDisplay one step closer to Images per call: at most one insert, or else a
     /// top-up to _RecentItemOnlyShowNum. Several calls may be needed to converge.
     /// </summary>
@@ -59,16 +77,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                 // Insert, not replace: with Images [C,A,B] and ImagesDisplay [A,B], index 0
                 // differs and C is inserted, giving [C,A,B]. An older copy of the item further
                 // down is removed, and the list is trimmed back to _RecentItemOnlyShowNum.
-                int oldIndex = ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.IndexOf(ViewModel.RecentPlayListSectionViewModel.Images[i]);
-                if (oldIndex > i)
-                {
-                    ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.RemoveAt(oldIndex);
-                }
-                ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.Insert(i, ViewModel.RecentPlayListSectionViewModel.Images[i]);
-                while (ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.Count > _RecentItemOnlyShowNum)
-                {
-                    ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.RemoveAt(ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.Count - 1);
-                }
+                InsertRecentImage(ViewModel.RecentPlayListSectionViewModel, i);
                 changed = true;
                 // Stops after one insert because the indices after i no longer line up with
                 // Images.
@@ -107,16 +116,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         {
             if (ViewModel.RecentPlayListSectionViewModel.ImagesDisplay[i] != ViewModel.RecentPlayListSectionViewModel.Images[i])
             {
-                int oldIndex = ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.IndexOf(ViewModel.RecentPlayListSectionViewModel.Images[i]);
-                if (oldIndex > i)
-                {
-                    ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.RemoveAt(oldIndex);
-                }
-                ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.Insert(i, ViewModel.RecentPlayListSectionViewModel.Images[i]);
-                while (ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.Count > _RecentItemOnlyShowNum)
-                {
-                    ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.RemoveAt(ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.Count - 1);
-                }
+                InsertRecentImage(ViewModel.RecentPlayListSectionViewModel, i);
                 changed = true;
                 break;
             }
@@ -148,16 +148,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         {
             if (ViewModel.RecentPlayListSectionViewModel.ImagesDisplay[i] != ViewModel.RecentPlayListSectionViewModel.Images[i])
             {
-                int oldIndex = ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.IndexOf(ViewModel.RecentPlayListSectionViewModel.Images[i]);
-                if (oldIndex > i)
-                {
-                    ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.RemoveAt(oldIndex);
-                }
-                ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.Insert(i, ViewModel.RecentPlayListSectionViewModel.Images[i]);
-                while (ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.Count > _RecentItemOnlyShowNum)
-                {
-                    ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.RemoveAt(ViewModel.RecentPlayListSectionViewModel.ImagesDisplay.Count - 1);
-                }
+                InsertRecentImage(ViewModel.RecentPlayListSectionViewModel, i);
                 changed = true;
                 break;
             }
@@ -192,16 +183,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
         {
             if (section.ImagesDisplay[i] != section.Images[i])
             {
-                int oldIndex = section.ImagesDisplay.IndexOf(section.Images[i]);
-                if (oldIndex > i)
-                {
-                    section.ImagesDisplay.RemoveAt(oldIndex);
-                }
-                section.ImagesDisplay.Insert(i, section.Images[i]);
-                while (section.ImagesDisplay.Count > _RecentItemOnlyShowNum)
-                {
-                    section.ImagesDisplay.RemoveAt(section.ImagesDisplay.Count - 1);
-                }
+                InsertRecentImage(section, i);
                 changed = true;
                 break;
             }
