@@ -212,13 +212,10 @@ public sealed partial class EmbyVideoDetailPage : Page
 
                 if (Page.seasonMenuItems.Count > 0)
                 {
-                    foreach (var menuItem in Page.seasonMenuItems)
+                    var seasonMenuItem = Page.seasonMenuItems.FirstOrDefault(item => item.CommandParameter is int listIndex && listIndex == Page.GetCurrentSeasonIndex());
+                    if (seasonMenuItem != null)
                     {
-                        if (menuItem is MenuFlyoutItem flyoutItem && flyoutItem.CommandParameter is int listIndex && listIndex == Page.GetCurrentSeasonIndex())
-                        {
-                            Page.ViewModel.CurrentSeasonText = flyoutItem.Text;
-                            break;
-                        }
+                        Page.ViewModel.CurrentSeasonText = seasonMenuItem.Text;
                     }
                 }
             }

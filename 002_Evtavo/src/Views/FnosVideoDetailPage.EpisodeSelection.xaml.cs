@@ -67,13 +67,10 @@ public sealed partial class FnosVideoDetailPage : Page
                     // The current season label is read from the menu entry whose CommandParameter
                     // equals GetCurrentSeasonIndex(); if no entry matches, the label is left as it is.
                     int currentSeasonIndex = Page.GetCurrentSeasonIndex();
-                    foreach (var entry in Page.seasonMenuItems)
+                    var seasonItem = Page.seasonMenuItems.FirstOrDefault(item => item.CommandParameter is int seasonIndex && seasonIndex == currentSeasonIndex);
+                    if (seasonItem != null)
                     {
-                        if (entry is MenuFlyoutItem seasonItem && seasonItem.CommandParameter is int seasonIndex && seasonIndex == currentSeasonIndex)
-                        {
-                            Page.ViewModel.CurrentSeasonText = seasonItem.Text;
-                            break;
-                        }
+                        Page.ViewModel.CurrentSeasonText = seasonItem.Text;
                     }
                 }
             }

@@ -108,13 +108,10 @@ public sealed partial class ZspaceVideoDetailPage : Page
                     // current season index. Null seasons are skipped when items are added,
                     // so the menu position is not used as the season index.
                     int currentSeasonIndex = OwnerPage.GetCurrentSeasonIndex();
-                    foreach (object menuEntry in OwnerPage.seasonMenuItems)
+                    var menuItem = OwnerPage.seasonMenuItems.FirstOrDefault(item => item.CommandParameter is int seasonIndex && seasonIndex == currentSeasonIndex);
+                    if (menuItem != null)
                     {
-                        if (menuEntry is MenuFlyoutItem menuItem && menuItem.CommandParameter is int seasonIndex && seasonIndex == currentSeasonIndex)
-                        {
-                            OwnerPage.ViewModel.CurrentSeasonText = menuItem.Text;
-                            break;
-                        }
+                        OwnerPage.ViewModel.CurrentSeasonText = menuItem.Text;
                     }
                 }
             }
