@@ -222,13 +222,9 @@ namespace Evtavo.Helpers
                 // 构建Schmdels请求
                 var url = BuildBaseUrl(credential);
 
-                client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.aJz(), credential.token);
-                client.DefaultRequestHeaders.Add(StringPool.Hb(), StringPool.GetString9());
-                client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.aJB(), StringPool.aJC());
-                client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.Hd(), StringPool.qp());
                 // This request sends the user token in this header, while the other requests below
                 // send the credential token.
-                client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.HC(), $"{StringPool.he()}{accessKey}");
+                AddRequestHeaders(client, credential, accessKey);
                 try
                 {
                     var response = await client.GetAsync(url);
@@ -315,11 +311,7 @@ namespace Evtavo.Helpers
                     // 构建Schmdels请求
                     var url = BuildBaseUrl(credential);
 
-                    client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.aJz(), credential.token);
-                    client.DefaultRequestHeaders.Add(StringPool.Hb(), StringPool.GetString9());
-                    client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.aJB(), StringPool.aJC());
-                    client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.Hd(), StringPool.qp());
-                    client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.HC(), $"{StringPool.he()}{credential.token}");
+                    AddRequestHeaders(client, credential, credential.token);
 
                     var response = await client.GetAsync(url);
                     if (response.IsSuccessStatusCode)
@@ -390,11 +382,7 @@ namespace Evtavo.Helpers
                     // 构建Schmdels请求
                     var url = BuildBaseUrl(credential);
 
-                    client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.aJz(), credential.token);
-                    client.DefaultRequestHeaders.Add(StringPool.Hb(), StringPool.GetString9());
-                    client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.aJB(), StringPool.aJC());
-                    client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.Hd(), StringPool.qp());
-                    client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.HC(), $"{StringPool.he()}{credential.token}");
+                    AddRequestHeaders(client, credential, credential.token);
                     // Unlike the top-level branch, the safe call reports failures in its error
                     // field instead of throwing.
                     var response = await client.SafeGetAsync(url);
@@ -661,11 +649,7 @@ namespace Evtavo.Helpers
                 // 构建Schmdels请求
                 var url = BuildBaseUrl(credential);
 
-                client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.aJz(), credential.token);
-                client.DefaultRequestHeaders.Add(StringPool.Hb(), StringPool.GetString9());
-                client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.aJB(), StringPool.aJC());
-                client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.Hd(), StringPool.qp());
-                client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.HC(), $"{StringPool.he()}{credential.token}");
+                AddRequestHeaders(client, credential, credential.token);
 
                 var response = await client.SafeGetAsync(url);
                 // The request has already been sent at this point; when only cached data is wanted
@@ -818,11 +802,7 @@ namespace Evtavo.Helpers
                 // 获取集数据
                 var urlTv = BuildBaseUrl(credential);
 
-                client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.aJz(), credential.token);
-                client.DefaultRequestHeaders.Add(StringPool.Hb(), StringPool.GetString9());
-                client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.aJB(), StringPool.aJC());
-                client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.Hd(), StringPool.qp());
-                client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.HC(), $"{StringPool.he()}{credential.token}");
+                AddRequestHeaders(client, credential, credential.token);
 
                 // Duplicate values are dropped before sending, so the child id, which fills two
                 // slots, is sent once.
@@ -938,11 +918,7 @@ namespace Evtavo.Helpers
                 };
                 var bodyContent = new StringContent(Json.StringifyAsync(requestBody), System.Text.Encoding.UTF8, StringPool.qJ());
 
-                client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.aJz(), credential.token);
-                client.DefaultRequestHeaders.Add(StringPool.Hb(), StringPool.GetString9());
-                client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.aJB(), StringPool.aJC());
-                client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.Hd(), StringPool.qp());
-                client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.HC(), $"{StringPool.he()}{credential.token}");
+                AddRequestHeaders(client, credential, credential.token);
 
                 var response = await client.PostAsync(url, bodyContent);
                 if (response.IsSuccessStatusCode)
@@ -1123,6 +1099,19 @@ namespace Evtavo.Helpers
                 // Every request builds on this root; the port is always written out, even when it
                 // is the scheme's default.
                 return $"{credential.scheme}{StringPool.aJM()}{credential.server}{StringPool.qp()}{credential.port}{StringPool.aJm()}";
+            }
+            /// <summary>
+            /// The headers that every fnOS request carries. The credential token goes into the first
+            /// and authToken into the last: the credential token, or the user token for the user
+            /// config lookup.
+            /// </summary>
+            private static void AddRequestHeaders(EvtavoHttpClient client, NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials credential, string authToken)
+            {
+                client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.aJz(), credential.token);
+                client.DefaultRequestHeaders.Add(StringPool.Hb(), StringPool.GetString9());
+                client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.aJB(), StringPool.aJC());
+                client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.Hd(), StringPool.qp());
+                client.DefaultRequestHeaders.TryAddWithoutValidation(StringPool.HC(), $"{StringPool.he()}{authToken}");
             }
             private static EvtavoHttpClient CreateHttpClient(NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials credential)
             {
