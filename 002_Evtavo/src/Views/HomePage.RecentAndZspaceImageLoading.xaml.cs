@@ -229,6 +229,7 @@ public sealed partial class HomePage : Page, INotifyPropertyChanged
                     imageOpenHandler = (s, e) =>
                     {
                     };
+                    this.ReplaceFilmImageHandlers(sourceImage, imageFailedHandler, imageOpenHandler);
                     sourceImage.ImageFailed -= imageFailedHandler;
                     sourceImage.ImageFailed += imageFailedHandler;
                     sourceImage.ImageOpened -= imageOpenHandler;
