@@ -233,17 +233,17 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationApiCa
         IsLoadingNextPageProgress = true;
 
 
-        // The general page index only advances when that page reported success.
-        if (await EmbyLoadRecentPlayedAlbumAsync(_GeneralQueryAccountInfo, ImageFiles))
-        {
-            _GeneralQueryAccountInfo.QueryPageIndex++;
-            NewRecentItemAddedEvent?.Invoke();
-        }
-
         try
         {
+            // The general page index only advances when that page reported success.
+            if (await EmbyLoadRecentPlayedAlbumAsync(_GeneralQueryAccountInfo, ImageFiles))
+            {
+                _GeneralQueryAccountInfo.QueryPageIndex++;
+                NewRecentItemAddedEvent?.Invoke();
+            }
+
             // All account types load at the same time. Cancellation is silently ignored, and other
-            // errors are logged, so the progress flag below is always reset.
+            // errors, the general page's too, are logged, so the flags below are always reset.
             await Task.WhenAll(LoadEmbyAccountsAsync(ImageFiles), LoadJellyfinAccountsAsync(ImageFiles), LoadFnosAccountsAsync(ImageFiles), LoadZspaceAccountsAsync(ImageFiles));
         }
         catch (OperationCanceledException) { }

@@ -98,10 +98,18 @@ public partial class RecentPlayViewModel : ObservableRecipient, INavigationApiCa
             QueryPageSize = ((allEmbyCredentials?.Count > 0) || (allJellyfinCredentials?.Count > 0) || (allFnosCredentials?.Count > 0) || (allZspaceCredentials?.Count > 0))
                 ? 15 : 30
         };
-        // The page index is advanced only when the first page loads.
-        if (await EmbyLoadRecentPlayedAlbumAsync(_GeneralQueryAccountInfo, imageFileInfoList))
+        // The page index is advanced only when the first page loads. A failed first page is
+        // logged, so the flags below are still reset and the accounts still load.
+        try
         {
-            _GeneralQueryAccountInfo.QueryPageIndex++;
+            if (await EmbyLoadRecentPlayedAlbumAsync(_GeneralQueryAccountInfo, imageFileInfoList))
+            {
+                _GeneralQueryAccountInfo.QueryPageIndex++;
+            }
+        }
+        catch (Exception ex)
+        {
+            LogService.Log("处理延迟图片时发生错误: " + ex.Message);
         }
 
         // 5. 隐藏进度条
