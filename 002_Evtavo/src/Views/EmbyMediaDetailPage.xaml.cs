@@ -144,7 +144,7 @@ namespace Evtavo.Views
                             EmbyImageFileInfo embyImageFiveInfo = new(imageTitle: ImageName,
                                                  imageUri: imageUrl,
                                                  baseFileInfo: _baseFileInfo,
-                                                 tmdbId: embyItemRaw.SeriesId ?? embyItemRaw.Id,
+                                                 tmdbId: latest.SeriesId ?? latest.Id,
                                                  mediaType: NetDiskHelper.EmbyNetDisk.ToEmMediaType(latest.Type),
                                                  embySubtitle: embySubTitle,
                                                  playterTitle: ImageName,
