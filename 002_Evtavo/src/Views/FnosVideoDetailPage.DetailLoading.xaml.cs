@@ -119,12 +119,11 @@ namespace Evtavo.Views
                         // index 0. A next-up item in season 3 selects index 2.
                         var EpisodeSeasonIndexNumber = Math.Max(nextUpInfo.Items[0].ParentIndexNumber - 1, 0);
                         var EpisodeIndexNumber = Math.Max(nextUpInfo.Items[0].IndexNumber, 0);
-                        // An out-of-range season falls back to the first season rather than
-                        // throwing when SeasonEpisodeInfos is indexed on the next line.
+                        // An out-of-range season falls back to the first season.
                         SetCurrentSeasonIndex(EpisodeSeasonIndexNumber < SeasonEpisodeInfos.Count ? EpisodeSeasonIndexNumber : 0);
-                        // An episode index at or past the season's episode count falls back to 0.
-                        // With 10 episodes, index 10 becomes 0 and index 9 is kept.
-                        SetCurrentEpisodeIndex(SeasonEpisodeInfos[GetCurrentSeasonIndex()]?.Items.Count is int episodeCount && EpisodeIndexNumber >= episodeCount ? 0 : EpisodeIndexNumber);
+                        // The episode number is kept: SwitchSeasonEpisodeSelectionAsync matches it
+                        // against IndexNumber.
+                        SetCurrentEpisodeIndex(EpisodeIndexNumber);
                     }
 
                     // The season menu is built on the UI dispatcher before the season and episode
