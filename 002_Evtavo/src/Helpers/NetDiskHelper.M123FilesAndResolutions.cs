@@ -123,7 +123,7 @@ public partial class NetDiskHelper
 		private static async Task<M123_GetFileListInfo_RES> GetFileListPageAsync(string accessToken, string parentFileId, string lastFileId)
 		{
 			HttpClient client = new EvtavoHttpClient();
-			client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(accessToken);
+			client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(StringPool.adA(), accessToken);
 			client.DefaultRequestHeaders.Add(StringPool.apu(), StringPool.apV());
 			Dictionary<string, string> query = new Dictionary<string, string>
 			{
