@@ -1024,8 +1024,8 @@ namespace Evtavo.Helpers
                 return null;
             }
             /// <summary>
-            /// Builds one image address. Each key and value pair is escaped as a single string, so
-            /// the joining character is escaped too, unlike in the stream queries.
+            /// Builds one image address. Keys and values are escaped one by one, as in the stream
+            /// queries.
             /// </summary>
             public static string GetFnosPicUrl(NtHelperRecord.GetDriveAllTokens_RES.Fnos_credentials credential, string itemId, ImageType style = ImageType.Primary, string? tag = null, uint? maxWidth = null, uint? maxHeight = null)
             {
@@ -1036,7 +1036,7 @@ namespace Evtavo.Helpers
                 if (!string.IsNullOrEmpty(tag)) queryRecord[StringPool.aJe()] = tag;
                 if (maxWidth != null) queryRecord[StringPool.aJF()] = maxWidth.ToString()!;
                 if (maxHeight != null) queryRecord[StringPool.aJf()] = maxHeight.ToString()!;
-                var query = queryRecord.Select(x => $"{Uri.EscapeDataString(x.Key + StringPool.GetString184() + x.Value)}");
+                var query = queryRecord.Select(x => $"{Uri.EscapeDataString(x.Key)}{StringPool.qk()}{Uri.EscapeDataString(x.Value)}");
                 return $"{BuildBaseUrl(credential)}{StringPool.aJG()}{itemId}{StringPool.aJg()}{style}{StringPool.Qa()}{string.Join(StringPool.QB(), query)}";
             }
             /// <summary>
